@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Both buttons share one isRotate flag, so opening one side and then clicking the other side
+/// reverses that other side instead of opening it.
+/// </summary>
+public class BtnRetractControl : GameMonoBehaviour {
+	public bool isRotate;
+	public GameObject leftBtn;
+	public GameObject rightBtn;
+	public TweenPosition leftTweenPos;
+	public TweenPosition rightTweenPos;
+
+	public BtnRetractControl () {}
+
+	public void OnButtonRightRetractClick ()
+	{
+		if (!this.isRotate) {
+			this.rightTweenPos.PlayForward ();
+			// Turning the arrow 180 degrees shows which way the next click will slide the panel.
+			this.rightBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 180f);
+			this.isRotate = true;
+		} else {
+			this.rightTweenPos.PlayReverse ();
+			this.rightBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 0f);
+			this.isRotate = false;
+		}
+	}
+
+	public void OnButtonLeftRetractClick ()
+	{
+		if (!this.isRotate) {
+			this.leftTweenPos.PlayForward ();
+			this.leftBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 180f);
+			this.isRotate = true;
+		} else {
+			this.leftTweenPos.PlayReverse ();
+			this.leftBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 0f);
+			this.isRotate = false;
+		}
+	}
+}

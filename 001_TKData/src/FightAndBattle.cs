@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+using Random = System.Random;
+
+public class FightAndBattle : GameUIControlBase 
+{
+
+}

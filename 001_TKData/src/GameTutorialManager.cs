@@ -1,0 +1,177 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Tutorial configs are grouped by GId, which acts as the step. m_stepIdx walks through the entries
+/// within the current step.
+/// </summary>
+public class GameTutorialManager : Singleton<GameTutorialManager>
+{
+    const string TutorialConfigFilePath = "Data/TutorialConfig";
+
+    private bool m_enabled;
+
+    private int m_curStep;
+
+    private int m_stepIdx;
+
+    private int m_status;
+
+    private Dictionary<int, List<GameTutorialConfig>> m_tutorialCfgs = new Dictionary<int, List<GameTutorialConfig>> { };
+
+    public GameTutorialManager()
+    {
+        m_curStep = 0;
+        m_stepIdx = 0;
+
+        LoadConfig();
+    }
+
+    public bool Enabled
+    {
+        set
+        {
+            m_enabled = value;
+        }
+        get
+        {
+            return m_enabled;
+        }
+    }
+
+    /// <summary>
+    /// The index resets only when the step changes. Setting the same step again keeps the current
+    /// position and only updates the status.
+    /// </summary>
+    public void SetStep(int targetStep, int status)
+    {
+        if (m_curStep != targetStep)
+        {
+            m_curStep = targetStep;
+
+            m_stepIdx = 0;
+        }
+
+        // Reset target step
+        m_status = status;
+
+        if (!m_tutorialCfgs.ContainsKey(m_curStep))
+        {
+            LogManager.LogError("tutorial step missing!");
+            return;
+        }
+    }
+
+    /// <summary>
+    /// Skips entries whose Id is -1, so that m_stepIdx lands on the next real hint. If every
+    /// remaining entry is -1, the index ends past the end of the list.
+    /// </summary>
+    public void FixIdx()
+    {
+        if (m_tutorialCfgs.ContainsKey(m_curStep))
+        {
+            // This index read happens before the loop's bounds check, so it throws if m_stepIdx is
+            // already past the end.
+            GameTutorialConfig cfg = m_tutorialCfgs[m_curStep][m_stepIdx];
+            
+            while(m_stepIdx < m_tutorialCfgs[m_curStep].Count)
+            {
+                cfg = m_tutorialCfgs[m_curStep][m_stepIdx];
+                if (cfg.Id == -1)
+                {
+                    m_stepIdx++;
+                }
+                else
+                {
+                    break;
+                }
+            }
+        }
+    }
+
+    void LoadConfig()
+    {
+        TextAsset conf = Resources.Load(TutorialConfigFilePath) as TextAsset;
+        LitJson.JsonData jsonConf = LitJson.JsonMapper.ToObject(conf.text);
+        Enabled = ((int)jsonConf["enabled"]) == 1;
+
+        // tutorial configs
+        LitJson.JsonData cfgs = jsonConf["configs"];
+        for (int i = 0; i < cfgs.Count; ++i)
+        {
+            LitJson.JsonData configData = cfgs[i];
+            GameTutorialConfig tutorialCfg = new GameTutorialConfig();
+
+            tutorialCfg.Id = (int)configData["id"];
+            tutorialCfg.GId = (int)configData["gid"];
+            // "R" gives 1, and any other value gives -1, which is taken as the left side.
+            tutorialCfg.Pos = (string)configData["pos"] == "R" ? 1 : -1;
+            tutorialCfg.TargetUI = (string)configData["ui"];
+            tutorialCfg.TargetUIComponent = (string)configData["target"];
+            tutorialCfg.Text = (string)configData["text"];
+
+            if (!m_tutorialCfgs.ContainsKey(tutorialCfg.GId))
+            {
+                m_tutorialCfgs.Add(tutorialCfg.GId, new List<GameTutorialConfig>());
+            }
+            m_tutorialCfgs[tutorialCfg.GId].Add(tutorialCfg);
+        }
+    }
+
+    /// <summary>
+    /// 目标UI
+    /// </summary>
+    public string TargetUI
+    {
+        get
+        {
+            // Step 0 and an index past the end both give an empty string, which means no target.
+            if (m_status == (int)TargetStatus.NONE
+                || m_status == (int)TargetStatus.WAS_DONE
+                || m_curStep == 0 || m_stepIdx > m_tutorialCfgs[m_curStep].Count - 1)
+            {
+                return String.Empty;
+            }
+
+            return m_tutorialCfgs[m_curStep][m_stepIdx].TargetUI;
+        }
+    }
+
+    public void ApplyTutorial(int targetId)
+    {
+        GameTutorialConfig curCfg = m_tutorialCfgs[m_curStep][m_stepIdx];
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlMsg.SET_TUTORIAL_TARGET, 0,
+            new object[] { targetId, curCfg.Text, curCfg.TargetUIComponent, curCfg.Pos});
+        Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_Tutorial);
+    }
+
+    public void IncreaseIdx()
+    {
+        m_stepIdx++;
+    }
+
+    /// <summary>
+    /// This compares the step number with the number of groups. It works only if GIds run from 0 to
+    /// count minus 1, or from 1 with one of them missing.
+    /// </summary>
+    public bool IsFinished()
+    {
+        return m_curStep >= m_tutorialCfgs.Count;
+    }
+}
+
+public class GameTutorialConfig
+{
+    public int Id;
+
+    public string TargetUI;
+
+    public string TargetUIComponent;
+    
+    public string Text;
+
+    public int Pos;
+
+    public int GId;
+}

@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// 1.本地化字符
+/// </summary>
+public class TKLocalization : Singleton<TKLocalization>
+{
+	private string FileTankLocalization = "Data/TankLocalization";
+	private string FileTankUILocalization = "Data/TankUILocalization";
+
+	private Dictionary<string, Dictionary<string, string>> m_localizeData = new Dictionary<string, Dictionary<string, string>>();
+	private Dictionary<string, Dictionary<int, Dictionary<string, string>>> m_localizeUIData = new Dictionary<string, Dictionary<int, Dictionary<string, string>>>();
+	private string m_curLanguage;
+	private Dictionary<string, string> m_curLocal;
+	private Dictionary<int, Dictionary<string, string>> m_curUILocal;
+
+	public TKLocalization()
+	{
+		LoadCfg();
+	}
+
+	public string Language
+	{
+		get { return m_curLanguage; }
+	}
+
+	public string LocalizeInternal(string key)
+	{
+		string data;
+		if (m_curLocal.TryGetValue(key, out data))
+		{
+			return data;
+		}
+		LogManager.LogWarning("key: " + key + " missing");
+		// An unknown key returns the key itself, so the screen shows it in place of the text.
+		return key;
+	}
+
+	public void SetLanguage(string language)
+	{
+		if (m_localizeData.ContainsKey(language))
+		{
+			m_curLanguage = language;
+			m_curLocal = m_localizeData[language];
+			// Relies on both tables sharing the same language columns. A language missing from the
+			// UI table throws here.
+			m_curUILocal = m_localizeUIData[language];
+			LogManager.Log("SetLanguage:" + m_curLanguage);
+		}
+		else
+		{
+			LogManager.LogError("language missing: " + language);
+		}
+	}
+
+	private void LoadCfg()
+	{
+		#region Localization
+		m_localizeData.Clear();
+
+		TextAsset ta = Resources.Load(FileTankLocalization) as TextAsset;
+		if (ta != null)
+		{
+			using (MemoryStream ms = new MemoryStream(ta.bytes))
+			{
+				StreamReader sr = new StreamReader(ms);
+				string oneLine = sr.ReadLine();
+				// The header row is the key column followed by one language name per column. Those
+				// names are what SetLanguage accepts.
+				string[] parts = oneLine.Split(',');
+				//添加列，从第二列开始。
+				for (int i = 1; i < parts.Length; i++)
+				{
+					m_localizeData.Add(parts[i], new Dictionary<string, string>());
+				}
+				while (!sr.EndOfStream)
+				{
+					oneLine = sr.ReadLine();
+					string[] info = ParseLine(oneLine);
+					for (int i = 1; i < info.Length; i++)
+					{
+						// A row with more cells than the header has throws when looking up
+						// parts[i].
+						Dictionary<string, string> temp = m_localizeData[parts[i]];
+						if (temp.ContainsKey(info[0]))
+						{
+							LogManager.LogError("duplicate key: " + info[0] + " in TankLocalization.csv");
+						}
+						else
+						{
+							temp.Add(info[0], info[i]);
+						}
+					}
+				}
+				sr.Close();
+			}
+		}
+		#endregion
+		#region UILocalization
+		m_localizeUIData.Clear();
+
+		ta = Resources.Load(FileTankUILocalization) as TextAsset;
+		if (ta != null)
+		{
+			using (MemoryStream ms = new MemoryStream(ta.bytes))
+			{
+				StreamReader sr = new StreamReader(ms);
+				string oneLine = sr.ReadLine();
+				string[] title = oneLine.Split(',');
+				for (int i = 1; i < title.Length; i++)
+				{
+					m_localizeUIData.Add(title[i], new Dictionary<int, Dictionary<string, string>>());
+				}
+				while (!sr.EndOfStream)
+				{
+					oneLine = sr.ReadLine();
+					string[] info = ParseLine(oneLine);
+					int k = info[0].IndexOf('|');
+					string uiPath = info[0].Substring(0, k);
+					string uiKey = info[0].Substring(k + 1);
+					// A UI key has the form "Panel|key". Panel must name a UIControlName value,
+					// otherwise Enum.Parse throws. A missing '|' gives k = -1, and Substring then
+					// throws.
+					int uiPathID = (int)Enum.Parse(typeof(UIControlName), uiPath);
+					for (int i = 1; i < info.Length; i++)
+					{
+						Dictionary<int, Dictionary<string, string>> temp = m_localizeUIData[title[i]];
+						if (!temp.ContainsKey(uiPathID))
+						{
+							temp.Add(uiPathID, new Dictionary<string, string>());
+						}
+						// A duplicate UI key throws here, because unlike the game table this one
+						// does not check for duplicates.
+						temp[uiPathID].Add(uiKey, info[i]);
+					}
+				}
+				sr.Close();
+			}
+		}
+		#endregion
+	}
+
+	private string[] ParseLine(string oneLine)
+	{
+		List<string> info = new List<string>();
+		// A literal \n in a cell becomes a real newline.
+		oneLine = oneLine.Replace(@"\n", Environment.NewLine);
+		string[] parts = oneLine.Split(',');
+		try
+		{
+			string totalLine = string.Empty;
+			bool multiLine = false;
+			for (int j = 0; j < parts.Length; j++)
+			{
+				string temp = parts[j];
+				if (multiLine)
+				{
+					// A cell that opens with a quote joins the next pieces back together with
+					// commas until one ends with a quote, so a quoted "a,b" comes back as a,b. An
+					// empty piece inside the quotes throws, which is caught below and returns only
+					// the cells read so far.
+					if (temp[temp.Length - 1] == '"')
+					{
+						totalLine = totalLine + ',' + temp.Substring(0, temp.Length - 1);
+						info.Add(totalLine.Clone() as string);
+						multiLine = false;
+					}
+					else
+					{
+						totalLine = totalLine + ',' + temp;
+					}
+				}
+				else
+				{
+					if (temp != string.Empty && temp[0] == '"')
+					{
+						//这个分片标志多行字符开始
+						totalLine = string.Empty;
+						totalLine = temp.Substring(1);
+						multiLine = true;
+					}
+					else
+					{
+						info.Add(temp);
+					}
+				}
+			}
+		}
+		catch (Exception e)
+		{
+			LogManager.LogWarning("Prase issue: " + e.Message);
+		}
+		return info.ToArray();
+	}
+
+	public static string Localize(string key)
+	{
+		return Instance.LocalizeInternal(key);
+	}
+
+	/// <summary>
+	/// 返回本地化之后UI面板的所有字符串
+	/// </summary>
+	/// <param name="uiID">UI面板的ID</param>
+	public Dictionary<string, string> GetUILocalInfo(int uiID)
+	{
+		Dictionary<string, string> uidata;
+		if (m_curUILocal.TryGetValue(uiID, out uidata))
+		{
+			return uidata;
+		}
+		// Returns null for a panel with no entries, so callers must check for it.
+		return null;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Screen class with no behaviour of its own; everything comes from GameUIControlBase.
+/// </summary>
+public class TankPaintControl : GameUIControlBase
+{
+}

@@ -1,0 +1,24 @@
+using System;
+using ProtoBuf;
+
+namespace Mine
+{
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"s_2_c_ReadyBattle_Ack")]
+  public partial class s_2_c_ReadyBattle_Ack : global::ProtoBuf.IExtensible
+  {
+    /// <summary>
+    /// Required; decoding fails if clock is absent, so a sender must always set it, zero included.
+    /// </summary>
+    private int _clock;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"clock", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int clock
+    {
+      get { return _clock; }
+      set { _clock = value; }
+    }
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+  }
+
+}
