@@ -234,14 +234,6 @@ public enum E_Msg_UI_BattleAtk
     BattleTutorial_10 = 15,
 }
 
-// class: E_ResourceType
-public enum E_ResourceType
-{
-    Tank = 0,
-    Particle = 1,
-    SFX = 2,
-}
-
 // class: E_SoldierState
 public enum E_SoldierState
 {
@@ -425,13 +417,6 @@ public enum RewardStatus
     Done = 2,
 }
 
-// class: SDK_State
-public enum SDK_State
-{
-    UnLogin = 0,
-    Login = 1,
-}
-
 // class: SceneName
 public enum SceneName
 {
@@ -456,15 +441,6 @@ public enum Special
     TimeTrial = 90001,
     EndlessMode = 70001,
     KingSlayer = 80001,
-}
-
-// class: TKTimerState
-public enum TKTimerState
-{
-    Idle = 0,
-    Active = 1,
-    Pause = 2,
-    Stop = 3,
 }
 
 // class: TankCode

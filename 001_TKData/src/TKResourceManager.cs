@@ -272,7 +272,7 @@ public class TKResourceManager : Singleton<TKResourceManager>
 	{
 		LogManager.Log( "Unzip file: " + path );
 		// Code page 0 makes entry names decode with the system default code page.
-		ZipConstants.DefaultCodePage = 0;
+		ZipStrings.CodePage = 0;
 		string basePath = Path.GetFullPath( DataPath );
 		using( ZipInputStream s = new ZipInputStream( File.OpenRead( path ) ) )
 		{
