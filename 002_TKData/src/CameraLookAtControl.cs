@@ -100,7 +100,7 @@ public class CameraLookAtControl : MonoBehaviour
 
         // Zoom speed is 100 units per second for each scroll step; the result is clamped to
         // m_minZ..m_maxZ in Update.
-        if(Input.mouseScrollDelta != Vector3.zero) //滚动滚轮时镜头前进
+        if(Input.mouseScrollDelta != Vector2.zero) //滚动滚轮时镜头前进
             transform.localPosition = new Vector3(0, 0, transform.localPosition.z + 100 * Input.mouseScrollDelta.y * Time.deltaTime);
     }
 
