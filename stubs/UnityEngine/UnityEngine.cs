@@ -11,7 +11,7 @@ namespace UnityEngine
 	public class Object
 	{
 		internal bool m_destroyed;
-		private string m_name;
+		internal string m_name;
 
 		/// <summary>The object's name (a component's is its game object's).</summary>
 		public string name
@@ -88,7 +88,6 @@ namespace UnityEngine
 	/// <summary>A node of the scene: a Transform and other components.</summary>
 	public sealed class GameObject : Object
 	{
-		internal string m_name;
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		/// <summary>True for a prefab template or a copy under construction: no lifecycle, not found.</summary>
