@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
-using SPACE_GameManager;
 using UnityEngine;
-using SPACE_GameUIControl;
-using SPACE_DataManager;
-using SPACE_GameSystem;
-using SPACE_Item;
 using TKData;
 using System.Linq;
-using SPACE_NetWork;
 using TKNetwork;
 
 public class BattleAtkRPGControl : GameUIControlBase

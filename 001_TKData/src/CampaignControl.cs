@@ -219,7 +219,7 @@ public class CampaignControl : GameUIControlBase {
 		if (value.sectionmode.ContainsKey (PVESectionDifficulty.Easy)) {
 			userSectionMode = value.sectionmode [PVESectionDifficulty.Easy];
 			for (int i = 0; i < userSectionMode.rewards.Length; i++) {
-				string rewardId = userSectionMode.rewards [i];
+				int rewardId = userSectionMode.rewards [i];
 				// Reward ids missing from RewardCfg are skipped.
 				if (Singleton<GameDataCenter>.Instance.RewardCfg.ContainsKey (rewardId)) {
 					RewardCfg rewardCfg = Singleton<GameDataCenter>.Instance.RewardCfg [rewardId];

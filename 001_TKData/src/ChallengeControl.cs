@@ -5,7 +5,6 @@ using LitJson;
 using TKData;
 using TKMsg;
 using TKBaseValue;
-using DataAnalyze;
 
 public class ChallengeControl : GameUIControlBase {
     #region -----变量---

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLib.Network;
 using LitJson;
 using System;
 using TKData;

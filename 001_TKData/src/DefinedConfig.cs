@@ -75,6 +75,8 @@ public enum DriveType
 {
     Auto = 0,
     Manual = 1,
+    TCA = Auto,
+    TC = Manual,
 }
 
 // class: E_BattleResult
@@ -86,6 +88,7 @@ public enum E_BattleResult
     None = 0,
     Win = 1,
     Lose = 2,
+    Invalid = None,
 }
 
 // class: E_CaptainSentence
@@ -97,23 +100,23 @@ public enum E_CaptainSentence
     Ricochet = 3,
 }
 
-// class: E_MSG_Garage
-enum E_MSG_Garage
+// class: GarageControlEvent
+enum GarageControlEvent
 {
     /// <summary>
-    /// No access modifier, so this enum is internal to its assembly, as are E_MSG_TankMod,
-    /// E_MSG_UITop, E_MSG_UI_PVPSection, E_MSG_UI_PartsDevelop and RankType.
+    /// No access modifier, so this enum is internal to its assembly, as are TankModMsgType,
+    /// GarageMsgDefine, MessageDefine, MsgDefines and RankType.
     /// </summary>
     RefreshGuide = 0,
-    ButtonTankElementClick = 1,
+    TankElement_Click = 1,
 }
 
-// class: E_MSG_SDKMgr
-public enum E_MSG_SDKMgr
+// class: SDK_MSG_Id
+public enum SDK_MSG_Id
 {
     Login = 0,
-    OnLoginFinish = 1,
-    SwitchAccount = 2,
+    LoginFinish = 1,
+    SwitchAccout = 2,
     ShowConversation = 3,
     Report = 4,
     Pay = 5,
@@ -126,24 +129,24 @@ public enum E_MSG_SoldierAction
     Die = 1,
 }
 
-// class: E_MSG_TankMod
-enum E_MSG_TankMod
+// class: TankModMsgType
+enum TankModMsgType
 {
-    Refresh = 0,
-    ButtonPartClick = 1,
+    REFRESH = 0,
+    BUTTON_PART_CLICK = 1,
 }
 
-// class: E_MSG_UICutScene
-public enum E_MSG_UICutScene
+// class: _PosFxMessage
+public enum _PosFxMessage
 {
-    SetContent = 0,
+    set_content = 0,
 }
 
-// class: E_MSG_UITop
-enum E_MSG_UITop
+// class: GarageMsgDefine
+class GarageMsgDefine { public enum MsgID
 {
-    UpdateTitle = 0,
-}
+    UpdateSelectTitle = 0,
+}}
 
 // class: E_MSG_UI_BattleTutorial
 public enum E_MSG_UI_BattleTutorial
@@ -164,16 +167,16 @@ public enum E_MSG_UI_Login
     SetDownloadInfo = 1,
 }
 
-// class: E_MSG_UI_MessageBox
-public enum E_MSG_UI_MessageBox
+// class: MSGUI
+public enum MSGUI
 {
-    ShowMeaasge = 0,
+    MSGUI_MessageBox = 0,
 }
 
-// class: E_MSG_UI_PVPSection
-enum E_MSG_UI_PVPSection
+// class: MessageDefine
+enum MessageDefine
 {
-    UpdateWaitingNum = 0,
+    Waiting = 0,
 }
 
 // class: E_MSG_UI_PVPTeamView
@@ -182,24 +185,31 @@ public enum E_MSG_UI_PVPTeamView
     SetProcess = 0,
 }
 
-// class: E_MSG_UI_PartsDevelop
-enum E_MSG_UI_PartsDevelop
+// class: MsgDefines
+class MsgDefines { public enum PartsDevelopMsg
 {
-    SetDetail_Lottery = 0,
-    SetDetail_Compose = 1,
+    MSGREG_SETDETAIL_LOTTERY = 0,
+    MSGREG_SETDETAIL_COMPOSE = 1,
 }
+/// <summary>A control id and a message of it: the top bar's title.</summary>
+public enum GameUIControlMsg
+{
+    MSGPRI_NULL = (int)GarageMsgDefine.MsgID.UpdateSelectTitle,
+    MSGREG_SETTILTE = (int)UIControlName.UI_Top,
+}}
 
-// class: E_MSG_UI_Tutorial
-public enum E_MSG_UI_Tutorial
+// class: TutorialMsgDef
+public class TutorialMsgDef { public enum MsgID
 {
-    AttachButton = 0,
-}
+    Populate_Mask_Button = 0,
+}}
 
-// class: E_MSG_UI_Waiting
-public enum E_MSG_UI_Waiting
+// class: MainUIMsgDef
+public class MainUIMsgDef { public enum MsgID
 {
-    SetContent = 0,
-}
+    Set_Waiting_Content = 0,
+    Play_Aim_Locus = (int)UIControlName.UI_Top,
+}}
 
 // class: E_Msg_EasyUnitRPG
 public enum E_Msg_EasyUnitRPG
@@ -213,16 +223,16 @@ public enum E_Msg_EasyUnitRPG
     S2C_Revive = 6,
 }
 
-// class: E_Msg_UI_BattleAtk
-public enum E_Msg_UI_BattleAtk
+// class: BattleSceneMsg
+public enum BattleSceneMsg
 {
-    SetDirty = 0,
+    UpdateTankInfo = 0,
     BindHUD = 1,
     UnBindHUD = 2,
     PlayerUnderAttack = 3,
     PlayerDestroyEnemy = 4,
     PlayerFireHitEnemy = 5,
-    PlayerFireCriticalHit = 6,
+    PlayerFireHitCritical = 6,
     PlayerFireRicochet = 7,
     PlayerFireEnemyTrackBroken = 8,
     UpdateHp = 9,
@@ -308,6 +318,10 @@ public enum FireTypeRPG
 public enum GameMode
 {
     PVE = 0,
+    CampaignMode = PVE,
+    SingleNormalMode = PVE,
+    BattleNormal = PVE,
+    NoviceMode = PVE,
     PVP = 1,
     TimeTrial = 2,
     KingSlayer = 3,
@@ -378,6 +392,7 @@ public enum PVESectionDifficulty
 public enum PlayerCameraMode
 {
     TPS_Back = 0,
+    FollowOut = TPS_Back,
     ZoomIn = 1,
     CaptainView = 2,
 }
@@ -533,6 +548,12 @@ public enum TaskModule
     UpgradeTank = 23,
     UpgradeEquipmentCount = 24,
     UpgradeEquipment = 25,
+    Annex = None,
+    DungeonNormal = CompleteSection,
+    SpecificDungeon = CompleteSections,
+    OutTank = UpgradeTank,
+    Refit = UpgradeEquipment,
+    Pvp = 31,
 }
 
 // class: TaskStatus
@@ -546,6 +567,10 @@ public enum TaskStatus
     active = 1,
     finish = 2,
     reward = 3,
+    Ongoing = active,
+    Finished = finish,
+    StatusUnGet = finish,
+    StatusGetNoAccept = finish,
 }
 
 // class: TaskTimeCheckType

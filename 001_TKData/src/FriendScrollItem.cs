@@ -1,6 +1,5 @@
 using UnityEngine;
 using TKData;
-using Log;
 
 public class FriendScrollItem : ScrollViewItem {
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using TKBaseValue;
 using TKData;
-using TKLog;
 using TKMsg;
 
 /// <summary>
@@ -175,7 +174,7 @@ public class GarageControl : GameUIControlBase
         foreach (var item in mapTask.MapValue)
         {
             // Tasks with TaskType 2 are left out of the reward tip.
-            if (item.Value.TaskType != 2 && item.Value.Status == TaskStatus.Finished)
+            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
             {
                 if (!m_TipLists.Contains(3))
                 {
@@ -192,7 +191,7 @@ public class GarageControl : GameUIControlBase
         //判断每日任务是否有奖励可领取
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType != 2 && item.Value.Status == TaskStatus.Finished)
+            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
             {
                 // Daily rewards set id 3 only when no main task already did, so UITaskType keeps
                 // the main tab.
@@ -207,7 +206,7 @@ public class GarageControl : GameUIControlBase
         //判断战役是否有建造任务可开始
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType == 0 && item.Value.Status == TaskStatus.Ongoing)
+            if (item.Value.TaskType == 0 && item.Value.Status == (int)TaskStatus.Ongoing)
             {
                 if (!m_TipLists.Contains(4))
                 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TKData;
-using TNetSdk;
 
 /// <summary>
 /// Results screen after a solo battle. It requests the result on Init and fills in win or loss,

@@ -134,8 +134,8 @@ public class PVPMgr : Singleton<PVPMgr>
             {
                 var rtData = new TKNetObjRTData();
                 // Position and rotation arrive scaled by 100; for example 1234 becomes 12.34.
-                rtData.pos = new Vector3(tkParamList[i].pos.x / 100f, tkParamList[i].pos.y / 100f, tkParamList[i].pos.z / 100f);
-                rtData.rot = new Vector3(tkParamList[i].rot.x / 100f, tkParamList[i].rot.y / 100f, tkParamList[i].rot.z / 100f);
+                rtData.pos = new UnityEngine.Vector3(tkParamList[i].pos.x / 100f, tkParamList[i].pos.y / 100f, tkParamList[i].pos.z / 100f);
+                rtData.rot = new UnityEngine.Vector3(tkParamList[i].rot.x / 100f, tkParamList[i].rot.y / 100f, tkParamList[i].rot.z / 100f);
                 rtData.hp = tkParamList[i].curHP;
                 // Dictionary.Add throws if a PUID is already present in NetRTData.
                 GameDataCenter.Instance.NetRTData.Add(tkParamList[i].param.PUID, rtData);

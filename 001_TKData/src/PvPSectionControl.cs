@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TKMsg;
 using TKData;
+using TKNetwork;
 using Mine;
 
 public class PvPSectionControl : GameUIControlBase

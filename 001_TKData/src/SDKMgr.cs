@@ -10,6 +10,14 @@ public enum SDK_State
 
 public class SDKMgr : Singleton<SDKMgr>, IMsgHandler
 {
+	/// <summary>Messages the login screen sends: start the SDK login, switch account, show the conversation.</summary>
+	public static class Msg
+	{
+		public const int init = (int)SDK_MSG_Id.Login;
+		public const int logout = (int)SDK_MSG_Id.SwitchAccout;
+		public const int conversion = (int)SDK_MSG_Id.ShowConversation;
+	}
+
     private MsgHandler m_msgHandler = null;
 	private AndroidJavaObject m_jo = null;
 
@@ -53,7 +61,7 @@ public class SDKMgr : Singleton<SDKMgr>, IMsgHandler
 		}
 	}
 
-	public void ProcessMsg(int msgId, object[] objs = null)
+	public void ProcessMsg(int msgId, params object[] objs)
 	{
 		// Off mobile all messages are dropped, so the handlers never touch the null Java object.
 		if( !Application.isMobilePlatform )

@@ -1,7 +1,7 @@
 using UnityEngine;
 using TKData;
 using LitJson;
-using TKMsg.TKMsgHandler;
+using static TKMsg.TKMsgHandler;
 
 
 /// <summary>

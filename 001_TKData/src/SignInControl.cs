@@ -1,5 +1,5 @@
 using UnityEngine;
-using TKMsg.TKMsgHandler;
+using static TKMsg.TKMsgHandler;
 using LitJson;
 using TKData;
 /// <summary>

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using TKTools;
-using TKLibrary;
-using TKClientLogicLib;
 using TKData;
 
 /// <summary>

@@ -1,11 +1,8 @@
 using System;
 using UnityEngine;
 
-using TKClientLogicLib;
 using TKData;
 using TKMsg;
-using TKTools;
-using TKLibrary;
 
 using LitJson;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using TKTools;
 
 /// <summary>
 /// 加载等待界面

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using TKTools;
-using TKClientLogicLib;
 using TKData;
 
 public class WareHouseChipControl : WareHouseItemBaseControl
@@ -161,7 +159,7 @@ public class WareHouseControl : GameUIControlBase
 		//清空grid
 		QuickTool.RemoveChildren(m_Grid.transform); 
         //记载所有的碎片数据
-        UserChips userchips = Singleton<GameDataCenter>.Instance.UserChips;
+        TKdataUserChips userchips = Singleton<GameDataCenter>.Instance.UserChips;
 		TKBaseValue.MapArray<int,UserChip> datas = userchips.DataHandler;
 		for(int i=0;i<datas.Count;i++){
 			UserChip data = (UserChip)datas.ValueIndex(i);

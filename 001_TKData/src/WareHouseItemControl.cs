@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using TKTools;
-using TKClientLogicLib;
 
 /// <summary>
 /// 道具Cell控制器

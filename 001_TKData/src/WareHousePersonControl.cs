@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using TKTools;
-using TKClientLogicLib;
 
 /// <summary>
 ///  人物界面控制器

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using TKTools;
-using TKClientLogicLib;
 
 public class WareHouseTankControl :  WareHouseItemBaseControl
 {

@@ -1,12 +1,12 @@
 using System;
 using UnityEngine;
 
-public class QuickTool
+public static class QuickTool
 {
     /// <summary>
     /// Resets the local pose after parenting, so the child sits exactly at the parent's origin.
     /// </summary>
-    public static void AttachParent(Transform son,Transform parent)
+    public static void AttachParent(this Transform son,Transform parent)
     {
         son.parent = parent;
         son.transform.localPosition = Vector3.zero;
@@ -53,7 +53,7 @@ public class QuickTool
         return null;
     }
 
-    public static void RemoveChildren(Transform parent)
+    public static void RemoveChildren(this Transform parent)
     {
         // Uses DestroyImmediate so that childCount falls on each pass; a deferred Destroy would
         // loop forever here.

@@ -216,6 +216,8 @@ namespace Mine
             
         [global::ProtoBuf.ProtoEnum(Name=@"EC_USER_RECONNECT", Value=5)]
         EC_USER_RECONNECT = 5,
+        OK = EC_OK,
+        ALREADY_IN_ROOM = EC_USER_RECONNECT,
             
         [global::ProtoBuf.ProtoEnum(Name=@"EC_REDIS_ERROR", Value=6)]
         EC_REDIS_ERROR = 6
@@ -243,6 +245,9 @@ namespace Mine
         /// </summary>
         [global::ProtoBuf.ProtoEnum(Name=@"PVP_5", Value=4)]
         PVP_5 = 4,
+        MatchType_1v1 = PVP_1,
+        MatchType_5v5 = PVP_5,
+        BattlePVP = PVP_1,
             
         [global::ProtoBuf.ProtoEnum(Name=@"PVP_MAX", Value=5)]
         PVP_MAX = 5
@@ -360,7 +365,8 @@ namespace Mine
         NO = 0,
             
         [global::ProtoBuf.ProtoEnum(Name=@"YES", Value=1)]
-        YES = 1
+        YES = 1,
+        Yes = YES
     }
         
     /// <summary>
@@ -399,6 +405,7 @@ namespace Mine
             
         [global::ProtoBuf.ProtoEnum(Name=@"S_2_C_MATEWAITINGEND_BG", Value=8200)]
         S_2_C_MATEWAITINGEND_BG = 8200,
+        S_2_C_MATCHED_NTF = S_2_C_MATEWAITINGEND_BG,
             
         [global::ProtoBuf.ProtoEnum(Name=@"C_2_S_ENTERDUNGEON_REQ", Value=8214)]
         C_2_S_ENTERDUNGEON_REQ = 8214,
@@ -408,6 +415,7 @@ namespace Mine
             
         [global::ProtoBuf.ProtoEnum(Name=@"S_2_C_REAUTHEN_NTF", Value=8217)]
         S_2_C_REAUTHEN_NTF = 8217,
+        S_2_C_REAUTHEN_REQ = S_2_C_REAUTHEN_NTF,
             
         /// <summary>
         /// The numbers step as hex digits. After 8217 (0x2019) the next is 8224 (0x2020), so adding

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using LitJson;
-using TKRpc;
 using TKMsg;
 using UnityEngine;
 using NetGame;
-using SCCode;
 
 namespace TKNetwork 
 {
