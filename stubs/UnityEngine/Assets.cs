@@ -176,7 +176,7 @@ namespace UnityEngine
 				result = System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 				return true;
 			}
-			catch (FormatException) { return false; }
+			catch (Exception e) when (e is FormatException || e is OverflowException) { return false; }
 		}
 	}
 

@@ -201,14 +201,13 @@ namespace UnityEngine
 			else Sleep(b);
 		}
 
-		/// <summary>Calls the action for every behaviour below go, skipping inactive objects if asked.</summary>
+		/// <summary>Calls the action for every behaviour of go and below it, skipping inactive children if asked.</summary>
 		private static void ForTree(GameObject go, Action<MonoBehaviour> action, bool activeOnly)
 		{
-			if (activeOnly && !go.m_activeSelf) return;
 			foreach (Component c in go.m_components.ToArray())
 				if (c is MonoBehaviour b && !b.m_destroyed) action(b);
 			foreach (Transform child in go.transform.m_children.ToArray())
-				ForTree(child.m_gameObject, action, activeOnly);
+				if (!activeOnly || child.m_gameObject.m_activeSelf) ForTree(child.m_gameObject, action, activeOnly);
 		}
 
 		/// <summary>A template tree (parsed or copied) joins the scene and wakes.</summary>
@@ -298,7 +297,7 @@ namespace UnityEngine
 			s_pendingOperation = null;
 			if (name == null) return;
 			foreach (GameObject go in s_objects.ToArray())
-				if (go.transform.m_parent == null) DestroyNow(go, true);
+				if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyNow(go, true);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			foreach (GameObject root in PlainFormat.Parse(System.IO.Path.Combine(StandInDriver.ProjectFolder, "Scenes", name + ".scene")))
 				MakeLive(root);
@@ -430,6 +429,7 @@ namespace UnityEngine
 			return go;
 		}
 
+		private static readonly HashSet<string> s_gameAssemblies = new HashSet<string> { "TKGame", "Plugins" };
 		private static readonly HashSet<Type> s_coreTypes = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
 		/// <summary>Copies every instance field of source into target, but the engine's own bookkeeping.</summary>
@@ -440,7 +440,10 @@ namespace UnityEngine
 					if (TryCopy(f.GetValue(source), f.FieldType, map, out object value)) f.SetValue(target, value);
 		}
 
-		/// <summary>The copy of a field value as Unity's serializer makes it; false keeps the target's own value.</summary>
+		/// <summary>
+		/// The copy of a field value as Unity's serializer makes it: objects inside the tree remapped, lists,
+		/// arrays and the game's plain objects copied deeply. False keeps the target's own (constructed) value.
+		/// </summary>
 		private static bool TryCopy(object value, Type fieldType, Dictionary<object, object> map, out object copy)
 		{
 			copy = value;
@@ -451,7 +454,7 @@ namespace UnityEngine
 				return true;
 			}
 			Type type = value.GetType();
-			if (type.IsValueType && type.Assembly == typeof(Engine).Assembly) return true;
+			if (type.Assembly == typeof(Engine).Assembly) return true;
 			if (map.TryGetValue(value, out copy)) return true;
 			if (value is Array array)
 			{
@@ -471,7 +474,7 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if (type.Namespace != null && type.Namespace.StartsWith("System")) return false;
+			if ((type.Namespace ?? "").StartsWith("System") || !(type.IsSerializable || s_gameAssemblies.Contains(type.Assembly.GetName().Name))) return false;
 			copy = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
 				? RuntimeHelpers.GetUninitializedObject(type)
 				: Activator.CreateInstance(type, true);

@@ -54,6 +54,13 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original, position, rotation);
 		}
 
+		/// <summary>Keeps the object's root alive through level loads.</summary>
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject ?? (target as Component)?.m_gameObject;
+			if (go != null) go.transform.root.m_gameObject.m_dontDestroyOnLoad = true;
+		}
+
 		/// <summary>The first component of type T on an active object of the scene.</summary>
 		public static T FindObjectOfType<T>() where T : Object
 		{
@@ -90,6 +97,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
+		internal bool m_dontDestroyOnLoad;
 		/// <summary>True for a prefab template or a copy under construction: no lifecycle, not found.</summary>
 		internal bool m_template;
 
