@@ -40,7 +40,10 @@ namespace UnityEngine
 					int eq = token.IndexOf('=');
 					if (token == "!inactive") go.m_activeSelf = false;
 					else if (eq > 0) settings.Add((go, stack[0], token.Substring(0, eq), token.Substring(eq + 1)));
-					else if (FindType(token) is Type type) go.AddComponent(type);
+					else if (FindType(token) is Type type)
+					{
+						if (!go.m_components.Exists(c => c.GetType() == type)) go.AddComponent(type);
+					}
 					else Debug.LogWarning("The component " + token + " of " + go.name + " in " + path + " was not found.");
 				}
 			}

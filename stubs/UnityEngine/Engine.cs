@@ -141,6 +141,10 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+			}
 			return true;
 		}
 
@@ -238,15 +242,16 @@ namespace UnityEngine
 		/// <summary>Destroys at once: OnDisable, then OnDestroy for what woke, then the object is null.</summary>
 		internal static void DestroyNow(Object obj, bool callbacks)
 		{
-			if (obj == null) return;
+			if (obj == null || obj.m_destroying) return;
+			obj.m_destroying = true;
 			if (obj is GameObject go)
 			{
+				ForEachObject(go, o => o.m_destroying = true);
 				if (callbacks && !go.m_template)
 				{
 					if (go.activeInHierarchy) ForTree(go, Sleep, true);
 					ForTree(go, b => { if (b.m_awoken) Call(b, "OnDestroy"); }, false);
 				}
-				if (go.m_destroyed) return;
 				go.transform.SetParent(null);
 				MarkDestroyed(go);
 			}
@@ -303,13 +308,13 @@ namespace UnityEngine
 				MakeLive(root);
 			int index = Array.IndexOf(Application.LevelNames(), name);
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (!b.m_destroyed) Call(b, "OnLevelWasLoaded", index);
+				if (b.m_live && !b.m_destroyed) Call(b, "OnLevelWasLoaded", index);
 			if (op != null) op.m_done = true;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (!owner.m_gameObject.activeInHierarchy)
+			if (!owner.m_gameObject.activeInHierarchy || owner.m_gameObject.m_template)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;

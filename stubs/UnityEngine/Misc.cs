@@ -128,7 +128,7 @@ namespace UnityEngine
 		public int tapCount { get; set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Ended = 3 }
 
 	public enum KeyCode { Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 

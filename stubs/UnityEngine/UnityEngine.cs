@@ -10,7 +10,7 @@ namespace UnityEngine
 	/// <summary>Base of everything the engine owns; compares equal to null once destroyed.</summary>
 	public class Object
 	{
-		internal bool m_destroyed;
+		internal bool m_destroyed, m_destroying;
 		internal string m_name;
 
 		/// <summary>The object's name (a component's is its game object's).</summary>
