@@ -362,7 +362,8 @@ namespace UnityEngine
 					r.Stack.Push(nested);
 					continue;
 				}
-				r.Wait = e.Current is WaitForSeconds w ? Time.time + w.m_seconds : e.Current;
+				r.Wait = e.Current;
+				r.Until = e.Current is WaitForSeconds w ? Time.time + w.m_seconds : 0f;
 				return true;
 			}
 			r.Handle.m_done = true;
@@ -375,12 +376,13 @@ namespace UnityEngine
 			internal Coroutine Handle;
 			internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 			internal object Wait;
+			internal float Until;
 
 			internal bool Ready()
 			{
 				switch (Wait)
 				{
-					case float until: return Time.time >= until;
+					case WaitForSeconds _: return Time.time >= Until;
 					case Coroutine c: return c.m_done;
 					case AsyncOperation op: return op.isDone;
 					case WWW www: return www.isDone;
