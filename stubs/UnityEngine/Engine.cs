@@ -481,7 +481,7 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if ((type.Namespace ?? "").StartsWith("System") || !(type.IsSerializable || s_gameAssemblies.Contains(type.Assembly.GetName().Name))) return false;
+			if ((type.Namespace ?? "").StartsWith("System") || !(type.IsDefined(typeof(SerializableAttribute), false) || s_gameAssemblies.Contains(type.Assembly.GetName().Name))) return false;
 			copy = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
 				? RuntimeHelpers.GetUninitializedObject(type)
 				: Activator.CreateInstance(type, true);
