@@ -141,6 +141,10 @@ namespace UnityEngine
 			{
 				Debug.LogException(e.InnerException);
 			}
+			catch (ArgumentException e)
+			{
+				Debug.LogException(e);
+			}
 			return true;
 		}
 
@@ -201,14 +205,13 @@ namespace UnityEngine
 			else Sleep(b);
 		}
 
-		/// <summary>Calls the action for every behaviour below go, skipping inactive objects if asked.</summary>
+		/// <summary>Calls the action for every behaviour of go and below it, skipping inactive children if asked.</summary>
 		private static void ForTree(GameObject go, Action<MonoBehaviour> action, bool activeOnly)
 		{
-			if (activeOnly && !go.m_activeSelf) return;
 			foreach (Component c in go.m_components.ToArray())
 				if (c is MonoBehaviour b && !b.m_destroyed) action(b);
 			foreach (Transform child in go.transform.m_children.ToArray())
-				ForTree(child.m_gameObject, action, activeOnly);
+				if (!activeOnly || child.m_gameObject.m_activeSelf) ForTree(child.m_gameObject, action, activeOnly);
 		}
 
 		/// <summary>A template tree (parsed or copied) joins the scene and wakes.</summary>
@@ -239,15 +242,16 @@ namespace UnityEngine
 		/// <summary>Destroys at once: OnDisable, then OnDestroy for what woke, then the object is null.</summary>
 		internal static void DestroyNow(Object obj, bool callbacks)
 		{
-			if (obj == null) return;
+			if (obj == null || obj.m_destroying) return;
+			obj.m_destroying = true;
 			if (obj is GameObject go)
 			{
+				ForEachObject(go, o => o.m_destroying = true);
 				if (callbacks && !go.m_template)
 				{
 					if (go.activeInHierarchy) ForTree(go, Sleep, true);
 					ForTree(go, b => { if (b.m_awoken) Call(b, "OnDestroy"); }, false);
 				}
-				if (go.m_destroyed) return;
 				go.transform.SetParent(null);
 				MarkDestroyed(go);
 			}
@@ -298,19 +302,19 @@ namespace UnityEngine
 			s_pendingOperation = null;
 			if (name == null) return;
 			foreach (GameObject go in s_objects.ToArray())
-				if (go.transform.m_parent == null) DestroyNow(go, true);
+				if (go.transform.m_parent == null && !go.m_dontDestroyOnLoad) DestroyNow(go, true);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			foreach (GameObject root in PlainFormat.Parse(System.IO.Path.Combine(StandInDriver.ProjectFolder, "Scenes", name + ".scene")))
 				MakeLive(root);
 			int index = Array.IndexOf(Application.LevelNames(), name);
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (!b.m_destroyed) Call(b, "OnLevelWasLoaded", index);
+				if (b.m_live && !b.m_destroyed) Call(b, "OnLevelWasLoaded", index);
 			if (op != null) op.m_done = true;
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			if (!owner.m_gameObject.activeInHierarchy)
+			if (!owner.m_gameObject.activeInHierarchy || owner.m_gameObject.m_template)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -358,7 +362,8 @@ namespace UnityEngine
 					r.Stack.Push(nested);
 					continue;
 				}
-				r.Wait = e.Current is WaitForSeconds w ? Time.time + w.m_seconds : e.Current;
+				r.Wait = e.Current;
+				r.Until = e.Current is WaitForSeconds w ? Time.time + w.m_seconds : 0f;
 				return true;
 			}
 			r.Handle.m_done = true;
@@ -371,12 +376,13 @@ namespace UnityEngine
 			internal Coroutine Handle;
 			internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 			internal object Wait;
+			internal float Until;
 
 			internal bool Ready()
 			{
 				switch (Wait)
 				{
-					case float until: return Time.time >= until;
+					case WaitForSeconds _: return Time.time >= Until;
 					case Coroutine c: return c.m_done;
 					case AsyncOperation op: return op.isDone;
 					case WWW www: return www.isDone;
@@ -430,6 +436,7 @@ namespace UnityEngine
 			return go;
 		}
 
+		private static readonly HashSet<string> s_gameAssemblies = new HashSet<string> { "TKGame", "Plugins" };
 		private static readonly HashSet<Type> s_coreTypes = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
 
 		/// <summary>Copies every instance field of source into target, but the engine's own bookkeeping.</summary>
@@ -440,7 +447,10 @@ namespace UnityEngine
 					if (TryCopy(f.GetValue(source), f.FieldType, map, out object value)) f.SetValue(target, value);
 		}
 
-		/// <summary>The copy of a field value as Unity's serializer makes it; false keeps the target's own value.</summary>
+		/// <summary>
+		/// The copy of a field value as Unity's serializer makes it: objects inside the tree remapped, lists,
+		/// arrays and the game's plain objects copied deeply. False keeps the target's own (constructed) value.
+		/// </summary>
 		private static bool TryCopy(object value, Type fieldType, Dictionary<object, object> map, out object copy)
 		{
 			copy = value;
@@ -451,7 +461,7 @@ namespace UnityEngine
 				return true;
 			}
 			Type type = value.GetType();
-			if (type.IsValueType && type.Assembly == typeof(Engine).Assembly) return true;
+			if (type.Assembly == typeof(Engine).Assembly) return true;
 			if (map.TryGetValue(value, out copy)) return true;
 			if (value is Array array)
 			{
@@ -471,7 +481,7 @@ namespace UnityEngine
 				copy = list;
 				return true;
 			}
-			if (type.Namespace != null && type.Namespace.StartsWith("System")) return false;
+			if ((type.Namespace ?? "").StartsWith("System") || !(type.IsDefined(typeof(SerializableAttribute), false) || s_gameAssemblies.Contains(type.Assembly.GetName().Name))) return false;
 			copy = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
 				? RuntimeHelpers.GetUninitializedObject(type)
 				: Activator.CreateInstance(type, true);
