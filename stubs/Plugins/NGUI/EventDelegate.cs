@@ -1,0 +1,54 @@
+// Stands in for NGUI's EventDelegate: a call kept by a button, either a callback or a method of a target component.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// A call that a UIButton makes on click: a callback, or a public method of a target component by name.
+/// </summary>
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    private Callback m_Callback;
+    private MonoBehaviour m_Target;
+    private string m_MethodName;
+
+    public EventDelegate(Callback call)
+    {
+        m_Callback = call;
+    }
+
+    internal EventDelegate(MonoBehaviour target, string methodName)
+    {
+        m_Target = target;
+        m_MethodName = methodName;
+    }
+
+    /// <summary>
+    /// Runs the call. A method with one parameter gets the clicked object (UIButton.current) or its component of
+    /// the parameter's type.
+    /// </summary>
+    internal void Execute()
+    {
+        if (m_Callback != null)
+        {
+            m_Callback();
+            return;
+        }
+        MethodInfo method = m_Target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).First(m => m.Name == m_MethodName);
+        ParameterInfo[] parameters = method.GetParameters();
+        method.Invoke(m_Target, parameters.Length == 0 ? null : new object[] { ClickedAs(parameters[0].ParameterType) });
+    }
+
+    private static object ClickedAs(Type type)
+    {
+        GameObject go = UIButton.current.gameObject;
+        if (type == typeof(GameObject))
+        {
+            return go;
+        }
+        return go.transform.GetComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
+    }
+}

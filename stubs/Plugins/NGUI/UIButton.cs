@@ -1,0 +1,173 @@
+// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIEventListener and UICamera. A click is the
+// message "OnClick" sent to the clicked object, as NGUI's UICamera sends it.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Keeps the visual state of a button.
+/// </summary>
+public class UIButtonColor : MonoBehaviour
+{
+    public enum State
+    {
+        Normal,
+        Hover,
+        Pressed,
+        Disabled,
+    }
+
+    protected State m_State = State.Normal;
+
+    public virtual void SetState(State state, bool instant)
+    {
+        m_State = state;
+    }
+}
+
+/// <summary>
+/// A button: on click, when enabled, it runs its onClick delegates.
+/// </summary>
+public class UIButton : UIButtonColor
+{
+    /// <summary>
+    /// The button whose OnClick is running, else null.
+    /// </summary>
+    internal static UIButton current;
+
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    private string m_NormalSprite;
+
+    /// <summary>
+    /// A disabled button ignores clicks and shows its Disabled state.
+    /// </summary>
+    public bool isEnabled
+    {
+        get { return enabled; }
+        set
+        {
+            enabled = value;
+            SetState(value ? State.Normal : State.Disabled, false);
+        }
+    }
+
+    /// <summary>
+    /// The sprite shown in the Normal state; setting it in that state changes the sprite on this object.
+    /// </summary>
+    public string normalSprite
+    {
+        get { return m_NormalSprite; }
+        set
+        {
+            m_NormalSprite = value;
+            UISprite sprite = GetComponent<UISprite>();
+            if (m_State == State.Normal && sprite != null)
+            {
+                sprite.spriteName = value;
+            }
+        }
+    }
+
+    protected virtual void OnClick()
+    {
+        if (current == null && isEnabled)
+        {
+            current = this;
+            try
+            {
+                foreach (EventDelegate call in onClick.ToArray())
+                {
+                    call.Execute();
+                }
+            }
+            finally
+            {
+                current = null;
+            }
+        }
+    }
+
+    /// <summary>
+    /// From the prefab loader: `onClick=Method` calls the public Method of the nearest component at or above
+    /// this object that has one.
+    /// </summary>
+    private void OnPrefabSetting(string name, string value)
+    {
+        if (name != "onClick")
+        {
+            return;
+        }
+        for (Transform t = transform; t != null; t = t.parent)
+        {
+            foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
+            {
+                if (target.GetType().GetMethod(value, BindingFlags.Public | BindingFlags.Instance) != null)
+                {
+                    onClick.Add(new EventDelegate(target, value));
+                    return;
+                }
+            }
+        }
+        Debug.LogError(this.name + ": no component above has a public " + value);
+    }
+}
+
+/// <summary>
+/// Passes this object's clicks to a delegate.
+/// </summary>
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+
+    public VoidDelegate onClick;
+
+    /// <summary>
+    /// The listener of go, added if it has none.
+    /// </summary>
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<UIEventListener>();
+        }
+        return listener;
+    }
+
+    protected void OnClick()
+    {
+        if (onClick != null)
+        {
+            onClick(gameObject);
+        }
+    }
+}
+
+/// <summary>
+/// NGUI's event source. Nothing points at the screen here: the last touch position and the hovered object stay
+/// as set.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+    public static Vector3 lastWorldPosition;
+    public static GameObject hoveredObject;
+
+    /// <summary>
+    /// Sends funcName (with obj when given) to go's components, if go is active.
+    /// </summary>
+    public static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (go != null && go.activeInHierarchy)
+        {
+            if (obj == null)
+            {
+                go.SendMessage(funcName);
+            }
+            else
+            {
+                go.transform.SendMessage(funcName, obj);
+            }
+        }
+    }
+}
