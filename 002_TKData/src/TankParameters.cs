@@ -53,7 +53,7 @@ public class TankParameters
         maxaim = data.maxaim / 1000.0f;     // 瞄准最大半径 m 
         minaim = data.minaim / 1000.0f;     // 瞄准最小半径 m
         ricochet = data.ricochet / 1000.0f; // 跳弹角度 °
-        // penetration is never filled here and keeps its previous value or 0.
+        penetration = data.penetration;     // 炮弹穿甲值
         resist = data.resist;               // 抗直接命中伤害值
         viewrange = data.viewrange;         // 视野范围
         // Thousandths: 1500 gives a 1.5x critical multiplier.

@@ -1,0 +1,165 @@
+using TKData;
+using UnityEngine;
+using Xunit;
+
+namespace TKGame.Tests
+{
+    /// <summary>
+    /// The battle unit's rules on a battlefield built in code: tanks from Arsenal on the engine
+    /// stand-in, shells from BattleCannonballMgr.
+    /// </summary>
+    public class BattleTests
+    {
+        static void StartBattle()
+        {
+            TestGame.Start();
+            Singleton<EntityManagerRPG>.Instance.Clear();
+            Singleton<BattleCannonballMgr>.Instance.LeaveBattle();
+            Singleton<BattleCannonballMgr>.Instance.EnterBattle();
+        }
+
+        /// <summary>
+        /// A T-26 with the server's stats: 100 damage and penetration, 30° ricochet angle, 1.5x
+        /// critical, 2.5 s reload.
+        /// </summary>
+        static EasyUnitRPG Tank(UnitType type, Vector3 position, int armor)
+        {
+            GameObject go = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26);
+            go.transform.position = position;
+            EasyUnitRPG unit = go.GetComponent<EasyUnitRPG>();
+            unit.m_unitType = type;
+            unit.m_targetUnitType = type == UnitType.Player ? UnitType.Enemy : UnitType.Player;
+            unit.ParseTankData(new SCBattleTank
+            {
+                hp = 1000, damage = 100, penetration = 100, armor = armor, ricochet = 30000, critical = 1500,
+                reloadcd = 250, viewrange = 100, turrettraversespeed = 90, traversespeed = 30, speed = 5,
+            });
+            unit.Init();
+            return unit;
+        }
+
+        /// <summary>Turns the shooter to the target, fires and lets the shell fly.</summary>
+        static void Shoot(EasyUnitRPG shooter, EasyUnitRPG target)
+        {
+            shooter.transform.rotation = Quaternion.LookRotation(target.transform.position - shooter.transform.position);
+            shooter.Fire(FireTypeRPG.Normal);
+            StandInDriver.Frames(3);
+        }
+
+        [Fact]
+        public void ShellsHitByPenetrationAgainstArmorRicochetAndCriticalFromBehind()
+        {
+            StartBattle();
+            EasyUnitRPG target = Tank(UnitType.Enemy, new Vector3(0, 0, 0), 50);
+            EasyUnitRPG shooter = Tank(UnitType.Player, new Vector3(0, 0, 20), 50);
+            shooter.m_tankParameters.reloadcd = 0;
+
+            // Head-on, penetration 100 beats armor 50: the full 100.
+            Shoot(shooter, target);
+            Assert.Equal(900, target.CurrentHP);
+
+            // Armor 200 head-on: penetration gets through half, so half the damage.
+            target.m_tankParameters.armor = 200;
+            Shoot(shooter, target);
+            Assert.Equal(850, target.CurrentHP);
+
+            // 40° off the front, past the 30° ricochet angle: the shell glances off.
+            shooter.transform.position = new Vector3(20 * Mathf.Sin(40 * Mathf.Deg2Rad), 0, 20 * Mathf.Cos(40 * Mathf.Deg2Rad));
+            Shoot(shooter, target);
+            Assert.Equal(850, target.CurrentHP);
+
+            // From behind against armor 50 the hit is critical: 100 x 1.5.
+            target.m_tankParameters.armor = 50;
+            shooter.transform.position = new Vector3(0, 0, -20);
+            Shoot(shooter, target);
+            Assert.Equal(700, target.CurrentHP);
+            Assert.Equal(0.7f, target.GetNormalizedHP(), 3);
+
+            // An AP shell ignores the ricochet angle and uses up one AP round.
+            shooter.AmmoAPNumRemain = 1;
+            shooter.transform.position = new Vector3(20 * Mathf.Sin(40 * Mathf.Deg2Rad), 0, 20 * Mathf.Cos(40 * Mathf.Deg2Rad));
+            shooter.transform.rotation = Quaternion.LookRotation(target.transform.position - shooter.transform.position);
+            shooter.Fire(FireTypeRPG.AP);
+            StandInDriver.Frames(3);
+            Assert.Equal(600, target.CurrentHP);
+            Assert.Equal(0, shooter.AmmoAPNumRemain);
+            Assert.False(shooter.HasSkillPoint(BattleSpecialSkill.FireAP));
+        }
+
+        [Fact]
+        public void FireIsRefusedUntilReloadedAndZeroHPDestroysTheTank()
+        {
+            StartBattle();
+            EasyUnitRPG target = Tank(UnitType.Enemy, new Vector3(0, 0, 0), 50);
+            EasyUnitRPG shooter = Tank(UnitType.Player, new Vector3(0, 0, 20), 50);
+            target.CurrentHP = 150;
+
+            Shoot(shooter, target);
+            Assert.Equal(50, target.CurrentHP);
+            Assert.True(shooter.GetNormalizedFireTime() < 0.99f);
+
+            // Not loaded yet: no shell leaves the gun.
+            Shoot(shooter, target);
+            Assert.Equal(50, target.CurrentHP);
+
+            Assert.True(StandInDriver.RunUntil(() => shooter.GetNormalizedFireTime() >= 1f, 100));
+            Shoot(shooter, target);
+            Assert.Equal(0, target.CurrentHP);
+            Assert.Equal(UnitRPGAIState.Slience, target.AIState);
+            Assert.False(target.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AIPicksTheFirstTargetInSightAndFiresAtIt()
+        {
+            StartBattle();
+            EasyUnitRPG ai = Tank(UnitType.Enemy, new Vector3(0, 0, 0), 50);
+            EasyUnitRPG far = Tank(UnitType.Player, new Vector3(0, 0, 150), 50);
+            EasyUnitRPG near = Tank(UnitType.Player, new Vector3(30, 0, 0), 50);
+            Singleton<EntityManagerRPG>.Instance.AddEntity(far);
+            Singleton<EntityManagerRPG>.Instance.AddEntity(near);
+            GameObject wall = new GameObject("Wall");
+            wall.AddComponent<SphereCollider>().radius = 2f;
+            wall.layer = GameContants.LayerMask_StaticObj;
+            wall.transform.position = new Vector3(15, 0, 0);
+            ai.enabled = true;
+            ai.EnableAI = true;
+
+            // One tank is beyond view range, the other behind the wall.
+            StandInDriver.Frames(10);
+            Assert.Null(ai.m_targetUnit);
+            Assert.Equal(UnitRPGAIState.FindTarget, ai.AIState);
+
+            Object.Destroy(wall);
+            Assert.True(StandInDriver.RunUntil(() => ai.m_targetUnit != null, 30));
+            Assert.Same(near, ai.m_targetUnit);
+            Assert.Equal(UnitRPGAIState.Fire, ai.AIState);
+
+            // The turret turns onto it and the AI fires.
+            Assert.True(StandInDriver.RunUntil(() => near.CurrentHP < 1000, 200));
+        }
+
+        [Fact]
+        public void ModifyTankPutsOnTheTurretAndCannonModels()
+        {
+            StartBattle();
+            GameObject go = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26);
+            EasyUnitRPG tank = go.GetComponent<EasyUnitRPG>();
+
+            // The server's turretid and cannonid pick the parts at Init.
+            tank.ParseTankData(new SCBattleTank { hp = 100, turretid = 3, cannonid = 7 });
+            tank.Init();
+            StandInDriver.Frame();
+            Assert.Null(tank.m_turret.transform.Find("TurretModel"));
+            Assert.NotNull(tank.m_turret.transform.Find("Turret_3(Clone)"));
+            Assert.Null(tank.m_cannon.transform.Find("CannonModel"));
+            Assert.NotNull(tank.m_cannon.transform.Find("Cannon_7(Clone)"));
+
+            // null keeps a part, and so does a part with no model.
+            tank.ModifyTank(null, "99");
+            StandInDriver.Frame();
+            Assert.NotNull(tank.m_turret.transform.Find("Turret_3(Clone)"));
+            Assert.NotNull(tank.m_cannon.transform.Find("Cannon_7(Clone)"));
+        }
+    }
+}
