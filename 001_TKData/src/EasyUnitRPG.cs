@@ -119,8 +119,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_Fire, MsgS2CFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_UnderFire, MsgS2CUnderFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_Revive, MsgS2CRevive);
-        m_msgHandler.RegisterAction(8452, MsgSyncUserInfo);
-        m_msgHandler.RegisterAction(8227, MsgDepositRobot);
+        m_msgHandler.RegisterAction((int)Mine.ProtocolId.S_2_C_SYNCUSERINFO_BG, MsgSyncUserInfo);
+        m_msgHandler.RegisterAction((int)Mine.ProtocolId.S_2_C_DEPOSITROBOT_NTF, MsgDepositRobot);
 
         // Shells hit the body collider or a subpart; both hand the hit to this handler.
         QuickTool.SetMsgHandlerBhv(gameObject, m_msgHandler);
@@ -148,8 +148,6 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     public void Init()
     {
         m_maxHP = m_tankParameters.hp;
-        CurrentHP = m_maxHP;
-
         if (m_turretBhv == null)
         {
             m_turretBhv = gameObject.AddComponent<TurretSystemBhv>();

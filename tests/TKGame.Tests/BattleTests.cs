@@ -110,6 +110,26 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void ServerDamageEndlessHPAndAirAttackGoThroughProcessMsg()
+        {
+            StartBattle();
+            EasyUnitRPG tank = Tank(UnitType.Enemy, Vector3.zero, 50);
+
+            // PVP under-fire carries the server's damage.
+            tank.ProcessMsg(5, new object[] { 120 });
+            Assert.Equal(880, tank.CurrentHP);
+
+            // Endless mode raises max HP by a percent.
+            tank.ProcessMsg(EntityMessageType.Hp, 10);
+            Assert.Equal(1100, tank.m_maxHP);
+
+            // An air strike destroys the tank.
+            tank.ProcessMsg(3, null);
+            Assert.Equal(0, tank.CurrentHP);
+            Assert.Equal(UnitRPGAIState.Slience, tank.AIState);
+        }
+
+        [Fact]
         public void AIPicksTheFirstTargetInSightAndFiresAtIt()
         {
             StartBattle();
