@@ -721,7 +721,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
         else
         {
-            AIState = m_marchPoint != null ? UnitRPGAIState.March : UnitRPGAIState.FindTarget;
+            AIState = m_bodyState == UnitRPGBodyState.AutoMove || m_bodyState == UnitRPGBodyState.SmartMove
+                ? UnitRPGAIState.March : UnitRPGAIState.FindTarget;
             m_turretBhv.SetTarget(null);
         }
         UpdateStrategy();
