@@ -115,6 +115,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         m_msgHandler = new MsgHandler();
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.UnderFire, MsgUnderFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.PlayerShootMissingDialog, MsgShootMissing);
+        m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.AbilityIncrease, MsgMedicalKit);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.UnderAirAttack, MsgUnderAirAttack);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_Fire, MsgS2CFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_UnderFire, MsgS2CUnderFire);
@@ -277,6 +278,27 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     void MsgShootMissing(object[] objs)
     {
         OnShootMissing();
+    }
+
+    /// <summary>
+    /// A medical kit, if one is left: a third of max HP back, fire out, tracks mended.
+    /// </summary>
+    void MsgMedicalKit(object[] objs)
+    {
+        if (MedicalKitNumRemain <= 0 || AIState == UnitRPGAIState.Slience)
+        {
+            return;
+        }
+        MedicalKitNumRemain--;
+        if (m_underControl)
+        {
+            Singleton<BattleInfoManager>.Instance.AddRecord(FightRecordType.MedicalKitCost, 1);
+        }
+        m_burningEndTime = Mathf.Min(m_burningEndTime, Time.time);
+        m_trackBrokenEndTime = Mathf.Min(m_trackBrokenEndTime, Time.time);
+        int oldHP = CurrentHP;
+        CurrentHP = Mathf.Min(m_maxHP, CurrentHP + m_maxHP / 3);
+        OnHPChanged(oldHP);
     }
 
     /// <summary>
@@ -476,15 +498,15 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
         if (m_burningEndTime > 0)
         {
-            if (Time.time - m_lastBurnTime >= 1f)
-            {
-                m_lastBurnTime += 1f;
-                TakeDamage(Mathf.Max(1, m_maxHP / 50), m_burningAttacker);
-            }
             if (Time.time >= m_burningEndTime)
             {
                 m_burningEndTime = 0;
                 OnHUDState(UnitHUDState.Burning, false);
+            }
+            else if (Time.time - m_lastBurnTime >= 1f)
+            {
+                m_lastBurnTime += 1f;
+                TakeDamage(Mathf.Max(1, m_maxHP / 50), m_burningAttacker);
             }
         }
     }

@@ -196,6 +196,9 @@ public class PlayerControlManagerRPG : Singleton<PlayerControlManagerRPG>, IPlay
             case BattleSpecialSkill.FireExplosion:
                 m_player.Fire(FireTypeRPG.Explosion);
                 break;
+            case BattleSpecialSkill.MedicalKit:
+                m_player.ProcessMsg((int)E_Msg_EasyUnitRPG.AbilityIncrease);
+                break;
             default:
                 LogManager.LogWarning("BattleSpecialSkill type not found!");
                 break;

@@ -39,10 +39,10 @@ namespace TKGame.Tests
         }
 
         /// <summary>Turns the shooter to the target, fires and lets the shell fly.</summary>
-        static void Shoot(EasyUnitRPG shooter, EasyUnitRPG target)
+        static void Shoot(EasyUnitRPG shooter, EasyUnitRPG target, FireTypeRPG type = FireTypeRPG.Normal)
         {
             shooter.transform.rotation = Quaternion.LookRotation(target.transform.position - shooter.transform.position);
-            shooter.Fire(FireTypeRPG.Normal);
+            shooter.Fire(type);
             StandInDriver.Frames(3);
         }
 
@@ -78,12 +78,19 @@ namespace TKGame.Tests
             // An AP shell ignores the ricochet angle and uses up one AP round.
             shooter.AmmoAPNumRemain = 1;
             shooter.transform.position = new Vector3(20 * Mathf.Sin(40 * Mathf.Deg2Rad), 0, 20 * Mathf.Cos(40 * Mathf.Deg2Rad));
-            shooter.transform.rotation = Quaternion.LookRotation(target.transform.position - shooter.transform.position);
-            shooter.Fire(FireTypeRPG.AP);
-            StandInDriver.Frames(3);
+            Shoot(shooter, target, FireTypeRPG.AP);
             Assert.Equal(600, target.CurrentHP);
             Assert.Equal(0, shooter.AmmoAPNumRemain);
             Assert.False(shooter.HasSkillPoint(BattleSpecialSkill.FireAP));
+
+            // A burning shell hits, then burns 2% of max HP a second until 5 s are up.
+            target.enabled = true;
+            shooter.AmmoBurningNumRemain = 1;
+            shooter.transform.position = new Vector3(0, 0, 20);
+            Shoot(shooter, target, FireTypeRPG.Burning);
+            Assert.Equal(500, target.CurrentHP);
+            StandInDriver.Frames(180);
+            Assert.Equal(420, target.CurrentHP);
         }
 
         [Fact]
@@ -110,14 +117,21 @@ namespace TKGame.Tests
         }
 
         [Fact]
-        public void ServerDamageEndlessHPAndAirAttackGoThroughProcessMsg()
+        public void ServerDamageMedicalKitEndlessHPAndAirAttackGoThroughProcessMsg()
         {
             StartBattle();
             EasyUnitRPG tank = Tank(UnitType.Enemy, Vector3.zero, 50);
 
             // PVP under-fire carries the server's damage.
-            tank.ProcessMsg(5, new object[] { 120 });
-            Assert.Equal(880, tank.CurrentHP);
+            tank.ProcessMsg(5, new object[] { 600 });
+            Assert.Equal(400, tank.CurrentHP);
+
+            // A medical kit gives a third of max HP back, and only while one is left.
+            tank.MedicalKitNumRemain = 1;
+            tank.ProcessMsg(2, null);
+            tank.ProcessMsg(2, null);
+            Assert.Equal(733, tank.CurrentHP);
+            Assert.Equal(0, tank.MedicalKitNumRemain);
 
             // Endless mode raises max HP by a percent.
             tank.ProcessMsg(EntityMessageType.Hp, 10);
