@@ -386,21 +386,19 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     }
 
     /// <summary>
-    /// 命中结算. Past the ricochet angle a shell glances off, unless AP or explosive. Otherwise it
-    /// does the shooter's damage times its penetration over the armor along its path (armor / cos
-    /// angle, halved by an AP hit), at most all of it; an explosive shell ignores armor. Resist is
-    /// taken off, a hit from behind is critical (times critical), and at least 1 is lost. AP
-    /// halves the armor for a while, burning hurts for a while, a track hit stops the tank.
+    /// 命中结算. Past the ricochet angle a normal or burning shell glances off. Otherwise the
+    /// damage is the shooter's, times its penetration over the armor on the shell's path (armor /
+    /// cos angle), at most 1 (explosive: 1), less resist, times critical from behind, at least 1.
+    /// AP doubles penetration and halves the armor for a while; burning hurts for a while; a
+    /// track hit stops the tank.
     /// </summary>
     void ResolveHit(EasyUnitRPG attacker, E_UnitSubpartType part, float angle)
     {
         TankParameters atk = attacker.m_tankParameters;
         FireTypeRPG type = attacker.m_fireType;
-        int oldHP = CurrentHP;
-
         if (type != FireTypeRPG.AP && type != FireTypeRPG.Explosion && m_tankParameters.ricochet > 0 && angle > m_tankParameters.ricochet)
         {
-            OnHitResolved(attacker, oldHP, true, false, false);
+            OnHitResolved(attacker, true, false, false);
             return;
         }
 
@@ -433,7 +431,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
 
         TakeDamage(Mathf.Max(1, (int)damage), attacker);
-        OnHitResolved(attacker, oldHP, false, critical, trackBroken);
+        OnHitResolved(attacker, false, critical, trackBroken);
     }
 
     void TakeDamage(int damage, EasyUnitRPG attacker)
@@ -464,7 +462,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     }
 
     /// <summary>
-    /// Silenced, unregistered and hidden; the front respawns it (PVP: the server revives it).
+    /// Silenced and hidden; its front unregisters and respawns it (PVP: on the server's revive).
     /// </summary>
     void Die(EasyUnitRPG attacker)
     {
@@ -863,7 +861,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     partial void OnFire();
     partial void OnShootMissing();
     partial void OnHPChanged(int oldHP);
-    partial void OnHitResolved(EasyUnitRPG attacker, int oldHP, bool ricochet, bool critical, bool trackBroken);
+    partial void OnHitResolved(EasyUnitRPG attacker, bool ricochet, bool critical, bool trackBroken);
     partial void OnHUDState(UnitHUDState state, bool isShow);
     partial void OnDestroyed(EasyUnitRPG attacker);
     partial void OnS2CRevive();

@@ -195,7 +195,7 @@ public partial class EasyUnitRPG
     /// <summary>
     /// The controlled shooter is told how its shell did; a hit counts toward its combo.
     /// </summary>
-    partial void OnHitResolved(EasyUnitRPG attacker, int oldHP, bool ricochet, bool critical, bool trackBroken)
+    partial void OnHitResolved(EasyUnitRPG attacker, bool ricochet, bool critical, bool trackBroken)
     {
         if (!attacker.m_underControl)
         {
