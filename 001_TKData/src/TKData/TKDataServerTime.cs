@@ -6,7 +6,8 @@ namespace TKData
 {
     /// <summary>
     /// The server clock in unix seconds: set from each answer's "_currTime" and counted on once a
-    /// second between answers, calling every handler on each tick.
+    /// second between answers, calling every handler on each tick. Each sync restarts the ticking,
+    /// which also brings it back after TKTimerManager.ClearAllTimer (on leaving a battle).
     /// </summary>
     public class TKDataServerTime
     {
@@ -19,7 +20,6 @@ namespace TKData
         public TKDataServerTime()
         {
             m_timer = new TKTimer(true, 1.0f, Tick);
-            m_timer.Start();
         }
 
         public void AddHandler(ServerTimeHandler handler)
@@ -38,6 +38,7 @@ namespace TKData
         public void ReadFromJson(JsonData data)
         {
             m_currentTimer = (int)data["_currTime"];
+            m_timer.Restart();
         }
 
         /// <summary>
