@@ -85,7 +85,10 @@ namespace TKData
                 list.Add(read(rows[i]));
         }
 
-        /// <summary>The servers keyed 0..n-1 in the order listed, then the default and last ids.</summary>
+        /// <summary>
+        /// The servers keyed by ServerId, which the login screen looks them up by, then the
+        /// default and last ids.
+        /// </summary>
         static void ReadServerList(GameDataCenter dc, JsonData data)
         {
             JsonData rows = data["serverList"];
@@ -94,7 +97,7 @@ namespace TKData
             {
                 ServerDescription server = new ServerDescription();
                 server.ReadFromJson(rows[i]);
-                dc.ServerList.Add(i, server);
+                dc.ServerList.Add(server.ServerId, server);
             }
             dc.DefaultServerId = (int)data["DefaultServerId"];
             dc.LastServerId = (int)data["LastServerId"];
