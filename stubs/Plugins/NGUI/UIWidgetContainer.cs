@@ -91,7 +91,7 @@ public class UIToggle : UIWidgetContainer
     /// <summary>
     /// NGUI's name, which a view's `group=N` setting sets; 0 is no group.
     /// </summary>
-    private int group;
+    private int group = 0;
     private bool m_Value;
 
     public bool value
@@ -111,11 +111,11 @@ public class UIToggle : UIWidgetContainer
     }
 
     /// <summary>
-    /// The enabled toggle of group that is set, or null.
+    /// The enabled toggle of group that is set, or null. A destroyed toggle is passed over.
     /// </summary>
     public static UIToggle GetActiveToggle_Lee(int group)
     {
-        return s_List.Find(t => t.group == group && t.m_Value);
+        return s_List.Find(t => t != null && t.group == group && t.m_Value);
     }
 
     protected void OnEnable()
