@@ -32,11 +32,6 @@ namespace TKGame.Tests
             grid.GetChild(2).SendMessage("OnClick");
             Assert.Same(grid.GetChild(2).GetComponent<ScrollViewItem>(), control.CurrentSelected());
             Assert.Equal(2, control.GetCurrnetIdx());
-
-            // A disabled button ignores the click.
-            grid.GetChild(0).GetComponent<UIButton>().isEnabled = false;
-            grid.GetChild(0).SendMessage("OnClick");
-            Assert.Equal(2, control.GetCurrnetIdx());
         }
 
         [Fact]

@@ -26,7 +26,7 @@ public class UIInput : MonoBehaviour
 }
 
 /// <summary>
-/// Shows its last 100 lines in the UILabel on its object.
+/// Shows its last 100 lines in the UILabel on its object or below it.
 /// </summary>
 public class UITextList : MonoBehaviour
 {
@@ -39,7 +39,7 @@ public class UITextList : MonoBehaviour
         {
             m_Lines.RemoveAt(0);
         }
-        UILabel label = GetComponent<UILabel>();
+        UILabel label = gameObject.GetComponentInChildren<UILabel>();
         if (label != null)
         {
             label.text = string.Join("\n", m_Lines);
