@@ -1,4 +1,3 @@
-using System;
 using LitJson;
 using TKMsg;
 
