@@ -224,7 +224,7 @@ namespace TKNetwork
 				this.m_webRequest.ContentLength = (long)bytes.Length;
 				using (Stream requestStream = this.m_webRequest.GetRequestStream())
 				{
-					requestStream.WriteTimeout = 1000;
+					if (requestStream.CanTimeout) requestStream.WriteTimeout = 1000;
 					requestStream.Write(bytes, 0, bytes.Length);
 					requestStream.Close();
 				}

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using LitJson;
+using TKData;
+using TKMsg;
+using TKNetwork;
+using UnityEngine;
+using Xunit;
+
+namespace TKGame.Tests
+{
+    /// <summary>
+    /// Requests sent through TKMsgHandler to a loopback server of the test, whose answers the test
+    /// writes, and handed back to the main thread by GameHttpResponseManger.
+    /// </summary>
+    public class HttpTests : IDisposable
+    {
+        /// <summary>Hands the answers to the main thread each frame, as the game's bootstrap does.</summary>
+        public class ResponseTicker : MonoBehaviour
+        {
+            void Update() { Singleton<GameHttpResponseManger>.Instance.Update(); }
+        }
+
+        readonly HttpListener m_listener = new HttpListener();
+        readonly List<string> m_requests = new List<string>();
+        /// <summary>The answer to the n-th request (from 0); null leaves it unanswered, so it times out.</summary>
+        Func<int, string> m_answer;
+
+        public HttpTests()
+        {
+            TestGame.Start();
+            StandInDriver.LoadScene("GameStartMenu");
+            Singleton<TKLocalization>.Instance.SetLanguage("en");
+            new GameObject("Ticker").AddComponent<ResponseTicker>();
+            Singleton<GameHttpResponseManger>.Instance.Attach(TKNetworkManager.Instance.WebRequest);
+
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string server = "http://127.0.0.1:" + port + "/";
+            m_listener.Prefixes.Add(server);
+            m_listener.Start();
+            TKMsgConstant.HttpLoginServer = server;
+            GameDataCenter.Instance.CurWebServer = server;
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            m_listener.Close();
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext ctx = m_listener.GetContext();
+                    string body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                    int n;
+                    lock (m_requests)
+                    {
+                        m_requests.Add(ctx.Request.Url.AbsolutePath + "?" + body);
+                        n = m_requests.Count - 1;
+                    }
+                    string answer = m_answer(n);
+                    if (answer == null)
+                    {
+                        continue;
+                    }
+                    byte[] bytes = System.Text.Encoding.UTF8.GetBytes(answer);
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            }
+            catch (HttpListenerException) { }
+            catch (ObjectDisposedException) { }
+        }
+
+        int RequestCount
+        {
+            get { lock (m_requests) return m_requests.Count; }
+        }
+
+        static UILabel Label(UIControlName screen, string child)
+        {
+            Transform root = Singleton<GameUIControlManager>.Instance.GetUIControl<GameUIControlBase>(screen).transform;
+            return QuickTool.FindChildRecursively(root, child).GetComponent<UILabel>();
+        }
+
+        static bool IsShown(UIControlName screen)
+        {
+            return Singleton<GameUIControlManager>.Instance.GetUIControl<GameUIControlBase>(screen).gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void RequestSendsItsFormAndItsHandlerRunsOnTheMainThreadWithTheParsedAnswer()
+        {
+            m_answer = n => "{\"status\":0,\"data\":{\"_currTime\":1700000000,\"announcement\":\"Server opens at 9\"}}";
+            int mainThread = Thread.CurrentThread.ManagedThreadId;
+            var seen = new List<string>();
+            GameHttpResponseManger.HttpResponseNofity onAnnouncement = data =>
+                seen.Add((Thread.CurrentThread.ManagedThreadId == mainThread) + " " + GameDataCenter.Instance.AnnouncementStr + " " + data["announcement"]);
+            GameHttpResponseManger.HttpResponseNofity onEvery = data => seen.Add("every");
+            Singleton<GameHttpResponseManger>.Instance.AddMap(TKMsgHandler.ResponseID.GetAnnouncement, onAnnouncement);
+            Singleton<GameHttpResponseManger>.Instance.AddMap(TKMsgHandler.ResponseID.Every, onEvery);
+            try
+            {
+                TKMsgManager.MsgHandler.ClientReq_ReadMail(7);
+                TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
+                Assert.True(StandInDriver.RunUntil(() => seen.Count == 3));
+            }
+            finally
+            {
+                Singleton<GameHttpResponseManger>.Instance.RemoveMap(TKMsgHandler.ResponseID.GetAnnouncement, onAnnouncement);
+                Singleton<GameHttpResponseManger>.Instance.RemoveMap(TKMsgHandler.ResponseID.Every, onEvery);
+            }
+            Assert.Equal(new[] { "/mail.php?act=ReadMail&mailId=7&phpl=en", "/comment.php?act=GetAnnouncement&phpl=en" }, m_requests);
+            Assert.Equal(new[] { "every", "True Server opens at 9 Server opens at 9", "every" }, seen);
+        }
+
+        [Fact]
+        public void ErrorStatusShowsTheServersMessageInTheMessageBox()
+        {
+            m_answer = n => "{\"status\":3,\"msg\":\"Not enough diamonds\"}";
+            TKMsgManager.MsgHandler.ClientReq_GetShop();
+            Assert.True(StandInDriver.RunUntil(() => IsShown(UIControlName.UI_MessageBox)));
+            Assert.Equal("Not enough diamonds", Label(UIControlName.UI_MessageBox, "Label_Message").text);
+        }
+
+        [Fact]
+        public void FailedRequestOffersRetryWhichSendsItAgain()
+        {
+            // The first try and TKWebRequest's own retry both time out (5 s each); the player's retry
+            // is answered.
+            m_answer = n => n < 2 ? null : "{\"status\":0,\"data\":{\"announcement\":\"back\"}}";
+            TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
+            Assert.True(StandInDriver.RunUntil(() => IsShown(UIControlName.UI_Http_Retry_Root), 10000));
+            Assert.Equal(2, RequestCount);
+            Assert.False(IsShown(UIControlName.UI_Waiting));
+
+            Transform retry = Singleton<GameUIControlManager>.Instance.GetUIControl<HttpRetryControl>(UIControlName.UI_Http_Retry_Root).transform;
+            QuickTool.FindChildRecursively(retry, "Btn_Retry").SendMessage("OnClick");
+            Assert.True(StandInDriver.RunUntil(() => GameDataCenter.Instance.AnnouncementStr == "back"));
+            Assert.Equal(3, RequestCount);
+            Assert.False(IsShown(UIControlName.UI_Http_Retry_Root));
+        }
+    }
+}

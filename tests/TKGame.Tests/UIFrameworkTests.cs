@@ -1,0 +1,59 @@
+using TKData;
+using UnityEngine;
+using Xunit;
+
+namespace TKGame.Tests
+{
+    /// <summary>
+    /// Screens opened, messaged and stacked through GameUIControlManager in the menu scene.
+    /// </summary>
+    public class UIFrameworkTests
+    {
+        static GameUIControlManager StartMenu()
+        {
+            TestGame.Start();
+            StandInDriver.LoadScene("GameStartMenu");
+            Singleton<TKLocalization>.Instance.SetLanguage("en");
+            return Singleton<GameUIControlManager>.Instance;
+        }
+
+        static bool IsOpen(GameUIControlManager ui, UIControlName name)
+        {
+            return ui.GetUIControl<GameUIControlBase>(name).gameObject.activeInHierarchy
+                && Singleton<GameDataCenter>.Instance.CurUIState[name.ToString()];
+        }
+
+        [Fact]
+        public void MessageBoxShowsTheTextSentThroughProcessMsgAndItsButtonClosesIt()
+        {
+            GameUIControlManager ui = StartMenu();
+            ui.ShowUI(UIControlName.UI_MessageBox);
+            ui.ProcessMsg((int)UIControlName.UI_MessageBox, 0, "Connect closed.");
+            StandInDriver.Frame();
+
+            MessageBoxControl box = ui.GetControl<MessageBoxControl>();
+            Assert.Same(Object.FindObjectOfType<UIRoot>().transform, box.transform.parent);
+            Assert.Equal("Connect closed.", QuickTool.FindChildRecursively(box.transform, "Label_Message").GetComponent<UILabel>().text);
+            Assert.True(IsOpen(ui, UIControlName.UI_MessageBox));
+
+            QuickTool.FindChildRecursively(box.transform, "Btn_Return").SendMessage("OnClick");
+            Assert.False(IsOpen(ui, UIControlName.UI_MessageBox));
+        }
+
+        [Fact]
+        public void PushHidesTheScreenBelowAndPopShowsItAgain()
+        {
+            GameUIControlManager ui = StartMenu();
+            ui.PushUI(UIControlName.UI_Loading);
+            ui.PushUI(UIControlName.UI_Announcement);
+            Assert.False(IsOpen(ui, UIControlName.UI_Loading));
+            Assert.True(IsOpen(ui, UIControlName.UI_Announcement));
+
+            ui.PopUI();
+            Assert.True(IsOpen(ui, UIControlName.UI_Loading));
+            Assert.False(IsOpen(ui, UIControlName.UI_Announcement));
+            ui.PopUI();
+            Assert.False(IsOpen(ui, UIControlName.UI_Loading));
+        }
+    }
+}
