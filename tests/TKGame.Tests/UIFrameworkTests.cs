@@ -55,5 +55,29 @@ namespace TKGame.Tests
             ui.PopUI();
             Assert.False(IsOpen(ui, UIControlName.UI_Loading));
         }
+
+        [Fact]
+        public void ShowActiveUIReopensAfterASceneLoadTheScreensThatWereOpen()
+        {
+            GameUIControlManager ui = StartMenu();
+            GameDataCenter data = Singleton<GameDataCenter>.Instance;
+            data.CurUIState.Clear();
+            ui.ShowUI(UIControlName.UI_MessageBox);
+            ui.ShowUI(UIControlName.UI_Announcement);
+            ui.HideUI(UIControlName.UI_Announcement);
+
+            // As LoadingSceneHelper does: the states are put aside before the scene goes, and
+            // brought back after the next one is loaded.
+            data.PreUIState = data.CurUIState;
+            data.CurUIState = new System.Collections.Generic.Dictionary<string, bool>();
+            StandInDriver.LoadScene("GameStartMenu");
+            Assert.Null(ui.GetControl<MessageBoxControl>());
+            data.CurUIState = data.PreUIState;
+            ui.ShowActiveUI();
+
+            Assert.True(IsOpen(ui, UIControlName.UI_MessageBox));
+            Assert.Same(Object.FindObjectOfType<UIRoot>().transform, ui.GetControl<MessageBoxControl>().transform.parent);
+            Assert.False(IsOpen(ui, UIControlName.UI_Announcement));
+        }
     }
 }
