@@ -165,10 +165,9 @@ public class GameUIControlManager : Singleton<GameUIControlManager>
     {
         foreach (GameUIControlBase control in m_controls)
         {
-            T found = control as T;
-            if (found != null)
+            if (control != null && control is T)
             {
-                return found;
+                return (T)control;
             }
         }
         return null;

@@ -12,7 +12,7 @@ public class LeeUtility : Singleton<LeeUtility>
     public UserTank GetDefaultTank()
     {
         GameDataCenter data = Singleton<GameDataCenter>.Instance;
-        return data.UserTanks.DataHandler.GetValue(data.UserAccountInfo.DataHandler.DefaultTankUniqueID) as UserTank;
+        return data.UserTanks.DataHandler.GetValue(data.UserAccountInfo.DataHandler.DefaultTankUniqueID);
     }
 
     /// <summary>
