@@ -7,7 +7,6 @@ using System.Threading;
 using LitJson;
 using TKData;
 using TKMsg;
-using TKNetwork;
 using UnityEngine;
 using Xunit;
 
@@ -36,7 +35,6 @@ namespace TKGame.Tests
             StandInDriver.LoadScene("GameStartMenu");
             Singleton<TKLocalization>.Instance.SetLanguage("en");
             new GameObject("Ticker").AddComponent<ResponseTicker>();
-            Singleton<GameHttpResponseManger>.Instance.Attach(TKNetworkManager.Instance.WebRequest);
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
