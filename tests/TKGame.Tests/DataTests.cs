@@ -8,7 +8,6 @@ using System.Threading;
 using LitJson;
 using TKData;
 using TKMsg;
-using TKNetwork;
 using Xunit;
 
 namespace TKGame.Tests
@@ -56,7 +55,6 @@ namespace TKGame.Tests
             new Thread(Serve) { IsBackground = true }.Start();
             TKMsgConstant.HttpLoginServer = url;
             GameDataCenter.Instance.CurWebServer = url;
-            GameHttpResponseManger.Instance.Attach(TKNetworkManager.Instance.WebRequest);
             Login();
         }
 
