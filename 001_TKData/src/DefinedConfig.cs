@@ -553,6 +553,9 @@ public enum TaskModule
     SpecificDungeon = CompleteSections,
     OutTank = UpgradeTank,
     Refit = UpgradeEquipment,
+    /// <summary>
+    /// The task screen's PVP goal; no older member means it, so it takes a value of its own.
+    /// </summary>
     Pvp = 31,
 }
 
