@@ -21,16 +21,21 @@ public class GameHttpResponseManger : Singleton<GameHttpResponseManger>
 
     private TKWebRequest m_webRequest;
 
-    /// <summary>
-    /// Wires the game's web request: its notifications, errors and every-response hook go to the
-    /// main thread.
-    /// </summary>
     public GameHttpResponseManger()
     {
-        m_webRequest = Singleton<TKNetworkManager>.Instance.WebRequest;
-        m_webRequest.WebRequestNotify = code => Post(() => OnWebRequestNotify(code));
-        m_webRequest.ProcessError = data => Post(() => OnProcessError(data));
-        m_webRequest.ProcessResponseEvery = data =>
+        Attach(Singleton<TKNetworkManager>.Instance.WebRequest);
+    }
+
+    /// <summary>
+    /// Wires the web request's notifications, errors and every-response hook to the main thread;
+    /// the constructor does it for the game's own.
+    /// </summary>
+    public void Attach(TKWebRequest webRequest)
+    {
+        m_webRequest = webRequest;
+        webRequest.WebRequestNotify = code => Post(() => OnWebRequestNotify(code));
+        webRequest.ProcessError = data => Post(() => OnProcessError(data));
+        webRequest.ProcessResponseEvery = data =>
         {
             // The Every handlers read data.Keys, which only an object has.
             if (data.IsObject)
