@@ -29,7 +29,6 @@ namespace TKGame.Tests
             GameUIControlManager ui = StartMenu();
             ui.ShowUI(UIControlName.UI_MessageBox);
             ui.ProcessMsg((int)UIControlName.UI_MessageBox, 0, "Connect closed.");
-            StandInDriver.Frame();
 
             MessageBoxControl box = ui.GetControl<MessageBoxControl>();
             Assert.Same(Object.FindObjectOfType<UIRoot>().transform, box.transform.parent);
