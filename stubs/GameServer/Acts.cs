@@ -162,7 +162,8 @@ namespace GameServer
                 "regtime", DateTimeOffset.FromUnixTimeSeconds(a.RegTime).ToString("yyyy-MM-dd HH:mm:ss"), "regip", "127.0.0.1",
                 "ppid", "", "udid", "", "macaddr", "", "idfa", "", "imei", "", "devicetoken", "", "platform", "", "language", "en",
                 "defaultusertankid", a.DefaultTank, "guidStepid", 0, "guidStepStatus", 0);
-            foreach (string key in UserPart(a).Keys) info[key] = UserPart(a)[key];
+            JsonData part = UserPart(a);
+            foreach (string key in part.Keys) info[key] = part[key];
             JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips),
                 "equipList", Json.Counts(a.Equips), "taskList", TaskList(a, c.Now), "cfgTaskTime", TaskTime(c.Now), "sectionList", SectionList(a),
                 "currentSection", CurrentSection(a), "signIn", SignIn(a), "clientData", a.ClientData);

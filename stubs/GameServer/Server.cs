@@ -190,7 +190,11 @@ namespace GameServer
                 catch (Refused e)
                 {
                     answer = Json.Obj("status", e.Status, "msg", e.Message);
-                    call.NewSid = null;
+                    // The client reads a login answer only when it sets a cookie: a refused login
+                    // gets a session bound to nobody. A refused LoginGameServer sets none, so the
+                    // client keeps the session of its login.
+                    string act = call.Form.ContainsKey("act") ? call.Form["act"] : "";
+                    call.NewSid = act == "Reg" || act == "Login" || act == "sLogin" ? Guid.NewGuid().ToString("N") : null;
                 }
             }
             if (call.NewSid != null) ctx.Response.Headers.Add("Set-Cookie", "sid=" + call.NewSid + "; Path=/");
