@@ -18,7 +18,8 @@ namespace GameServer
         public readonly Dictionary<int, int[]> Tasks = new Dictionary<int, int[]>();
         /// <summary>Section id to the best star count won there.</summary>
         public readonly Dictionary<int, int> Stars = new Dictionary<int, int>();
-        public int MaxSection, CurrentSection, Battle, BattleSeq;
+        /// <summary>Section ids start at 0 as the campaign screen counts them; Battle is the section being fought, -1 none.</summary>
+        public int MaxSection, CurrentSection, Battle = -1, BattleSeq;
         public int SignDays, SignDay;
         public readonly List<Mail> Mails = new List<Mail>();
         public readonly Dictionary<int, Expedition> Expeditions = new Dictionary<int, Expedition>();

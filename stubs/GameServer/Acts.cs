@@ -729,7 +729,7 @@ namespace GameServer
         JsonData PVEFightExit(Call c)
         {
             Account a = c.Acc;
-            Check(a.Battle != 0, "no battle started");
+            Check(a.Battle >= 0, "no battle started");
             JsonData rec = JsonMapper.ToObject(c.Str("records"));
             Func<int, int> get = k => rec.Keys.Contains(k.ToString()) ? int.Parse(rec[k.ToString()].ToString()) : 0;
             JsonData s = m_tables.Sections[a.Battle];
@@ -744,7 +744,7 @@ namespace GameServer
             }
             foreach (KeyValuePair<int, int> u in used) Add(a.Items, u.Key, -u.Value);
             int id = a.Battle;
-            a.Battle = 0;
+            a.Battle = -1;
             int exp = Json.Int(s, "exp") / (won ? 1 : 4);
             a.Exp += exp;
             a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp);
