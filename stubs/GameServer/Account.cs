@@ -43,7 +43,7 @@ namespace GameServer
         public List<int> Rewards;
     }
 
-    /// <summary>Status -1 idle, 0 under way, 3 back and waiting for its reward (ExpeditionStatus).</summary>
+    /// <summary>Status -1 idle, 0 under way, 1 back and waiting for its reward (ExpeditionStatus Idle, Ready, Completed).</summary>
     class Expedition
     {
         public int Id, Status = -1, EndTime;

@@ -798,14 +798,14 @@ namespace GameServer
             return a.Expeditions.Values.Any(e => e.Status >= 0 && e.Team.Contains(tankId));
         }
 
-        /// <summary>The list (an expedition whose time is up is back, status 3), with what changed.</summary>
+        /// <summary>The list (an expedition whose time is up is back, status 1), with what changed.</summary>
         JsonData Expeditions(Call c, List<JsonData> rewards)
         {
             Account a = c.Acc;
             List<JsonData> list = new List<JsonData>();
             foreach (Expedition e in a.Expeditions.Values)
             {
-                if (e.Status == 0 && e.EndTime <= c.Now) e.Status = 3;
+                if (e.Status == 0 && e.EndTime <= c.Now) e.Status = 1;
                 JsonData cfg = m_tables.Expeditions[e.Id];
                 List<int> team = e.Team.Where(id => id != 0).ToList();
                 list.Add(Json.Obj("expeditionid", e.Id, "status", e.Status, "EndTime", e.EndTime, "TimeCost", Json.Int(cfg, "timecost"),
@@ -863,7 +863,7 @@ namespace GameServer
         {
             Expedition e = FindExpedition(c, 0, "expedition not under way");
             Spend(c.Acc, 0, 0, 0, (e.EndTime - c.Now + 59) / 60);
-            e.Status = 3;
+            e.Status = 1;
             e.EndTime = c.Now;
             return Expeditions(c, new List<JsonData>());
         }
@@ -871,7 +871,7 @@ namespace GameServer
         /// <summary>Grants the rewards, the first extra with a full team, the second when every tank has the stars; frees the team.</summary>
         JsonData GetExpeditionReward(Call c)
         {
-            Expedition e = FindExpedition(c, 3, "expedition not back");
+            Expedition e = FindExpedition(c, 1, "expedition not back");
             JsonData cfg = m_tables.Expeditions[e.Id];
             JsonData row = Json.Rows(Expeditions(c, null)["expeditionList"]).First(x => Json.Int(x, "expeditionid") == e.Id);
             List<int> ids = Json.Ints(cfg["reward"]);
