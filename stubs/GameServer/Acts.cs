@@ -524,7 +524,7 @@ namespace GameServer
         /// <summary>
         /// Counts an event for the active tasks of a module (TaskModule): 12 a section won
         /// (taskObjId), 13 any section won, 23 a tank upgraded, 24 a part upgraded, 25 a part
-        /// raised to level taskVal.
+        /// raised to level taskVal, 31 a PVP battle rewarded. Module 11 tasks are the timed ones.
         /// </summary>
         void Progress(Account a, int module, int obj = 0, int val = 0)
         {
@@ -773,6 +773,7 @@ namespace GameServer
             Account a = c.Acc;
             Check(a.PvpPending > 0, "no PVP battle to reward");
             a.PvpPending--;
+            Progress(a, 31);
             a.BoxesOpened = 0;
             a.HonorPoint += Json.Int(Own["pvp"], "honor");
             a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint);
