@@ -38,6 +38,8 @@ namespace Player
                 StandInDriver.Frame();
                 Thread.Sleep(10);
             }
+            // Quitting ends the process, as Unity's player does; the game's HTTP worker thread runs forever.
+            Environment.Exit(0);
             return 0;
         }
 
