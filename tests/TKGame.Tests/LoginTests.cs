@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Security.Cryptography;
 using GameServer;
 using TKData;
 using TKMsg;
@@ -21,7 +20,7 @@ namespace TKGame.Tests
         static int s_port;
         static int s_accounts;
 
-        readonly string m_account = "pilot" + Environment.ProcessId + "_" + ++s_accounts;
+        readonly string m_account = "pilot" + ++s_accounts;
 
         public LoginTests()
         {
