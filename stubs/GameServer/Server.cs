@@ -107,6 +107,7 @@ namespace GameServer
             m_listener.Start();
             m_thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             m_thread.Start();
+            StartBattle(port + 1);
             return port;
         }
 
@@ -115,6 +116,7 @@ namespace GameServer
             if (m_listener == null) return;
             m_listener.Close();
             m_thread.Join();
+            StopBattle();
             m_listener = null;
         }
 
