@@ -115,6 +115,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         m_msgHandler = new MsgHandler();
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.UnderFire, MsgUnderFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.PlayerShootMissingDialog, MsgShootMissing);
+        m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.AbilityIncrease, MsgMedicalKit);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.UnderAirAttack, MsgUnderAirAttack);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_Fire, MsgS2CFire);
         m_msgHandler.RegisterAction((int)E_Msg_EasyUnitRPG.S2C_UnderFire, MsgS2CUnderFire);
@@ -280,6 +281,27 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     }
 
     /// <summary>
+    /// A medical kit, if one is left: a third of max HP back, fire out, tracks mended.
+    /// </summary>
+    void MsgMedicalKit(object[] objs)
+    {
+        if (MedicalKitNumRemain <= 0 || AIState == UnitRPGAIState.Slience)
+        {
+            return;
+        }
+        MedicalKitNumRemain--;
+        if (m_underControl)
+        {
+            Singleton<BattleInfoManager>.Instance.AddRecord(FightRecordType.MedicalKitCost, 1);
+        }
+        m_burningEndTime = Mathf.Min(m_burningEndTime, Time.time);
+        m_trackBrokenEndTime = Mathf.Min(m_trackBrokenEndTime, Time.time);
+        int oldHP = CurrentHP;
+        CurrentHP = Mathf.Min(m_maxHP, CurrentHP + m_maxHP / 3);
+        OnHPChanged(oldHP);
+    }
+
+    /// <summary>
     /// An air strike destroys what it hits.
     /// </summary>
     void MsgUnderAirAttack(object[] objs)
@@ -364,21 +386,19 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     }
 
     /// <summary>
-    /// 命中结算. Past the ricochet angle a shell glances off, unless AP or explosive. Otherwise it
-    /// does the shooter's damage times its penetration over the armor along its path (armor / cos
-    /// angle, halved by an AP hit), at most all of it; an explosive shell ignores armor. Resist is
-    /// taken off, a hit from behind is critical (times critical), and at least 1 is lost. AP
-    /// halves the armor for a while, burning hurts for a while, a track hit stops the tank.
+    /// 命中结算. Past the ricochet angle a normal or burning shell glances off. Otherwise the
+    /// damage is the shooter's, times its penetration over the armor on the shell's path (armor /
+    /// cos angle), at most 1 (explosive: 1), less resist, times critical from behind, at least 1.
+    /// AP doubles penetration and halves the armor for a while; burning hurts for a while; a
+    /// track hit stops the tank.
     /// </summary>
     void ResolveHit(EasyUnitRPG attacker, E_UnitSubpartType part, float angle)
     {
         TankParameters atk = attacker.m_tankParameters;
         FireTypeRPG type = attacker.m_fireType;
-        int oldHP = CurrentHP;
-
         if (type != FireTypeRPG.AP && type != FireTypeRPG.Explosion && m_tankParameters.ricochet > 0 && angle > m_tankParameters.ricochet)
         {
-            OnHitResolved(attacker, oldHP, true, false, false);
+            OnHitResolved(attacker, true, false, false);
             return;
         }
 
@@ -411,7 +431,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
 
         TakeDamage(Mathf.Max(1, (int)damage), attacker);
-        OnHitResolved(attacker, oldHP, false, critical, trackBroken);
+        OnHitResolved(attacker, false, critical, trackBroken);
     }
 
     void TakeDamage(int damage, EasyUnitRPG attacker)
@@ -442,7 +462,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     }
 
     /// <summary>
-    /// Silenced, unregistered and hidden; the front respawns it (PVP: the server revives it).
+    /// Silenced and hidden; its front unregisters and respawns it (PVP: on the server's revive).
     /// </summary>
     void Die(EasyUnitRPG attacker)
     {
@@ -476,15 +496,15 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
         if (m_burningEndTime > 0)
         {
-            if (Time.time - m_lastBurnTime >= 1f)
-            {
-                m_lastBurnTime += 1f;
-                TakeDamage(Mathf.Max(1, m_maxHP / 50), m_burningAttacker);
-            }
             if (Time.time >= m_burningEndTime)
             {
                 m_burningEndTime = 0;
                 OnHUDState(UnitHUDState.Burning, false);
+            }
+            else if (Time.time - m_lastBurnTime >= 1f)
+            {
+                m_lastBurnTime += 1f;
+                TakeDamage(Mathf.Max(1, m_maxHP / 50), m_burningAttacker);
             }
         }
     }
@@ -721,7 +741,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         }
         else
         {
-            AIState = m_marchPoint != null ? UnitRPGAIState.March : UnitRPGAIState.FindTarget;
+            AIState = m_bodyState == UnitRPGBodyState.AutoMove || m_bodyState == UnitRPGBodyState.SmartMove
+                ? UnitRPGAIState.March : UnitRPGAIState.FindTarget;
             m_turretBhv.SetTarget(null);
         }
         UpdateStrategy();
@@ -840,7 +861,7 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     partial void OnFire();
     partial void OnShootMissing();
     partial void OnHPChanged(int oldHP);
-    partial void OnHitResolved(EasyUnitRPG attacker, int oldHP, bool ricochet, bool critical, bool trackBroken);
+    partial void OnHitResolved(EasyUnitRPG attacker, bool ricochet, bool critical, bool trackBroken);
     partial void OnHUDState(UnitHUDState state, bool isShow);
     partial void OnDestroyed(EasyUnitRPG attacker);
     partial void OnS2CRevive();
