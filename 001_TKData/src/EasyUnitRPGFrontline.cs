@@ -224,7 +224,10 @@ public partial class EasyUnitRPG
 
     partial void OnHUDState(UnitHUDState state, bool isShow)
     {
-        Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetUnitHUD(this, isShow, state);
+        if (m_HUDIdx >= 0)
+        {
+            Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetUnitHUD(this, isShow, state);
+        }
     }
 
     static void SendBattleMsg(BattleSceneMsg msg, params object[] objs)
