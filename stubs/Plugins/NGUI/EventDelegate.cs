@@ -14,21 +14,26 @@ public class EventDelegate
     private Callback m_Callback;
     private MonoBehaviour m_Target;
     private string m_MethodName;
+    private string m_Argument;
 
     public EventDelegate(Callback call)
     {
         m_Callback = call;
     }
 
-    internal EventDelegate(MonoBehaviour target, string methodName)
+    /// <summary>
+    /// A method of target; argument, when not null, is the value set for its parameter (NGUI's inspector parameter).
+    /// </summary>
+    internal EventDelegate(MonoBehaviour target, string methodName, string argument = null)
     {
         m_Target = target;
         m_MethodName = methodName;
+        m_Argument = argument;
     }
 
     /// <summary>
-    /// Runs the call. A method with one parameter gets the clicked object (UIButton.current) or its component of
-    /// the parameter's type.
+    /// Runs the call. A method with one parameter gets the set argument, else the clicked object (UIButton.current)
+    /// or its component of the parameter's type.
     /// </summary>
     internal void Execute()
     {
@@ -39,7 +44,9 @@ public class EventDelegate
         }
         MethodInfo method = m_Target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).First(m => m.Name == m_MethodName);
         ParameterInfo[] parameters = method.GetParameters();
-        method.Invoke(m_Target, parameters.Length == 0 ? null : new object[] { ClickedAs(parameters[0].ParameterType) });
+        method.Invoke(m_Target, parameters.Length == 0 ? null : new object[] { m_Argument != null
+            ? Convert.ChangeType(m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture)
+            : ClickedAs(parameters[0].ParameterType) });
     }
 
     private static object ClickedAs(Type type)

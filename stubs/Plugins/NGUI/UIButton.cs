@@ -90,7 +90,7 @@ public class UIButton : UIButtonColor
 
     /// <summary>
     /// From the prefab loader: `onClick=Method` calls the public Method of the nearest component at or above
-    /// this object that has one.
+    /// this object that has one; `onClick=Method(value)` passes value as its parameter.
     /// </summary>
     private void OnPrefabSetting(string name, string value)
     {
@@ -98,13 +98,16 @@ public class UIButton : UIButtonColor
         {
             return;
         }
+        int open = value.IndexOf('(');
+        string argument = open < 0 ? null : value.Substring(open + 1, value.Length - open - 2);
+        value = open < 0 ? value : value.Substring(0, open);
         for (Transform t = transform; t != null; t = t.parent)
         {
             foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
             {
                 if (target.GetType().GetMethod(value, BindingFlags.Public | BindingFlags.Instance) != null)
                 {
-                    onClick.Add(new EventDelegate(target, value));
+                    onClick.Add(new EventDelegate(target, value, argument));
                     return;
                 }
             }
