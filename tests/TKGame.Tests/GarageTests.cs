@@ -1,0 +1,420 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using TKData;
+using TKMsg;
+using UnityEngine;
+using Xunit;
+
+namespace TKGame.Tests
+{
+    /// <summary>
+    /// The garage jobs (issue 12) as a user runs them: logged in through the login screen against the
+    /// stand-in server in process, a screen opened from the main menu, its buttons clicked, frames run
+    /// until the answer is handled. What a job spends is earned first through the game's requests:
+    /// battles won (the battle itself is not run here), task rewards taken.
+    /// </summary>
+    public class GarageTests
+    {
+        static Server s_server;
+        static int s_port;
+        static int s_accounts;
+
+        readonly string m_account = "garage" + ++s_accounts;
+
+        public GarageTests()
+        {
+            if (s_server == null)
+            {
+                s_server = new Server();
+                s_port = s_server.Start(0);
+            }
+            StartProgram();
+            TypeIn();
+            Click(UIControlName.UI_Login, "Btn_Register");
+            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            // The battle tutorial is over, so Enter leads to the garage.
+            Request(() => TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial(), TKMsgHandler.ResponseID.Every);
+            EnterGarage();
+        }
+
+        static void StartProgram()
+        {
+            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
+            {
+                Type b = t.BaseType;
+                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+            TestGame.Start();
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
+            StandInDriver.LoadScene("GameStartMenu");
+            StandInDriver.Frame();
+        }
+
+        void TypeIn()
+        {
+            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = m_account;
+            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
+        }
+
+        /// <summary>
+        /// A new run of the program, logged in and entered: the garage shows the default tank.
+        /// </summary>
+        void EnterGarage()
+        {
+            StartProgram();
+            TypeIn();
+            Click(UIControlName.UI_Login, "Btn_Login");
+            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            Click(UIControlName.UI_Login, "Btn_Enter");
+            Until(() => View(UIControlName.UI_Garage) != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
+        }
+
+        static GameObject View(UIControlName name)
+        {
+            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
+            return control == null ? null : control.gameObject;
+        }
+
+        static bool Shown(UIControlName name)
+        {
+            return View(name) != null && View(name).activeInHierarchy;
+        }
+
+        static GameObject Child(UIControlName name, string child)
+        {
+            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
+        }
+
+        static string Text(UIControlName name, string label)
+        {
+            return Child(name, label).GetComponent<UILabel>().text ?? "";
+        }
+
+        static void Click(UIControlName name, string button)
+        {
+            Child(name, button).SendMessage("OnClick");
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            Assert.True(StandInDriver.RunUntil(condition, 3000));
+        }
+
+        /// <summary>
+        /// Sends a request and runs frames until its answer has been handled.
+        /// </summary>
+        static void Request(Action send, TKMsgHandler.ResponseID id)
+        {
+            bool done = false;
+            GameHttpResponseManger.Instance.AddMap(id, data => done = true);
+            send();
+            Until(() => done);
+        }
+
+        /// <summary>
+        /// Clicks a button whose request the server refuses; the message box shows the reason.
+        /// </summary>
+        static void Refused(UIControlName name, string button, string reason)
+        {
+            Click(name, button);
+            Until(() => Shown(UIControlName.UI_MessageBox));
+            Assert.Equal(reason, Text(UIControlName.UI_MessageBox, "Label_Message"));
+            GameUIControlManager.Instance.HideUI(UIControlName.UI_MessageBox);
+        }
+
+        static void WinSection(int chapter, int section)
+        {
+            Request(() => TKMsgManager.MsgHandler.ClientReq_PVEFightStart(GameMode.PVE, PVESectionDifficulty.Easy, chapter, section),
+                TKMsgHandler.ResponseID.PVEFightStart);
+            Request(() => TKMsgManager.MsgHandler.ClientReq_PVEFightExit(new Dictionary<FightRecordType, int> { { FightRecordType.Result, 1 } }),
+                TKMsgHandler.ResponseID.PVEFightExit);
+        }
+
+        static void TaskReward(int taskId)
+        {
+            Request(() => TKMsgManager.MsgHandler.ClientReq_GetTaskReward(taskId), TKMsgHandler.ResponseID.GetTaskReward);
+        }
+
+        static GameDataCenter Data { get { return GameDataCenter.Instance; } }
+
+        static int Chips(int chipId)
+        {
+            return Data.UserChips.DataHandler.MapValue.ContainsKey(chipId) ? Data.UserChips.DataHandler.GetValue(chipId).num : 0;
+        }
+
+        static UserTank Tank(int tankid)
+        {
+            return Data.UserTanks.DataHandler.MapValue.Values.FirstOrDefault(t => t.tankid == tankid);
+        }
+
+        /// <summary>
+        /// The list of rewards shows one row per reward of the last answer.
+        /// </summary>
+        static void RewardsShown(int rows)
+        {
+            Until(() => Shown(UIControlName.UI_RewardList));
+            Transform grid = Child(UIControlName.UI_RewardList, "Grid_m_ItemList").transform;
+            Assert.Equal(rows, Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            Assert.Empty(Data.Reward.RewardList);
+        }
+
+        [Fact]
+        public void ChooseDefaultTank()
+        {
+            // The task chain of a new account ends in a Sherman: win the first section, upgrade the
+            // tank, raise a part to level 2.
+            int t26 = Data.UserAccountInfo.DataHandler.DefaultTankUniqueID;
+            WinSection(0, 0);
+            TaskReward(1001);
+            Request(() => TKMsgManager.MsgHandler.ClientReq_EnhanceTank(t26), TKMsgHandler.ResponseID.EnhanceTank);
+            TaskReward(1002);
+            Request(() => TKMsgManager.MsgHandler.ClientReq_Enhance(ItemType.tankequip, 1, t26, 1011), TKMsgHandler.ResponseID.Enhance);
+            TaskReward(1003);
+            int sherman = Tank(15).uniqueTankID;
+            Assert.Contains(sherman, Data.NewTanks);
+
+            GameUIControlManager.Instance.ShowUI(UIControlName.UI_Garage);
+            GameObject element = Child(UIControlName.UI_ContainerTanks, sherman.ToString());
+            Assert.True(QuickTool.FindChildRecursively(element.transform, "Sprite_New").gameObject.activeSelf);
+
+            element.SendMessage("OnClick");
+            Until(() => Data.UserAccountInfo.DataHandler.DefaultTankUniqueID == sherman);
+            StandInDriver.Frame();
+            Assert.Equal("M4 Sherman", Text(UIControlName.UI_Garage, "Label_m_TankName"));
+            UserTank tank = Tank(15);
+            int atk = new[] { tank.cannon_equipcfg, tank.turret_equipcfg, tank.armor_equipcfg, tank.track_equipcfg, tank.engine_equipcfg }.Sum(c => c.damage);
+            Assert.Equal(atk.ToString(), Text(UIControlName.UI_Garage, "Label_m_Atk"));
+            Assert.False(QuickTool.FindChildRecursively(element.transform, "Sprite_New").gameObject.activeSelf);
+            Assert.DoesNotContain(sherman, Data.NewTanks);
+
+            // The server kept the choice and the report: the next run starts on the Sherman, not new.
+            EnterGarage();
+            Assert.Equal(sherman, Data.UserAccountInfo.DataHandler.DefaultTankUniqueID);
+            Assert.DoesNotContain(sherman, Data.NewTanks);
+            Assert.Equal("M4 Sherman", Text(UIControlName.UI_Garage, "Label_m_TankName"));
+        }
+
+        [Fact]
+        public void UpgradeTank()
+        {
+            Click(UIControlName.UI_MainUI, "Btn_Technology");
+            // The screen opens on the tree of the default T-26, at its level-up costs.
+            Until(() => Shown(UIControlName.UI_Technology) && Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+            Assert.Equal("200", Text(UIControlName.UI_Technology, "Label_m_Need1"));
+            int steel = Data.UserAccountInfo.DataHandler.steel;
+
+            Refused(UIControlName.UI_Technology, "Btn_TankLvUp", "not enough chips");
+            Assert.NotNull(Tank(6));
+            Assert.Equal(steel, Data.UserAccountInfo.DataHandler.steel);
+
+            WinSection(0, 0);
+            TaskReward(1001);
+            Assert.Equal(5, Chips(311));
+            steel = Data.UserAccountInfo.DataHandler.steel;
+            Click(UIControlName.UI_Technology, "Btn_TankLvUp");
+            Until(() => Tank(4) != null);
+            StandInDriver.Frame();
+            Assert.Null(Tank(6));
+            Assert.Equal(0, Chips(311));
+            Assert.Equal(steel - 200, Data.UserAccountInfo.DataHandler.steel);
+            Assert.Equal("500", Text(UIControlName.UI_Technology, "Label_m_Need1"));
+        }
+
+        [Fact]
+        public void ModifyTank()
+        {
+            // Ten wins of the first section drop the chips of a Long Gun.
+            for (int i = 0; i < 10; i++)
+                WinSection(0, 0);
+            Request(() => TKMsgManager.MsgHandler.ClientReq_ChipCompose(321), TKMsgHandler.ResponseID.ChipCompose);
+            GameUIControlManager.Instance.HideUI(UIControlName.UI_RewardList);
+
+            Click(UIControlName.UI_MainUI, "Btn_TankMod");
+            Until(() => Shown(UIControlName.UI_TankMod));
+            Assert.Equal("T-26", Text(UIControlName.UI_TankMod, "Label_m_TankName"));
+            Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_AtkName"));
+
+            Click(UIControlName.UI_TankMod, "Btn_Atk");
+            Assert.True(Child(UIControlName.UI_TankMod, "Container_PartsDetail").activeSelf);
+            Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_PartsNameDetail"));
+            Assert.Equal("100", Text(UIControlName.UI_TankMod, "Label_m_UpgradeNeedSteel"));
+            // The camera closes in on the gun.
+            StandInDriver.Frames(100);
+            Assert.Equal(TankModCameraCtl.Instance.m_Poses[1].z, GarageSceneControl.Instance.m_cameraLookAtControl.transform.localPosition.z, 2);
+
+            int steel = Data.UserAccountInfo.DataHandler.steel;
+            Click(UIControlName.UI_TankMod, "Btn_UpEquip");
+            Until(() => LeeUtility.Instance.GetDefaultTank().cannon_equipid == 1012);
+            StandInDriver.Frame();
+            Assert.Equal(steel - 100, Data.UserAccountInfo.DataHandler.steel);
+            Assert.Equal("Gun Mk2", Text(UIControlName.UI_TankMod, "Label_m_PartsNameDetail"));
+
+            // The list holds the Long Gun beside the gun on the tank; choosing it swaps them.
+            Transform grid = Child(UIControlName.UI_TankMod, "Grid").transform;
+            GameObject longGun = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject).First(g => g.activeSelf && g.name == "1021");
+            Assert.Equal("Long Gun", QuickTool.FindChildRecursively(longGun.transform, "Label_m_PartsName").GetComponent<UILabel>().text);
+            longGun.SendMessage("OnClick");
+            Until(() => LeeUtility.Instance.GetDefaultTank().cannon_equipid == 1021);
+            Assert.Equal(1, Data.UserEquips.DataHandler.GetValue(1012).num);
+            Assert.False(Data.UserEquips.DataHandler.MapValue.ContainsKey(1021) && Data.UserEquips.DataHandler.GetValue(1021).num > 0);
+
+            Click(UIControlName.UI_TankMod, "Btn_Attribute1");
+            Assert.True(Shown(UIControlName.UI_AttributeTip));
+            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+        }
+
+        [Fact]
+        public void DevelopParts()
+        {
+            Click(UIControlName.UI_MainUI, "Btn_Tankman");
+            Until(() => Shown(UIControlName.UI_PartsDevelop) && Child(UIControlName.UI_PartsDevelop, "Container_Develop").activeSelf);
+            Assert.Equal("100", Text(UIControlName.UI_PartsDevelop, "Label_m_CostSteel"));
+            Assert.Equal("30", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCash"));
+            Assert.Equal("270", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCashTen"));
+
+            UserAccount account = Data.UserAccountInfo.DataHandler;
+            int steel = account.steel, cash = account.cash;
+            Click(UIControlName.UI_PartsDevelop, "Btn_NormalDevelop");
+            RewardsShown(1);
+            Assert.Equal(steel - 100, account.steel);
+            // The cash develop is free once a day, the ten-times develop never.
+            Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
+            RewardsShown(1);
+            Assert.Equal(cash, account.cash);
+            Refused(UIControlName.UI_PartsDevelop, "Btn_DiamondTenDevelop", "not enough cash");
+
+            for (int i = 0; i < 10; i++)
+                WinSection(0, 0);
+            int chips = Chips(321);
+            Click(UIControlName.UI_PartsDevelop, "Item2");
+            Transform grid = Child(UIControlName.UI_PartsDevelop, "UI_ScrollView_ChipCompose").transform.Find("ScrollViewPanel/Grid");
+            grid.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.Equal(chips.ToString(), Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
+            Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberRequired"));
+            Click(UIControlName.UI_PartsDevelop, "Btn_Compose");
+            RewardsShown(1);
+            Assert.Equal(chips - 10, Chips(321));
+            Assert.Equal(1, Data.UserEquips.DataHandler.GetValue(1021).num);
+
+            int shell = account.shell;
+            Click(UIControlName.UI_PartsDevelop, "Item3");
+            grid = Child(UIControlName.UI_PartsDevelop, "UI_ScrollView_EquipDeCompose").transform.Find("ScrollViewPanel/Grid");
+            grid.GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.Equal("Long Gun", Text(UIControlName.UI_PartsDevelop, "Label_m_PartsNameDe"));
+            Click(UIControlName.UI_PartsDevelop, "Btn_DeCompose");
+            RewardsShown(3);
+            Assert.Equal(shell + 20, account.shell);
+            Assert.Equal(0, Data.UserEquips.DataHandler.MapValue.ContainsKey(1021) ? Data.UserEquips.DataHandler.GetValue(1021).num : 0);
+        }
+
+        [Fact]
+        public void TechnologyGetTank()
+        {
+            Click(UIControlName.UI_MainUI, "Btn_Technology");
+            Until(() => Shown(UIControlName.UI_Technology) && Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+            Click(UIControlName.UI_Technology, "Btn_M");
+            Until(() => Child(UIControlName.UI_Technology, "Container_TankInfo").activeSelf);
+            Assert.Equal("M4 Sherman", Text(UIControlName.UI_Technology, "Label_m_TankNameGet"));
+            Transform need = Child(UIControlName.UI_Technology, "Need_1").transform;
+            Assert.Equal("10", QuickTool.FindChildRecursively(need, "Label_m_NumCost").GetComponent<UILabel>().text);
+            Assert.Equal("0", QuickTool.FindChildRecursively(need, "Label_m_NumOwn").GetComponent<UILabel>().text);
+            Refused(UIControlName.UI_Technology, "Btn_GetTank", "not enough chips");
+
+            // The Sherman's chips drop in the fourth section, one a win.
+            for (int s = 0; s < 3; s++)
+                WinSection(0, s);
+            for (int i = 0; i < 10; i++)
+                WinSection(1, 3);
+            GameUIControlManager.Instance.HideUI(UIControlName.UI_LevelUp);
+            int gas = Data.UserAccountInfo.DataHandler.gas;
+            Click(UIControlName.UI_Technology, "Btn_GetTank");
+            Until(() => Tank(15) != null);
+            StandInDriver.Frame();
+            Assert.Equal(gas - 200, Data.UserAccountInfo.DataHandler.gas);
+            Assert.Equal(0, Chips(313));
+            Assert.True(Shown(UIControlName.UI_RewardList));
+            Assert.True(Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+        }
+
+        [Fact]
+        public void WareHouse()
+        {
+            WinSection(0, 0);
+            Click(UIControlName.UI_MainUI, "Btn_WareHouse");
+            // The chip tab opens first: the Long Gun chip that the battle dropped.
+            Transform grid = Child(UIControlName.UI_WareHouse, "Grid").transform;
+            Until(() => grid.childCount == 1);
+            Assert.Equal("x1", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Num").GetComponent<UILabel>().text);
+            Assert.Equal("Long Gun part", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Name").GetComponent<UILabel>().text);
+
+            Click(UIControlName.UI_WareHouse, "Btn_Item");
+            StandInDriver.Frame();
+            Assert.Equal(2, Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            GameObject cell = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
+                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_Name").GetComponent<UILabel>().text == "AP shell");
+            cell.SendMessage("OnClick");
+            Assert.True(Shown(UIControlName.UI_Dialog));
+            Assert.Equal("AP shell", Text(UIControlName.UI_Dialog, "Label_Title"));
+            Assert.Equal("5", Text(UIControlName.UI_Dialog, "Label_Number"));
+
+            // A resource of the top bar opens its tip.
+            UI_TopControl top = View(UIControlName.UI_Top).GetComponent<UI_TopControl>();
+            top.OnTopItemClick(ItemType.steel, Child(UIControlName.UI_Top, "Label_m_CurrentSteel").transform);
+            Assert.True(Shown(UIControlName.UI_ItemTip));
+            Assert.Equal(Data.UserAccountInfo.DataHandler.steel.ToString(), Text(UIControlName.UI_ItemTip, "Label_m_NumCurrent"));
+        }
+
+        [Fact]
+        public void LevelUp()
+        {
+            // 60 + 100 (the task) + 80 experience passes the 200 of level 2.
+            WinSection(0, 0);
+            TaskReward(1001);
+            Assert.False(Shown(UIControlName.UI_LevelUp));
+            WinSection(0, 1);
+            Until(() => Shown(UIControlName.UI_LevelUp));
+            StandInDriver.Frame();
+            Assert.Equal(2, Data.UserAccountInfo.DataHandler.level);
+            Assert.Equal("1", Text(UIControlName.UI_LevelUp, "Label_m_LevelNow"));
+            Assert.Equal("2", Text(UIControlName.UI_LevelUp, "Label_m_LevelNext"));
+            Assert.Equal("Private", Text(UIControlName.UI_LevelUp, "Label_m_MilitaryNow"));
+            Assert.Equal("Corporal", Text(UIControlName.UI_LevelUp, "Label_m_MilitaryNext"));
+            Assert.Equal("1200", Text(UIControlName.UI_LevelUp, "Label_m_CurrencyGasNext"));
+        }
+
+        /// <summary>
+        /// The server's preconditions of the garage requests, each refused with its reason.
+        /// </summary>
+        [Fact]
+        public void GarageRequestsRefusedWithoutTheirPreconditions()
+        {
+            int t26 = Data.UserAccountInfo.DataHandler.DefaultTankUniqueID;
+            Action<Action, string> refused = (send, reason) =>
+            {
+                send();
+                Until(() => Shown(UIControlName.UI_MessageBox));
+                Assert.Equal(reason, Text(UIControlName.UI_MessageBox, "Label_Message"));
+                GameUIControlManager.Instance.HideUI(UIControlName.UI_MessageBox);
+            };
+            refused(() => TKMsgManager.MsgHandler.ClientReq_SetDefaultTank(t26 + 1000), "no such tank");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_GetTechTank(18), "the tank before it is not owned");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_GetTechTank(6), "tank already owned");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_Enhance(ItemType.tankequip, 1, t26, 2011), "that part is not on the tank");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_ResetTankEquip(t26, 1, 1011, 1021), "part not in store");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_EquipDeCompose(1011), "part not in store");
+            refused(() => TKMsgManager.MsgHandler.ClientReq_ChipCompose(311), "this chip builds nothing");
+
+            // A part at its top level is upgraded no further, and what was refused cost nothing.
+            int steel = Data.UserAccountInfo.DataHandler.steel;
+            Request(() => TKMsgManager.MsgHandler.ClientReq_Enhance(ItemType.tankequip, 1, t26, 1011), TKMsgHandler.ResponseID.Enhance);
+            Assert.Equal(steel - 100, Data.UserAccountInfo.DataHandler.steel);
+            refused(() => TKMsgManager.MsgHandler.ClientReq_Enhance(ItemType.tankequip, 1, t26, 1012), "part at top level");
+            Assert.Equal(steel - 100, Data.UserAccountInfo.DataHandler.steel);
+            Assert.Equal(6, Data.UserTanks.DataHandler.GetValue(t26).tankid);
+        }
+    }
+}
