@@ -152,7 +152,7 @@ namespace TKGame.Tests
         }
 
         /// <summary>
-        /// The list of rewards shows one row per reward of the last answer.
+        /// The list of rewards shows one row per reward of the last answer, and closes on confirm.
         /// </summary>
         static void RewardsShown(int rows)
         {
@@ -160,6 +160,8 @@ namespace TKGame.Tests
             Transform grid = Child(UIControlName.UI_RewardList, "Grid_m_ItemList").transform;
             Assert.Equal(rows, Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
             Assert.Empty(Data.Reward.RewardList);
+            Click(UIControlName.UI_RewardList, "Btn_Confirm");
+            Assert.False(Shown(UIControlName.UI_RewardList));
         }
 
         [Fact]
@@ -177,7 +179,10 @@ namespace TKGame.Tests
             int sherman = Tank(15).uniqueTankID;
             Assert.Contains(sherman, Data.NewTanks);
 
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_Garage);
+            // Back in the garage from another screen, the list holds the new tank.
+            Click(UIControlName.UI_MainUI, "Btn_Technology");
+            Until(() => Shown(UIControlName.UI_Technology) && Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+            Click(UIControlName.UI_Top, "Button_Return");
             GameObject element = Child(UIControlName.UI_ContainerTanks, sherman.ToString());
             Assert.True(QuickTool.FindChildRecursively(element.transform, "Sprite_New").gameObject.activeSelf);
 
@@ -231,7 +236,6 @@ namespace TKGame.Tests
             for (int i = 0; i < 10; i++)
                 WinSection(0, 0);
             Request(() => TKMsgManager.MsgHandler.ClientReq_ChipCompose(321), TKMsgHandler.ResponseID.ChipCompose);
-            GameUIControlManager.Instance.HideUI(UIControlName.UI_RewardList);
 
             Click(UIControlName.UI_MainUI, "Btn_TankMod");
             Until(() => Shown(UIControlName.UI_TankMod));
@@ -248,9 +252,8 @@ namespace TKGame.Tests
 
             int steel = Data.UserAccountInfo.DataHandler.steel;
             Click(UIControlName.UI_TankMod, "Btn_UpEquip");
-            Until(() => LeeUtility.Instance.GetDefaultTank().cannon_equipid == 1012);
+            Until(() => LeeUtility.Instance.GetDefaultTank().cannon_equipid == 1012 && Data.UserAccountInfo.DataHandler.steel == steel - 100);
             StandInDriver.Frame();
-            Assert.Equal(steel - 100, Data.UserAccountInfo.DataHandler.steel);
             Assert.Equal("Gun Mk2", Text(UIControlName.UI_TankMod, "Label_m_PartsNameDetail"));
 
             // The list holds the Long Gun beside the gun on the tank; choosing it swaps them.

@@ -229,6 +229,8 @@ namespace TKMsg
 
         public void ClientReq_Enhance(ItemType type, int equipIdx, int uniqueTankID, int tankequipid)
         {
+            // The part that the upgrade puts in the slot, which TankModControl lists when the answer comes.
+            GameDataCenter.Instance.NewEquipId = GameDataCenter.Instance.TankequipCfglist.GetValue(tankequipid).nexttankequipid;
             Send(TKMsgConstant.Page_enhance, "Enhance", ResponseID.Enhance, "type", type, "equipIdx", equipIdx, "uniqueTankID", uniqueTankID, "tankequipid", tankequipid);
         }
 
