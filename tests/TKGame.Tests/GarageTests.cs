@@ -241,6 +241,10 @@ namespace TKGame.Tests
             Until(() => Shown(UIControlName.UI_TankMod));
             Assert.Equal("T-26", Text(UIControlName.UI_TankMod, "Label_m_TankName"));
             Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_AtkName"));
+            Click(UIControlName.UI_TankMod, "Btn_TipAtk");
+            Assert.True(Shown(UIControlName.UI_AttributeTip));
+            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_tank_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+            Click(UIControlName.UI_AttributeTip, "Btn_Close");
 
             Click(UIControlName.UI_TankMod, "Btn_Atk");
             Assert.True(Child(UIControlName.UI_TankMod, "Container_PartsDetail").activeSelf);
