@@ -166,7 +166,9 @@ namespace GameServer
             foreach (string key in part.Keys) info[key] = part[key];
             JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips),
                 "equipList", Json.Counts(a.Equips), "taskList", TaskList(a, c.Now), "cfgTaskTime", TaskTime(c.Now), "sectionList", SectionList(a),
-                "currentSection", CurrentSection(a), "signIn", SignIn(a), "clientData", a.ClientData);
+                "currentSection", CurrentSection(a), "signIn", SignIn(a), "clientData", a.ClientData,
+                // The garage's hints read the cash draw's free time from the start.
+                "lotteryList", GoodsList(c, "lottery"));
             List<JsonData> chapters = new List<JsonData>();
             foreach (JsonData ch in Json.Rows(Own["chapters"]))
             {
