@@ -28,7 +28,7 @@ namespace GameServer
             Def("user", "GetStaticData", c => JsonMapper.ToObject(m_tables.Static.ToJson()), true);
             Def("user", "GetUserCash", c => Json.Obj("_dataUser", UserPart(c.Acc)));
             Def("user", "SetUserClientData", c => { c.Acc.ClientData = c.Str("data"); return Json.Obj(); });
-            Def("shop", "GetShop", c => Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery")));
+            Def("shop", "GetShop", c => Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery", "shop")));
             Def("shop", "GetLotteryList", c => Json.Obj("lotteryList", GoodsList(c, "lottery")));
             Def("shop", "BuyGoods", BuyGoods);
             Def("user", "GetSeven", GetSeven);
@@ -329,10 +329,11 @@ namespace GameServer
 
         // ---- shop ----
 
-        JsonData GoodsList(Call c, string table)
+        /// <summary>The goods of the tables in order: the shop screen lists the uitype 1 rows of GetShop's lotteryList.</summary>
+        JsonData GoodsList(Call c, params string[] tables)
         {
             List<JsonData> list = new List<JsonData>();
-            foreach (JsonData g in Json.Rows(Own[table]))
+            foreach (JsonData g in tables.SelectMany(t => Json.Rows(Own[t])))
             {
                 int id = Json.Int(g, "goodsid");
                 JsonData row = Json.Obj();

@@ -224,9 +224,12 @@ namespace GameServer
             if (!ok) throw new Refused(1, msg);
         }
 
-        static int Now()
+        /// <summary>Seconds added to the server's clock, which tests move to reach another hour or day.</summary>
+        public int ClockOffset;
+
+        int Now()
         {
-            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset;
         }
     }
 }
