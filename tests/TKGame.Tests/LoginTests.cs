@@ -36,7 +36,7 @@ namespace TKGame.Tests
         /// A new run of the program: the game's singletons are dropped as a process exit drops them,
         /// then the bootstrap scene is loaded and its first frame run.
         /// </summary>
-        static void StartProgram()
+        internal static void StartProgram()
         {
             foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
             {
@@ -50,23 +50,23 @@ namespace TKGame.Tests
             StandInDriver.Frame();
         }
 
-        static GameObject View(UIControlName name)
+        internal static GameObject View(UIControlName name)
         {
             GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
             return control == null ? null : control.gameObject;
         }
 
-        static GameObject Child(UIControlName name, string child)
+        internal static GameObject Child(UIControlName name, string child)
         {
             return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
         }
 
-        static void Click(UIControlName name, string button)
+        internal static void Click(UIControlName name, string button)
         {
             Child(name, button).SendMessage("OnClick");
         }
 
-        static void Until(Func<bool> condition)
+        internal static void Until(Func<bool> condition)
         {
             Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
