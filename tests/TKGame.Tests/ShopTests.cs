@@ -224,6 +224,7 @@ namespace TKGame.Tests
             Assert.Equal(2, list.childCount);
             Assert.Equal("Welcome", Text(list.GetChild(0), "LabelTitle"));
             Assert.Equal("HQ", Text(list.GetChild(0), "LabelSenderDetail"));
+            Assert.Equal(DateTime.UtcNow.ToString("yyyy-MM-dd"), Text(list.GetChild(0), "LabelTimeDetail"));
 
             list.GetChild(0).gameObject.SendMessage("OnClick");
             Transform detail = Child(UIControlName.UI_Mail, "ContainerMailDetail").transform;
@@ -359,10 +360,14 @@ namespace TKGame.Tests
         [Fact]
         public void TaskTimeLimit()
         {
-            // Before its hours the midday task cannot be claimed.
+            // Before its hours (12:00 to 14:00 of the server's day) the midday task cannot be claimed.
             AtHour(11);
             EnterGarage();
             OpenTasks();
+            TaskTimecfg window = GameDataCenter.Instance.TaskTime.DataHandler[2003];
+            int day = GameDataCenter.Instance.ServerTime.m_currentTimer / 86400 * 86400;
+            Assert.Equal(day + 12 * 3600, window.beginTime);
+            Assert.Equal(day + 14 * 3600, window.endTime);
             Assert.False(Active(TaskCell("Midday supplies"), "Btn_Get"));
             Click(UIControlName.UI_Task, "Btn_Close");
 
