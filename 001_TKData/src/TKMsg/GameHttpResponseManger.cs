@@ -21,6 +21,30 @@ public class GameHttpResponseManger : Singleton<GameHttpResponseManger>
 
     private TKWebRequest m_webRequest;
 
+    public GameHttpResponseManger()
+    {
+        Attach(Singleton<TKNetworkManager>.Instance.WebRequest);
+    }
+
+    /// <summary>
+    /// Wires the web request's notifications, errors and every-response hook to the main thread;
+    /// the constructor does it for the game's own.
+    /// </summary>
+    public void Attach(TKWebRequest webRequest)
+    {
+        m_webRequest = webRequest;
+        webRequest.WebRequestNotify = code => Post(() => OnWebRequestNotify(code));
+        webRequest.ProcessError = data => Post(() => OnProcessError(data));
+        webRequest.ProcessResponseEvery = data =>
+        {
+            // The Every handlers read data.Keys, which only an object has.
+            if (data.IsObject)
+            {
+                Dispatch(TKMsgHandler.ResponseID.Every, data);
+            }
+        };
+    }
+
     public void AddMap(TKMsgHandler.ResponseID id, HttpResponseNofity handler)
     {
         List<HttpResponseNofity> handlers;
@@ -68,24 +92,6 @@ public class GameHttpResponseManger : Singleton<GameHttpResponseManger>
         {
             acts[i]();
         }
-    }
-
-    /// <summary>
-    /// Wires the request's notifications, errors and every-response hook to the main thread.
-    /// </summary>
-    public void Attach(TKWebRequest webRequest)
-    {
-        m_webRequest = webRequest;
-        webRequest.WebRequestNotify = code => Post(() => OnWebRequestNotify(code));
-        webRequest.ProcessError = data => Post(() => OnProcessError(data));
-        webRequest.ProcessResponseEvery = data =>
-        {
-            // The Every handlers read data.Keys, which only an object has.
-            if (data.IsObject)
-            {
-                Dispatch(TKMsgHandler.ResponseID.Every, data);
-            }
-        };
     }
 
     public void NetHttpRetry()
