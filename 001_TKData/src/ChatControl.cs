@@ -247,6 +247,9 @@ public class ChatControl : GameUIControlBase {
     }
 
     public void OnClickSend() {
+        if (string.IsNullOrEmpty(m_UIInput.value)) {
+            return;
+        }
         var txt = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;
         var name = TKData.GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
         // The sender's own line is added to the list right away with the same format that other
