@@ -4,7 +4,7 @@ using TKBaseValue;
 
 namespace TKData
 {
-    /// <summary>Where a goods row is drawn: shop rows go on the shop screen; 0 is a lottery draw.</summary>
+    /// <summary>Where a goods row is drawn: shop rows go on the shop screen, other values are draws.</summary>
     public enum GoodsUIType
     {
         shop = 1,
