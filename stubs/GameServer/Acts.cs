@@ -1,4 +1,4 @@
-// Stands in for the game's server (not rebuilt): one handler per act of PROTOCOL.md.
+// Stands in for the game's server (not rebuilt): one handler per act that TKMsgHandler sends.
 using System;
 using System.Collections.Generic;
 using System.Linq;

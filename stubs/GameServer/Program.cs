@@ -1,5 +1,6 @@
-// Stands in for the game's server (not rebuilt): the HTTP pages of TKMsgConstant in the form of
-// ../../../PROTOCOL.md, with per-account state in memory, and the CDN files of Data/.
+// Stands in for the game's server (not rebuilt): the HTTP pages of TKMsgConstant in the request form
+// that TKMsgHandler sends, with per-account state in memory, the CDN files of Data/ and the TCP
+// battle server (BattleServer.cs).
 using System;
 using System.Threading;
 
