@@ -117,7 +117,8 @@ namespace TKMsg
 
         public void ClientReq_LoginGameServer()
         {
-            Send(TKMsgConstant.Page_login, "LoginGameServer", null);
+            UserInfo info = GameDataCenter.Instance.UserInfo;
+            Send(TKMsgConstant.Page_login, "LoginGameServer", null, "PUID", info.PUID, "PTime", info.PTime, "PSign", info.PSign);
         }
 
         public void ClientReq_SppLogin()
