@@ -78,13 +78,22 @@ namespace TKGame.Tests
         }
 
         /// <summary>
-        /// Registers m_account and waits for the server list, which follows the download.
+        /// Registers m_account and waits for what follows a login.
         /// </summary>
         void Register()
         {
             TypeIn("secret");
             Click(UIControlName.UI_Login, "Btn_Register");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            UntilLoggedIn();
+        }
+
+        /// <summary>
+        /// A login ends with the download, then the server list and the announcement; a test waits
+        /// for all of them, so that no answer of this run reaches the next one.
+        /// </summary>
+        static void UntilLoggedIn()
+        {
+            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf && View(UIControlName.UI_Announcement).activeSelf);
         }
 
         [Fact]
@@ -99,10 +108,9 @@ namespace TKGame.Tests
         [Fact]
         public void RegisterLogsIn()
         {
-            TypeIn("secret");
-            Click(UIControlName.UI_Login, "Btn_Register");
-            Until(() => !Child(UIControlName.UI_Login, "Container_Register").activeSelf);
+            Register();
 
+            Assert.False(Child(UIControlName.UI_Login, "Container_Register").activeSelf);
             Assert.Equal(m_account, GameDataCenter.Instance.UserInfo.Puname);
             Assert.Equal(m_account, PlayerPrefs.GetString(PlayerData.UserName.ToString()));
         }
@@ -115,13 +123,14 @@ namespace TKGame.Tests
 
             TypeIn("wrong");
             Click(UIControlName.UI_Login, "Btn_Login");
-            Until(() => View(UIControlName.UI_MessageBox) != null && View(UIControlName.UI_MessageBox).activeSelf);
+            Until(() => View(UIControlName.UI_MessageBox).activeSelf);
             Assert.Equal("wrong account or password", Child(UIControlName.UI_MessageBox, "Label_Message").GetComponent<UILabel>().text);
             Assert.True(Child(UIControlName.UI_Login, "Container_Register").activeSelf);
 
             TypeIn("secret");
             Click(UIControlName.UI_Login, "Btn_Login");
-            Until(() => !Child(UIControlName.UI_Login, "Container_Register").activeSelf);
+            UntilLoggedIn();
+            Assert.False(Child(UIControlName.UI_Login, "Container_Register").activeSelf);
             Assert.Equal(m_account, GameDataCenter.Instance.UserInfo.Puname);
         }
 
@@ -143,7 +152,7 @@ namespace TKGame.Tests
             GameHttpResponseManger.Instance.AddMap(TKMsgHandler.ResponseID.GetCDNList, data => GameDataCenter.Instance.DownloadRes[0].checksum = "0123456789abcdef0123456789abcdef");
             TypeIn("secret");
             Click(UIControlName.UI_Login, "Btn_Login");
-            Until(() => View(UIControlName.UI_MessageBox) != null && View(UIControlName.UI_MessageBox).activeSelf);
+            Until(() => View(UIControlName.UI_MessageBox).activeSelf);
             Assert.Equal("Download checksum error.", Child(UIControlName.UI_MessageBox, "Label_Message").GetComponent<UILabel>().text);
             Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "static_*"));
             Assert.False(Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
@@ -169,7 +178,6 @@ namespace TKGame.Tests
         public void AnnouncementShown()
         {
             Register();
-            Until(() => View(UIControlName.UI_Announcement) != null && View(UIControlName.UI_Announcement).activeSelf);
 
             string text = Child(UIControlName.UI_Announcement, "Label_Content").GetComponent<UILabel>().text;
             Assert.False(string.IsNullOrEmpty(text));
@@ -194,7 +202,7 @@ namespace TKGame.Tests
             StartProgram();
             TypeIn("secret");
             Click(UIControlName.UI_Login, "Btn_Login");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            UntilLoggedIn();
             Click(UIControlName.UI_Login, "Btn_Enter");
             Until(() => Child(UIControlName.UI_Top, "Label_m_NickName").GetComponent<UILabel>().text == m_account
                 && !string.IsNullOrEmpty(Child(UIControlName.UI_Garage, "Label_m_TankName").GetComponent<UILabel>().text));
@@ -209,6 +217,8 @@ namespace TKGame.Tests
             // The tank list selects the default tank, whose model the garage puts on the stand.
             Until(() => GarageSceneControl.Instance.m_TankModel.name.StartsWith(Path.GetFileName(tank.tankcfg.tankurl)));
             Assert.Equal(GarageSceneControl.Instance.m_modelRoot, GarageSceneControl.Instance.m_TankModel.transform.parent);
+            // The main menu's broadcast request is the last answer of this run.
+            Until(() => GameDataCenter.Instance.BoardcastStrs.Count > 0);
         }
 
         [Fact]
