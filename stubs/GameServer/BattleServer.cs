@@ -125,16 +125,26 @@ namespace GameServer
             }
         }
 
-        static void Send<T>(Peer p, ProtocolId pid, T msg)
+        static byte[] Frame<T>(ProtocolId pid, T msg)
         {
-            if (p == null) return;
             MemoryStream stream = new MemoryStream();
             stream.Position = 6;
             Serializer.Serialize(stream, msg);
             byte[] frame = stream.ToArray();
             byte[] head = { (byte)frame.Length, (byte)(frame.Length >> 8), (byte)((int)pid >> 24), (byte)((int)pid >> 16), (byte)((int)pid >> 8), (byte)pid };
             head.CopyTo(frame, 0);
-            try { p.Socket.Send(frame); }
+            return frame;
+        }
+
+        static void Send<T>(Peer p, ProtocolId pid, T msg)
+        {
+            Send(p, Frame(pid, msg));
+        }
+
+        static void Send(Peer p, byte[] frames)
+        {
+            if (p == null) return;
+            try { p.Socket.Send(frames); }
             catch (Exception e) when (e is SocketException || e is ObjectDisposedException) { }
         }
 
@@ -202,10 +212,10 @@ namespace GameServer
                         killTime1 = room.Kills[1], killTime2 = room.Kills[2]
                     };
                     ack.playerList_camp1.AddRange(TankParams(room, 1));
-                    Send(p, ProtocolId.S_2_C_ENTERDUNGEON_ACK, ack);
                     s_2_c_UserTankParam_Ntf ntf = new s_2_c_UserTankParam_Ntf();
                     ntf.playerList_camp2.AddRange(TankParams(room, 2));
-                    Send(p, ProtocolId.S_2_C_USERTANKPARAM_NTF, ntf);
+                    // One write, so the other camp is read with the ack, before the loading screen shows the teams.
+                    Send(p, Frame(ProtocolId.S_2_C_ENTERDUNGEON_ACK, ack).Concat(Frame(ProtocolId.S_2_C_USERTANKPARAM_NTF, ntf)).ToArray());
                     break;
                 case ProtocolId.C_2_S_READYBATTLE_NTF:
                     if (room == null) break;

@@ -1,9 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameServer;
 using Mine;
 using NetGame;
 using ProtoBuf;
+using TKData;
+using TKMsg;
 using TKNetwork;
+using UnityEngine;
 using Xunit;
 
 namespace TKGame.Tests
@@ -85,6 +93,149 @@ namespace TKGame.Tests
 
             Assert.Empty(tank.Msgs);
             Assert.Equal(revive.Length, buff.GetLength());
+        }
+    
+        static Server s_server;
+        static int s_port, s_accounts;
+
+        /// <summary>
+        /// The program started on the stand-in server and an account logged in by the requests of
+        /// UI_Login, on the server that the server list names first, with its PVP host and port.
+        /// </summary>
+        static Server LogIn(float matchWait)
+        {
+            while (s_server == null)
+            {
+                // The battle server listens on the port after the HTTP one: a free pair is taken.
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                TcpListener next = new TcpListener(IPAddress.Loopback, port + 1);
+                try
+                {
+                    next.Start();
+                    next.Stop();
+                }
+                catch (SocketException)
+                {
+                    continue;
+                }
+                finally
+                {
+                    probe.Stop();
+                }
+                s_server = new Server();
+                s_port = s_server.Start(port);
+            }
+            s_server.MatchWait = matchWait;
+            TestGame.Start();
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
+            StandInDriver.LoadScene("GameStartMenu");
+            StandInDriver.Frame();
+            GameDataCenter dc = GameDataCenter.Instance;
+            Request(TKMsgHandler.ResponseID.Reg, () => TKMsgManager.MsgHandler.ClientReq_Reg("pvp" + Environment.ProcessId + "_" + ++s_accounts, "secret"),
+                data => dc.UserInfo.ReadFromJson(data));
+            Request(TKMsgHandler.ResponseID.ServerList, TKMsgManager.MsgHandler.ClientReq_serverlist, null);
+            ServerDescription server = dc.ServerList[dc.DefaultServerId];
+            dc.ServerId = server.ServerId;
+            dc.CurWebServer = server.ServerUrl;
+            dc.PVPHost = server.PVPHost;
+            dc.PVPPort = server.PVPPort;
+            TKMsgManager.MsgHandler.ClientReq_LoginGameServer();
+            Request(TKMsgHandler.ResponseID.SppLogin, TKMsgManager.MsgHandler.ClientReq_SppLogin, null);
+            return s_server;
+        }
+
+        static void Request(TKMsgHandler.ResponseID id, Action send, Action<LitJson.JsonData> read)
+        {
+            bool done = false;
+            GameHttpResponseManger.HttpResponseNofity handler = data =>
+            {
+                done = true;
+                if (read != null) read(data);
+            };
+            GameHttpResponseManger.Instance.AddMap(id, handler);
+            send();
+            Until(() => done);
+            GameHttpResponseManger.Instance.RemoveMap(id, handler);
+        }
+
+        /// <summary>Runs frames in real time, as the socket's answers come, until the condition holds.</summary>
+        static void Until(Func<bool> condition)
+        {
+            for (int i = 0; i < 2000 && !condition(); i++)
+            {
+                Thread.Sleep(5);
+                StandInDriver.Frame();
+            }
+            Assert.True(condition());
+        }
+
+        static Transform View(UIControlName name)
+        {
+            return GameUIControlManager.Instance.GetUIControl((int)name).transform;
+        }
+
+        static GameObject Child(Transform view, string name)
+        {
+            return QuickTool.FindChildRecursively(view, name).gameObject;
+        }
+
+        [Fact]
+        public void TeamMatchShowsTheWaitingCountAndCancelLeavesTheQueue()
+        {
+            LogIn(60f);
+            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Transform view = View(UIControlName.UI_PvPSection);
+            UILabel waiting = Child(view, "Label_m_MatchingMember").GetComponent<UILabel>();
+            Assert.Equal("-", waiting.text);
+
+            Child(view, "Btn_PVP_Team").SendMessage("OnClick");
+            Until(() => waiting.text == "1");
+            Assert.True(Child(view, "Container_Matching").activeSelf);
+
+            Child(view, "Btn_CancelPVP").SendMessage("OnClick");
+            Assert.False(Child(view, "Container_Matching").activeSelf);
+
+            // Matching again waits alone: the cancelled connection left the queue.
+            waiting.text = "-";
+            Child(view, "Btn_PVP_Team").SendMessage("OnClick");
+            Until(() => waiting.text != "-");
+            for (int i = 0; i < 50; i++)
+            {
+                Thread.Sleep(5);
+                StandInDriver.Frame();
+            }
+            Assert.Equal("1", waiting.text);
+            Child(view, "Btn_CancelPVP").SendMessage("OnClick");
+        }
+
+        [Fact]
+        public void MatchedPlayerEntersTheDungeonWithBothTeams()
+        {
+            LogIn(0f);
+            string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
+            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
+
+            Until(() => GameDataCenter.Instance.UIInternalCache.GameMode == GameMode.PVP);
+            Assert.Equal("Terrain_01_Big", GameDataCenter.Instance.LevelToLoad);
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
+                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+
+            Transform teams = View(UIControlName.UI_PVPTeamView);
+            Transform ours = Child(teams, "Grid_OurTeam").transform, theirs = Child(teams, "Grid_EnemyTeam").transform;
+            Assert.Equal(name, Child(ours.GetChild(0), "Label_m_PlayerName").GetComponent<UILabel>().text);
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.True(ours.GetChild(i).gameObject.activeSelf && theirs.GetChild(i).gameObject.activeSelf);
+                Assert.False(Child(theirs.GetChild(i), "Container_MatchingEnemy").activeSelf);
+            }
+            // Four robots on our side and five on theirs drive the tank of the player's.
+            string tank = GameDataCenter.Instance.ServerDataBattle.m_defencerGroup[0][0].nickname;
+            Assert.Equal(tank, Child(ours.GetChild(1), "Label_m_PlayerName").GetComponent<UILabel>().text);
+            Assert.Equal(5, GameDataCenter.Instance.NetRTData.Count);
+            Singleton<PVPMgr>.Instance.Deinit();
         }
     }
 }
