@@ -121,6 +121,10 @@ namespace GameServer
                     }
                 }
                 catch (Exception e) when (e is IOException || e is OverflowException || e is ObjectDisposedException) { }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("BattleServer: " + e);
+                }
                 lock (m_lock) Leave(p);
             }
         }
