@@ -24,7 +24,7 @@ namespace GameServer
     {
         /// <summary>Seconds a player waits for others before robots fill the match.</summary>
         public float MatchWait = 3f;
-        /// <summary>Length of a battle in seconds, from the first player's ready.</summary>
+        /// <summary>Length of a battle in seconds, from the match.</summary>
         public int BattleTime = 300;
         /// <summary>Seconds a destroyed tank waits to revive.</summary>
         public float ReviveTime = 5f;
@@ -57,8 +57,7 @@ namespace GameServer
         {
             public int Id;
             public readonly List<Fighter> Fighters = new List<Fighter>();
-            /// <summary>DateTime.MinValue until the first ready starts the clock.</summary>
-            public DateTime EndAt = DateTime.MinValue, NextCapture;
+            public DateTime EndAt, NextCapture;
             public readonly int[] Bars = new int[3], Kills = new int[3];
             public Peer RobotHost;
 
@@ -132,6 +131,7 @@ namespace GameServer
         static byte[] Frame<T>(ProtocolId pid, T msg)
         {
             MemoryStream stream = new MemoryStream();
+            stream.SetLength(6);
             stream.Position = 6;
             Serializer.Serialize(stream, msg);
             byte[] frame = stream.ToArray();
@@ -223,11 +223,6 @@ namespace GameServer
                     break;
                 case ProtocolId.C_2_S_READYBATTLE_NTF:
                     if (room == null) break;
-                    if (room.EndAt == DateTime.MinValue)
-                    {
-                        room.EndAt = now.AddSeconds(BattleTime);
-                        room.NextCapture = now.AddSeconds(1);
-                    }
                     Send(p, ProtocolId.S_2_C_READYBATTLE_ACK, new s_2_c_ReadyBattle_Ack { clock = Remaining(room, now) });
                     if (room.RobotHost == null || room.RobotHost == p) DepositRobots(room, p);
                     break;
@@ -275,7 +270,7 @@ namespace GameServer
 
         static int Remaining(Room room, DateTime now)
         {
-            return room.EndAt == DateTime.MinValue ? 0 : Math.Max(0, (int)(room.EndAt - now).TotalMilliseconds);
+            return Math.Max(0, (int)(room.EndAt - now).TotalMilliseconds);
         }
 
         /// <summary>The ready client that drives the robots; another takes them when it leaves.</summary>
@@ -303,7 +298,7 @@ namespace GameServer
                 int size = SideSize(type);
                 List<Peer> queue = m_waiting.Where(w => w.Type == type).OrderBy(w => w.QueuedAt).ToList();
                 if (queue.Count < 2 * size && (now - queue[0].QueuedAt).TotalSeconds < MatchWait) continue;
-                Room room = new Room { Id = ++m_roomSeq };
+                Room room = new Room { Id = ++m_roomSeq, EndAt = now.AddSeconds(BattleTime), NextCapture = now.AddSeconds(1) };
                 foreach (Peer p in queue.Take(2 * size))
                 {
                     m_waiting.Remove(p);
@@ -360,7 +355,7 @@ namespace GameServer
         /// </summary>
         static void Hit(Room room, Fighter atk, Fighter def, DateTime now)
         {
-            if (atk == null || def == null || def.Hp == 0 || atk.Camp == def.Camp || room.EndAt == DateTime.MinValue) return;
+            if (atk == null || def == null || def.Hp == 0 || atk.Camp == def.Camp) return;
             float ratio = def.Param.armor <= 0 ? 1f : Math.Min(1f, (float)atk.Param.penetration / def.Param.armor);
             int damage = Math.Max(1, (int)(atk.Param.damage * ratio - def.Param.resist));
             def.Hp = Math.Max(0, def.Hp - damage);
@@ -376,7 +371,7 @@ namespace GameServer
         void Tick(DateTime now)
         {
             Match(now);
-            foreach (Room room in m_rooms.Where(r => r.EndAt != DateTime.MinValue).ToList())
+            foreach (Room room in m_rooms.ToList())
             {
                 foreach (Fighter f in room.Fighters.Where(f => f.Hp == 0 && (now - f.DeadAt).TotalSeconds >= ReviveTime))
                 {
@@ -442,7 +437,7 @@ namespace GameServer
             if (room.RobotHost != p) return;
             room.RobotHost = null;
             Fighter next = room.Fighters.FirstOrDefault(f => f.Peer != null);
-            if (next != null && room.EndAt != DateTime.MinValue) DepositRobots(room, next.Peer);
+            if (next != null) DepositRobots(room, next.Peer);
         }
     }
 }

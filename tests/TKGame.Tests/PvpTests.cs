@@ -36,6 +36,7 @@ namespace TKGame.Tests
         static byte[] Frame<T>(ProtocolId pid, T msg)
         {
             MemoryStream stream = new MemoryStream();
+            stream.SetLength(6);
             stream.Position = 6;
             Serializer.Serialize(stream, msg);
             byte[] frame = stream.ToArray();
@@ -236,6 +237,57 @@ namespace TKGame.Tests
             Assert.Equal(tank, Child(ours.GetChild(1), "Label_m_PlayerName").GetComponent<UILabel>().text);
             Assert.Equal(5, GameDataCenter.Instance.NetRTData.Count);
             Singleton<PVPMgr>.Instance.Deinit();
+        }
+    
+        /// <summary>The battle scene's joystick, which the result screen hides.</summary>
+        class Joystick : CNAbstractController { }
+
+        [Fact]
+        public void BattleEndShowsBothTeamsAndTheRewardsAreClaimed()
+        {
+            Server server = LogIn(0f);
+            server.BattleTime = 2;
+            if (GameDataCenter.Instance.MilitaryCfgList.Count == 0)
+            {
+                bool loaded = false;
+                TKDataStaticDataVersion.Instance.CheckVersionAvailable(() => loaded = true);
+                Until(() => loaded);
+            }
+            string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
+            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
+                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+
+            // The battle scene is an engine scene: the parts of it that the result screen touches.
+            GameObject input = new GameObject("InputManagerRPG");
+            input.SetActive(false);
+            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
+            input.SetActive(true);
+            EasyUnitRPG player = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26).GetComponent<EasyUnitRPG>();
+            player.m_unitType = UnitType.Player;
+            Singleton<PlayerControlManagerRPG>.Instance.m_player = player;
+
+            // The server's clock runs out: both teams' rows, own side first with its check mark.
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPStatistics) != null
+                && View(UIControlName.UI_PVPStatistics).gameObject.activeInHierarchy);
+            Transform result = View(UIControlName.UI_PVPStatistics);
+            Transform allay = Child(result, "Container_AllayTeam").transform, enemy = Child(result, "Container_EnemyTeam").transform;
+            Assert.Equal(name, Child(Child(allay, "Allay_0").transform, "Label_m_Name").GetComponent<UILabel>().text);
+            Assert.True(Child(Child(allay, "Allay_0").transform, "Sprite_CheckMark").activeSelf);
+            Assert.False(Child(Child(enemy, "Enemy_4").transform, "Sprite_CheckMark").activeSelf);
+            Assert.Equal("0", Child(Child(enemy, "Enemy_4").transform, "Label_m_Kill").GetComponent<UILabel>().text);
+            Assert.True(Child(result, "Sprite_Lose").activeSelf);
+
+            // The battle's reward: honor, then the chosen box opens.
+            UILabel honor = Child(result, "Label_m_Honor").GetComponent<UILabel>();
+            Until(() => honor.text.StartsWith("+"));
+            Transform box = Child(result, "Box_2").transform;
+            box.gameObject.SendMessage("OnClick");
+            Until(() => Child(box, "Container_Effect").activeSelf);
+            Assert.False(Child(box, "Sprite_Chest").activeSelf);
+            Assert.Equal(GameDataCenter.Instance.Reward.RewardList[0].num.ToString(), Child(box, "Label_m_Number").GetComponent<UILabel>().text);
+            Assert.True(Child(Child(result, "Box_1").transform, "Container_DiamondChest").activeSelf);
         }
     }
 }

@@ -119,6 +119,7 @@ namespace TKNetwork
                 return;
             }
             MemoryStream stream = new MemoryStream();
+            stream.SetLength(6);
             stream.Position = 6;
             Serializer.Serialize(stream, msg);
             byte[] package = stream.ToArray();
