@@ -289,5 +289,60 @@ namespace TKGame.Tests
             Assert.Equal(GameDataCenter.Instance.Reward.RewardList[0].num.ToString(), Child(box, "Label_m_Number").GetComponent<UILabel>().text);
             Assert.True(Child(Child(result, "Box_1").transform, "Container_DiamondChest").activeSelf);
         }
+    
+        /// <summary>A battle unit on its own front, as the PVP level's fronts hold them.</summary>
+        static EasyUnitRPG Unit(SCBattleTank tank, UnitType type)
+        {
+            GameObject go = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26);
+            EasyUnitRPG unit = go.GetComponent<EasyUnitRPG>();
+            unit.m_unitType = type;
+            unit.m_targetUnitType = type == UnitType.Player ? UnitType.Enemy : UnitType.Player;
+            unit.ParseTankData(tank);
+            unit.Init();
+            GameObject front = new GameObject("Front_" + tank.uid);
+            front.SetActive(false);
+            FrontlineRPG line = front.AddComponent<FrontlineRPG>();
+            line.m_start = line.m_station = new GameObject("Station").transform;
+            line.m_positions = new[] { line.m_station };
+            front.SetActive(true);
+            line.PrepareBattle(null, go);
+            return unit;
+        }
+
+        [Fact]
+        public void HitsTakeTheServersDamageAndADestroyedTankRevives()
+        {
+            Server server = LogIn(0f);
+            server.BattleTime = 60;
+            server.ReviveTime = 0.2f;
+            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
+                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+            TKServerDataBattle battle = GameDataCenter.Instance.ServerDataBattle;
+            SCBattleTank ours = battle.m_attackerList[0], theirs = battle.m_defencerGroup[0][0];
+            EasyUnitRPG player = Unit(ours, UnitType.Player);
+            EasyUnitRPG robot = Unit(theirs, UnitType.Enemy);
+            Assert.True(Singleton<PVPMgr>.Instance.IsLocalPlayer(ours.uid));
+
+            // The player's shell hits the robot: the server takes its damage from both tanks' parameters.
+            int damage = Math.Max(1, (int)(ours.damage * Math.Min(1f, (float)ours.penetration / theirs.armor) - theirs.resist));
+            int hp = robot.CurrentHP;
+            robot.ProcessMsg((int)E_Msg_EasyUnitRPG.UnderFire, new object[] { player });
+            Until(() => robot.CurrentHP < hp);
+            Assert.Equal(hp - damage, robot.CurrentHP);
+
+            // Hits until it is destroyed; the server revives it at full HP.
+            while (robot.gameObject.activeSelf)
+            {
+                hp = robot.CurrentHP;
+                robot.ProcessMsg((int)E_Msg_EasyUnitRPG.UnderFire, new object[] { player });
+                Until(() => robot.CurrentHP < hp);
+            }
+            Assert.Equal(0, robot.CurrentHP);
+            Until(() => robot.gameObject.activeSelf);
+            Assert.Equal(robot.m_maxHP, robot.CurrentHP);
+            Singleton<PVPMgr>.Instance.Deinit();
+        }
     }
 }
