@@ -222,9 +222,16 @@ public partial class EasyUnitRPG
         }
     }
 
+    /// <summary>
+    /// Shown on the battle HUD, where one is open.
+    /// </summary>
     partial void OnHUDState(UnitHUDState state, bool isShow)
     {
-        Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetUnitHUD(this, isShow, state);
+        BattleAtkRPGControl hud = Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>();
+        if (hud != null)
+        {
+            hud.SetUnitHUD(this, isShow, state);
+        }
     }
 
     static void SendBattleMsg(BattleSceneMsg msg, params object[] objs)

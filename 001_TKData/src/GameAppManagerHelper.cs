@@ -36,9 +36,6 @@ public class GameAppManagerHelper : MonoSingleton<GameAppManagerHelper>
         Singleton<TKLocalization>.Instance.SetLanguage("en");
         // Reads sdata.bin and registers every data section's response handlers.
         Singleton<GameDataCenter>.Instance.Create();
-        // Starts the HTTP worker and hooks itself into UpdateDelegateManager; its answers, waits and
-        // errors then reach the main thread through GameHttpResponseManger.
-        GameHttpResponseManger.Instance.Attach(Singleton<TKNetworkManager>.Instance.WebRequest);
         // Off a phone every SDK message is dropped, so the game's own account screen is used there.
         Singleton<SDKMgr>.Instance.EnableSDK = Application.isMobilePlatform;
         Singleton<GameTutorialManager>.Instance.Create();

@@ -130,7 +130,7 @@ namespace UnityEngine
 
 	public enum TouchPhase { Ended = 3 }
 
-	public enum KeyCode { Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
+	public enum KeyCode { Escape = 27, Space = 32, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323, Mouse1 = 324, Mouse2 = 325 }
 
 	public enum LogType { Error = 0, Warning = 2, Exception = 4 }
 

@@ -32,14 +32,14 @@ namespace TKData
 		public int groupid { get; set;}
 		public string mapname { get; set;}
 		public string iconurl { get; set;}
-        public Dictionary<PVESectionDifficulty, UserSectionMode> sectionmode { get; set;}
+        public Dictionary<PVESectionDifficulty, UserSectionMode> sectionmode { get; set;} = new Dictionary<PVESectionDifficulty, UserSectionMode>();
         /// <summary>
         /// Assumes section ids are consecutive; section 5 gives 6 whether or not 6 exists.
         /// </summary>
         public int nextsectionid { get { return sectionid + 1; } }
         /// <summary>
         /// sectionmode and the UserSectionMode data are never filled here, so sectionmode stays
-        /// null after this call.
+        /// empty after this call.
         /// </summary>
         public void ReadFromJson(JsonData data) 
         {

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using TKData;
+
+/// <summary>
+/// One battle mode's flow: its GameRoundConfigs run in turn. A won round that is not the last starts
+/// the next; any other result ends the battle, shown in UI_PVEStatistics. A BattleResultCallback set
+/// by the tutorial runs first, once. A PVP round starts on the server's ready clock, and the server
+/// ends the battle.
+/// </summary>
+public class GameFlowConfig : MonoBehaviour
+{
+    public GameRoundConfig[] m_gameRoundCfgs;
+
+    public int m_curRnd;
+
+    public Action BattleResultCallback;
+
+    bool m_battleOver;
+
+    public GameRoundConfig CurrentGameRound
+    {
+        get { return m_gameRoundCfgs[m_curRnd]; }
+    }
+
+    public void Init()
+    {
+        m_curRnd = 0;
+        m_battleOver = false;
+        StartRound();
+    }
+
+    public List<EasyUnitRPG> GetUnitList(UnitType type)
+    {
+        return CurrentGameRound.GetUnitList(type);
+    }
+
+    /// <summary>
+    /// Both sides take their fronts; the first player unit of the battle comes under the player's
+    /// hand. The round starts after its cut scenes, if it has any.
+    /// </summary>
+    void StartRound()
+    {
+        GameRoundConfig round = CurrentGameRound;
+        round.Init();
+        round.PrepareBattle(m_curRnd, UnitType.Player);
+        round.PrepareBattle(m_curRnd, UnitType.Enemy);
+        if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
+        {
+            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(round.GetUnitList(UnitType.Player)[0]);
+        }
+        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
+        {
+            return;
+        }
+        if (round.m_cutScenes != null && round.m_cutScenes.Length > 0)
+        {
+            round.PlayCutScene(() => round.StartBattle());
+        }
+        else
+        {
+            round.StartBattle();
+        }
+    }
+
+    void Update()
+    {
+        if (m_battleOver || Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
+        {
+            return;
+        }
+        E_BattleResult result = CurrentGameRound.RoundUpdate();
+        if (result == E_BattleResult.None)
+        {
+            return;
+        }
+        if (BattleResultCallback != null)
+        {
+            Action callback = BattleResultCallback;
+            BattleResultCallback = null;
+            callback();
+        }
+        CurrentGameRound.ClearBattle();
+        if (result == E_BattleResult.Win && m_curRnd < m_gameRoundCfgs.Length - 1)
+        {
+            m_curRnd++;
+            StartRound();
+            Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetDirty();
+            return;
+        }
+        m_battleOver = true;
+        Singleton<GameDataCenter>.Instance.BattleResult = result;
+        BattleBoot.HideBattleUI();
+        Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_PVEStatistics);
+    }
+}
