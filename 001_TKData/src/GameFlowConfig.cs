@@ -91,6 +91,7 @@ public class GameFlowConfig : MonoBehaviour
         }
         m_battleOver = true;
         Singleton<GameDataCenter>.Instance.BattleResult = result;
+        Singleton<BattleInfoManager>.Instance.SetRecord(FightRecordType.Result, result == E_BattleResult.Win ? 1 : 0);
         BattleBoot.HideBattleUI();
         Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_PVEStatistics);
     }
