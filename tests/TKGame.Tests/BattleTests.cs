@@ -117,6 +117,40 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void ZeroHPDestroysTheTankAndItsFrontRespawnsIt()
+        {
+            StartBattle();
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
+            EasyUnitRPG tank = Tank(UnitType.Enemy, new Vector3(30, 0, 30), 50);
+            GameObject lane = new GameObject("Lane");
+            lane.SetActive(false);
+            FrontlineRPG front = lane.AddComponent<FrontlineRPG>();
+            front.m_start = new GameObject("Start").transform;
+            front.m_start.position = new Vector3(0, 0, -50);
+            front.m_station = front.m_start;
+            front.m_positions = new[] { front.m_start };
+            lane.SetActive(true);
+            front.PrepareBattle(null, tank.gameObject);
+            Singleton<EntityManagerRPG>.Instance.AddEntity(tank);
+
+            // A time trial's enemy front has 99 respawns; the tank at 0 HP leaves the battle.
+            tank.ProcessMsg(3, null);
+            Assert.False(tank.gameObject.activeSelf);
+            Assert.Equal(98, front.m_curRechargePoint);
+            Assert.Empty(Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy));
+
+            // It comes back at the front's start with full HP, ticked as the bootstrap ticks.
+            Assert.True(StandInDriver.RunUntil(() =>
+            {
+                Singleton<UpdateDelegateManager>.Instance.Update();
+                return tank.gameObject.activeSelf;
+            }, 300));
+            Assert.Equal(new Vector3(0, 0, -50), tank.transform.position);
+            Assert.Equal(1000, tank.CurrentHP);
+            Assert.Contains(tank, Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy));
+        }
+
+        [Fact]
         public void ServerDamageMedicalKitEndlessHPAndAirAttackGoThroughProcessMsg()
         {
             StartBattle();

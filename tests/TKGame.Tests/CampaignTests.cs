@@ -70,9 +70,10 @@ namespace TKGame.Tests
             Child(name, button).SendMessage("OnClick");
         }
 
-        static bool Shown(UIControlName name)
+        /// <summary>Whether the screen is open; a screen not loaded is not loaded for this.</summary>
+        static bool Shown<T>() where T : GameUIControlBase
         {
-            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
+            T control = GameUIControlManager.Instance.GetControl<T>();
             return control != null && control.gameObject.activeInHierarchy;
         }
 
@@ -91,25 +92,38 @@ namespace TKGame.Tests
             Click(UIControlName.UI_Login, "Btn_Enter");
         }
 
+        /// <summary>Whether an answer with the account's user data has come in since the call.</summary>
+        static Func<bool> UserAnswered()
+        {
+            bool seen = false;
+            GameHttpResponseManger.Instance.AddMap(TKMsgHandler.ResponseID.Every, data => seen |= data.Keys.Contains("_dataUser"));
+            return () => seen;
+        }
+
         /// <summary>A new account past its battle tutorial, on the main screen.</summary>
         void EnterVeteran()
         {
             Enter("Btn_Register");
             Until(() => GameDataCenter.Instance.LevelToLoad == "Terrain_00");
-            bool finished = false;
-            GameHttpResponseManger.Instance.AddMap(TKMsgHandler.ResponseID.Every, data => finished |= data.Keys.Contains("_dataUser"));
+            Func<bool> finished = UserAnswered();
             TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
-            Until(() => finished);
+            Until(finished);
             StartProgram();
             Enter("Btn_Login");
-            Until(() => Shown(UIControlName.UI_Garage));
+            Until(() => Shown<GarageControl>());
         }
 
-        /// <summary>Waits for the Loading scene, which finds no battle level to load.</summary>
+        /// <summary>
+        /// Waits for the Loading scene, which finds no battle level to load, then removes what the
+        /// level's load would: the loader and its screen. Its UI root stays, as a level has one.
+        /// </summary>
         static void Loading()
         {
             Until(() => UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>() != null);
             StandInDriver.Frames(3);
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>().gameObject);
+            UnityEngine.Object.Destroy(GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Loading).gameObject);
+            StandInDriver.Frames(2);
         }
 
         static GameObject Node(GameObject parent, string name, Vector3 position)
@@ -222,7 +236,7 @@ namespace TKGame.Tests
         {
             EnterVeteran();
             Click(UIControlName.UI_Garage, "Btn_Battle");
-            Assert.True(Shown(UIControlName.UI_Campaign));
+            Assert.True(Shown<CampaignControl>());
 
             // The first chapter is open, the second locked; its first section is new and chosen,
             // the later ones locked.
@@ -296,10 +310,10 @@ namespace TKGame.Tests
             StandInDriver.Frames(40);
             StandInDriver.PressKey(KeyCode.Alpha1);
             StandInDriver.Frames(30);
-            Assert.False(Shown(UIControlName.UI_BattleAtk_RPG));
+            Assert.False(Shown<BattleAtkRPGControl>());
             StandInDriver.PressKey(KeyCode.Mouse0);
             StandInDriver.Frames(3);
-            Assert.True(Shown(UIControlName.UI_BattleAtk_RPG));
+            Assert.True(Shown<BattleAtkRPGControl>());
             Until(() => near.CurrentHP == 0);
             Assert.Equal(500, far.CurrentHP);
         }
@@ -319,7 +333,7 @@ namespace TKGame.Tests
             Destroy(flow, UnitType.Enemy);
             Until(() => flow.m_curRnd == 1);
             Destroy(flow, UnitType.Enemy);
-            Until(() => Shown(UIControlName.UI_PVEStatistics) && Text(UIControlName.UI_PVEStatistics, "Label_ExpValue") == "60");
+            Until(() => Shown<PVEStatisticsControl>() && Text(UIControlName.UI_PVEStatistics, "Label_ExpValue") == "60");
             Assert.True(Child(UIControlName.UI_PVEStatistics, "Container_Win").activeSelf);
             Assert.False(Child(UIControlName.UI_PVEStatistics, "Container_Lose").activeSelf);
             Assert.True(Child(UIControlName.UI_PVEStatistics, "Sprite_StarFront_3").activeSelf);
@@ -328,10 +342,10 @@ namespace TKGame.Tests
             Assert.Equal(3, GameDataCenter.Instance.UserSectionlist.GetValue(0).star);
 
             Click(UIControlName.UI_PVEStatistics, "Btn_Return");
-            Until(() => UnityEngine.Object.FindObjectOfType<GameFlowManager>() == null && Shown(UIControlName.UI_Campaign));
+            Until(() => UnityEngine.Object.FindObjectOfType<GameFlowManager>() == null && Shown<CampaignControl>());
             Assert.Equal(GameMode.None, GameDataCenter.Instance.UIInternalCache.GameMode);
-            Assert.True(Shown(UIControlName.UI_Top));
-            Assert.False(Shown(UIControlName.UI_PVEStatistics));
+            Assert.True(Shown<UI_TopControl>());
+            Assert.False(Shown<PVEStatisticsControl>());
         }
 
         [Fact]
@@ -362,13 +376,14 @@ namespace TKGame.Tests
             Assert.Equal("Step_3", BattleTutorialMgr.Instance.Helper.m_curStep.name);
 
             // The enemies destroyed end it: won, and the server marks the tutorial done.
+            Func<bool> finished = UserAnswered();
             Destroy(flow, UnitType.Enemy);
-            Until(() => Shown(UIControlName.UI_PVEStatistics) && GameDataCenter.Instance.UserAccountInfo.DataHandler.BattleTutorial == 1);
+            Until(() => Shown<PVEStatisticsControl>() && finished());
             Assert.True(Child(UIControlName.UI_PVEStatistics, "Container_Win").activeSelf);
 
             StartProgram();
             Enter("Btn_Login");
-            Until(() => Shown(UIControlName.UI_MainUI));
+            Until(() => Shown<MainUIControl>());
             Assert.NotEqual("Terrain_00", GameDataCenter.Instance.LevelToLoad);
         }
     }
