@@ -222,15 +222,11 @@ public partial class EasyUnitRPG
         }
     }
 
-    /// <summary>
-    /// Shown on the battle HUD, where one is open.
-    /// </summary>
     partial void OnHUDState(UnitHUDState state, bool isShow)
     {
-        BattleAtkRPGControl hud = Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>();
-        if (hud != null)
+        if (m_HUDIdx >= 0)
         {
-            hud.SetUnitHUD(this, isShow, state);
+            Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetUnitHUD(this, isShow, state);
         }
     }
 

@@ -2,12 +2,13 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TKData;
+using TKNetwork;
 
 /// <summary>
 /// One battle mode's flow: its GameRoundConfigs run in turn. A won round that is not the last starts
 /// the next; any other result ends the battle, shown in UI_PVEStatistics. A BattleResultCallback set
-/// by the tutorial runs first, once. A PVP round starts on the server's ready clock, and the server
-/// ends the battle.
+/// by the tutorial runs first, once. In PVP the client tells the server it is ready, the round starts
+/// on the server's clock (S_2_C_READYBATTLE_ACK), and the server ends the battle.
 /// </summary>
 public class GameFlowConfig : MonoBehaviour
 {
@@ -37,8 +38,8 @@ public class GameFlowConfig : MonoBehaviour
     }
 
     /// <summary>
-    /// Both sides take their fronts; the first player unit of the battle comes under the player's
-    /// hand. The round starts after its cut scenes, if it has any.
+    /// Both sides take their fronts. Outside PVP the first player unit of the battle comes under the
+    /// player's hand, and the round starts after its cut scenes, if it has any.
     /// </summary>
     void StartRound()
     {
@@ -46,13 +47,14 @@ public class GameFlowConfig : MonoBehaviour
         round.Init();
         round.PrepareBattle(m_curRnd, UnitType.Player);
         round.PrepareBattle(m_curRnd, UnitType.Enemy);
+        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
+        {
+            Singleton<TKNetworkManager>.Instance.TCP.Send(Mine.ProtocolId.C_2_S_READYBATTLE_NTF, new Mine.c_2_s_ReadyBattle_Ntf());
+            return;
+        }
         if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
         {
             Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(round.GetUnitList(UnitType.Player)[0]);
-        }
-        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
-        {
-            return;
         }
         if (round.m_cutScenes != null && round.m_cutScenes.Length > 0)
         {
