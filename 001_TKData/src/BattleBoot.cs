@@ -1,14 +1,21 @@
 using UnityEngine;
+using TKData;
 
 /// <summary>
-/// Added by GameFlowManager to a battle scene: opens the battle's screen and joystick, which
-/// SkillManager hides and shows again around its aiming view.
+/// Added by GameFlowManager to the battle scene. Once the flow has set up its first round, it opens
+/// the battle's screens and joystick: the battle HUD, and the tutorial's panels in the battle
+/// tutorial. SkillManager hides and shows them around its aiming view.
 /// </summary>
 public class BattleBoot : MonoBehaviour
 {
     void Start()
     {
         ShowBattleUI();
+        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.BattleTutorial)
+        {
+            Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_BattleTutorial);
+            Singleton<BattleTutorialMgr>.Instance.NextStep();
+        }
     }
 
     public static void ShowBattleUI()
