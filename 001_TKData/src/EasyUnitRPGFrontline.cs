@@ -222,11 +222,15 @@ public partial class EasyUnitRPG
         }
     }
 
+    /// <summary>
+    /// Shown on the battle HUD, where one is open.
+    /// </summary>
     partial void OnHUDState(UnitHUDState state, bool isShow)
     {
-        if (m_HUDIdx >= 0)
+        BattleAtkRPGControl hud = Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>();
+        if (hud != null)
         {
-            Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetUnitHUD(this, isShow, state);
+            hud.SetUnitHUD(this, isShow, state);
         }
     }
 

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TKData;
-using TKNetwork;
 
 /// <summary>
-/// One battle mode's flow: runs its GameRoundConfigs in turn. A won round leads to the next; the last
-/// result ends the battle with UI_PVEStatistics, or with BattleResultCallback where one is set. A PVP
-/// round starts on the server's ready clock, and the server ends the battle.
+/// One battle mode's flow: its GameRoundConfigs run in turn. A won round that is not the last starts
+/// the next; any other result ends the battle, shown in UI_PVEStatistics. A BattleResultCallback set
+/// by the tutorial runs first, once. A PVP round starts on the server's ready clock, and the server
+/// ends the battle.
 /// </summary>
 public class GameFlowConfig : MonoBehaviour
 {
@@ -17,6 +17,8 @@ public class GameFlowConfig : MonoBehaviour
 
     public Action BattleResultCallback;
 
+    bool m_battleOver;
+
     public GameRoundConfig CurrentGameRound
     {
         get { return m_gameRoundCfgs[m_curRnd]; }
@@ -25,12 +27,18 @@ public class GameFlowConfig : MonoBehaviour
     public void Init()
     {
         m_curRnd = 0;
+        m_battleOver = false;
         StartRound();
     }
 
+    public List<EasyUnitRPG> GetUnitList(UnitType type)
+    {
+        return CurrentGameRound.GetUnitList(type);
+    }
+
     /// <summary>
-    /// Prepares both sides, then starts after the round's cut scenes. PVP tells the server it is
-    /// ready instead; S_2_C_READYBATTLE_ACK starts the round.
+    /// Both sides take their fronts; the first player unit of the battle comes under the player's
+    /// hand. The round starts after its cut scenes, if it has any.
     /// </summary>
     void StartRound()
     {
@@ -38,11 +46,15 @@ public class GameFlowConfig : MonoBehaviour
         round.Init();
         round.PrepareBattle(m_curRnd, UnitType.Player);
         round.PrepareBattle(m_curRnd, UnitType.Enemy);
+        if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
+        {
+            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(round.GetUnitList(UnitType.Player)[0]);
+        }
         if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
         {
-            Singleton<TKNetworkManager>.Instance.TCP.Send(Mine.ProtocolId.C_2_S_READYBATTLE_NTF, new Mine.c_2_s_ReadyBattle_Ntf());
+            return;
         }
-        else if (round.m_cutScenes != null && round.m_cutScenes.Length > 0)
+        if (round.m_cutScenes != null && round.m_cutScenes.Length > 0)
         {
             round.PlayCutScene(() => round.StartBattle());
         }
@@ -54,7 +66,7 @@ public class GameFlowConfig : MonoBehaviour
 
     void Update()
     {
-        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
+        if (m_battleOver || Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
         {
             return;
         }
@@ -63,27 +75,24 @@ public class GameFlowConfig : MonoBehaviour
         {
             return;
         }
+        if (BattleResultCallback != null)
+        {
+            Action callback = BattleResultCallback;
+            BattleResultCallback = null;
+            callback();
+        }
         CurrentGameRound.ClearBattle();
-        if (result == E_BattleResult.Win && m_curRnd + 1 < m_gameRoundCfgs.Length)
+        if (result == E_BattleResult.Win && m_curRnd < m_gameRoundCfgs.Length - 1)
         {
             m_curRnd++;
             StartRound();
+            Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetDirty();
             return;
         }
-        enabled = false;
+        m_battleOver = true;
         Singleton<GameDataCenter>.Instance.BattleResult = result;
-        if (BattleResultCallback != null)
-        {
-            BattleResultCallback();
-        }
-        else
-        {
-            Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_PVEStatistics);
-        }
-    }
-
-    public List<EasyUnitRPG> GetUnitList(UnitType type)
-    {
-        return CurrentGameRound.GetUnitList(type);
+        Singleton<BattleInfoManager>.Instance.SetRecord(FightRecordType.Result, result == E_BattleResult.Win ? 1 : 0);
+        BattleBoot.HideBattleUI();
+        Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_PVEStatistics);
     }
 }
