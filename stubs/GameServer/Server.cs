@@ -91,24 +91,38 @@ namespace GameServer
             throw new DirectoryNotFoundException("TKGame.sln not found above " + AppContext.BaseDirectory);
         }
 
-        /// <summary>Listens on 127.0.0.1:port (0 picks a free port) and returns the port bound.</summary>
+        /// <summary>
+        /// Listens on 127.0.0.1:port, and for battles on port+1, and returns the port bound; port 0
+        /// picks a free pair, trying again where another program took port+1 meanwhile.
+        /// </summary>
         public int Start(int port)
         {
-            if (port == 0)
+            for (int tries = 0; ; tries++)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
+                m_port = port;
+                if (port == 0)
+                {
+                    TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                    probe.Start();
+                    m_port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                    probe.Stop();
+                }
+                m_listener = new HttpListener();
+                m_listener.Prefixes.Add("http://127.0.0.1:" + m_port + "/");
+                try
+                {
+                    m_listener.Start();
+                    StartBattle(m_port + 1);
+                    break;
+                }
+                catch (Exception) when (port == 0 && tries < 20)
+                {
+                    m_listener.Close();
+                }
             }
-            m_port = port;
-            m_listener = new HttpListener();
-            m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            m_listener.Start();
             m_thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             m_thread.Start();
-            StartBattle(port + 1);
-            return port;
+            return m_port;
         }
 
         public void Stop()
