@@ -120,6 +120,7 @@ namespace TKGame.Tests
         public void ZeroHPDestroysTheTankAndItsFrontRespawnsIt()
         {
             StartBattle();
+            Singleton<TKActionManager>.Instance.Clear();
             GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
             EasyUnitRPG tank = Tank(UnitType.Enemy, new Vector3(30, 0, 30), 50);
             GameObject lane = new GameObject("Lane");

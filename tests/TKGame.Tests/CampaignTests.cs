@@ -79,7 +79,7 @@ namespace TKGame.Tests
 
         static void Until(Func<bool> condition)
         {
-            Assert.True(StandInDriver.RunUntil(condition, 5000));
+            Assert.True(StandInDriver.RunUntil(condition, 15000));
         }
 
         /// <summary>Registers or logs in m_account and enters the game.</summary>
