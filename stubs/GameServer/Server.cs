@@ -91,15 +91,25 @@ namespace GameServer
             throw new DirectoryNotFoundException("TKGame.sln not found above " + AppContext.BaseDirectory);
         }
 
-        /// <summary>Listens on 127.0.0.1:port (0 picks a free port) and returns the port bound.</summary>
+        /// <summary>Listens on 127.0.0.1:port (0 picks a free port) and returns the port bound; the battle server takes port + 1.</summary>
         public int Start(int port)
         {
-            if (port == 0)
+            // The battle server takes the next port, so a port is picked only when that one is free too.
+            while (port == 0)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0), next = null;
                 probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                try
+                {
+                    next = new TcpListener(IPAddress.Loopback, ((IPEndPoint)probe.LocalEndpoint).Port + 1);
+                    next.Start();
+                    port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                }
+                catch (SocketException)
+                {
+                }
                 probe.Stop();
+                if (next != null) next.Stop();
             }
             m_port = port;
             m_listener = new HttpListener();

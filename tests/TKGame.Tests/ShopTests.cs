@@ -1,10 +1,10 @@
 using System;
+using System.Reflection;
 using GameServer;
 using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
-using static TKGame.Tests.LoginTests;
 
 namespace TKGame.Tests
 {
@@ -26,6 +26,46 @@ namespace TKGame.Tests
         public void Dispose()
         {
             m_server.Stop();
+        }
+
+        /// <summary>
+        /// A new run of the program on this test's server: the game's singletons are dropped as a
+        /// process exit drops them, then the bootstrap scene is loaded and its first frame run.
+        /// </summary>
+        void StartProgram()
+        {
+            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
+            {
+                Type b = t.BaseType;
+                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
+            TestGame.Start();
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
+            StandInDriver.LoadScene("GameStartMenu");
+            StandInDriver.Frame();
+        }
+
+        static GameObject View(UIControlName name)
+        {
+            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
+            return control == null ? null : control.gameObject;
+        }
+
+        static GameObject Child(UIControlName name, string child)
+        {
+            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
+        }
+
+        /// <summary>A click as NGUI sends it to the button.</summary>
+        static void Click(UIControlName name, string button)
+        {
+            Child(name, button).SendMessage("OnClick");
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         static UserAccount Account
@@ -89,7 +129,6 @@ namespace TKGame.Tests
         void EnterGarage(bool register = true)
         {
             StartProgram();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
             Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = "buyer";
             Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
             Click(UIControlName.UI_Login, register ? "Btn_Register" : "Btn_Login");
@@ -364,7 +403,7 @@ namespace TKGame.Tests
             AtHour(11);
             EnterGarage();
             OpenTasks();
-            TaskTimecfg window = GameDataCenter.Instance.TaskTime.DataHandler[2003];
+            TaskTimecfg window = GameDataCenter.Instance.TaskTime.DataHandler[10002];
             int day = GameDataCenter.Instance.ServerTime.m_currentTimer / 86400 * 86400;
             Assert.Equal(day + 12 * 3600, window.beginTime);
             Assert.Equal(day + 14 * 3600, window.endTime);
