@@ -1,5 +1,7 @@
 using System;
+using System.Net.Http;
 using System.Reflection;
+using System.Text;
 using GameServer;
 using TKData;
 using TKMsg;
@@ -454,6 +456,40 @@ namespace TKGame.Tests
             Assert.False(fight.gameObject.activeSelf);
             Assert.Equal("buyer", Text(collect, "Label_m_PlayerNameDetail"));
             Assert.Equal(GameDataCenter.Instance.RankingCollectList[0].rateoftankcollection.ToString(), Text(collect, "Label_m_CollectDetail"));
+        }
+
+        [Fact]
+        public void RankBelowTheTopTenInItsOwnRow()
+        {
+            // Ten players who registered earlier rank above this one.
+            using (HttpClient http = new HttpClient())
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    StringContent form = new StringContent("act=Reg&account=ahead" + i + "&password=secret", Encoding.UTF8, "application/x-www-form-urlencoded");
+                    http.PostAsync("http://127.0.0.1:" + m_port + "/" + TKMsgConstant.Page_login, form).Result.EnsureSuccessStatusCode();
+                }
+            }
+            EnterGarage();
+            Click(UIControlName.UI_MainUI, "Btn_Rank");
+            Transform level = Child(UIControlName.UI_Ranking, "Container_LevelRank").transform;
+            Transform grid = QuickTool.FindChildRecursively(level, "Grid_RankNormal");
+            Until(() => grid.childCount > 0);
+
+            // The list holds the first ten, the first chosen; the player's own row sits below it.
+            Assert.Equal(10, grid.childCount);
+            Assert.Equal("ahead0", Text(level, "Label_m_PlayerNameDetail"));
+            Assert.True(Active(level, "Btn_Friend"));
+            Transform own = QuickTool.FindChildRecursively(level, "Container_RankPlayer");
+            Assert.True(own.gameObject.activeSelf);
+            Assert.Equal("11", Text(own, "Label_m_Rank"));
+            Assert.Equal("buyer", Text(own, "Label_m_PlayerNameMine"));
+            Assert.False(Active(own, "Label_OutRankLevel"));
+
+            own.gameObject.SendMessage("OnClick");
+            Assert.Equal("buyer", Text(level, "Label_m_PlayerNameDetail"));
+            Assert.Equal("11", Text(level, "Label_m_RankDetail"));
+            Assert.False(Active(level, "Btn_Friend"));
         }
 
         [Fact]
