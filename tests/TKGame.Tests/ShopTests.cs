@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using GameServer;
 using TKData;
@@ -30,18 +29,9 @@ namespace TKGame.Tests
             m_server.Stop();
         }
 
-        /// <summary>
-        /// A new run of the program on this test's server: the game's singletons are dropped as a
-        /// process exit drops them, then the bootstrap scene is loaded and its first frame run.
-        /// </summary>
+        /// <summary>A new run of the program on this test's server: the bootstrap scene loaded, its first frame run.</summary>
         void StartProgram()
         {
-            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
-            {
-                Type b = t.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
