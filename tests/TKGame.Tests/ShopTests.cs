@@ -1,10 +1,11 @@
 using System;
+using System.Net.Http;
+using System.Text;
 using GameServer;
 using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
-using static TKGame.Tests.LoginTests;
 
 namespace TKGame.Tests
 {
@@ -26,6 +27,37 @@ namespace TKGame.Tests
         public void Dispose()
         {
             m_server.Stop();
+        }
+
+        /// <summary>A new run of the program on this test's server: the bootstrap scene loaded, its first frame run.</summary>
+        void StartProgram()
+        {
+            TestGame.Start();
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
+            StandInDriver.LoadScene("GameStartMenu");
+            StandInDriver.Frame();
+        }
+
+        static GameObject View(UIControlName name)
+        {
+            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
+            return control == null ? null : control.gameObject;
+        }
+
+        static GameObject Child(UIControlName name, string child)
+        {
+            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
+        }
+
+        /// <summary>A click as NGUI sends it to the button.</summary>
+        static void Click(UIControlName name, string button)
+        {
+            Child(name, button).SendMessage("OnClick");
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         static UserAccount Account
@@ -89,7 +121,6 @@ namespace TKGame.Tests
         void EnterGarage(bool register = true)
         {
             StartProgram();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
             Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = "buyer";
             Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
             Click(UIControlName.UI_Login, register ? "Btn_Register" : "Btn_Login");
@@ -364,7 +395,7 @@ namespace TKGame.Tests
             AtHour(11);
             EnterGarage();
             OpenTasks();
-            TaskTimecfg window = GameDataCenter.Instance.TaskTime.DataHandler[2003];
+            TaskTimecfg window = GameDataCenter.Instance.TaskTime.DataHandler[10002];
             int day = GameDataCenter.Instance.ServerTime.m_currentTimer / 86400 * 86400;
             Assert.Equal(day + 12 * 3600, window.beginTime);
             Assert.Equal(day + 14 * 3600, window.endTime);
@@ -415,6 +446,40 @@ namespace TKGame.Tests
             Assert.False(fight.gameObject.activeSelf);
             Assert.Equal("buyer", Text(collect, "Label_m_PlayerNameDetail"));
             Assert.Equal(GameDataCenter.Instance.RankingCollectList[0].rateoftankcollection.ToString(), Text(collect, "Label_m_CollectDetail"));
+        }
+
+        [Fact]
+        public void RankBelowTheTopTenInItsOwnRow()
+        {
+            // Ten players who registered earlier rank above this one.
+            using (HttpClient http = new HttpClient())
+            {
+                for (int i = 0; i < 10; i++)
+                {
+                    StringContent form = new StringContent("act=Reg&account=ahead" + i + "&password=secret", Encoding.UTF8, "application/x-www-form-urlencoded");
+                    http.PostAsync("http://127.0.0.1:" + m_port + "/" + TKMsgConstant.Page_login, form).Result.EnsureSuccessStatusCode();
+                }
+            }
+            EnterGarage();
+            Click(UIControlName.UI_MainUI, "Btn_Rank");
+            Transform level = Child(UIControlName.UI_Ranking, "Container_LevelRank").transform;
+            Transform grid = QuickTool.FindChildRecursively(level, "Grid_RankNormal");
+            Until(() => grid.childCount > 0);
+
+            // The list holds the first ten, the first chosen; the player's own row sits below it.
+            Assert.Equal(10, grid.childCount);
+            Assert.Equal("ahead0", Text(level, "Label_m_PlayerNameDetail"));
+            Assert.True(Active(level, "Btn_Friend"));
+            Transform own = QuickTool.FindChildRecursively(level, "Container_RankPlayer");
+            Assert.True(own.gameObject.activeSelf);
+            Assert.Equal("11", Text(own, "Label_m_Rank"));
+            Assert.Equal("buyer", Text(own, "Label_m_PlayerNameMine"));
+            Assert.False(Active(own, "Label_OutRankLevel"));
+
+            own.gameObject.SendMessage("OnClick");
+            Assert.Equal("buyer", Text(level, "Label_m_PlayerNameDetail"));
+            Assert.Equal("11", Text(level, "Label_m_RankDetail"));
+            Assert.False(Active(level, "Btn_Friend"));
         }
 
         [Fact]
