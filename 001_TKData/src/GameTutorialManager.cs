@@ -46,6 +46,8 @@ public class GameTutorialManager : Singleton<GameTutorialManager>
     /// </summary>
     public void SetStep(int targetStep, int status)
     {
+        // The server keeps no step that the client reaches; GameConfig.bin does.
+        targetStep = Math.Max(targetStep, Singleton<GameLocalConfigManager>.Instance.TurotialCurrentStep);
         if (m_curStep != targetStep)
         {
             m_curStep = targetStep;
@@ -71,9 +73,7 @@ public class GameTutorialManager : Singleton<GameTutorialManager>
     {
         if (m_tutorialCfgs.ContainsKey(m_curStep))
         {
-            // This index read happens before the loop's bounds check, so it throws if m_stepIdx is
-            // already past the end.
-            GameTutorialConfig cfg = m_tutorialCfgs[m_curStep][m_stepIdx];
+            GameTutorialConfig cfg;
             
             while(m_stepIdx < m_tutorialCfgs[m_curStep].Count)
             {
@@ -126,10 +126,10 @@ public class GameTutorialManager : Singleton<GameTutorialManager>
     {
         get
         {
-            // Step 0 and an index past the end both give an empty string, which means no target.
+            // Step 0, a step past the last and an index past the end give an empty string, which means no target.
             if (m_status == (int)TargetStatus.NONE
                 || m_status == (int)TargetStatus.WAS_DONE
-                || m_curStep == 0 || m_stepIdx > m_tutorialCfgs[m_curStep].Count - 1)
+                || m_curStep == 0 || !m_tutorialCfgs.ContainsKey(m_curStep) || m_stepIdx > m_tutorialCfgs[m_curStep].Count - 1)
             {
                 return String.Empty;
             }
@@ -146,9 +146,21 @@ public class GameTutorialManager : Singleton<GameTutorialManager>
         Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_Tutorial);
     }
 
+    /// <summary>
+    /// Past the step's last entry the next step begins and is saved in GameConfig.bin; after the
+    /// last step the tutorial is done.
+    /// </summary>
     public void IncreaseIdx()
     {
         m_stepIdx++;
+        if (m_stepIdx < m_tutorialCfgs[m_curStep].Count)
+        {
+            return;
+        }
+        Singleton<GameLocalConfigManager>.Instance.TurotialCurrentStep = m_curStep + 1;
+        Singleton<GameLocalConfigManager>.Instance.SaveConfig();
+        m_curStep++;
+        m_stepIdx = 0;
     }
 
     /// <summary>

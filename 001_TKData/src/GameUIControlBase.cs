@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Base of every screen. Awake registers the screen with GameUIControlManager and its responses with
 /// GameHttpResponseManger; OnDestroy undoes both. The manager calls Init on each show and Deinit on
-/// each hide.
+/// each hide. A redraw of the screen that the tutorial step names shows the step's hint.
 /// </summary>
 public class GameUIControlBase : GameMonoBehaviour
 {
@@ -68,6 +68,11 @@ public class GameUIControlBase : GameMonoBehaviour
         {
             m_dirty = false;
             RefreshUI();
+            // A screen that the tutorial step targets gets its hint each time it is redrawn.
+            if (Singleton<GameTutorialManager>.Instance.TargetUI == name)
+            {
+                Singleton<GameTutorialManager>.Instance.ApplyTutorial((int)System.Enum.Parse(typeof(UIControlName), name));
+            }
         }
     }
 

@@ -161,7 +161,9 @@ namespace GameServer
             JsonData info = Json.Obj("uid", a.Uid, "nickname", a.Name, "lastlogin", last, "lastloginip", "127.0.0.1",
                 "regtime", DateTimeOffset.FromUnixTimeSeconds(a.RegTime).ToString("yyyy-MM-dd HH:mm:ss"), "regip", "127.0.0.1",
                 "ppid", "", "udid", "", "macaddr", "", "idfa", "", "imei", "", "devicetoken", "", "platform", "", "language", "en",
-                "defaultusertankid", a.DefaultTank, "guidStepid", 0, "guidStepStatus", 0);
+                "defaultusertankid", a.DefaultTank,
+                // Every account is on the guide's first step, under way: the client sends no step, and keeps its own in GameConfig.bin.
+                "guidStepid", 1, "guidStepStatus", 1);
             JsonData part = UserPart(a);
             foreach (string key in part.Keys) info[key] = part[key];
             JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips),

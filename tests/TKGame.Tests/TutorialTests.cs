@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using TKData;
+using TKMsg;
+using UnityEngine;
+using Xunit;
+
+namespace TKGame.Tests
+{
+    /// <summary>
+    /// The UI guide and the cut scenes (issue 17) as a player meets them, on GameStartMenu with the
+    /// bootstrap running. Battle levels are not written, so the cut scene's round is built in code.
+    /// </summary>
+    public class TutorialTests
+    {
+        static int s_accounts;
+
+        readonly string m_account = "recruit" + ++s_accounts;
+
+        static GameObject Child(UIControlName name, string child)
+        {
+            return QuickTool.FindChildRecursively(GameUIControlManager.Instance.GetUIControl((int)name).transform, child).gameObject;
+        }
+
+        static bool Shown(UIControlName name)
+        {
+            return GameUIControlManager.Instance.GetUIControl((int)name).gameObject.activeInHierarchy;
+        }
+
+        static void Until(Func<bool> condition)
+        {
+            Assert.True(StandInDriver.RunUntil(condition, 5000));
+        }
+
+        /// <summary>Registers or logs in m_account and enters the game.</summary>
+        void Enter(string button)
+        {
+            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = m_account;
+            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
+            Child(UIControlName.UI_Login, button).SendMessage("OnClick");
+            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            Child(UIControlName.UI_Login, "Btn_Enter").SendMessage("OnClick");
+        }
+
+        [Fact]
+        public void GuidePointsAtStepButtonAndContinuesAfterRestart()
+        {
+            // A new account plays the battle tutorial first; the next run enters the garage, on the
+            // guide's first step.
+            TestGame.StartProgram();
+            Enter("Btn_Register");
+            Until(() => GameDataCenter.Instance.LevelToLoad == "Terrain_00");
+            bool finished = false;
+            GameHttpResponseManger.Instance.AddMap(TKMsgHandler.ResponseID.Every, data => finished |= data.Keys.Contains("_dataUser"));
+            TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
+            Until(() => finished);
+            TestGame.StartProgram();
+            string device = Application.persistentDataPath;
+            Enter("Btn_Login");
+
+            // Step 1 opens with a tip; a click anywhere on the mask goes on.
+            Until(() => Shown(UIControlName.UI_Tutorial));
+            Assert.False(Child(UIControlName.UI_Tutorial, "Container_Mark").activeSelf);
+            Transform left = Child(UIControlName.UI_Tutorial, "Container_CommanderLeft").transform;
+            Assert.Equal("Welcome to the garage commander. Tap to go on.", QuickTool.FindChildRecursively(left, "Label_word").GetComponent<UILabel>().text);
+            Child(UIControlName.UI_Tutorial, "Texture_Mask").SendMessage("OnClick");
+
+            // Then it points at the top bar's option button, lifted above the mask.
+            GameObject option = Child(UIControlName.UI_Top, "Btn_Option");
+            Transform right = Child(UIControlName.UI_Tutorial, "Container_CommanderRight").transform;
+            Until(() => Shown(UIControlName.UI_Tutorial) && Child(UIControlName.UI_Tutorial, "Container_Mark").activeSelf);
+            Assert.Equal(right, option.transform.parent.parent);
+            Assert.Equal("The news and options are here.", QuickTool.FindChildRecursively(right, "Label_word").GetComponent<UILabel>().text);
+
+            // The click runs the button's own handler, puts the button back and saves step 2.
+            option.SendMessage("OnClick");
+            StandInDriver.Frames(3);
+            Assert.True(Shown(UIControlName.UI_Announcement));
+            Assert.Equal(GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Top).transform, option.transform.parent);
+            Assert.Equal(1, option.GetComponent<UIButton>().onClick.Count);
+            Assert.Equal("{\"TurotialCurrentStep\":2}", File.ReadAllText(Path.Combine(device, "GameConfig.bin")));
+            // Step 2 is on the main menu's task button.
+            Until(() => Shown(UIControlName.UI_Tutorial) && Child(UIControlName.UI_Tutorial, "Container_Mark").activeSelf);
+            Assert.NotNull(QuickTool.FindChildRecursively(Child(UIControlName.UI_Tutorial, "Container_CommanderLeft").transform, "Task"));
+
+            // The server still says step 1; the next run on this device goes on from step 2.
+            TestGame.StartProgram(device);
+            Enter("Btn_Login");
+            Until(() => Shown(UIControlName.UI_Tutorial) && Child(UIControlName.UI_Tutorial, "Container_Mark").activeSelf);
+            Assert.NotNull(QuickTool.FindChildRecursively(Child(UIControlName.UI_Tutorial, "Container_CommanderLeft").transform, "Task"));
+            // The main menu's broadcast request is the last answer of this run.
+            Until(() => GameDataCenter.Instance.BoardcastStrs.Count > 0);
+        }
+
+        [Fact]
+        public void CutSceneShowsTextAndSkipStartsRound()
+        {
+            TestGame.StartProgram(null);
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
+
+            // A round whose fronts are empty, with one cut scene; the player's tank is already placed.
+            GameObject field = new GameObject("RPGTerrain");
+            field.SetActive(false);
+            GameObject camera = new GameObject("CutSceneCamera");
+            camera.transform.parent = field.transform;
+            CameraPathAnimator path = camera.AddComponent<CameraPathAnimator>();
+            path.animationObject = camera.transform;
+            GameRoundConfig round = new GameRoundConfig
+            {
+                m_playerFrontMgr = Front(field, "PlayerFront"), m_enemyFrontMgr = Front(field, "EnemyFront"),
+                m_occupiedArea = new OccupiedArea[0],
+                m_cutScenes = new[] { new CutSceneData { CameraPathAni = path, Content = "tutorial_battle" } },
+            };
+            GameObject flowObj = new GameObject("GameFlowConfig");
+            flowObj.transform.parent = field.transform;
+            GameFlowConfig flow = flowObj.AddComponent<GameFlowConfig>();
+            flow.m_gameRoundCfgs = new[] { round };
+            field.SetActive(true);
+            GameObject player = new GameObject("Player");
+            player.SetActive(false);
+            PlayerControlManagerRPG.Instance.m_player = player.AddComponent<EasyUnitRPG>();
+            GameObject boot = new GameObject("GameFlowManager");
+            boot.SetActive(false);
+            boot.AddComponent<GameFlowManager>().m_gameFlowConfigs = new[] { flow };
+            boot.SetActive(true);
+            StandInDriver.Frames(2);
+
+            Assert.True(Shown(UIControlName.UI_CutScene));
+            Assert.True(Child(UIControlName.UI_CutScene, "Container_Message").activeSelf);
+            Assert.Equal("Now take your tank into battle!", Child(UIControlName.UI_CutScene, "Label_Content").GetComponent<UILabel>().text);
+            Assert.True(camera.activeSelf);
+            Assert.Equal(0f, round.TimerStep);
+
+            Child(UIControlName.UI_CutScene, "Btn_Skip").SendMessage("OnClick");
+            StandInDriver.Frames(5);
+            Assert.False(camera.activeSelf);
+            Assert.True(round.TimerStep > 0f);
+        }
+
+        static FrontManager Front(GameObject field, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = field.transform;
+            FrontManager front = go.AddComponent<FrontManager>();
+            front.m_fronlines = new FrontlineRPG[0];
+            return front;
+        }
+    }
+}
