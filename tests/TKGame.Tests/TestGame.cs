@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using GameServer;
+using TKMsg;
 using UnityEngine;
 
 namespace TKGame.Tests
@@ -25,6 +27,28 @@ namespace TKGame.Tests
                 dir = Path.GetDirectoryName(dir);
             StandInDriver.ProjectFolder = dir;
             StandInDriver.PersistentDataPath = Path.Combine(Path.GetTempPath(), "TKGame.Tests", Guid.NewGuid().ToString("N"));
+        }
+
+        static Server s_server;
+        static int s_port;
+
+        /// <summary>
+        /// A new run of the program against the stand-in server in process: a clean state,
+        /// GameStartMenu loaded and its first frame run. A dataPath given is kept, as on the same device.
+        /// </summary>
+        public static void StartProgram(string dataPath = null)
+        {
+            if (s_server == null)
+            {
+                s_server = new Server();
+                s_port = s_server.Start(0);
+            }
+            Start();
+            if (dataPath != null)
+                StandInDriver.PersistentDataPath = dataPath;
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
+            StandInDriver.LoadScene("GameStartMenu");
+            StandInDriver.Frame();
         }
     }
 }
