@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using Mine;
@@ -100,8 +101,9 @@ namespace TKGame.Tests
         static int s_port, s_accounts;
 
         /// <summary>
-        /// The program started on the stand-in server and an account logged in by the requests of
-        /// UI_Login, on the server that the server list names first, with its PVP host and port.
+        /// A new run of the program on the stand-in server (the game's singletons dropped, as a
+        /// process exit drops them), and a new account registered on UI_Login that enters the game
+        /// in the menu.
         /// </summary>
         static Server LogIn(float matchWait)
         {
@@ -129,36 +131,26 @@ namespace TKGame.Tests
                 s_port = s_server.Start(port);
             }
             s_server.MatchWait = matchWait;
+            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
+            {
+                if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    t.BaseType.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            }
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
             StandInDriver.Frame();
-            GameDataCenter dc = GameDataCenter.Instance;
-            Request(TKMsgHandler.ResponseID.Reg, () => TKMsgManager.MsgHandler.ClientReq_Reg("pvp" + Environment.ProcessId + "_" + ++s_accounts, "secret"),
-                data => dc.UserInfo.ReadFromJson(data));
-            Request(TKMsgHandler.ResponseID.ServerList, TKMsgManager.MsgHandler.ClientReq_serverlist, null);
-            ServerDescription server = dc.ServerList[dc.DefaultServerId];
-            dc.ServerId = server.ServerId;
-            dc.CurWebServer = server.ServerUrl;
-            dc.PVPHost = server.PVPHost;
-            dc.PVPPort = server.PVPPort;
-            TKMsgManager.MsgHandler.ClientReq_LoginGameServer();
-            Request(TKMsgHandler.ResponseID.SppLogin, TKMsgManager.MsgHandler.ClientReq_SppLogin, null);
+            Transform login = View(UIControlName.UI_Login);
+            string account = "pvp" + Environment.ProcessId + "_" + ++s_accounts;
+            Child(login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;
+            Child(login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
+            Child(login, "Btn_Register").SendMessage("OnClick");
+            Until(() => Child(login, "Container_EnterGame").activeSelf && View(UIControlName.UI_Announcement).gameObject.activeSelf);
+            // The account has played the battle tutorial, whose end reports this.
+            TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
+            Child(login, "Btn_Enter").SendMessage("OnClick");
+            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account);
             return s_server;
-        }
-
-        static void Request(TKMsgHandler.ResponseID id, Action send, Action<LitJson.JsonData> read)
-        {
-            bool done = false;
-            GameHttpResponseManger.HttpResponseNofity handler = data =>
-            {
-                done = true;
-                if (read != null) read(data);
-            };
-            GameHttpResponseManger.Instance.AddMap(id, handler);
-            send();
-            Until(() => done);
-            GameHttpResponseManger.Instance.RemoveMap(id, handler);
         }
 
         /// <summary>Runs frames in real time, as the socket's answers come, until the condition holds.</summary>
