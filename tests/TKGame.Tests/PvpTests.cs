@@ -103,7 +103,7 @@ namespace TKGame.Tests
         /// <summary>
         /// A new run of the program on the stand-in server (the game's singletons dropped, as a
         /// process exit drops them), and a new account registered on UI_Login that enters the game
-        /// in the menu.
+        /// in the menu, where the garage is open.
         /// </summary>
         static Server LogIn(float matchWait)
         {
@@ -149,7 +149,9 @@ namespace TKGame.Tests
             // The account has played the battle tutorial, whose end reports this.
             TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
             Child(login, "Btn_Enter").SendMessage("OnClick");
-            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account);
+            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account
+                && GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Garage) != null
+                && View(UIControlName.UI_Garage).gameObject.activeInHierarchy);
             return s_server;
         }
 
@@ -178,7 +180,7 @@ namespace TKGame.Tests
         public void TeamMatchShowsTheWaitingCountAndCancelLeavesTheQueue()
         {
             LogIn(60f);
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Transform view = View(UIControlName.UI_PvPSection);
             UILabel waiting = Child(view, "Label_m_MatchingMember").GetComponent<UILabel>();
             Assert.Equal("-", waiting.text);
@@ -208,7 +210,7 @@ namespace TKGame.Tests
         {
             LogIn(0f);
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
 
             Until(() => GameDataCenter.Instance.UIInternalCache.GameMode == GameMode.PVP);
@@ -246,7 +248,7 @@ namespace TKGame.Tests
                 Until(() => loaded);
             }
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
                 && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
@@ -307,7 +309,7 @@ namespace TKGame.Tests
             Server server = LogIn(0f);
             server.BattleTime = 60;
             server.ReviveTime = 0.2f;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
                 && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
