@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using GameServer;
 using Mine;
@@ -101,9 +100,8 @@ namespace TKGame.Tests
         static int s_port, s_accounts;
 
         /// <summary>
-        /// A new run of the program on the stand-in server (the game's singletons dropped, as a
-        /// process exit drops them), and a new account registered on UI_Login that enters the game
-        /// in the menu, where the garage is open.
+        /// A new run of the program on the stand-in server, and a new account registered on UI_Login
+        /// that enters the game in the menu, where the garage is open.
         /// </summary>
         static Server LogIn(float matchWait)
         {
@@ -131,11 +129,6 @@ namespace TKGame.Tests
                 s_port = s_server.Start(port);
             }
             s_server.MatchWait = matchWait;
-            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
-            {
-                if (t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    t.BaseType.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
