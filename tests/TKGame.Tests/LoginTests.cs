@@ -14,7 +14,7 @@ namespace TKGame.Tests
     /// started on GameStartMenu, values typed into the screens, buttons clicked, frames run until the
     /// answer is handled.
     /// </summary>
-    public class LoginTests
+    public class LoginTests : IDisposable
     {
         static Server s_server;
         static int s_port;
@@ -32,11 +32,16 @@ namespace TKGame.Tests
             StartProgram();
         }
 
+        public void Dispose()
+        {
+            EndProgram();
+        }
+
         /// <summary>
-        /// A new run of the program: the game's singletons are dropped as a process exit drops them,
-        /// then the bootstrap scene is loaded and its first frame run.
+        /// The program ends: its objects go and the game's singletons are dropped, as a process exit
+        /// drops them, so that the next test starts from nothing.
         /// </summary>
-        internal static void StartProgram()
+        internal static void EndProgram()
         {
             foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
             {
@@ -45,6 +50,14 @@ namespace TKGame.Tests
                     b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
             TestGame.Start();
+        }
+
+        /// <summary>
+        /// A new run of the program: the bootstrap scene is loaded and its first frame run.
+        /// </summary>
+        internal static void StartProgram()
+        {
+            EndProgram();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
             StandInDriver.Frame();
