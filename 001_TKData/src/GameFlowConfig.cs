@@ -6,8 +6,9 @@ using TKNetwork;
 
 /// <summary>
 /// One battle mode's flow: its GameRoundConfigs run in turn. A won round that is not the last starts
-/// the next; any other result ends the battle, shown in UI_PVEStatistics. A BattleResultCallback set
-/// by the tutorial runs first, once. In PVP the client tells the server it is ready, the round starts
+/// the next; any other result ends the battle, shown in UI_PVEStatistics. Where the tutorial has set
+/// a BattleResultCallback, a round's result runs it first, once, so that the tutorial steps on and still
+/// reaches its results screen. In PVP the client tells the server it is ready, the round starts
 /// on the server's clock (S_2_C_READYBATTLE_ACK), and the server ends the battle.
 /// </summary>
 public class GameFlowConfig : MonoBehaviour
