@@ -100,8 +100,8 @@ namespace TKGame.Tests
         static int s_port, s_accounts;
 
         /// <summary>
-        /// The program started on the stand-in server and an account logged in by the requests of
-        /// UI_Login, on the server that the server list names first, with its PVP host and port.
+        /// A new run of the program on the stand-in server, and a new account registered on UI_Login
+        /// that enters the game in the menu, where the garage is open.
         /// </summary>
         static Server LogIn(float matchWait)
         {
@@ -133,32 +133,19 @@ namespace TKGame.Tests
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
             StandInDriver.Frame();
-            GameDataCenter dc = GameDataCenter.Instance;
-            Request(TKMsgHandler.ResponseID.Reg, () => TKMsgManager.MsgHandler.ClientReq_Reg("pvp" + Environment.ProcessId + "_" + ++s_accounts, "secret"),
-                data => dc.UserInfo.ReadFromJson(data));
-            Request(TKMsgHandler.ResponseID.ServerList, TKMsgManager.MsgHandler.ClientReq_serverlist, null);
-            ServerDescription server = dc.ServerList[dc.DefaultServerId];
-            dc.ServerId = server.ServerId;
-            dc.CurWebServer = server.ServerUrl;
-            dc.PVPHost = server.PVPHost;
-            dc.PVPPort = server.PVPPort;
-            TKMsgManager.MsgHandler.ClientReq_LoginGameServer();
-            Request(TKMsgHandler.ResponseID.SppLogin, TKMsgManager.MsgHandler.ClientReq_SppLogin, null);
+            Transform login = View(UIControlName.UI_Login);
+            string account = "pvp" + Environment.ProcessId + "_" + ++s_accounts;
+            Child(login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;
+            Child(login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
+            Child(login, "Btn_Register").SendMessage("OnClick");
+            Until(() => Child(login, "Container_EnterGame").activeSelf && View(UIControlName.UI_Announcement).gameObject.activeSelf);
+            // The account has played the battle tutorial, whose end reports this.
+            TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
+            Child(login, "Btn_Enter").SendMessage("OnClick");
+            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account
+                && GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Garage) != null
+                && View(UIControlName.UI_Garage).gameObject.activeInHierarchy);
             return s_server;
-        }
-
-        static void Request(TKMsgHandler.ResponseID id, Action send, Action<LitJson.JsonData> read)
-        {
-            bool done = false;
-            GameHttpResponseManger.HttpResponseNofity handler = data =>
-            {
-                done = true;
-                if (read != null) read(data);
-            };
-            GameHttpResponseManger.Instance.AddMap(id, handler);
-            send();
-            Until(() => done);
-            GameHttpResponseManger.Instance.RemoveMap(id, handler);
         }
 
         /// <summary>Runs frames in real time, as the socket's answers come, until the condition holds.</summary>
@@ -186,7 +173,7 @@ namespace TKGame.Tests
         public void TeamMatchShowsTheWaitingCountAndCancelLeavesTheQueue()
         {
             LogIn(60f);
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Transform view = View(UIControlName.UI_PvPSection);
             UILabel waiting = Child(view, "Label_m_MatchingMember").GetComponent<UILabel>();
             Assert.Equal("-", waiting.text);
@@ -216,7 +203,7 @@ namespace TKGame.Tests
         {
             LogIn(0f);
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
 
             Until(() => GameDataCenter.Instance.UIInternalCache.GameMode == GameMode.PVP);
@@ -254,7 +241,7 @@ namespace TKGame.Tests
                 Until(() => loaded);
             }
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
                 && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
@@ -315,7 +302,7 @@ namespace TKGame.Tests
             Server server = LogIn(0f);
             server.BattleTime = 60;
             server.ReviveTime = 0.2f;
-            GameUIControlManager.Instance.ShowUI(UIControlName.UI_PvPSection);
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
                 && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
