@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using TKData;
 using TKMsg;
@@ -39,12 +38,6 @@ namespace TKGame.Tests
         /// <summary>A new run of the program: no singletons left, GameStartMenu loaded.</summary>
         static void StartProgram()
         {
-            foreach (Type t in typeof(GameFlowConfig).Assembly.GetTypes())
-            {
-                Type b = t.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
