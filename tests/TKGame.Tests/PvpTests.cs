@@ -293,6 +293,8 @@ namespace TKGame.Tests
             line.m_positions = new[] { line.m_station };
             front.SetActive(true);
             line.PrepareBattle(null, go);
+            // The battle HUD's slot, as a front's spawn binds one; its revive frees it again.
+            GameUIControlManager.Instance.ProcessMsg(GameUIMessageType.TabMenu, TabMenu.CacheingOp.AddIcon, unit);
             return unit;
         }
 
