@@ -16,7 +16,7 @@ namespace TKGame.Tests
     /// until the answer is handled. What a job spends is earned first through the game's requests:
     /// battles won (the battle itself is not run here), task rewards taken.
     /// </summary>
-    public class GarageTests
+    public class GarageTests : IDisposable
     {
         static Server s_server;
         static int s_port;
@@ -40,7 +40,11 @@ namespace TKGame.Tests
             EnterGarage();
         }
 
-        static void StartProgram()
+        /// <summary>
+        /// The program ends: its singletons go as a process exit drops them, so no later test meets
+        /// this run's handlers.
+        /// </summary>
+        public void Dispose()
         {
             foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
             {
@@ -48,6 +52,11 @@ namespace TKGame.Tests
                 if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
                     b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             }
+        }
+
+        void StartProgram()
+        {
+            Dispose();
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
             StandInDriver.LoadScene("GameStartMenu");
