@@ -9,7 +9,7 @@ namespace TKGame.Tests
 {
     /// <summary>
     /// Puts the engine stand-in in a clean state for a test: no live objects, the repository as the
-    /// project folder and a fresh persistentDataPath; and the game's singletons and session cookie
+    /// project folder and a fresh persistentDataPath; and the game's singletons
     /// dropped, as in a new process.
     /// </summary>
     public static class TestGame
@@ -21,7 +21,6 @@ namespace TKGame.Tests
                 for (Type b = t.BaseType; b != null; b = b.BaseType)
                     if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !t.ContainsGenericParameters)
                         b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            TKNetwork.TKWebRequest.m_cookieSession = null;
             string dir = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "TKGame.sln")))
                 dir = Path.GetDirectoryName(dir);
