@@ -79,12 +79,6 @@ namespace TKGame.Tests
         static void StartProgram()
         {
             Application.Quit();
-            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
-            {
-                Type b = t.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             YouMeIMAPI.s_Current = null;
             TestGame.Start();
             TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";

@@ -46,12 +46,7 @@ namespace TKGame.Tests
         /// </summary>
         public void Dispose()
         {
-            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
-            {
-                Type b = t.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
+            TestGame.DropSingletons();
         }
 
         void StartProgram()

@@ -43,12 +43,6 @@ namespace TKGame.Tests
         /// </summary>
         internal static void EndProgram()
         {
-            foreach (Type t in typeof(GameAppManagerHelper).Assembly.GetTypes())
-            {
-                Type b = t.BaseType;
-                if (b != null && b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            }
             TestGame.Start();
         }
 

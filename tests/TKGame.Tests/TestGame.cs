@@ -17,15 +17,21 @@ namespace TKGame.Tests
         public static void Start()
         {
             StandInDriver.Reset();
-            foreach (Type t in typeof(TKData.GameDataCenter).Assembly.GetTypes())
-                for (Type b = t.BaseType; b != null; b = b.BaseType)
-                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !t.ContainsGenericParameters)
-                        b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            DropSingletons();
             string dir = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "TKGame.sln")))
                 dir = Path.GetDirectoryName(dir);
             StandInDriver.ProjectFolder = dir;
             StandInDriver.PersistentDataPath = Path.Combine(Path.GetTempPath(), "TKGame.Tests", Guid.NewGuid().ToString("N"));
+        }
+
+        /// <summary>The game's singletons go as a process exit drops them.</summary>
+        public static void DropSingletons()
+        {
+            foreach (Type t in typeof(TKData.GameDataCenter).Assembly.GetTypes())
+                for (Type b = t.BaseType; b != null; b = b.BaseType)
+                    if (b.IsGenericType && b.GetGenericTypeDefinition() == typeof(Singleton<>) && !t.ContainsGenericParameters)
+                        b.GetField("s_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         static Server s_server;
