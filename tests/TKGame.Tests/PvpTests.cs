@@ -229,6 +229,25 @@ namespace TKGame.Tests
         /// <summary>The battle scene's joystick, which the result screen hides.</summary>
         class Joystick : CNAbstractController { }
 
+        /// <summary>From the garage, a team match until the teams show.</summary>
+        static void EnterMatch()
+        {
+            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
+            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
+                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+        }
+
+        /// <summary>The battle scene's joystick and the player's tank, as the HUD and result screen read them.</summary>
+        static void BattleScene(EasyUnitRPG player)
+        {
+            GameObject input = new GameObject("InputManagerRPG");
+            input.SetActive(false);
+            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
+            input.SetActive(true);
+            Singleton<PlayerControlManagerRPG>.Instance.m_player = player;
+        }
+
         [Fact]
         public void BattleEndShowsBothTeamsAndTheRewardsAreClaimed()
         {
@@ -241,19 +260,12 @@ namespace TKGame.Tests
                 Until(() => loaded);
             }
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
-            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
-                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+            EnterMatch();
 
             // The battle scene is an engine scene: the parts of it that the result screen touches.
-            GameObject input = new GameObject("InputManagerRPG");
-            input.SetActive(false);
-            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
-            input.SetActive(true);
             EasyUnitRPG player = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26).GetComponent<EasyUnitRPG>();
             player.m_unitType = UnitType.Player;
-            Singleton<PlayerControlManagerRPG>.Instance.m_player = player;
+            BattleScene(player);
 
             // The server's clock runs out: both teams' rows, own side first with its check mark.
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPStatistics) != null
@@ -304,10 +316,7 @@ namespace TKGame.Tests
             Server server = LogIn(0f);
             server.BattleTime = 60;
             server.ReviveTime = 0.2f;
-            Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
-            Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
-                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+            EnterMatch();
             TKServerDataBattle battle = GameDataCenter.Instance.ServerDataBattle;
             SCBattleTank ours = battle.m_attackerList[0], theirs = battle.m_defencerGroup[0][0];
             EasyUnitRPG player = Unit(ours, UnitType.Player);
@@ -331,6 +340,35 @@ namespace TKGame.Tests
             Assert.Equal(0, robot.CurrentHP);
             Until(() => robot.gameObject.activeSelf);
             Assert.Equal(robot.m_maxHP, robot.CurrentHP);
+            Singleton<PVPMgr>.Instance.Deinit();
+        }
+
+        [Fact]
+        public void OccupationBarsFollowThePlayerInTheEnemyBase()
+        {
+            Server server = LogIn(0f);
+            server.BattleTime = 60;
+            EnterMatch();
+
+            // The battle scene's parts that the HUD reads: the joystick and the player's tank.
+            EasyUnitRPG player = Unit(GameDataCenter.Instance.ServerDataBattle.m_attackerList[0], UnitType.Player);
+            BattleScene(player);
+            BattleBoot.ShowBattleUI();
+            Transform hud = View(UIControlName.UI_BattleAtk_RPG);
+            GameObject own = Child(hud, "Slider_Own"), enemy = Child(hud, "Slider_Enemy");
+
+            // The player drives into the other camp's base: its side's bar grows each second.
+            player.transform.position = new UnityEngine.Vector3(0, 0, 100);
+            Until(() => own.activeSelf);
+            int points = int.Parse(Child(own.transform, "Label_Rate").GetComponent<UILabel>().text);
+            Assert.True(points >= 2);
+            Assert.Equal(points / 100f, own.GetComponent<UISlider>().value);
+            Assert.False(enemy.activeSelf);
+            Assert.Equal(E_BattleResult.None, GameDataCenter.Instance.BattleResult);
+
+            // Out of the base, the bar drops and hides again.
+            player.transform.position = new UnityEngine.Vector3(0, 0, 0);
+            Until(() => !own.activeSelf);
             Singleton<PVPMgr>.Instance.Deinit();
         }
     }
