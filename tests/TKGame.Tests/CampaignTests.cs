@@ -5,6 +5,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -19,48 +20,18 @@ namespace TKGame.Tests
         /// <summary>The scene's joystick; it never moves, the keys drive the tank.</summary>
         class Joystick : CNAbstractController { }
 
-        static Server s_server;
-        static int s_port;
         static int s_accounts;
 
         readonly string m_account = "captain" + ++s_accounts;
 
         public CampaignTests()
         {
-            if (s_server == null)
-            {
-                s_server = new Server();
-                s_port = s_server.Start(0);
-            }
             StartProgram();
-        }
-
-        /// <summary>A new run of the program: no singletons left, GameStartMenu loaded.</summary>
-        static void StartProgram()
-        {
-            TestGame.Start();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
-        }
-
-        /// <summary>The view's object by name, or by names down the tree joined with '/'.</summary>
-        static GameObject Child(UIControlName name, string path)
-        {
-            Transform t = GameUIControlManager.Instance.GetUIControl((int)name).transform;
-            foreach (string child in path.Split('/'))
-                t = QuickTool.FindChildRecursively(t, child);
-            return t.gameObject;
         }
 
         static string Text(UIControlName name, string child)
         {
             return Child(name, child).GetComponent<UILabel>().text;
-        }
-
-        static void Click(UIControlName name, string button)
-        {
-            Child(name, button).SendMessage("OnClick");
         }
 
         /// <summary>Whether the screen is open; a screen not loaded is not loaded for this.</summary>
@@ -72,7 +43,7 @@ namespace TKGame.Tests
 
         static void Until(Func<bool> condition)
         {
-            Assert.True(StandInDriver.RunUntil(condition, 15000));
+            TestGame.Until(condition, 15000);
         }
 
         /// <summary>Registers or logs in m_account and enters the game.</summary>

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using GameServer;
 using LitJson;
 using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 using YouMe;
 
 namespace TKGame.Tests
@@ -19,8 +19,6 @@ namespace TKGame.Tests
     /// </summary>
     public class ChatTests
     {
-        static Server s_server;
-        static int s_port;
         static int s_accounts;
 
         /// <summary>
@@ -63,15 +61,6 @@ namespace TKGame.Tests
             }
         }
 
-        public ChatTests()
-        {
-            if (s_server == null)
-            {
-                s_server = new Server();
-                s_port = s_server.Start(0);
-            }
-        }
-
         /// <summary>
         /// A new run of the program: the last run quits (its chat logs out), the game's singletons and the
         /// chat SDK object are dropped as a process exit drops them, then the bootstrap scene is loaded.
@@ -80,10 +69,7 @@ namespace TKGame.Tests
         {
             Application.Quit();
             YouMeIMAPI.s_Current = null;
-            TestGame.Start();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
+            TestGame.StartProgram();
         }
 
         static void LogIn(string account, string button)
@@ -132,17 +118,6 @@ namespace TKGame.Tests
 
         static string Me { get { return GameDataCenter.Instance.UserInfo.PUID + "_" + GameDataCenter.Instance.ServerId; } }
 
-        static GameObject View(UIControlName name)
-        {
-            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
-            return control == null ? null : control.gameObject;
-        }
-
-        static GameObject Child(UIControlName name, string child)
-        {
-            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
-        }
-
         static string Text(string label)
         {
             return Child(UIControlName.UI_Chat, label).GetComponent<UILabel>().text;
@@ -151,21 +126,6 @@ namespace TKGame.Tests
         static void TypeIn(string input, string text)
         {
             Child(UIControlName.UI_Chat, input).GetComponent<UIInput>().value = text;
-        }
-
-        static void Click(UIControlName name, string button)
-        {
-            Child(name, button).SendMessage("OnClick");
-        }
-
-        static void Click(Transform row, string button)
-        {
-            QuickTool.FindChildRecursively(row, button).SendMessage("OnClick");
-        }
-
-        static void Until(Func<bool> condition)
-        {
-            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         static string Line(string uid, string name, string content)

@@ -7,6 +7,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -18,19 +19,12 @@ namespace TKGame.Tests
     /// </summary>
     public class GarageTests : IDisposable
     {
-        static Server s_server;
-        static int s_port;
         static int s_accounts;
 
         readonly string m_account = "garage" + ++s_accounts;
 
         public GarageTests()
         {
-            if (s_server == null)
-            {
-                s_server = new Server();
-                s_port = s_server.Start(0);
-            }
             StartProgram();
             TypeIn();
             Click(UIControlName.UI_Login, "Btn_Register");
@@ -47,15 +41,6 @@ namespace TKGame.Tests
         public void Dispose()
         {
             TestGame.DropSingletons();
-        }
-
-        void StartProgram()
-        {
-            Dispose();
-            TestGame.Start();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
         }
 
         void TypeIn()
@@ -77,35 +62,14 @@ namespace TKGame.Tests
             Until(() => View(UIControlName.UI_Garage) != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
         }
 
-        static GameObject View(UIControlName name)
-        {
-            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
-            return control == null ? null : control.gameObject;
-        }
-
         static bool Shown(UIControlName name)
         {
             return View(name) != null && View(name).activeInHierarchy;
         }
 
-        static GameObject Child(UIControlName name, string child)
-        {
-            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
-        }
-
         static string Text(UIControlName name, string label)
         {
             return Child(name, label).GetComponent<UILabel>().text ?? "";
-        }
-
-        static void Click(UIControlName name, string button)
-        {
-            Child(name, button).SendMessage("OnClick");
-        }
-
-        static void Until(Func<bool> condition)
-        {
-            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -16,66 +17,22 @@ namespace TKGame.Tests
     /// </summary>
     public class LoginTests : IDisposable
     {
-        static Server s_server;
-        static int s_port;
         static int s_accounts;
 
         readonly string m_account = "pilot" + ++s_accounts;
 
         public LoginTests()
         {
-            if (s_server == null)
-            {
-                s_server = new Server();
-                s_port = s_server.Start(0);
-            }
             StartProgram();
-        }
-
-        public void Dispose()
-        {
-            EndProgram();
         }
 
         /// <summary>
         /// The program ends: its objects go and the game's singletons are dropped, as a process exit
         /// drops them, so that the next test starts from nothing.
         /// </summary>
-        internal static void EndProgram()
+        public void Dispose()
         {
-            TestGame.Start();
-        }
-
-        /// <summary>
-        /// A new run of the program: the bootstrap scene is loaded and its first frame run.
-        /// </summary>
-        internal static void StartProgram()
-        {
-            EndProgram();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
-        }
-
-        internal static GameObject View(UIControlName name)
-        {
-            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
-            return control == null ? null : control.gameObject;
-        }
-
-        internal static GameObject Child(UIControlName name, string child)
-        {
-            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
-        }
-
-        internal static void Click(UIControlName name, string button)
-        {
-            Child(name, button).SendMessage("OnClick");
-        }
-
-        internal static void Until(Func<bool> condition)
-        {
-            Assert.True(StandInDriver.RunUntil(condition, 3000));
+            Start();
         }
 
         void TypeIn(string password)
@@ -146,7 +103,7 @@ namespace TKGame.Tests
         {
             Register();
 
-            string[] files = Directory.GetFiles(s_server.DataDir);
+            string[] files = Directory.GetFiles(Server.FindDataDir());
             string count = files.Length.ToString();
             Assert.Equal(count, Child(UIControlName.UI_Login, "Label_m_DownNow").GetComponent<UILabel>().text);
             Assert.Equal(count, Child(UIControlName.UI_Login, "Label_m_DownAll").GetComponent<UILabel>().text);
@@ -177,8 +134,8 @@ namespace TKGame.Tests
             item.SendMessage("OnClick");
             Assert.Equal("Local", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
             Assert.Equal(1, GameDataCenter.Instance.ServerId);
-            Assert.Equal("http://127.0.0.1:" + s_port + "/", GameDataCenter.Instance.CurWebServer);
-            Assert.Equal(s_port + 1, GameDataCenter.Instance.PVPPort);
+            Assert.Equal(TKMsgConstant.HttpLoginServer, GameDataCenter.Instance.CurWebServer);
+            Assert.Equal(new Uri(TKMsgConstant.HttpLoginServer).Port + 1, GameDataCenter.Instance.PVPPort);
         }
 
         [Fact]

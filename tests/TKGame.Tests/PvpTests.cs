@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using GameServer;
 using Mine;
@@ -105,34 +103,13 @@ namespace TKGame.Tests
         /// </summary>
         static Server LogIn(float matchWait)
         {
-            while (s_server == null)
+            if (s_server == null)
             {
-                // The battle server listens on the port after the HTTP one: a free pair is taken.
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                TcpListener next = new TcpListener(IPAddress.Loopback, port + 1);
-                try
-                {
-                    next.Start();
-                    next.Stop();
-                }
-                catch (SocketException)
-                {
-                    continue;
-                }
-                finally
-                {
-                    probe.Stop();
-                }
                 s_server = new Server();
-                s_port = s_server.Start(port);
+                s_port = s_server.Start(0);
             }
             s_server.MatchWait = matchWait;
-            TestGame.Start();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
+            TestGame.StartProgram(null, s_port);
             Transform login = View(UIControlName.UI_Login);
             string account = "pvp" + Environment.ProcessId + "_" + ++s_accounts;
             Child(login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;

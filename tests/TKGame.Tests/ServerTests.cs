@@ -4,6 +4,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -27,11 +28,6 @@ namespace TKGame.Tests
         public void Dispose()
         {
             m_server.Stop();
-        }
-
-        static void Until(Func<bool> condition)
-        {
-            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         static string Message()

@@ -6,6 +6,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -27,37 +28,6 @@ namespace TKGame.Tests
         public void Dispose()
         {
             m_server.Stop();
-        }
-
-        /// <summary>A new run of the program on this test's server: the bootstrap scene loaded, its first frame run.</summary>
-        void StartProgram()
-        {
-            TestGame.Start();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_port + "/";
-            StandInDriver.LoadScene("GameStartMenu");
-            StandInDriver.Frame();
-        }
-
-        static GameObject View(UIControlName name)
-        {
-            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
-            return control == null ? null : control.gameObject;
-        }
-
-        static GameObject Child(UIControlName name, string child)
-        {
-            return QuickTool.FindChildRecursively(View(name).transform, child).gameObject;
-        }
-
-        /// <summary>A click as NGUI sends it to the button.</summary>
-        static void Click(UIControlName name, string button)
-        {
-            Child(name, button).SendMessage("OnClick");
-        }
-
-        static void Until(Func<bool> condition)
-        {
-            Assert.True(StandInDriver.RunUntil(condition, 3000));
         }
 
         static UserAccount Account
@@ -120,7 +90,7 @@ namespace TKGame.Tests
         /// </summary>
         void EnterGarage(bool register = true)
         {
-            StartProgram();
+            StartProgram(null, m_port);
             Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = "buyer";
             Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
             Click(UIControlName.UI_Login, register ? "Btn_Register" : "Btn_Login");

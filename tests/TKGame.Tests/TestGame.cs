@@ -4,6 +4,7 @@ using System.Reflection;
 using GameServer;
 using TKMsg;
 using UnityEngine;
+using Xunit;
 
 namespace TKGame.Tests
 {
@@ -18,10 +19,7 @@ namespace TKGame.Tests
         {
             StandInDriver.Reset();
             DropSingletons();
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "TKGame.sln")))
-                dir = Path.GetDirectoryName(dir);
-            StandInDriver.ProjectFolder = dir;
+            StandInDriver.ProjectFolder = Path.GetDirectoryName(Server.FindDataDir());
             StandInDriver.PersistentDataPath = Path.Combine(Path.GetTempPath(), "TKGame.Tests", Guid.NewGuid().ToString("N"));
         }
 
@@ -38,22 +36,61 @@ namespace TKGame.Tests
         static int s_port;
 
         /// <summary>
-        /// A new run of the program against the stand-in server in process: a clean state,
-        /// GameStartMenu loaded and its first frame run. A dataPath given is kept, as on the same device.
+        /// A new run of the program against the stand-in server in process, started once, or against
+        /// the one on the port given: a clean state, GameStartMenu loaded and its first frame run. A dataPath given is
+        /// kept, as on the same device.
         /// </summary>
-        public static void StartProgram(string dataPath = null)
+        public static void StartProgram(string dataPath = null, int port = 0)
         {
-            if (s_server == null)
+            if (port == 0)
             {
-                s_server = new Server();
-                s_port = s_server.Start(0);
+                if (s_server == null)
+                {
+                    s_server = new Server();
+                    s_port = s_server.Start(0);
+                }
+                port = s_port;
             }
             Start();
             if (dataPath != null)
                 StandInDriver.PersistentDataPath = dataPath;
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + s_port + "/";
+            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + port + "/";
             StandInDriver.LoadScene("GameStartMenu");
             StandInDriver.Frame();
+        }
+
+        /// <summary>The screen's object, or null while it is not loaded.</summary>
+        public static GameObject View(UIControlName name)
+        {
+            GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
+            return control == null ? null : control.gameObject;
+        }
+
+        /// <summary>The screen's object by name, or by names down the tree joined with '/'.</summary>
+        public static GameObject Child(UIControlName name, string path)
+        {
+            Transform t = View(name).transform;
+            foreach (string child in path.Split('/'))
+                t = QuickTool.FindChildRecursively(t, child);
+            return t.gameObject;
+        }
+
+        /// <summary>A click as NGUI sends it to the button.</summary>
+        public static void Click(UIControlName name, string button)
+        {
+            Child(name, button).SendMessage("OnClick");
+        }
+
+        /// <summary>A click on a button of a row that a screen built.</summary>
+        public static void Click(Transform row, string button)
+        {
+            QuickTool.FindChildRecursively(row, button).SendMessage("OnClick");
+        }
+
+        /// <summary>Runs frames until the condition holds, and fails if it never does.</summary>
+        public static void Until(Func<bool> condition, int maxFrames = 3000)
+        {
+            Assert.True(StandInDriver.RunUntil(condition, maxFrames));
         }
     }
 }

@@ -4,6 +4,7 @@ using TKData;
 using TKMsg;
 using UnityEngine;
 using Xunit;
+using static TKGame.Tests.TestGame;
 
 namespace TKGame.Tests
 {
@@ -17,11 +18,6 @@ namespace TKGame.Tests
 
         readonly string m_account = "recruit" + ++s_accounts;
 
-        static GameObject Child(UIControlName name, string child)
-        {
-            return QuickTool.FindChildRecursively(GameUIControlManager.Instance.GetUIControl((int)name).transform, child).gameObject;
-        }
-
         static bool Shown(UIControlName name)
         {
             return GameUIControlManager.Instance.GetUIControl((int)name).gameObject.activeInHierarchy;
@@ -29,7 +25,7 @@ namespace TKGame.Tests
 
         static void Until(Func<bool> condition)
         {
-            Assert.True(StandInDriver.RunUntil(condition, 5000));
+            TestGame.Until(condition, 5000);
         }
 
         /// <summary>Registers or logs in m_account and enters the game.</summary>
