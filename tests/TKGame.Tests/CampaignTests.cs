@@ -49,10 +49,7 @@ namespace TKGame.Tests
         /// <summary>Registers or logs in m_account and enters the game.</summary>
         void Enter(string button)
         {
-            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = m_account;
-            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-            Click(UIControlName.UI_Login, button);
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            LogIn(m_account, button);
             Click(UIControlName.UI_Login, "Btn_Enter");
         }
 

@@ -75,10 +75,7 @@ namespace TKGame.Tests
         static void LogIn(string account, string button)
         {
             StartProgram();
-            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;
-            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-            Click(UIControlName.UI_Login, button);
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            TestGame.LogIn(account, button);
         }
 
         /// <summary>

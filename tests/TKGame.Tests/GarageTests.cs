@@ -26,9 +26,7 @@ namespace TKGame.Tests
         public GarageTests()
         {
             StartProgram();
-            TypeIn();
-            Click(UIControlName.UI_Login, "Btn_Register");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            LogIn(m_account, "Btn_Register");
             // The battle tutorial is over, so Enter leads to the garage.
             Request(() => TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial(), TKMsgHandler.ResponseID.Every);
             EnterGarage();
@@ -43,21 +41,13 @@ namespace TKGame.Tests
             TestGame.DropSingletons();
         }
 
-        void TypeIn()
-        {
-            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = m_account;
-            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-        }
-
         /// <summary>
         /// A new run of the program, logged in and entered: the garage shows the default tank.
         /// </summary>
         void EnterGarage()
         {
             StartProgram();
-            TypeIn();
-            Click(UIControlName.UI_Login, "Btn_Login");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            LogIn(m_account, "Btn_Login");
             Click(UIControlName.UI_Login, "Btn_Enter");
             Until(() => View(UIControlName.UI_Garage) != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
         }

@@ -91,10 +91,7 @@ namespace TKGame.Tests
         void EnterGarage(bool register = true)
         {
             StartProgram(null, m_port);
-            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = "buyer";
-            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-            Click(UIControlName.UI_Login, register ? "Btn_Register" : "Btn_Login");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+            LogIn("buyer", register ? "Btn_Register" : "Btn_Login");
             if (register)
             {
                 bool finished = false;

@@ -59,6 +59,18 @@ namespace TKGame.Tests
             StandInDriver.Frame();
         }
 
+        /// <summary>
+        /// Types the account and its password "secret" into UI_Login, clicks Btn_Register or
+        /// Btn_Login, and runs frames until the screen offers to enter the game.
+        /// </summary>
+        public static void LogIn(string account, string button)
+        {
+            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;
+            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
+            Click(UIControlName.UI_Login, button);
+            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+        }
+
         /// <summary>The screen's object, or null while it is not loaded.</summary>
         public static GameObject View(UIControlName name)
         {

@@ -31,11 +31,8 @@ namespace TKGame.Tests
         /// <summary>Registers or logs in m_account and enters the game.</summary>
         void Enter(string button)
         {
-            Child(UIControlName.UI_Login, "Label_m_AccountContent").GetComponent<UILabel>().text = m_account;
-            Child(UIControlName.UI_Login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-            Child(UIControlName.UI_Login, button).SendMessage("OnClick");
-            Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
-            Child(UIControlName.UI_Login, "Btn_Enter").SendMessage("OnClick");
+            LogIn(m_account, button);
+            Click(UIControlName.UI_Login, "Btn_Enter");
         }
 
         [Fact]
