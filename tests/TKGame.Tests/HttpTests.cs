@@ -18,12 +18,6 @@ namespace TKGame.Tests
     /// </summary>
     public class HttpTests : IDisposable
     {
-        /// <summary>Hands the answers to the main thread each frame, as the game's bootstrap does.</summary>
-        public class ResponseTicker : MonoBehaviour
-        {
-            void Update() { Singleton<GameHttpResponseManger>.Instance.Update(); }
-        }
-
         readonly HttpListener m_listener = new HttpListener();
         readonly List<string> m_requests = new List<string>();
         /// <summary>The answer to the n-th request (from 0); null leaves it unanswered, so it times out.</summary>
@@ -34,7 +28,6 @@ namespace TKGame.Tests
             TestGame.Start();
             StandInDriver.LoadScene("GameStartMenu");
             Singleton<TKLocalization>.Instance.SetLanguage("en");
-            new GameObject("Ticker").AddComponent<ResponseTicker>();
 
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();

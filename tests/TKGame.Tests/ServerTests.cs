@@ -18,11 +18,7 @@ namespace TKGame.Tests
 
         public ServerTests()
         {
-            TestGame.Start();
-            StandInDriver.LoadScene("GameStartMenu");
-            Singleton<TKLocalization>.Instance.SetLanguage("en");
-            new GameObject("Ticker").AddComponent<HttpTests.ResponseTicker>();
-            TKMsgConstant.HttpLoginServer = "http://127.0.0.1:" + m_server.Start(0) + "/";
+            TestGame.StartProgram(null, m_server.Start(0));
         }
 
         public void Dispose()
