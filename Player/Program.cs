@@ -26,7 +26,6 @@ namespace Player
                     dataPath = args[i + 1];
                 }
             }
-            Directory.CreateDirectory(dataPath);
 
             StandInDriver.ProjectFolder = FindProjectFolder();
             StandInDriver.PersistentDataPath = dataPath;

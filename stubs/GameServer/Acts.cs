@@ -220,20 +220,27 @@ namespace GameServer
         /// <summary>The garage's four bars: damage, armour, hit points and speed of the tank's parts.</summary>
         int Combat(Tank t)
         {
+            return PartSum(t.Equip, "damage") + PartSum(t.Equip, "armor") + PartSum(t.Equip, "hp") + PartSum(t.Equip, "speed");
+        }
+
+        /// <summary>A stat summed over the five parts in the slots of equip.</summary>
+        int PartSum(int[] equip, string key)
+        {
             int sum = 0;
-            for (int s = 1; s < s_slots.Length; s++)
-            {
-                JsonData e = m_tables.Equips[t.Equip[s]];
-                sum += Json.Int(e, "damage") + Json.Int(e, "armor") + Json.Int(e, "hp") + Json.Int(e, "speed");
-            }
+            for (int s = 1; s < s_slots.Length; s++) sum += Json.Int(m_tables.Equips[equip[s]], key);
             return sum;
+        }
+
+        /// <summary>The parts that tankCfg gives the tank, by slot (slot 0 unused).</summary>
+        int[] DefaultEquip(int tankid)
+        {
+            return Enumerable.Range(0, s_slots.Length).Select(slot => slot == 0 ? 0 : Json.Int(m_tables.Tanks[tankid], s_slots[slot] + "_id")).ToArray();
         }
 
         int AddTank(Account a, int tankid)
         {
             Tank t = new Tank { Id = ++m_tankSeq, TankId = tankid };
-            JsonData cfg = m_tables.Tanks[tankid];
-            for (int s = 1; s < s_slots.Length; s++) t.Equip[s] = Json.Int(cfg, s_slots[s] + "_id");
+            DefaultEquip(tankid).CopyTo(t.Equip, 0);
             a.Tanks[t.Id] = t;
             return t.Id;
         }
@@ -260,24 +267,33 @@ namespace GameServer
             foreach (int id in rewardIds)
             {
                 JsonData r = m_tables.Rewards[id];
-                int type = Json.Int(r, "type"), typeid = Json.Int(r, "typeid"), num = Json.Int(r, "num");
-                switch (type)
-                {
-                    case 0: a.Exp += num; a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp); break;
-                    case 1: case 5: a.Steel += num; break;
-                    case 2: case 3: a.Cash += num; a.FreeCash += num; break;
-                    case 4: a.Gas += num; break;
-                    case 6: a.Shell += num; break;
-                    case 8: a.HonorPoint += num; a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint); break;
-                    case 11: if (OwnsChain(a, typeid)) continue; AddTank(a, typeid); break;
-                    case 13: Add(a.Equips, typeid, num); break;
-                    case 20: Add(a.Chips, typeid, num); break;
-                    case 21: Add(a.Items, typeid, num); break;
-                    default: throw new InvalidOperationException("reward " + id + " has a type the server cannot grant");
-                }
-                list.Add(Json.Obj("type", type, "id", typeid, "num", num));
+                JsonData given = Give(a, Json.Int(r, "type"), Json.Int(r, "typeid"), Json.Int(r, "num"));
+                if (given != null) list.Add(given);
             }
             return list;
+        }
+
+        /// <summary>
+        /// Gives num of a reward type; returns its reward list entry {type, id, num}, or null for a
+        /// tank whose chain is owned already.
+        /// </summary>
+        JsonData Give(Account a, int type, int typeid, int num)
+        {
+            switch (type)
+            {
+                case 0: a.Exp += num; a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp); break;
+                case 1: case 5: a.Steel += num; break;
+                case 2: case 3: a.Cash += num; a.FreeCash += num; break;
+                case 4: a.Gas += num; break;
+                case 6: a.Shell += num; break;
+                case 8: a.HonorPoint += num; a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint); break;
+                case 11: if (OwnsChain(a, typeid)) return null; AddTank(a, typeid); break;
+                case 13: Add(a.Equips, typeid, num); break;
+                case 20: Add(a.Chips, typeid, num); break;
+                case 21: Add(a.Items, typeid, num); break;
+                default: throw new InvalidOperationException("reward type " + type + " is not one the server can grant");
+            }
+            return Json.Obj("type", type, "id", typeid, "num", num);
         }
 
         /// <summary>One reward id drawn by the prob weights of rewardCfg.</summary>
@@ -618,8 +634,7 @@ namespace GameServer
             List<int> chips = new List<int>();
             foreach (JsonData cond in Json.Rows(tech["unlockcondition"])) chips.AddRange(new[] { Json.Int(cond, "itemid"), Json.Int(cond, "itemcount") });
             Spend(a, Json.Int(tech, "unlockgasnum"), Json.Int(tech, "unlockshellnum"), Json.Int(tech, "unlocksteelnum"), 0, chips.ToArray());
-            AddTank(a, id);
-            return Changed(a, Json.Obj(), new List<JsonData> { Json.Obj("type", 11, "id", id, "num", 1) });
+            return Changed(a, Json.Obj(), new List<JsonData> { Give(a, 11, id, 1) });
         }
 
         /// <summary>Swaps the part in a slot for one from the store that fits the slot and the tank's chain.</summary>
@@ -644,8 +659,7 @@ namespace GameServer
             JsonData cfg;
             Check(m_tables.Chips.TryGetValue(id, out cfg) && Json.Int(cfg, "buildNum") > 0, "this chip builds nothing");
             Spend(c.Acc, 0, 0, 0, 0, id, Json.Int(cfg, "buildNum"));
-            Add(c.Acc.Equips, Json.Int(cfg, "targetid"), 1);
-            return Changed(c.Acc, Json.Obj(), new List<JsonData> { Json.Obj("type", 13, "id", Json.Int(cfg, "targetid"), "num", 1) });
+            return Changed(c.Acc, Json.Obj(), new List<JsonData> { Give(c.Acc, 13, Json.Int(cfg, "targetid"), 1) });
         }
 
         JsonData EquipDeCompose(Call c)
@@ -655,10 +669,8 @@ namespace GameServer
             Check(Count(a.Equips, id) > 0, "part not in store");
             JsonData cfg = m_tables.Equips[id];
             Add(a.Equips, id, -1);
-            int shell = Json.Int(cfg, "breakShellNum"), steel = Json.Int(cfg, "breakSteelNum"), gas = Json.Int(cfg, "breakGasNum");
-            a.Shell += shell; a.Steel += steel; a.Gas += gas;
-            return Changed(a, Json.Obj(), new List<JsonData> { Json.Obj("type", 6, "id", 0, "num", shell),
-                Json.Obj("type", 5, "id", 0, "num", steel), Json.Obj("type", 4, "id", 0, "num", gas) });
+            return Changed(a, Json.Obj(), new List<JsonData> { Give(a, 6, 0, Json.Int(cfg, "breakShellNum")),
+                Give(a, 5, 0, Json.Int(cfg, "breakSteelNum")), Give(a, 4, 0, Json.Int(cfg, "breakGasNum")) });
         }
 
         // ---- campaign ----
@@ -687,9 +699,7 @@ namespace GameServer
             foreach (string key in new[] { "hp", "damage", "armor", "reloadcd", "aimmingtime", "turrettraversespeed", "traversespeed", "maxaim",
                 "minaim", "ricochet", "penetration", "resist", "viewrange", "tracktype", "critical", "moveminaim", "speed", "power", "climbing", "backspeed" })
             {
-                int sum = 0;
-                for (int s = 1; s < s_slots.Length; s++) sum += Json.Int(m_tables.Equips[equip[s]], key);
-                row[key] = sum;
+                row[key] = PartSum(equip, key);
             }
             return row;
         }
@@ -704,20 +714,13 @@ namespace GameServer
             Check(id <= a.MaxSection, "section locked");
             Tank t = a.Tanks[a.DefaultTank];
             Check(!OnExpedition(a, t.Id), "tank is on an expedition");
-            int gas = 0, shell = 0, steel = 0;
-            for (int slot = 1; slot < s_slots.Length; slot++)
-            {
-                JsonData e = m_tables.Equips[t.Equip[slot]];
-                gas += Json.Int(e, "gascost"); shell += Json.Int(e, "shellcost"); steel += Json.Int(e, "steelcost");
-            }
-            Spend(a, gas, shell, steel, 0);
+            Spend(a, PartSum(t.Equip, "gascost"), PartSum(t.Equip, "shellcost"), PartSum(t.Equip, "steelcost"), 0);
             a.Battle = a.CurrentSection = id;
             List<JsonData> groups = new List<JsonData>();
             foreach (JsonData g in Json.Rows(s["groups"]))
             {
                 groups.Add(Json.Arr(Json.Ints(g).Select(tankid => BattleTank(0, (string)m_tables.Tanks[tankid]["tankname"], tankid,
-                    Enumerable.Range(0, 6).Select(slot => slot == 0 ? 0 : Json.Int(m_tables.Tanks[tankid], s_slots[slot] + "_id")).ToArray(),
-                    a.Level, 1, tankid == Json.Int(s, "boss")))));
+                    DefaultEquip(tankid), a.Level, 1, tankid == Json.Int(s, "boss")))));
             }
             JsonData battle = Json.Obj("battleid", a.Uid + "-" + ++a.BattleSeq, "mapName", (string)s["mapname"], "battleTimeRemain", Json.Int(s, "time"),
                 "sectionid", id, "attackplayer", new[] { BattleTank(a.Uid, a.Name, t.TankId, t.Equip, a.Level, a.HonorLevel, false) },
@@ -750,10 +753,7 @@ namespace GameServer
             foreach (KeyValuePair<int, int> u in used) Add(a.Items, u.Key, -u.Value);
             int id = a.Battle;
             a.Battle = -1;
-            int exp = Json.Int(s, "exp") / (won ? 1 : 4);
-            a.Exp += exp;
-            a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp);
-            List<JsonData> rewards = new List<JsonData> { Json.Obj("type", 0, "id", 0, "num", exp) };
+            List<JsonData> rewards = new List<JsonData> { Give(a, 0, 0, Json.Int(s, "exp") / (won ? 1 : 4)) };
             if (won)
             {
                 a.Stars[id] = Math.Max(Count(a.Stars, id), Math.Max(1, 3 - get(2)));
@@ -761,8 +761,7 @@ namespace GameServer
                 if (id == a.MaxSection && after.Count > 0) a.MaxSection = after.Min();
                 foreach (JsonData chip in m_tables.Chips.Values.Where(ch => Json.Rows(ch["wheredrop"]).Any(w => Json.Int(w, "sectionid") == id)))
                 {
-                    Add(a.Chips, Json.Int(chip, "chipid"), 1);
-                    rewards.Add(Json.Obj("type", 20, "id", Json.Int(chip, "chipid"), "num", 1));
+                    rewards.Add(Give(a, 20, Json.Int(chip, "chipid"), 1));
                 }
                 Progress(a, 12, id);
                 Progress(a, 13);
@@ -780,10 +779,7 @@ namespace GameServer
             a.PvpPending--;
             Progress(a, 31);
             a.BoxesOpened = 0;
-            a.HonorPoint += Json.Int(Own["pvp"], "honor");
-            a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint);
-            return Changed(a, Json.Obj("box_cash", Own["pvp"]["box_cash"]),
-                new List<JsonData> { Json.Obj("type", 8, "id", 0, "num", Json.Int(Own["pvp"], "honor")) });
+            return Changed(a, Json.Obj("box_cash", Own["pvp"]["box_cash"]), new List<JsonData> { Give(a, 8, 0, Json.Int(Own["pvp"], "honor")) });
         }
 
         /// <summary>Opens the next of the four boxes for its price in box_cash.</summary>
@@ -804,20 +800,40 @@ namespace GameServer
             return a.Expeditions.Values.Any(e => e.Status >= 0 && e.Team.Contains(tankId));
         }
 
-        /// <summary>The list (an expedition whose time is up is back, status 1), with what changed.</summary>
+        /// <summary>An expedition whose time is up is back, status 1.</summary>
+        static void Return(Account a, int now)
+        {
+            foreach (Expedition e in a.Expeditions.Values)
+            {
+                if (e.Status == 0 && e.EndTime <= now) e.Status = 1;
+            }
+        }
+
+        /// <summary>The first extra reward's condition: the team is full.</summary>
+        bool FullTeam(Expedition e)
+        {
+            return e.Team.Count(id => id != 0) >= Json.Int(m_tables.Expeditions[e.Id], "tankcount");
+        }
+
+        /// <summary>The second extra reward's condition: every tank of the team has the stars.</summary>
+        bool StarTeam(Account a, Expedition e)
+        {
+            List<int> team = e.Team.Where(id => id != 0).ToList();
+            int star = Json.Int(m_tables.Expeditions[e.Id], "star");
+            return team.Count > 0 && team.All(id => Json.Int(m_tables.Tanks[a.Tanks[id].TankId], "star") >= star);
+        }
+
+        /// <summary>The list (an expedition whose time is up is back), with what changed.</summary>
         JsonData Expeditions(Call c, List<JsonData> rewards)
         {
             Account a = c.Acc;
+            Return(a, c.Now);
             List<JsonData> list = new List<JsonData>();
             foreach (Expedition e in a.Expeditions.Values)
             {
-                if (e.Status == 0 && e.EndTime <= c.Now) e.Status = 1;
-                JsonData cfg = m_tables.Expeditions[e.Id];
-                List<int> team = e.Team.Where(id => id != 0).ToList();
-                list.Add(Json.Obj("expeditionid", e.Id, "status", e.Status, "EndTime", e.EndTime, "TimeCost", Json.Int(cfg, "timecost"),
+                list.Add(Json.Obj("expeditionid", e.Id, "status", e.Status, "EndTime", e.EndTime, "TimeCost", Json.Int(m_tables.Expeditions[e.Id], "timecost"),
                     "tankid1", e.Team[0], "tankid2", e.Team[1], "tankid3", e.Team[2], "tankid4", e.Team[3],
-                    "extra1", team.Count >= Json.Int(cfg, "tankcount") ? 1 : 0,
-                    "extra2", team.Count > 0 && team.All(id => Json.Int(m_tables.Tanks[a.Tanks[id].TankId], "star") >= Json.Int(cfg, "star")) ? 1 : 0));
+                    "extra1", FullTeam(e) ? 1 : 0, "extra2", StarTeam(a, e) ? 1 : 0));
             }
             JsonData d = Json.Obj("expeditionList", list);
             return rewards == null ? d : Changed(a, d, rewards);
@@ -827,7 +843,7 @@ namespace GameServer
         {
             Expedition e;
             Check(c.Acc.Expeditions.TryGetValue(c.Int("expeditionid"), out e), "no such expedition");
-            Expeditions(c, null);
+            Return(c.Acc, c.Now);
             Check(e.Status == status, refusal);
             return e;
         }
@@ -879,10 +895,9 @@ namespace GameServer
         {
             Expedition e = FindExpedition(c, 1, "expedition not back");
             JsonData cfg = m_tables.Expeditions[e.Id];
-            JsonData row = Json.Rows(Expeditions(c, null)["expeditionList"]).First(x => Json.Int(x, "expeditionid") == e.Id);
             List<int> ids = Json.Ints(cfg["reward"]);
-            if (Json.Int(row, "extra1") == 1) ids.AddRange(Json.Ints(cfg["extrareward1"]));
-            if (Json.Int(row, "extra2") == 1) ids.AddRange(Json.Ints(cfg["extrareward2"]).Where(id => id > 0));
+            if (FullTeam(e)) ids.AddRange(Json.Ints(cfg["extrareward1"]));
+            if (StarTeam(c.Acc, e)) ids.AddRange(Json.Ints(cfg["extrareward2"]).Where(id => id > 0));
             List<JsonData> rewards = Grant(c.Acc, ids);
             e.Status = -1;
             e.EndTime = 0;

@@ -305,13 +305,13 @@ namespace GameServer
                     p.Room = room;
                     AddFighter(room, room.Fighters.Count % 2 + 1, p.Acc, p.Tank.TankId, p.Tank.Equip, p);
                 }
+                Tank model = room.Fighters.First().Peer.Tank;
+                int[] equip = DefaultEquip(model.TankId);
                 for (int camp = 1; camp <= 2; camp++)
                 {
-                    Tank model = room.Fighters.First().Peer.Tank;
                     while (room.Fighters.Count(f => f.Camp == camp) < size)
                     {
-                        AddFighter(room, camp, null, model.TankId, Enumerable.Range(0, 6).Select(slot =>
-                            slot == 0 ? 0 : Json.Int(m_tables.Tanks[model.TankId], s_slots[slot] + "_id")).ToArray(), null);
+                        AddFighter(room, camp, null, model.TankId, equip, null);
                     }
                 }
                 m_rooms.Add(room);

@@ -321,11 +321,9 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		internal bool m_playing;
+		public void Play() { }
 
-		public void Play() { m_playing = true; }
-
-		public void Stop() { m_playing = false; }
+		public void Stop() { }
 	}
 
 	public class GUI

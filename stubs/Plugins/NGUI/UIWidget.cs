@@ -4,13 +4,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Base of every NGUI rectangle: alpha, the UIRoot above it and its anchor.
+/// Base of every NGUI rectangle: alpha and the UIRoot above it.
 /// </summary>
 public class UIRect : MonoBehaviour
 {
     private float m_Alpha = 1f;
-    private GameObject m_AnchorTarget;
-    private int[] m_AnchorOffsets;
 
     public float alpha
     {
@@ -27,12 +25,10 @@ public class UIRect : MonoBehaviour
     }
 
     /// <summary>
-    /// Anchors all four sides to go with the given pixel offsets.
+    /// Anchors all four sides to go with the given pixel offsets; headless, nothing is laid out.
     /// </summary>
     public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
     {
-        m_AnchorTarget = go;
-        m_AnchorOffsets = new[] { left, bottom, right, top };
     }
 }
 
