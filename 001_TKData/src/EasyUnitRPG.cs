@@ -334,8 +334,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
     void MsgSyncUserInfo(object[] objs)
     {
         Mine.UserSyncInfo info = objs[0] as Mine.UserSyncInfo;
-        m_netPos = new Vector3(info.pos.x / 100f, info.pos.y / 100f, info.pos.z / 100f);
-        m_netRot = new Vector3(info.rot.x / 100f, info.rot.y / 100f, info.rot.z / 100f);
+        m_netPos = FromNet(info.pos);
+        m_netRot = FromNet(info.rot);
     }
 
     /// <summary>
@@ -734,7 +734,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
         {
             AIState = UnitRPGAIState.Fire;
             m_turretBhv.SetTarget(m_targetUnit.m_turret.transform);
-            if (IsFocusOnTarget && GetNormalizedFireTime() >= 1f)
+            // The target was just seen, so IsFocusOnTarget's sight test would only repeat it.
+            if (m_turretBhv.State == TurretState.Stop && GetNormalizedFireTime() >= 1f)
             {
                 Fire(FireTypeRPG.Normal);
             }

@@ -92,4 +92,9 @@ public partial class EasyUnitRPG
         n.z = (int)(v.z * 100);
         return n;
     }
+
+    static Vector3 FromNet(Mine.Vector3 n)
+    {
+        return new Vector3(n.x / 100f, n.y / 100f, n.z / 100f);
+    }
 }

@@ -126,10 +126,7 @@ namespace TKData
                 chapter.ReadFromJson(row);
                 chapter.chapterid = Convert.ToInt32(row["chapterid"].ToString());
                 chapter.mapid = Convert.ToInt32(row["mapid"].ToString());
-                JsonData ids = row["usersectionids"];
-                chapter.usersectionids = new int[ids.Count];
-                for (int k = 0; k < ids.Count; k++)
-                    chapter.usersectionids[k] = Convert.ToInt32(ids[k].ToString());
+                chapter.usersectionids = JsonDataAnalyzeHelper.JsonArrayIntArray(row["usersectionids"]);
                 dc.UserChapterlist.Add(chapter.chapterid, chapter);
             }
         }

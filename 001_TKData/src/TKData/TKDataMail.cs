@@ -26,10 +26,8 @@ namespace TKData
             Sender = data["sender"].ToString();
             SendTime = new DateTime(1970, 1, 1).AddSeconds(Convert.ToInt64(data["sendtime"].ToString())).Ticks;
             Type = Convert.ToInt32(data["type"].ToString());
-            JsonData ids = data["rewardids"];
             Rewardids.Clear();
-            for (int i = 0; i < ids.Count; i++)
-                Rewardids.Add(Convert.ToInt32(ids[i].ToString()));
+            Rewardids.AddRange(JsonDataAnalyzeHelper.JsonArrayIntArray(data["rewardids"]));
         }
     }
 }
