@@ -110,15 +110,12 @@ namespace TKGame.Tests
             }
             s_server.MatchWait = matchWait;
             TestGame.StartProgram(null, s_port);
-            Transform login = View(UIControlName.UI_Login);
             string account = "pvp" + Environment.ProcessId + "_" + ++s_accounts;
-            Child(login, "Label_m_AccountContent").GetComponent<UILabel>().text = account;
-            Child(login, "Label_m_PasswordContent").GetComponent<UIInput>().value = "secret";
-            Child(login, "Btn_Register").SendMessage("OnClick");
-            Until(() => Child(login, "Container_EnterGame").activeSelf && View(UIControlName.UI_Announcement).gameObject.activeSelf);
+            TestGame.LogIn(account, "Btn_Register");
+            Until(() => View(UIControlName.UI_Announcement).gameObject.activeSelf);
             // The account has played the battle tutorial, whose end reports this.
             TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
-            Child(login, "Btn_Enter").SendMessage("OnClick");
+            TestGame.Click(UIControlName.UI_Login, "Btn_Enter");
             Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account
                 && GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Garage) != null
                 && View(UIControlName.UI_Garage).gameObject.activeInHierarchy);
@@ -128,12 +125,7 @@ namespace TKGame.Tests
         /// <summary>Runs frames in real time, as the socket's answers come, until the condition holds.</summary>
         static void Until(Func<bool> condition)
         {
-            for (int i = 0; i < 2000 && !condition(); i++)
-            {
-                Thread.Sleep(5);
-                StandInDriver.Frame();
-            }
-            Assert.True(condition());
+            TestGame.Until(condition, 5000);
         }
 
         static Transform View(UIControlName name)
