@@ -104,6 +104,11 @@ namespace TKGame.Tests
             return Data.UserChips.DataHandler.MapValue.ContainsKey(chipId) ? Data.UserChips.DataHandler.GetValue(chipId).num : 0;
         }
 
+        static int Parts(int equipId)
+        {
+            return Data.UserEquips.DataHandler.MapValue.ContainsKey(equipId) ? Data.UserEquips.DataHandler.GetValue(equipId).num : 0;
+        }
+
         static UserTank Tank(int tankid)
         {
             return Data.UserTanks.DataHandler.MapValue.Values.FirstOrDefault(t => t.tankid == tankid);
@@ -254,26 +259,34 @@ namespace TKGame.Tests
 
             for (int i = 0; i < 10; i++)
                 WinSection(0, 0);
+            // The draws above may have given chips or parts too: rows are found by name, counts read before each step.
             int chips = Chips(321);
+            int longGuns = Parts(1021);
             Click(UIControlName.UI_PartsDevelop, "Item2");
-            Transform grid = Child(UIControlName.UI_PartsDevelop, "UI_ScrollView_ChipCompose").transform.Find("ScrollViewPanel/Grid");
-            grid.GetChild(0).gameObject.SendMessage("OnClick");
+            Row("UI_ScrollView_ChipCompose", "Long Gun part").SendMessage("OnClick");
             Assert.Equal(chips.ToString(), Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
             Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberRequired"));
             Click(UIControlName.UI_PartsDevelop, "Btn_Compose");
             RewardsShown(1);
             Assert.Equal(chips - 10, Chips(321));
-            Assert.Equal(1, Data.UserEquips.DataHandler.GetValue(1021).num);
+            Assert.Equal(longGuns + 1, Parts(1021));
 
             int shell = account.shell;
             Click(UIControlName.UI_PartsDevelop, "Item3");
-            grid = Child(UIControlName.UI_PartsDevelop, "UI_ScrollView_EquipDeCompose").transform.Find("ScrollViewPanel/Grid");
-            grid.GetChild(0).gameObject.SendMessage("OnClick");
+            Row("UI_ScrollView_EquipDeCompose", "Long Gun").SendMessage("OnClick");
             Assert.Equal("Long Gun", Text(UIControlName.UI_PartsDevelop, "Label_m_PartsNameDe"));
             Click(UIControlName.UI_PartsDevelop, "Btn_DeCompose");
             RewardsShown(3);
             Assert.Equal(shell + 20, account.shell);
-            Assert.Equal(0, Data.UserEquips.DataHandler.MapValue.ContainsKey(1021) ? Data.UserEquips.DataHandler.GetValue(1021).num : 0);
+            Assert.Equal(longGuns, Parts(1021));
+        }
+
+        /// <summary>The shown row of a UI_PartsDevelop list whose part is named so.</summary>
+        static GameObject Row(string list, string name)
+        {
+            Transform grid = Child(UIControlName.UI_PartsDevelop, list).transform.Find("ScrollViewPanel/Grid");
+            return Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
+                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_m_PartsName").GetComponent<UILabel>().text == name);
         }
 
         [Fact]

@@ -105,7 +105,7 @@ namespace TKGame.Tests
             {
                 TKMsgManager.MsgHandler.ClientReq_ReadMail(7);
                 TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
-                Assert.True(StandInDriver.RunUntil(() => seen.Count == 3));
+                TestGame.Until(() => seen.Count == 3);
             }
             finally
             {
@@ -121,7 +121,7 @@ namespace TKGame.Tests
         {
             m_answer = n => "{\"status\":3,\"msg\":\"Not enough diamonds\"}";
             TKMsgManager.MsgHandler.ClientReq_GetShop();
-            Assert.True(StandInDriver.RunUntil(() => IsShown(UIControlName.UI_MessageBox)));
+            TestGame.Until(() => IsShown(UIControlName.UI_MessageBox));
             Assert.Equal("Not enough diamonds", Label(UIControlName.UI_MessageBox, "Label_Message").text);
         }
 
@@ -132,13 +132,13 @@ namespace TKGame.Tests
             // is answered.
             m_answer = n => n < 2 ? null : "{\"status\":0,\"data\":{\"announcement\":\"back\"}}";
             TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
-            Assert.True(StandInDriver.RunUntil(() => IsShown(UIControlName.UI_Http_Retry_Root), 10000));
+            TestGame.Until(() => IsShown(UIControlName.UI_Http_Retry_Root), 10000);
             Assert.Equal(2, RequestCount);
             Assert.False(IsShown(UIControlName.UI_Waiting));
 
             Transform retry = Singleton<GameUIControlManager>.Instance.GetUIControl<HttpRetryControl>(UIControlName.UI_Http_Retry_Root).transform;
             QuickTool.FindChildRecursively(retry, "Btn_Retry").SendMessage("OnClick");
-            Assert.True(StandInDriver.RunUntil(() => GameDataCenter.Instance.AnnouncementStr == "back"));
+            TestGame.Until(() => GameDataCenter.Instance.AnnouncementStr == "back");
             Assert.Equal(3, RequestCount);
             Assert.False(IsShown(UIControlName.UI_Http_Retry_Root));
         }
