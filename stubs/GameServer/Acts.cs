@@ -146,11 +146,12 @@ namespace GameServer
             return Json.Obj("cdnList", list);
         }
 
+        /// <summary>Two servers on this machine, both this one, so that the login screen's choice can be tried.</summary>
         JsonData ServerList(Call c)
         {
-            JsonData server = Json.Obj("ServerId", 1, "ServerName", "Local", "ServerStatus", 1, "ServerUrl", "http://127.0.0.1:" + m_port + "/",
-                "PVPHost", "127.0.0.1", "PVPPort", m_port + 1);
-            return Json.Obj("serverList", new[] { server }, "DefaultServerId", 1, "LastServerId", c.Acc == null ? 0 : c.Acc.LastServer);
+            JsonData[] servers = new[] { "Local", "Local 2" }.Select((name, i) => Json.Obj("ServerId", i + 1, "ServerName", name, "ServerStatus", 1,
+                "ServerUrl", "http://127.0.0.1:" + m_port + "/", "PVPHost", "127.0.0.1", "PVPPort", m_port + 1)).ToArray();
+            return Json.Obj("serverList", servers, "DefaultServerId", 1, "LastServerId", c.Acc == null ? 0 : c.Acc.LastServer);
         }
 
         /// <summary>The account's whole state.</summary>

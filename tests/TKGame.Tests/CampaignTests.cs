@@ -209,6 +209,13 @@ namespace TKGame.Tests
             Until(() => Text(UIControlName.UI_Campaign, "Label_m_SectionName") == "Outpost");
             Assert.Equal("Take the outpost", Text(UIControlName.UI_Campaign, "Label_m_SectionDesc"));
 
+            // Back to the chapters: the locked one opens nothing, the open one its sections again.
+            Click(UIControlName.UI_Campaign, "Btn_BackToChapter");
+            Click(UIControlName.UI_Campaign, "Btn_Chapter2");
+            Assert.True(Child(UIControlName.UI_Campaign, "Container_Chapters").activeSelf);
+            Click(UIControlName.UI_Campaign, "Btn_Chapter1");
+            Assert.True(Child(UIControlName.UI_Campaign, "Container_Sections").activeSelf);
+
             Click(UIControlName.UI_Campaign, "ButtonEnterBattle");
             Loading();
             Assert.Equal("Terrain_01", GameDataCenter.Instance.LevelToLoad);

@@ -131,13 +131,16 @@ namespace TKGame.Tests
         }
 
         /// <summary>
-        /// Clicks the player's name in the world chat: the label hands the link under the touch to ChatControl.
+        /// Clicks the player's name in the world chat: the label hands the link under the touch to ChatControl. The
+        /// name leads its line, which the label lays out 20 pixels a line down from its top left.
         /// </summary>
         static void ClickName(Other player)
         {
-            string link = player.Id + "+" + player.Name;
-            Assert.Contains("[url=" + link + "]", Text("WorldChat_Label"));
-            Child(UIControlName.UI_Chat, "WorldChat_Label").GetComponent<UrlClickControl>().m_ActionUrlClick(link);
+            int row = Array.FindLastIndex(Text("WorldChat_Label").Split('\n'), line => line.Contains("[url=" + player.Id + "+" + player.Name + "]"));
+            Assert.True(row >= 0);
+            GameObject label = Child(UIControlName.UI_Chat, "WorldChat_Label");
+            UICamera.lastWorldPosition = label.transform.position + new Vector3(5, -20 * row - 10, 0);
+            label.SendMessage("OnClick");
         }
 
         /// <summary>

@@ -300,6 +300,11 @@ namespace TKGame.Tests
             Transform need = Child(UIControlName.UI_Technology, "Need_1").transform;
             Assert.Equal("10", QuickTool.FindChildRecursively(need, "Label_m_NumCost").GetComponent<UILabel>().text);
             Assert.Equal("0", QuickTool.FindChildRecursively(need, "Label_m_NumOwn").GetComponent<UILabel>().text);
+            // Where the chip drops: the fourth section, not reached yet.
+            need.SendMessage("OnClick");
+            Assert.True(Child(UIControlName.UI_Technology, "Panel_GetParts").activeSelf);
+            Assert.Equal("Sherman blueprint", Text(UIControlName.UI_Technology, "Panel_GetParts/Label_m_PartsName"));
+            Assert.True(Child(UIControlName.UI_Technology, "Section_0/Sprite_Disable").activeSelf);
             Refused(UIControlName.UI_Technology, "Btn_GetTank", "not enough chips");
 
             // The Sherman's chips drop in the fourth section, one a win.
@@ -340,10 +345,11 @@ namespace TKGame.Tests
             Assert.Equal("5", Text(UIControlName.UI_Dialog, "Label_Number"));
 
             // A resource of the top bar opens its tip.
-            UI_TopControl top = View(UIControlName.UI_Top).GetComponent<UI_TopControl>();
-            top.OnTopItemClick(ItemType.steel, Child(UIControlName.UI_Top, "Label_m_CurrentSteel").transform);
+            Click(UIControlName.UI_Top, "Label_m_CurrentSteel");
             Assert.True(Shown(UIControlName.UI_ItemTip));
             Assert.Equal(Data.UserAccountInfo.DataHandler.steel.ToString(), Text(UIControlName.UI_ItemTip, "Label_m_NumCurrent"));
+            Click(UIControlName.UI_ItemTip, "Sprite_Frame");
+            Assert.False(Shown(UIControlName.UI_ItemTip));
         }
 
         [Fact]

@@ -127,13 +127,18 @@ namespace TKGame.Tests
         {
             Register();
 
-            GameObject item = Child(UIControlName.UI_Login, "Grid_ServerList").transform.GetChild(0).gameObject;
+            Assert.Equal("Local", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
+            Assert.False(Child(UIControlName.UI_Login, "Container_Servers").activeSelf);
+            Click(UIControlName.UI_Login, "Btn_ShowServerList");
+            Assert.True(Child(UIControlName.UI_Login, "Container_Servers").activeSelf);
+            GameObject item = Child(UIControlName.UI_Login, "Grid_ServerList").transform.GetChild(1).gameObject;
             Assert.True(item.activeSelf);
-            Assert.Equal("Local", QuickTool.FindChildRecursively(item.transform, "Label_m_ServerName").GetComponent<UILabel>().text);
+            Assert.Equal("Local 2", QuickTool.FindChildRecursively(item.transform, "Label_m_ServerName").GetComponent<UILabel>().text);
 
             item.SendMessage("OnClick");
-            Assert.Equal("Local", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
-            Assert.Equal(1, GameDataCenter.Instance.ServerId);
+            Assert.False(Child(UIControlName.UI_Login, "Container_Servers").activeSelf);
+            Assert.Equal("Local 2", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
+            Assert.Equal(2, GameDataCenter.Instance.ServerId);
             Assert.Equal(TKMsgConstant.HttpLoginServer, GameDataCenter.Instance.CurWebServer);
             Assert.Equal(new Uri(TKMsgConstant.HttpLoginServer).Port + 1, GameDataCenter.Instance.PVPPort);
         }

@@ -186,6 +186,8 @@ namespace TKGame.Tests
             Refused("no first charge has been made");
             Assert.Equal(cash, Account.cash);
             Assert.False(Shown(UIControlName.UI_RewardList));
+            Click(UIControlName.UI_Charge, "Btn_Close");
+            Assert.False(Shown(UIControlName.UI_Charge));
         }
 
         [Fact]
@@ -249,10 +251,10 @@ namespace TKGame.Tests
             return Child(UIControlName.UI_SignIn, "Days").transform.GetChild(day - 1);
         }
 
-        /// <summary>Today's day is signed from its button, which calls OnButtonDayClick with its day.</summary>
+        /// <summary>A day's button clicked, as a user signs it.</summary>
         static void SignIn(int day)
         {
-            View(UIControlName.UI_SignIn).GetComponent<SignInControl>().OnButtonDayClick(day);
+            Click(Day(day), "Btn");
         }
 
         static bool Got()
@@ -276,6 +278,8 @@ namespace TKGame.Tests
             Assert.Equal(gas + 300, Account.gas);
             Assert.True(Active(Day(1), "Tip_Signed"));
             Assert.False(Active(Day(1), "guid_tip"));
+            Click(UIControlName.UI_SignIn, "Btn_Close");
+            Assert.False(Shown(UIControlName.UI_SignIn));
         }
 
         [Fact]
@@ -285,15 +289,15 @@ namespace TKGame.Tests
             Click(UIControlName.UI_MainUI, "SignIn");
             Until(() => Shown(UIControlName.UI_SignIn) && !Got());
 
-            // Only today's day: not the next one, nor today's again once taken.
+            // Only today's day: the next one's button, and today's once taken, send nothing.
             SignIn(2);
-            Refused("this day cannot be signed now");
             SignIn(1);
             Until(Got);
             SignIn(1);
-            Refused("this day cannot be signed now");
             SignIn(2);
-            Refused("this day cannot be signed now");
+            StandInDriver.Frames(100);
+            Assert.False(Shown(UIControlName.UI_MessageBox));
+            Assert.False(Active(Day(2), "Tip_Signed"));
 
             // The next day, the second day can be signed.
             m_server.ClockOffset += 86400;
@@ -457,11 +461,8 @@ namespace TKGame.Tests
             Assert.Equal("Supplies are handed out every day from 12:00 to 14:00 (UTC).", Text(UIControlName.UI_Broadcast, "Label_Boardcast"));
 
             // Each line's tween ends in OnMessageFinished: the next line, then the marquee hides.
-            BroadcastControl marquee = View(UIControlName.UI_Broadcast).GetComponent<BroadcastControl>();
-            marquee.OnMessageFinished();
-            Assert.Equal("Finish the campaign to unlock the VK3601.", Text(UIControlName.UI_Broadcast, "Label_Boardcast"));
-            marquee.OnMessageFinished();
-            Assert.False(Shown(UIControlName.UI_Broadcast));
+            Until(() => Text(UIControlName.UI_Broadcast, "Label_Boardcast") == "Finish the campaign to unlock the VK3601.");
+            Until(() => !Shown(UIControlName.UI_Broadcast));
 
             if (Shown(UIControlName.UI_Announcement))
                 Click(UIControlName.UI_Announcement, "Btn_Close");

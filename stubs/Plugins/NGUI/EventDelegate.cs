@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A call that a UIButton makes on click: a callback, or a public method of a target component by name.
+/// A call that a UIButton makes on click, or a tween when it ends: a callback, or a public method of a target component by name.
 /// </summary>
 public class EventDelegate
 {
@@ -21,10 +21,7 @@ public class EventDelegate
         m_Callback = call;
     }
 
-    /// <summary>
-    /// A method of target; argument, when not null, is the value set for its parameter (NGUI's inspector parameter).
-    /// </summary>
-    internal EventDelegate(MonoBehaviour target, string methodName, string argument = null)
+    private EventDelegate(MonoBehaviour target, string methodName, string argument)
     {
         m_Target = target;
         m_MethodName = methodName;
@@ -32,8 +29,32 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Runs the call. A method with one parameter gets the set argument, else the clicked object (UIButton.current)
-    /// or its component of the parameter's type.
+    /// From the prefab loader: `Method` calls the public Method of the nearest component at or above from that has
+    /// one; `Method(a,b)` sets its parameters in order (NGUI's inspector parameters), null if no component has it.
+    /// </summary>
+    internal static EventDelegate FromSetting(Component from, string value)
+    {
+        int open = value.IndexOf('(');
+        string argument = open < 0 ? null : value.Substring(open + 1, value.Length - open - 2);
+        value = open < 0 ? value : value.Substring(0, open);
+        for (Transform t = from.transform; t != null; t = t.parent)
+        {
+            foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
+            {
+                if (target.GetType().GetMethod(value, BindingFlags.Public | BindingFlags.Instance) != null)
+                {
+                    return new EventDelegate(target, value, argument);
+                }
+            }
+        }
+        Debug.LogError(from.name + ": no component above has a public " + value);
+        return null;
+    }
+
+    /// <summary>
+    /// Runs the call. Each parameter gets its set argument: a value, an enum member's name, or `Component.field`
+    /// read then from that component of the clicked object (UIButton.current); a parameter with none set gets the
+    /// clicked object or its component of the parameter's type.
     /// </summary>
     internal void Execute()
     {
@@ -44,9 +65,23 @@ public class EventDelegate
         }
         MethodInfo method = m_Target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).First(m => m.Name == m_MethodName);
         ParameterInfo[] parameters = method.GetParameters();
-        method.Invoke(m_Target, parameters.Length == 0 ? null : new object[] { m_Argument != null
-            ? Convert.ChangeType(m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture)
-            : ClickedAs(parameters[0].ParameterType) });
+        string[] arguments = m_Argument == null ? new string[0] : m_Argument.Split(',');
+        method.Invoke(m_Target, parameters.Select((p, i) => i < arguments.Length ? ArgumentAs(arguments[i], p.ParameterType) : ClickedAs(p.ParameterType)).ToArray());
+    }
+
+    private static object ArgumentAs(string argument, Type type)
+    {
+        string[] field = argument.Split('.');
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, argument);
+        }
+        if (field.Length == 2 && !char.IsDigit(argument[0]))
+        {
+            Component c = UIButton.current.GetComponents<Component>().First(x => x.GetType().Name == field[0]);
+            return c.GetType().GetField(field[1]).GetValue(c);
+        }
+        return Convert.ChangeType(argument, type, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     private static object ClickedAs(Type type)

@@ -1,7 +1,6 @@
-// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIEventListener and UICamera. A click is the
+// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIButtonActivate, UIEventListener and UICamera. A click is the
 // message "OnClick" sent to the clicked object, as NGUI's UICamera sends it.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -89,30 +88,29 @@ public class UIButton : UIButtonColor
     }
 
     /// <summary>
-    /// From the prefab loader: `onClick=Method` calls the public Method of the nearest component at or above
-    /// this object that has one; `onClick=Method(value)` passes value as its parameter.
+    /// From the prefab loader: `onClick=Method` or `onClick=Method(values)`, as EventDelegate.FromSetting reads it.
     /// </summary>
     private void OnPrefabSetting(string name, string value)
     {
-        if (name != "onClick")
+        EventDelegate call = name == "onClick" ? EventDelegate.FromSetting(this, value) : null;
+        if (call != null)
         {
-            return;
+            onClick.Add(call);
         }
-        int open = value.IndexOf('(');
-        string argument = open < 0 ? null : value.Substring(open + 1, value.Length - open - 2);
-        value = open < 0 ? value : value.Substring(0, open);
-        for (Transform t = transform; t != null; t = t.parent)
-        {
-            foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
-            {
-                if (target.GetType().GetMethod(value, BindingFlags.Public | BindingFlags.Instance) != null)
-                {
-                    onClick.Add(new EventDelegate(target, value, argument));
-                    return;
-                }
-            }
-        }
-        Debug.LogError(this.name + ": no component above has a public " + value);
+    }
+}
+
+/// <summary>
+/// Sets target active (state true) or inactive on click.
+/// </summary>
+public class UIButtonActivate : MonoBehaviour
+{
+    public GameObject target;
+    public bool state = true;
+
+    protected void OnClick()
+    {
+        target.SetActive(state);
     }
 }
 

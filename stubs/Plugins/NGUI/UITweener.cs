@@ -1,12 +1,16 @@
 // Stands in for NGUI's tweens: UITweener, TweenAlpha, TweenPosition and TweenScale. A tween runs while it is
 // enabled, one second from start to end, a step each frame.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves a value from its start to its end (forward) or back (reverse) over a second, then disables itself.
+/// Moves a value from its start to its end (forward) or back (reverse) over a second, then disables itself and
+/// runs its onFinished delegates.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
+    public List<EventDelegate> onFinished = new List<EventDelegate>();
+
     private float m_Duration = 1f;
     private float m_Factor;
     private float m_Direction = 1f;
@@ -39,6 +43,22 @@ public abstract class UITweener : MonoBehaviour
         if (m_Factor == (m_Direction > 0f ? 1f : 0f))
         {
             enabled = false;
+            foreach (EventDelegate call in onFinished.ToArray())
+            {
+                call.Execute();
+            }
+        }
+    }
+
+    /// <summary>
+    /// From the prefab loader: `onFinished=Method`, as EventDelegate.FromSetting reads it.
+    /// </summary>
+    private void OnPrefabSetting(string name, string value)
+    {
+        EventDelegate call = name == "onFinished" ? EventDelegate.FromSetting(this, value) : null;
+        if (call != null)
+        {
+            onFinished.Add(call);
         }
     }
 

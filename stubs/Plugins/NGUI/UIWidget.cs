@@ -151,10 +151,35 @@ public class UILabel : UIWidget
     }
 
     /// <summary>
-    /// The url of the [url] tag under worldPos. Nothing is laid out on screen, so no link is ever under a point.
+    /// The url of the [url=...] tag under worldPos, or null. The plainest layout: from the label's origin, its top
+    /// left, each line of text 20 pixels down and each shown character 10 pixels wide; a [...] tag shows nothing
+    /// and an escaped "[[]" shows one '['.
     /// </summary>
     public string GetUrlAtPosition(Vector3 worldPos)
     {
+        Vector3 local = transform.InverseTransformPoint(worldPos);
+        string[] lines = m_Text.Split('\n');
+        int row = (int)Math.Floor(-local.y / 20f), column = (int)Math.Floor(local.x / 10f);
+        string url = null;
+        for (int i = 0, shown = 0; row >= 0 && row < lines.Length && i < lines[row].Length; shown++)
+        {
+            string line = lines[row];
+            int end = line.IndexOf(']', i);
+            bool escaped = string.CompareOrdinal(line, i, "[[]", 0, 3) == 0;
+            if (line[i] == '[' && end > i && !escaped)
+            {
+                string tag = line.Substring(i + 1, end - i - 1);
+                url = tag.StartsWith("url=", StringComparison.Ordinal) ? tag.Substring(4) : tag == "/url" ? null : url;
+                i = end + 1;
+                shown--;
+                continue;
+            }
+            i += escaped ? 3 : 1;
+            if (shown == column)
+            {
+                return url;
+            }
+        }
         return null;
     }
 }
