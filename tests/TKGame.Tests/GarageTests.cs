@@ -49,7 +49,8 @@ namespace TKGame.Tests
             StartProgram();
             LogIn(m_account, "Btn_Login");
             Click(UIControlName.UI_Login, "Btn_Enter");
-            Until(() => View(UIControlName.UI_Garage) != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
+            // GetControl loads no screen: the garage is waited for, not loaded before the account is in.
+            Until(() => GameUIControlManager.Instance.GetControl<GarageControl>() != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
         }
 
         static bool Shown(UIControlName name)
