@@ -204,14 +204,18 @@ namespace TKGame.Tests
             Until(() => Shown(UIControlName.UI_TankMod));
             Assert.Equal("T-26", Text(UIControlName.UI_TankMod, "Label_m_TankName"));
             Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_AtkName"));
+            Assert.Equal("Standard", Text(UIControlName.UI_TankMod, "Label_m_AtkQulaity"));
+            Assert.Equal("Germany", Text(UIControlName.UI_TankMod, "Label_m_Nation"));
+            Assert.Equal("Upgrade Tank", Text(UIControlName.UI_Top, "Label_m_CurrentTitle"));
             Click(UIControlName.UI_TankMod, "Btn_TipAtk");
             Assert.True(Shown(UIControlName.UI_AttributeTip));
-            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_tank_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+            Assert.Equal("The damage of all the tank's parts.", Text(UIControlName.UI_AttributeTip, "Label_Content"));
             Click(UIControlName.UI_AttributeTip, "Btn_Close");
 
             Click(UIControlName.UI_TankMod, "Btn_Atk");
             Assert.True(Child(UIControlName.UI_TankMod, "Container_PartsDetail").activeSelf);
             Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_PartsNameDetail"));
+            Assert.Equal("Damage", Text(UIControlName.UI_TankMod, "Label_m_Attribute1Name"));
             Assert.Equal("100", Text(UIControlName.UI_TankMod, "Label_m_UpgradeNeedSteel"));
             // The camera closes in on the gun.
             StandInDriver.Frames(100);
@@ -234,7 +238,7 @@ namespace TKGame.Tests
 
             Click(UIControlName.UI_TankMod, "Btn_Attribute1");
             Assert.True(Shown(UIControlName.UI_AttributeTip));
-            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+            Assert.Equal("Damage of each hit.", Text(UIControlName.UI_AttributeTip, "Label_Content"));
         }
 
         [Fact]
@@ -245,6 +249,7 @@ namespace TKGame.Tests
             Assert.Equal("100", Text(UIControlName.UI_PartsDevelop, "Label_m_CostSteel"));
             Assert.Equal("30", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCash"));
             Assert.Equal("270", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCashTen"));
+            Assert.Equal("Develop Parts", Text(UIControlName.UI_Top, "Label_m_CurrentTitle"));
 
             UserAccount account = Data.UserAccountInfo.DataHandler;
             int steel = account.steel, cash = account.cash;
@@ -252,6 +257,7 @@ namespace TKGame.Tests
             RewardsShown(1);
             Assert.Equal(steel - 100, account.steel);
             // The cash develop is free once a day, the ten-times develop never.
+            Assert.Equal("Free", Text(UIControlName.UI_PartsDevelop, "Label_m_NextTime"));
             Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
             RewardsShown(1);
             Assert.Equal(cash, account.cash);
@@ -266,6 +272,8 @@ namespace TKGame.Tests
             Row("UI_ScrollView_ChipCompose", "Long Gun part").SendMessage("OnClick");
             Assert.Equal(chips.ToString(), Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
             Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberRequired"));
+            Assert.Equal("Elite", Text(UIControlName.UI_PartsDevelop, "Label_m_PartsQuality"));
+            Assert.Equal("Damage", Text(UIControlName.UI_PartsDevelop, "Label_m_Attribure1Type"));
             Click(UIControlName.UI_PartsDevelop, "Btn_Compose");
             RewardsShown(1);
             Assert.Equal(chips - 10, Chips(321));
@@ -344,6 +352,7 @@ namespace TKGame.Tests
             top.OnTopItemClick(ItemType.steel, Child(UIControlName.UI_Top, "Label_m_CurrentSteel").transform);
             Assert.True(Shown(UIControlName.UI_ItemTip));
             Assert.Equal(Data.UserAccountInfo.DataHandler.steel.ToString(), Text(UIControlName.UI_ItemTip, "Label_m_NumCurrent"));
+            Assert.Equal("Steel pays for upgrades.", Text(UIControlName.UI_ItemTip, "Label_Description"));
         }
 
         [Fact]

@@ -229,7 +229,7 @@ namespace TKGame.Tests
             Assert.True(detail.gameObject.activeSelf);
             Assert.Equal("Welcome", Text(detail, "LabelTitle"));
             Assert.StartsWith("Welcome aboard", Text(detail, "LabelContent"));
-            Assert.Equal(TKLocalization.Localize("getreward"), Text(detail, "LabelClose"));
+            Assert.Equal("Take reward", Text(detail, "LabelClose"));
             int gas = Account.gas;
 
             Press(detail, "Btn_Close");

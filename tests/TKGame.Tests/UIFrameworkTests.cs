@@ -32,7 +32,7 @@ namespace TKGame.Tests
 
             MessageBoxControl box = ui.GetControl<MessageBoxControl>();
             Assert.Same(Object.FindObjectOfType<UIRoot>().transform, box.transform.parent);
-            Assert.Equal("Connect closed.", QuickTool.FindChildRecursively(box.transform, "Label_Message").GetComponent<UILabel>().text);
+            Assert.Equal("Connection closed.", QuickTool.FindChildRecursively(box.transform, "Label_Message").GetComponent<UILabel>().text);
             Assert.True(IsOpen(ui, UIControlName.UI_MessageBox));
 
             QuickTool.FindChildRecursively(box.transform, "Btn_Return").SendMessage("OnClick");
