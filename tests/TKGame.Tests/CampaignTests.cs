@@ -214,6 +214,13 @@ namespace TKGame.Tests
             Assert.Equal("Terrain_01", GameDataCenter.Instance.LevelToLoad);
             Assert.Single(GameDataCenter.Instance.ServerDataBattle.m_attackerList);
             Assert.Equal(2, GameDataCenter.Instance.ServerDataBattle.m_defencerGroup.Count);
+
+            // On the battlefield the player's tank carries the AP shells and medical kits held, items 3 and 1.
+            Battlefield(2);
+            Until(() => PlayerControlManagerRPG.Instance.m_player != null && PlayerControlManagerRPG.Instance.m_player.AmmoAPNumRemain > 0);
+            TKBaseValue.MapArray<int, UserItem> items = GameDataCenter.Instance.UserItems.DataHandler;
+            Assert.Equal(Math.Min(8, items.GetValue(3).num), PlayerControlManagerRPG.Instance.m_player.AmmoAPNumRemain);
+            Assert.Equal(Math.Min(8, items.GetValue(1).num), PlayerControlManagerRPG.Instance.m_player.MedicalKitNumRemain);
         }
 
         [Fact]

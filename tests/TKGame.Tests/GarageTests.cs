@@ -337,15 +337,21 @@ namespace TKGame.Tests
             Assert.Equal("x1", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Num").GetComponent<UILabel>().text);
             Assert.Equal("Long Gun part", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Name").GetComponent<UILabel>().text);
 
+            // Items 2 to 4 are the shells, on their own tab; the others, such as the medical kits (item 1), on the item tab.
+            Func<string, GameObject> cell = name => Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
+                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_Name").GetComponent<UILabel>().text == name);
+            Dictionary<int, UserItem> items = Data.UserItems.DataHandler.MapValue;
+            Click(UIControlName.UI_WareHouse, "Btn_Shell");
+            StandInDriver.Frame();
+            Assert.Equal(items.Keys.Count(id => id >= 2 && id <= 4), Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            Assert.Equal("x" + items[3].num, QuickTool.FindChildRecursively(cell("AP shell").transform, "Label_Num").GetComponent<UILabel>().text);
             Click(UIControlName.UI_WareHouse, "Btn_Item");
             StandInDriver.Frame();
-            Assert.Equal(2, Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
-            GameObject cell = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
-                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_Name").GetComponent<UILabel>().text == "AP shell");
-            cell.SendMessage("OnClick");
+            Assert.Equal(items.Keys.Count(id => id < 2 || id > 4), Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            cell("Medical kit").SendMessage("OnClick");
             Assert.True(Shown(UIControlName.UI_Dialog));
-            Assert.Equal("AP shell", Text(UIControlName.UI_Dialog, "Label_Title"));
-            Assert.Equal("5", Text(UIControlName.UI_Dialog, "Label_Number"));
+            Assert.Equal("Medical kit", Text(UIControlName.UI_Dialog, "Label_Title"));
+            Assert.Equal(items[1].num.ToString(), Text(UIControlName.UI_Dialog, "Label_Number"));
 
             // A resource of the top bar opens its tip.
             UI_TopControl top = View(UIControlName.UI_Top).GetComponent<UI_TopControl>();
