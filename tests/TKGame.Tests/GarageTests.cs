@@ -324,6 +324,12 @@ namespace TKGame.Tests
             Assert.Equal(0, Chips(313));
             Assert.True(Shown(UIControlName.UI_RewardList));
             Assert.True(Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+
+            // The S tree holds the T-34, whose blueprints drop in the last section.
+            Click(UIControlName.UI_Technology, "Btn_S");
+            Until(() => Child(UIControlName.UI_Technology, "Container_TankInfo").activeSelf);
+            Assert.Equal("T-34", Text(UIControlName.UI_Technology, "Label_m_TankNameGet"));
+            Assert.Equal(Data.TechCfglist[21].unlockcondition[0].itemcount.ToString(), QuickTool.FindChildRecursively(need, "Label_m_NumCost").GetComponent<UILabel>().text);
         }
 
         [Fact]
