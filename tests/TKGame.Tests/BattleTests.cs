@@ -1,3 +1,6 @@
+using System.IO;
+using GameServer;
+using LitJson;
 using TKData;
 using UnityEngine;
 using Xunit;
@@ -18,9 +21,18 @@ namespace TKGame.Tests
             Singleton<BattleCannonballMgr>.Instance.EnterBattle();
         }
 
+        /// <summary>A stat of a part in the tables, in the unit that the server sends it.</summary>
+        static int PartStat(int equipId, string key)
+        {
+            JsonData parts = JsonMapper.ToObject(File.ReadAllText(Path.Combine(Server.FindDataDir(), "static_en.json")))["data"]["tankequipCfg"];
+            for (int i = 0; i < parts.Count; i++)
+                if ((int)parts[i]["tankequipid"] == equipId) return (int)parts[i][key];
+            return 0;
+        }
+
         /// <summary>
-        /// A T-26 with the server's stats: 100 damage and penetration, 30° ricochet angle, 1.5x
-        /// critical, 2.5 s reload.
+        /// A T-26 with 100 damage and penetration, 2.5 s reload, and the ricochet angle of its Armour
+        /// Mk1 (30°) and the critical of its Gun Mk1 (1.5x) as the tables give them.
         /// </summary>
         static EasyUnitRPG Tank(UnitType type, Vector3 position, int armor)
         {
@@ -31,7 +43,7 @@ namespace TKGame.Tests
             unit.m_targetUnitType = type == UnitType.Player ? UnitType.Enemy : UnitType.Player;
             unit.ParseTankData(new SCBattleTank
             {
-                hp = 1000, damage = 100, penetration = 100, armor = armor, ricochet = 30000, critical = 1500,
+                hp = 1000, damage = 100, penetration = 100, armor = armor, ricochet = PartStat(3011, "ricochet"), critical = PartStat(1011, "critical"),
                 reloadcd = 250, viewrange = 100, turrettraversespeed = 90, traversespeed = 30, speed = 5,
             });
             unit.Init();
