@@ -28,7 +28,7 @@ namespace GameServer
             Def("user", "GetStaticData", c => JsonMapper.ToObject(m_tables.Static.ToJson()), true);
             Def("user", "GetUserCash", c => Json.Obj("_dataUser", UserPart(c.Acc)));
             Def("user", "SetUserClientData", c => { c.Acc.ClientData = c.Str("data"); return Json.Obj(); });
-            Def("shop", "GetShop", c => Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery", "shop")));
+            Def("shop", "GetShop", Shop);
             Def("shop", "GetLotteryList", c => Json.Obj("lotteryList", GoodsList(c, "lottery")));
             Def("shop", "BuyGoods", BuyGoods);
             Def("user", "GetSeven", GetSeven);
@@ -349,7 +349,7 @@ namespace GameServer
 
         // ---- shop ----
 
-        /// <summary>The goods of the tables in order: the shop screen lists the uitype 1 rows of GetShop's lotteryList.</summary>
+        /// <summary>The goods of the tables in order.</summary>
         JsonData GoodsList(Call c, params string[] tables)
         {
             List<JsonData> list = new List<JsonData>();
@@ -370,7 +370,16 @@ namespace GameServer
             return Json.Arr(list);
         }
 
-        /// <summary>Shop goods: num units at the goods' price within its limits. Lottery goods: num 0 free draw, 1 one, 2 ten.</summary>
+        /// <summary>The shop's goods, and in lotteryList the draws then the goods: the shop screen lists the uitype 1 rows of lotteryList.</summary>
+        JsonData Shop(Call c)
+        {
+            return Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery", "shop"));
+        }
+
+        /// <summary>
+        /// Shop goods: num units at the goods' price within its limits. Lottery goods: num 0 free draw, 1 one, 2 ten.
+        /// The answer carries the goods again, with the counts and free-draw time the purchase changed.
+        /// </summary>
         JsonData BuyGoods(Call c)
         {
             Account a = c.Acc;
@@ -406,7 +415,7 @@ namespace GameServer
                 Add(a.BoughtToday, id, num);
                 rewards = Grant(a, Enumerable.Repeat(Json.Int(g, "rewardid"), num));
             }
-            return Changed(a, Json.Obj(), rewards);
+            return Changed(a, Shop(c), rewards);
         }
 
         // ---- sign-in and mail ----

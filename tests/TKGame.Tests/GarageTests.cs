@@ -261,6 +261,11 @@ namespace TKGame.Tests
             Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
             RewardsShown(1);
             Assert.Equal(cash, account.cash);
+            // The answer brings the next free time: the countdown runs, and the next cash develop is paid.
+            Until(() => Text(UIControlName.UI_PartsDevelop, "Label_m_NextTime") != "Free");
+            Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
+            RewardsShown(1);
+            Assert.Equal(cash - 30, account.cash);
             Refused(UIControlName.UI_PartsDevelop, "Btn_DiamondTenDevelop", "not enough cash");
 
             for (int i = 0; i < 10; i++)

@@ -123,6 +123,8 @@ namespace TKGame.Tests
             Click(UIControlName.UI_Shop, "Btn_OK");
             Until(() => Shown(UIControlName.UI_RewardList));
             Assert.Equal(cash - 10, Account.cash);
+            // The answer's goods carry the day's count: the row shows one less left.
+            Until(() => Text(grid.GetChild(0), "Label_m_Limit") == "4");
             Assert.Equal(gasHeld + 300, Account.gas);
             Assert.Equal("x300", Text(Child(UIControlName.UI_RewardList, "Grid_m_ItemList").transform.GetChild(0), "Label_m_Num"));
             Until(() => Text(UIControlName.UI_Top, "Label_m_CurrentGas") == (gasHeld + 300).ToString());
