@@ -8,6 +8,7 @@ namespace GameServer
     {
         public int Uid, RegTime, LastLogin, LastServer, Day;
         public string Name, Password, ClientData = "";
+        /// <summary>Cash and FreeCash are two parts, allcash and freecash, which the client adds up.</summary>
         public int Level = 1, Exp, HonorLevel = 1, HonorPoint, Gas, Steel, Shell, Cash, FreeCash;
         public int DefaultTank, BattleTutorial;
         public readonly Dictionary<int, Tank> Tanks = new Dictionary<int, Tank>();

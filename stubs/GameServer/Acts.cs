@@ -73,7 +73,7 @@ namespace GameServer
             JsonData start = Own["start"];
             Account a = new Account { Uid = 10001 + m_accounts.Count, Name = name, Password = password, RegTime = c.Now, LastLogin = c.Now,
                 Day = c.Now / 86400, Gas = Json.Int(start, "gas"), Steel = Json.Int(start, "steel"), Shell = Json.Int(start, "shell"),
-                Cash = Json.Int(start, "cash"), FreeCash = Json.Int(start, "cash") };
+                Cash = Json.Int(start, "cash") };
             a.DefaultTank = AddTank(a, Json.Int(start, "tankid"));
             foreach (string id in start["items"].Keys) a.Items[int.Parse(id)] = Json.Int(start["items"], id);
             HashSet<int> follow = new HashSet<int>(m_tables.Tasks.Values.Where(t => t["next"] != null).Select(t => Json.Int(t, "next")));
@@ -283,7 +283,8 @@ namespace GameServer
             {
                 case 0: a.Exp += num; a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp); break;
                 case 1: case 5: a.Steel += num; break;
-                case 2: case 3: a.Cash += num; a.FreeCash += num; break;
+                case 2: a.Cash += num; break;
+                case 3: a.FreeCash += num; break;
                 case 4: a.Gas += num; break;
                 case 6: a.Shell += num; break;
                 case 8: a.HonorPoint += num; a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint); break;
@@ -323,16 +324,19 @@ namespace GameServer
             return have;
         }
 
-        /// <summary>Spends resources, cash and chips ({chipid, n} pairs) all at once, or nothing when one is short.</summary>
+        /// <summary>
+        /// Spends resources, cash (the free part first) and chips ({chipid, n} pairs) all at once, or nothing when one
+        /// is short.
+        /// </summary>
         static void Spend(Account a, int gas, int shell, int steel, int cash, params int[] chips)
         {
             Check(a.Gas >= gas, "not enough gas");
             Check(a.Shell >= shell, "not enough shells");
             Check(a.Steel >= steel, "not enough steel");
-            Check(a.Cash >= cash, "not enough cash");
+            Check(a.Cash + a.FreeCash >= cash, "not enough cash");
             for (int i = 0; i + 1 < chips.Length; i += 2) Check(chips[i + 1] <= 0 || Count(a.Chips, chips[i]) >= chips[i + 1], "not enough chips");
-            a.Gas -= gas; a.Shell -= shell; a.Steel -= steel; a.Cash -= cash;
-            a.FreeCash = Math.Min(a.FreeCash, a.Cash);
+            int free = Math.Min(a.FreeCash, cash);
+            a.Gas -= gas; a.Shell -= shell; a.Steel -= steel; a.Cash -= cash - free; a.FreeCash -= free;
             for (int i = 0; i + 1 < chips.Length; i += 2) if (chips[i + 1] > 0) Add(a.Chips, chips[i], -chips[i + 1]);
         }
 

@@ -120,6 +120,9 @@ namespace TKGame.Tests
             gas.gameObject.SendMessage("OnClick");
             Assert.True(Child(UIControlName.UI_Shop, "Container_Confirm").activeSelf);
             Assert.Equal("10", Text(UIControlName.UI_Shop, "Label_m_DiamondCost"));
+            // The dialog adds the free cash to the cash: a new account holds no free cash.
+            Assert.Equal(0, Account.freecash);
+            Assert.Equal(cash.ToString(), Text(UIControlName.UI_Shop, "Label_m_DiamondCurrent"));
             Click(UIControlName.UI_Shop, "Btn_OK");
             Until(() => Shown(UIControlName.UI_RewardList));
             Assert.Equal(cash - 10, Account.cash);
