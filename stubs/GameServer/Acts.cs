@@ -166,7 +166,7 @@ namespace GameServer
                 "guidStepid", 1, "guidStepStatus", 1);
             JsonData part = UserPart(a);
             foreach (string key in part.Keys) info[key] = part[key];
-            JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips),
+            JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips, 0),
                 "equipList", Json.Counts(a.Equips), "taskList", TaskList(a, c.Now), "cfgTaskTime", TaskTime(c.Now), "sectionList", SectionList(a),
                 "currentSection", CurrentSection(a), "signIn", SignIn(a), "clientData", a.ClientData,
                 // The garage's hints read the cash draw's free time from the start.
@@ -205,13 +205,16 @@ namespace GameServer
             return d;
         }
 
-        /// <summary>Adds the partial-update keys of everything a grant or a spending may change, and the reward list.</summary>
+        /// <summary>
+        /// Adds the partial-update keys of everything a grant or a spending may change, and the reward list. A chip
+        /// once held stays in the chips at 0, as the client reads the chip it composed again after the answer.
+        /// </summary>
         JsonData Changed(Account a, JsonData d, List<JsonData> rewards = null)
         {
             d["_dataUser"] = UserPart(a);
             d["_dataTank"] = TankMap(a);
             d["_dataItem"] = Json.Counts(a.Items);
-            d["_dataChip"] = Json.Counts(a.Chips);
+            d["_dataChip"] = Json.Counts(a.Chips, 0);
             d["_dataEquip"] = Json.Counts(a.Equips);
             if (rewards != null) d["_dataReward"] = Json.Arr(rewards);
             return d;

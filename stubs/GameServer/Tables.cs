@@ -37,13 +37,13 @@ namespace GameServer
             return Arr((IEnumerable)o);
         }
 
-        /// <summary>{"id": count} for the counts above zero.</summary>
-        public static JsonData Counts(Dictionary<int, int> counts)
+        /// <summary>{"id": count} for the counts of at least min.</summary>
+        public static JsonData Counts(Dictionary<int, int> counts, int min = 1)
         {
             JsonData d = Obj();
             foreach (KeyValuePair<int, int> kv in counts)
             {
-                if (kv.Value > 0) d[kv.Key.ToString()] = kv.Value;
+                if (kv.Value >= min) d[kv.Key.ToString()] = kv.Value;
             }
             return d;
         }

@@ -268,20 +268,21 @@ namespace TKGame.Tests
             Assert.Equal(cash - 30, account.cash);
             Refused(UIControlName.UI_PartsDevelop, "Btn_DiamondTenDevelop", "not enough cash");
 
-            for (int i = 0; i < 10; i++)
+            // The draws above give at most 7 Long Gun chips, a win one more: the compose spends the last 10.
+            while (Chips(321) < 10)
                 WinSection(0, 0);
-            // The draws above may have given chips or parts too: rows are found by name, counts read before each step.
-            int chips = Chips(321);
+            // The draws may have given parts too: rows are found by name, counts read before each step.
             int longGuns = Parts(1021);
             Click(UIControlName.UI_PartsDevelop, "Item2");
             Row("UI_ScrollView_ChipCompose", "Long Gun part").SendMessage("OnClick");
-            Assert.Equal(chips.ToString(), Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
+            Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
             Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberRequired"));
             Assert.Equal("Elite", Text(UIControlName.UI_PartsDevelop, "Label_m_PartsQuality"));
             Assert.Equal("Damage", Text(UIControlName.UI_PartsDevelop, "Label_m_Attribure1Type"));
             Click(UIControlName.UI_PartsDevelop, "Btn_Compose");
             RewardsShown(1);
-            Assert.Equal(chips - 10, Chips(321));
+            Assert.Equal(0, Chips(321));
+            Until(() => Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow") == "0");
             Assert.Equal(longGuns + 1, Parts(1021));
 
             int shell = account.shell;
