@@ -187,6 +187,15 @@ namespace TKGame.Tests
             bravo.As(() => bravo.Chat.SendWorld("anyone?"));
             StandInDriver.Frame();
 
+            // A new message before any player is chosen names no one: the chat SDK refuses the send.
+            Click(UIControlName.UI_Chat, "Btn_NewMsg");
+            Assert.True(Child(UIControlName.UI_Chat, "Container_miyu").activeSelf);
+            TypeIn("Chat Input", "hello?");
+            Click(UIControlName.UI_Chat, "Btn_MiyuSend");
+            Assert.Equal("", Child(UIControlName.UI_Chat, "Chat Input").GetComponent<UIInput>().value);
+            Assert.Empty(bravo.Private);
+            Assert.Empty(charlie.Private);
+
             ClickName(bravo);
             Assert.True(Child(UIControlName.UI_Chat, "Container_SinglePop").activeSelf);
             Assert.Equal("bravo", Text("Label_m_PlayerName"));
@@ -203,7 +212,7 @@ namespace TKGame.Tests
             Assert.Equal("psst", got.Content);
             Assert.Empty(charlie.Private);
             Assert.Equal(new[] { "anyone?" }, charlie.Room.Select(m => m.Content));
-            Assert.Equal(Line(Me, account, "psst"), Text("Chat Area"));
+            Assert.Equal(Line(Me, account, "hello?") + "\n" + Line(Me, account, "psst"), Text("Chat Area"));
 
             // The answer of a player who is no friend shows in the world chat, in pink.
             bravo.As(() => bravo.Chat.SendPrivate(got.Uid, "yes?"));

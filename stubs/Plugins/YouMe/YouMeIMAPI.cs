@@ -130,13 +130,18 @@ namespace YouMe
 
         /// <summary>
         /// Passes the text to the other logged-in members of room strRecvID, or to user strRecvID (kept until that
-        /// user asks for offline messages when not logged in), then reports the send with the request id.
+        /// user asks for offline messages when not logged in), then reports the send with the request id. A send
+        /// with no recipient is refused.
         /// </summary>
         public YouMeIMErrorCode SendTextMessage(string strRecvID, YouMeIMChatType chatType, string strContent, ref int iRequestID)
         {
             if (m_YouMeID == null)
             {
                 return YouMeIMErrorCode.NotLogin;
+            }
+            if (string.IsNullOrEmpty(strRecvID))
+            {
+                return YouMeIMErrorCode.ParamInvalid;
             }
             iRequestID = ++s_RequestID;
             YouMeTextMessage message = new YouMeTextMessage { MessageType = YouMeIMMessageBodyType.MessageBodyType_TXT, ChatType = chatType, SenderID = m_YouMeID, RecvID = strRecvID, Serial = ++s_Serial, Content = strContent };
