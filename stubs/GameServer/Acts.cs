@@ -28,7 +28,7 @@ namespace GameServer
             Def("user", "GetStaticData", c => JsonMapper.ToObject(m_tables.Static.ToJson()), true);
             Def("user", "GetUserCash", c => Json.Obj("_dataUser", UserPart(c.Acc)));
             Def("user", "SetUserClientData", c => { c.Acc.ClientData = c.Str("data"); return Json.Obj(); });
-            Def("shop", "GetShop", c => Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery", "shop")));
+            Def("shop", "GetShop", Shop);
             Def("shop", "GetLotteryList", c => Json.Obj("lotteryList", GoodsList(c, "lottery")));
             Def("shop", "BuyGoods", BuyGoods);
             Def("user", "GetSeven", GetSeven);
@@ -73,7 +73,7 @@ namespace GameServer
             JsonData start = Own["start"];
             Account a = new Account { Uid = 10001 + m_accounts.Count, Name = name, Password = password, RegTime = c.Now, LastLogin = c.Now,
                 Day = c.Now / 86400, Gas = Json.Int(start, "gas"), Steel = Json.Int(start, "steel"), Shell = Json.Int(start, "shell"),
-                Cash = Json.Int(start, "cash"), FreeCash = Json.Int(start, "cash") };
+                Cash = Json.Int(start, "cash") };
             a.DefaultTank = AddTank(a, Json.Int(start, "tankid"));
             foreach (string id in start["items"].Keys) a.Items[int.Parse(id)] = Json.Int(start["items"], id);
             HashSet<int> follow = new HashSet<int>(m_tables.Tasks.Values.Where(t => t["next"] != null).Select(t => Json.Int(t, "next")));
@@ -167,7 +167,7 @@ namespace GameServer
                 "guidStepid", 1, "guidStepStatus", 1);
             JsonData part = UserPart(a);
             foreach (string key in part.Keys) info[key] = part[key];
-            JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips),
+            JsonData d = Json.Obj("userInfo", info, "userTankList", TankMap(a), "itemList", Json.Counts(a.Items), "chipList", Json.Counts(a.Chips, 0),
                 "equipList", Json.Counts(a.Equips), "taskList", TaskList(a, c.Now), "cfgTaskTime", TaskTime(c.Now), "sectionList", SectionList(a),
                 "currentSection", CurrentSection(a), "signIn", SignIn(a), "clientData", a.ClientData,
                 // The garage's hints read the cash draw's free time from the start.
@@ -206,13 +206,16 @@ namespace GameServer
             return d;
         }
 
-        /// <summary>Adds the partial-update keys of everything a grant or a spending may change, and the reward list.</summary>
+        /// <summary>
+        /// Adds the partial-update keys of everything a grant or a spending may change, and the reward list. A chip
+        /// once held stays in the chips at 0, as the client reads the chip it composed again after the answer.
+        /// </summary>
         JsonData Changed(Account a, JsonData d, List<JsonData> rewards = null)
         {
             d["_dataUser"] = UserPart(a);
             d["_dataTank"] = TankMap(a);
             d["_dataItem"] = Json.Counts(a.Items);
-            d["_dataChip"] = Json.Counts(a.Chips);
+            d["_dataChip"] = Json.Counts(a.Chips, 0);
             d["_dataEquip"] = Json.Counts(a.Equips);
             if (rewards != null) d["_dataReward"] = Json.Arr(rewards);
             return d;
@@ -284,7 +287,8 @@ namespace GameServer
             {
                 case 0: a.Exp += num; a.Level = Tables.LevelFor(m_tables.Userexp, "exp", a.Exp); break;
                 case 1: case 5: a.Steel += num; break;
-                case 2: case 3: a.Cash += num; a.FreeCash += num; break;
+                case 2: a.Cash += num; break;
+                case 3: a.FreeCash += num; break;
                 case 4: a.Gas += num; break;
                 case 6: a.Shell += num; break;
                 case 8: a.HonorPoint += num; a.HonorLevel = Tables.LevelFor(m_tables.Military, "honorpoint", a.HonorPoint); break;
@@ -324,16 +328,19 @@ namespace GameServer
             return have;
         }
 
-        /// <summary>Spends resources, cash and chips ({chipid, n} pairs) all at once, or nothing when one is short.</summary>
+        /// <summary>
+        /// Spends resources, cash (the free part first) and chips ({chipid, n} pairs) all at once, or nothing when one
+        /// is short.
+        /// </summary>
         static void Spend(Account a, int gas, int shell, int steel, int cash, params int[] chips)
         {
             Check(a.Gas >= gas, "not enough gas");
             Check(a.Shell >= shell, "not enough shells");
             Check(a.Steel >= steel, "not enough steel");
-            Check(a.Cash >= cash, "not enough cash");
+            Check(a.Cash + a.FreeCash >= cash, "not enough cash");
             for (int i = 0; i + 1 < chips.Length; i += 2) Check(chips[i + 1] <= 0 || Count(a.Chips, chips[i]) >= chips[i + 1], "not enough chips");
-            a.Gas -= gas; a.Shell -= shell; a.Steel -= steel; a.Cash -= cash;
-            a.FreeCash = Math.Min(a.FreeCash, a.Cash);
+            int free = Math.Min(a.FreeCash, cash);
+            a.Gas -= gas; a.Shell -= shell; a.Steel -= steel; a.Cash -= cash - free; a.FreeCash -= free;
             for (int i = 0; i + 1 < chips.Length; i += 2) if (chips[i + 1] > 0) Add(a.Chips, chips[i], -chips[i + 1]);
         }
 
@@ -350,7 +357,7 @@ namespace GameServer
 
         // ---- shop ----
 
-        /// <summary>The goods of the tables in order: the shop screen lists the uitype 1 rows of GetShop's lotteryList.</summary>
+        /// <summary>The goods of the tables in order.</summary>
         JsonData GoodsList(Call c, params string[] tables)
         {
             List<JsonData> list = new List<JsonData>();
@@ -371,7 +378,16 @@ namespace GameServer
             return Json.Arr(list);
         }
 
-        /// <summary>Shop goods: num units at the goods' price within its limits. Lottery goods: num 0 free draw, 1 one, 2 ten.</summary>
+        /// <summary>The shop's goods, and in lotteryList the draws then the goods: the shop screen lists the uitype 1 rows of lotteryList.</summary>
+        JsonData Shop(Call c)
+        {
+            return Json.Obj("shopList", GoodsList(c, "shop"), "lotteryList", GoodsList(c, "lottery", "shop"));
+        }
+
+        /// <summary>
+        /// Shop goods: num units at the goods' price within its limits. Lottery goods: num 0 free draw, 1 one, 2 ten.
+        /// The answer carries the goods again, with the counts and free-draw time the purchase changed.
+        /// </summary>
         JsonData BuyGoods(Call c)
         {
             Account a = c.Acc;
@@ -407,7 +423,7 @@ namespace GameServer
                 Add(a.BoughtToday, id, num);
                 rewards = Grant(a, Enumerable.Repeat(Json.Int(g, "rewardid"), num));
             }
-            return Changed(a, Json.Obj(), rewards);
+            return Changed(a, Shop(c), rewards);
         }
 
         // ---- sign-in and mail ----

@@ -205,14 +205,18 @@ namespace TKGame.Tests
             Until(() => Shown(UIControlName.UI_TankMod));
             Assert.Equal("T-26", Text(UIControlName.UI_TankMod, "Label_m_TankName"));
             Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_AtkName"));
+            Assert.Equal("Standard", Text(UIControlName.UI_TankMod, "Label_m_AtkQulaity"));
+            Assert.Equal("Germany", Text(UIControlName.UI_TankMod, "Label_m_Nation"));
+            Assert.Equal("Upgrade Tank", Text(UIControlName.UI_Top, "Label_m_CurrentTitle"));
             Click(UIControlName.UI_TankMod, "Btn_TipAtk");
             Assert.True(Shown(UIControlName.UI_AttributeTip));
-            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_tank_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+            Assert.Equal("The damage of all the tank's parts.", Text(UIControlName.UI_AttributeTip, "Label_Content"));
             Click(UIControlName.UI_AttributeTip, "Btn_Close");
 
             Click(UIControlName.UI_TankMod, "Btn_Atk");
             Assert.True(Child(UIControlName.UI_TankMod, "Container_PartsDetail").activeSelf);
             Assert.Equal("Gun Mk1", Text(UIControlName.UI_TankMod, "Label_m_PartsNameDetail"));
+            Assert.Equal("Damage", Text(UIControlName.UI_TankMod, "Label_m_Attribute1Name"));
             Assert.Equal("100", Text(UIControlName.UI_TankMod, "Label_m_UpgradeNeedSteel"));
             // The camera closes in on the gun.
             StandInDriver.Frames(100);
@@ -235,7 +239,7 @@ namespace TKGame.Tests
 
             Click(UIControlName.UI_TankMod, "Btn_Attribute1");
             Assert.True(Shown(UIControlName.UI_AttributeTip));
-            Assert.Equal(TKLocalization.Localize("TankAttributeDsc_damage"), Text(UIControlName.UI_AttributeTip, "Label_Content"));
+            Assert.Equal("Damage of each hit.", Text(UIControlName.UI_AttributeTip, "Label_Content"));
         }
 
         [Fact]
@@ -246,6 +250,7 @@ namespace TKGame.Tests
             Assert.Equal("100", Text(UIControlName.UI_PartsDevelop, "Label_m_CostSteel"));
             Assert.Equal("30", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCash"));
             Assert.Equal("270", Text(UIControlName.UI_PartsDevelop, "Label_m_CostCashTen"));
+            Assert.Equal("Develop Parts", Text(UIControlName.UI_Top, "Label_m_CurrentTitle"));
 
             UserAccount account = Data.UserAccountInfo.DataHandler;
             int steel = account.steel, cash = account.cash;
@@ -253,23 +258,32 @@ namespace TKGame.Tests
             RewardsShown(1);
             Assert.Equal(steel - 100, account.steel);
             // The cash develop is free once a day, the ten-times develop never.
+            Assert.Equal("Free", Text(UIControlName.UI_PartsDevelop, "Label_m_NextTime"));
             Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
             RewardsShown(1);
             Assert.Equal(cash, account.cash);
+            // The answer brings the next free time: the countdown runs, and the next cash develop is paid.
+            Until(() => Text(UIControlName.UI_PartsDevelop, "Label_m_NextTime") != "Free");
+            Click(UIControlName.UI_PartsDevelop, "Btn_DiamondDevelop");
+            RewardsShown(1);
+            Assert.Equal(cash - 30, account.cash);
             Refused(UIControlName.UI_PartsDevelop, "Btn_DiamondTenDevelop", "not enough cash");
 
-            for (int i = 0; i < 10; i++)
+            // The draws above give at most 7 Long Gun chips, a win one more: the compose spends the last 10.
+            while (Chips(321) < 10)
                 WinSection(0, 0);
-            // The draws above may have given chips or parts too: rows are found by name, counts read before each step.
-            int chips = Chips(321);
+            // The draws may have given parts too: rows are found by name, counts read before each step.
             int longGuns = Parts(1021);
             Click(UIControlName.UI_PartsDevelop, "Item2");
             Row("UI_ScrollView_ChipCompose", "Long Gun part").SendMessage("OnClick");
-            Assert.Equal(chips.ToString(), Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
+            Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow"));
             Assert.Equal("10", Text(UIControlName.UI_PartsDevelop, "Label_m_NumberRequired"));
+            Assert.Equal("Elite", Text(UIControlName.UI_PartsDevelop, "Label_m_PartsQuality"));
+            Assert.Equal("Damage", Text(UIControlName.UI_PartsDevelop, "Label_m_Attribure1Type"));
             Click(UIControlName.UI_PartsDevelop, "Btn_Compose");
             RewardsShown(1);
-            Assert.Equal(chips - 10, Chips(321));
+            Assert.Equal(0, Chips(321));
+            Until(() => Text(UIControlName.UI_PartsDevelop, "Label_m_NumberNow") == "0");
             Assert.Equal(longGuns + 1, Parts(1021));
 
             int shell = account.shell;
@@ -322,6 +336,12 @@ namespace TKGame.Tests
             Assert.Equal(0, Chips(313));
             Assert.True(Shown(UIControlName.UI_RewardList));
             Assert.True(Child(UIControlName.UI_Technology, "Container_TankLvUp").activeSelf);
+
+            // The S tree holds the T-34, whose blueprints drop in the last section.
+            Click(UIControlName.UI_Technology, "Btn_S");
+            Until(() => Child(UIControlName.UI_Technology, "Container_TankInfo").activeSelf);
+            Assert.Equal("T-34", Text(UIControlName.UI_Technology, "Label_m_TankNameGet"));
+            Assert.Equal(Data.TechCfglist[21].unlockcondition[0].itemcount.ToString(), QuickTool.FindChildRecursively(need, "Label_m_NumCost").GetComponent<UILabel>().text);
         }
 
         [Fact]
@@ -335,20 +355,27 @@ namespace TKGame.Tests
             Assert.Equal("x1", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Num").GetComponent<UILabel>().text);
             Assert.Equal("Long Gun part", QuickTool.FindChildRecursively(grid.GetChild(0), "Label_Name").GetComponent<UILabel>().text);
 
+            // Items 2 to 4 are the shells, on their own tab; the others, such as the medical kits (item 1), on the item tab.
+            Func<string, GameObject> cell = name => Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
+                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_Name").GetComponent<UILabel>().text == name);
+            Dictionary<int, UserItem> items = Data.UserItems.DataHandler.MapValue;
+            Click(UIControlName.UI_WareHouse, "Btn_Shell");
+            StandInDriver.Frame();
+            Assert.Equal(items.Keys.Count(id => id >= 2 && id <= 4), Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            Assert.Equal("x" + items[3].num, QuickTool.FindChildRecursively(cell("AP shell").transform, "Label_Num").GetComponent<UILabel>().text);
             Click(UIControlName.UI_WareHouse, "Btn_Item");
             StandInDriver.Frame();
-            Assert.Equal(2, Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
-            GameObject cell = Enumerable.Range(0, grid.childCount).Select(i => grid.GetChild(i).gameObject)
-                .First(g => g.activeSelf && QuickTool.FindChildRecursively(g.transform, "Label_Name").GetComponent<UILabel>().text == "AP shell");
-            cell.SendMessage("OnClick");
+            Assert.Equal(items.Keys.Count(id => id < 2 || id > 4), Enumerable.Range(0, grid.childCount).Count(i => grid.GetChild(i).gameObject.activeSelf));
+            cell("Medical kit").SendMessage("OnClick");
             Assert.True(Shown(UIControlName.UI_Dialog));
-            Assert.Equal("AP shell", Text(UIControlName.UI_Dialog, "Label_Title"));
-            Assert.Equal("5", Text(UIControlName.UI_Dialog, "Label_Number"));
+            Assert.Equal("Medical kit", Text(UIControlName.UI_Dialog, "Label_Title"));
+            Assert.Equal(items[1].num.ToString(), Text(UIControlName.UI_Dialog, "Label_Number"));
 
             // A resource of the top bar opens its tip.
             Click(UIControlName.UI_Top, "Label_m_CurrentSteel");
             Assert.True(Shown(UIControlName.UI_ItemTip));
             Assert.Equal(Data.UserAccountInfo.DataHandler.steel.ToString(), Text(UIControlName.UI_ItemTip, "Label_m_NumCurrent"));
+            Assert.Equal("Steel pays for upgrades.", Text(UIControlName.UI_ItemTip, "Label_Description"));
             Click(UIControlName.UI_ItemTip, "Sprite_Frame");
             Assert.False(Shown(UIControlName.UI_ItemTip));
         }

@@ -120,9 +120,14 @@ namespace TKGame.Tests
             gas.gameObject.SendMessage("OnClick");
             Assert.True(Child(UIControlName.UI_Shop, "Container_Confirm").activeSelf);
             Assert.Equal("10", Text(UIControlName.UI_Shop, "Label_m_DiamondCost"));
+            // The dialog adds the free cash to the cash: a new account holds no free cash.
+            Assert.Equal(0, Account.freecash);
+            Assert.Equal(cash.ToString(), Text(UIControlName.UI_Shop, "Label_m_DiamondCurrent"));
             Click(UIControlName.UI_Shop, "Btn_OK");
             Until(() => Shown(UIControlName.UI_RewardList));
             Assert.Equal(cash - 10, Account.cash);
+            // The answer's goods carry the day's count: the row shows one less left.
+            Until(() => Text(grid.GetChild(0), "Label_m_Limit") == "4");
             Assert.Equal(gasHeld + 300, Account.gas);
             Assert.Equal("x300", Text(Child(UIControlName.UI_RewardList, "Grid_m_ItemList").transform.GetChild(0), "Label_m_Num"));
             Until(() => Text(UIControlName.UI_Top, "Label_m_CurrentGas") == (gasHeld + 300).ToString());
@@ -231,7 +236,7 @@ namespace TKGame.Tests
             Assert.True(detail.gameObject.activeSelf);
             Assert.Equal("Welcome", Text(detail, "LabelTitle"));
             Assert.StartsWith("Welcome aboard", Text(detail, "LabelContent"));
-            Assert.Equal(TKLocalization.Localize("getreward"), Text(detail, "LabelClose"));
+            Assert.Equal("Take reward", Text(detail, "LabelClose"));
             int gas = Account.gas;
 
             Press(detail, "Btn_Close");
