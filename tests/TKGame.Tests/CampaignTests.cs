@@ -17,9 +17,6 @@ namespace TKGame.Tests
     /// </summary>
     public class CampaignTests
     {
-        /// <summary>The scene's joystick; it never moves, the keys drive the tank.</summary>
-        class Joystick : CNAbstractController { }
-
         static int s_accounts;
 
         readonly string m_account = "captain" + ++s_accounts;
@@ -72,106 +69,6 @@ namespace TKGame.Tests
             StartProgram();
             Enter("Btn_Login");
             Until(() => Shown<GarageControl>());
-        }
-
-        /// <summary>
-        /// Waits for the Loading scene, which finds no battle level to load, then removes what the
-        /// level's load would: the loader and its screen. Its UI root stays, as a level has one.
-        /// </summary>
-        static void Loading()
-        {
-            Until(() => UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>() != null);
-            StandInDriver.Frames(3);
-            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>().gameObject);
-            UnityEngine.Object.Destroy(GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Loading).gameObject);
-            StandInDriver.Frames(2);
-        }
-
-        static GameObject Node(GameObject parent, string name, Vector3 position)
-        {
-            GameObject go = new GameObject(name);
-            QuickTool.AttachParent(go.transform, parent.transform);
-            go.transform.position = position;
-            return go;
-        }
-
-        /// <summary>A front of lanes, side by side, each marching along +z from z.</summary>
-        static FrontManager Front(GameObject field, UnitType type, int lanes, float z)
-        {
-            GameObject go = Node(field, type + "Front", Vector3.zero);
-            FrontManager front = go.AddComponent<FrontManager>();
-            front.m_fronlines = new FrontlineRPG[lanes];
-            for (int i = 0; i < lanes; i++)
-            {
-                GameObject lane = Node(go, "Lane" + i, new Vector3(40 * i, 0, z));
-                FrontlineRPG line = lane.AddComponent<FrontlineRPG>();
-                line.m_start = Node(lane, "Start", new Vector3(40 * i, 0, z)).transform;
-                line.m_station = Node(lane, "Station", new Vector3(40 * i, 0, z + 5)).transform;
-                line.m_positions = new[] { line.m_station };
-                SpawnPointRPG spawn = lane.AddComponent<SpawnPointRPG>();
-                spawn.m_uType = type;
-                spawn.m_AIStrategy = AIStrategy.Assault;
-                front.m_fronlines[i] = line;
-            }
-            return front;
-        }
-
-        /// <summary>
-        /// The battle scene's roots in code, as a level holds them, and the battle started on it in
-        /// the current GameMode. The fronts take their tanks from ServerDataBattle; tanks see 10 m, so
-        /// no one fires unless told. An enemy-owned capture zone sits at z 200.
-        /// </summary>
-        static GameFlowConfig Battlefield(int rounds)
-        {
-            GameObject field = new GameObject("RPGTerrain");
-            field.SetActive(false);
-            FrontManager players = Front(field, UnitType.Player, 1, 0);
-            FrontManager enemies = Front(field, UnitType.Enemy, 2, 100);
-            GameObject zone = Node(field, "OccupiedArea", new Vector3(0, 0, 200));
-            zone.AddComponent<SphereCollider>().radius = 20;
-            OccupiedArea area = zone.AddComponent<OccupiedArea>();
-            area.m_ownType = UnitType.Enemy;
-            GameFlowConfig flow = Node(field, "GameFlowConfig", Vector3.zero).AddComponent<GameFlowConfig>();
-            flow.m_gameRoundCfgs = Enumerable.Range(0, rounds).Select(i => new GameRoundConfig
-            {
-                m_playerFrontMgr = players, m_enemyFrontMgr = enemies, m_occupiedArea = new[] { area },
-            }).ToArray();
-            GameObject steps = Node(field, "BattleTutorialHelper", Vector3.zero);
-            for (int i = 0; i < 15; i++)
-                Node(steps, "Step_" + i, Vector3.zero);
-            steps.AddComponent<BattleTutorialHelper>();
-            field.SetActive(true);
-
-            foreach (SCBattleTank tank in GameDataCenter.Instance.ServerDataBattle.m_defencerGroup.SelectMany(g => g)
-                .Concat(GameDataCenter.Instance.ServerDataBattle.m_attackerList))
-                tank.viewrange = 10;
-
-            GameObject input = new GameObject("InputManagerRPG");
-            input.SetActive(false);
-            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
-            input.SetActive(true);
-            GameObject boot = new GameObject("GameFlowManager");
-            boot.SetActive(false);
-            boot.AddComponent<GameFlowManager>().m_gameFlowConfigs = new[] { flow };
-            boot.SetActive(true);
-            StandInDriver.Frames(2);
-            return flow;
-        }
-
-        /// <summary>The battle's data as PVEFightStart answers it: one player tank, two enemies a round.</summary>
-        static void BattleData(int rounds)
-        {
-            if (GameDataCenter.Instance.TankCfglist.Count == 0)
-            {
-                TankCfg t26 = new TankCfg();
-                t26.tankurl = "Lv01/T_26";
-                GameDataCenter.Instance.TankCfglist.Add(6, t26);
-            }
-            TKServerDataBattle data = GameDataCenter.Instance.ServerDataBattle;
-            Func<SCBattleTank> tank = () => new SCBattleTank { tankid = 6, hp = 500, damage = 60, penetration = 50, armor = 40, reloadcd = 300, speed = 5 };
-            data.m_attackerList.Add(tank());
-            for (int i = 0; i < rounds; i++)
-                data.m_defencerGroup.Add(new System.Collections.Generic.List<SCBattleTank> { tank(), tank() });
         }
 
         static E_BattleResult Fight(GameMode mode, Action<GameFlowConfig> play, int rounds = 1)

@@ -195,9 +195,6 @@ namespace TKGame.Tests
             Singleton<PVPMgr>.Instance.Deinit();
         }
     
-        /// <summary>The battle scene's joystick, which the result screen hides.</summary>
-        class Joystick : CNAbstractController { }
-
         /// <summary>From the garage, a team match until the teams show.</summary>
         static void EnterMatch()
         {
@@ -210,10 +207,7 @@ namespace TKGame.Tests
         /// <summary>The battle scene's joystick and the player's tank, as the HUD and result screen read them.</summary>
         static void BattleScene(EasyUnitRPG player)
         {
-            GameObject input = new GameObject("InputManagerRPG");
-            input.SetActive(false);
-            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
-            input.SetActive(true);
+            TestGame.InputManager();
             Singleton<PlayerControlManagerRPG>.Instance.m_player = player;
         }
 

@@ -100,7 +100,7 @@ namespace TKGame.Tests
             path.animationObject = camera.transform;
             GameRoundConfig round = new GameRoundConfig
             {
-                m_playerFrontMgr = Front(field, "PlayerFront"), m_enemyFrontMgr = Front(field, "EnemyFront"),
+                m_playerFrontMgr = Front(field, UnitType.Player, 0, 0), m_enemyFrontMgr = Front(field, UnitType.Enemy, 0, 0),
                 m_occupiedArea = new OccupiedArea[0],
                 m_cutScenes = new[] { new CutSceneData { CameraPathAni = path, Content = "tutorial_battle" } },
             };
@@ -128,15 +128,6 @@ namespace TKGame.Tests
             StandInDriver.Frames(5);
             Assert.False(camera.activeSelf);
             Assert.True(round.TimerStep > 0f);
-        }
-
-        static FrontManager Front(GameObject field, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = field.transform;
-            FrontManager front = go.AddComponent<FrontManager>();
-            front.m_fronlines = new FrontlineRPG[0];
-            return front;
         }
     }
 }
