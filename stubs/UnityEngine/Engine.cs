@@ -100,6 +100,9 @@ namespace UnityEngine
 
 		/// <summary>Holds the key down from the next frame on, or lets it go.</summary>
 		public static void HoldKey(KeyCode key, bool down) { Input.Hold(key, down); }
+
+		/// <summary>Moves the pointer (Input.mousePosition) to the screen position, as a mouse or a drag moves it.</summary>
+		public static void MovePointer(float x, float y) { Input.mousePosition = new Vector3(x, y, 0f); }
 	}
 
 	/// <summary>The stand-in's player loop state.</summary>

@@ -95,6 +95,7 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (HashSet<KeyCode> set in new[] { s_held, s_down, s_up, s_toPress, s_toRelease, s_releaseAfter }) set.Clear();
+			mousePosition = Vector3.zero;
 		}
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
@@ -111,7 +112,7 @@ namespace UnityEngine
 
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get; internal set; }
 
 		public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
 

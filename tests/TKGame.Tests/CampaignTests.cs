@@ -164,9 +164,10 @@ namespace TKGame.Tests
             near.transform.position = new Vector3(0, 0, 50);
             far.transform.position = new Vector3(300, 0, 0);
 
-            // Key 1 readies the strike; a click on the map drops it where the marker is.
+            // The HUD's bomb button readies the strike; a click on the map drops it where the marker is.
             StandInDriver.Frames(40);
-            StandInDriver.PressKey(KeyCode.Alpha1);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", false);
             StandInDriver.Frames(30);
             Assert.False(Shown<BattleAtkRPGControl>());
             StandInDriver.PressKey(KeyCode.Mouse0);
@@ -223,15 +224,32 @@ namespace TKGame.Tests
             Until(() => Child(UIControlName.UI_BattleTutorial, "Step_02").activeSelf);
             StandInDriver.HoldKey(KeyCode.W, false);
 
-            // Step 3: turning the view to the marker on the left goes on, as a drag turns it.
+            // Step 3: a drag to the left on the HUD's touch zone turns the view to the marker there.
             Click(UIControlName.UI_BattleTutorial, "Step_02/Btn_Next");
             Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_03").activeSelf);
+            float x = 900;
+            StandInDriver.MovePointer(x, 360);
+            Press(UIControlName.UI_BattleAtk_RPG, "Btn_TouchZone", true);
+            StandInDriver.HoldKey(KeyCode.Mouse0, true);
             Until(() =>
             {
-                GameCameraManager.Instance.RotateCamera(-1f, 0f);
+                StandInDriver.MovePointer(x -= 10, 360);
                 return Child(UIControlName.UI_BattleTutorial, "Step_04").activeSelf;
             });
+            StandInDriver.HoldKey(KeyCode.Mouse0, false);
+            Press(UIControlName.UI_BattleAtk_RPG, "Btn_TouchZone", false);
             Assert.Equal("Step_3", BattleTutorialMgr.Instance.Helper.m_curStep.name);
+
+            // Step 5 goes on once an enemy is under the crosshair; step 6 shows the fire button,
+            // whose press goes on.
+            Click(UIControlName.UI_BattleTutorial, "Step_04/Btn_Next");
+            Transform camera = GameCameraManager.Instance.m_playerCam.transform;
+            flow.GetUnitList(UnitType.Enemy)[0].transform.position = camera.position + camera.forward * 30;
+            Until(() => Child(UIControlName.UI_BattleTutorial, "Step_06").activeSelf);
+            Assert.True(Child(UIControlName.UI_BattleAtk_RPG, "Button_Fire").activeSelf);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
+            Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_07").activeSelf);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
 
             // The enemies destroyed end it: won, and the server marks the tutorial done.
             Func<bool> finished = UserAnswered();

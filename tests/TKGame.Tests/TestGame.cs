@@ -101,6 +101,12 @@ namespace TKGame.Tests
             QuickTool.FindChildRecursively(row, button).SendMessage("OnClick");
         }
 
+        /// <summary>A press on a button, or its release, as NGUI sends it to the pressed object.</summary>
+        public static void Press(UIControlName name, string button, bool pressed)
+        {
+            Child(name, button).transform.SendMessage("OnPress", pressed);
+        }
+
         /// <summary>
         /// Waits for the Loading scene, which finds no battle level to load, then removes what the
         /// level's load would: the loader and its screen. Its UI root stays, as a level has one.

@@ -32,8 +32,8 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Runs the call. A method with one parameter gets the set argument, else the clicked object (UIButton.current)
-    /// or its component of the parameter's type.
+    /// Runs the call. A method with one parameter gets the set argument, else the clicked object (UIButton.current),
+    /// its component of the parameter's type, or for a bool its UIToggle's value (NGUI's parameter bound to it).
     /// </summary>
     internal void Execute()
     {
@@ -55,6 +55,10 @@ public class EventDelegate
         if (type == typeof(GameObject))
         {
             return go;
+        }
+        if (type == typeof(bool))
+        {
+            return go.GetComponent<UIToggle>().value;
         }
         return go.transform.GetComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
     }

@@ -1,5 +1,5 @@
-// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIEventListener and UICamera. A click is the
-// message "OnClick" sent to the clicked object, as NGUI's UICamera sends it.
+// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIEventTrigger, UIEventListener and UICamera. A
+// click is the message "OnClick" sent to the clicked object, as NGUI's UICamera sends it; a press OnPress(bool).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -94,25 +94,60 @@ public class UIButton : UIButtonColor
     /// </summary>
     private void OnPrefabSetting(string name, string value)
     {
-        if (name != "onClick")
+        if (name == "onClick")
         {
-            return;
+            Bind(onClick, this, value);
         }
+    }
+
+    /// <summary>
+    /// Adds to list the call of a prefab setting's Method or Method(value), on the nearest component at or above
+    /// from that has that public method.
+    /// </summary>
+    internal static void Bind(List<EventDelegate> list, Component from, string value)
+    {
         int open = value.IndexOf('(');
         string argument = open < 0 ? null : value.Substring(open + 1, value.Length - open - 2);
         value = open < 0 ? value : value.Substring(0, open);
-        for (Transform t = transform; t != null; t = t.parent)
+        for (Transform t = from.transform; t != null; t = t.parent)
         {
             foreach (MonoBehaviour target in t.GetComponents<MonoBehaviour>())
             {
                 if (target.GetType().GetMethod(value, BindingFlags.Public | BindingFlags.Instance) != null)
                 {
-                    onClick.Add(new EventDelegate(target, value, argument));
+                    list.Add(new EventDelegate(target, value, argument));
                     return;
                 }
             }
         }
-        Debug.LogError(this.name + ": no component above has a public " + value);
+        Debug.LogError(from.name + ": no component above has a public " + value);
+    }
+}
+
+/// <summary>
+/// Runs its onPress calls when its object is pressed and its onRelease calls when it is let go (NGUI sends
+/// OnPress(true) and OnPress(false) to the pressed object).
+/// </summary>
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+    protected void OnPress(bool pressed)
+    {
+        foreach (EventDelegate call in (pressed ? onPress : onRelease).ToArray())
+        {
+            call.Execute();
+        }
+    }
+
+    /// <summary>
+    /// From the prefab loader: `onPress=Method` and `onRelease=Method`, as a UIButton's onClick.
+    /// </summary>
+    private void OnPrefabSetting(string name, string value)
+    {
+        UIButton.Bind(name == "onPress" ? onPress : onRelease, this, value);
     }
 }
 
