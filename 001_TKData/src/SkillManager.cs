@@ -211,8 +211,9 @@ public class SkillManager : Singleton<SkillManager>
 
 	private void AirAttackNow()
 	{
+		// The live list: a unit destroyed here leaves it at once, so the skills loop from its end.
 		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = 0; i < eus.Count; i++)
+		for (int i = eus.Count - 1; i >= 0; i--)
 		{
             // Compares squared distance to skip a square root, so 100 * 100 means a 100 unit
             // radius around the marker.
@@ -320,7 +321,7 @@ public class SkillManager : Singleton<SkillManager>
 	private void HowitzerDamage()
 	{
 		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = 0; i < eus.Count; i++)
+		for (int i = eus.Count - 1; i >= 0; i--)
 		{
 			// The hit test uses the area's local space, so a rotated area still gives a rotated
 			// rectangle.
@@ -442,7 +443,7 @@ public class SkillManager : Singleton<SkillManager>
 	private void KatyushaDamage()
 	{
 		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = 0; i < eus.Count; i++)
+		for (int i = eus.Count - 1; i >= 0; i--)
 		{
 			Vector3 pos = m_katyushaArea.transform.InverseTransformPoint(eus[i].transform.position);
 			if (Mathf.Abs(pos.x) < m_kAttackRangeX && Mathf.Abs(pos.z) < m_kAttackRangeZ)

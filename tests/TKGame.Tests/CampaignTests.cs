@@ -157,11 +157,13 @@ namespace TKGame.Tests
         public void AirAttackHitsTheUnitsInsideItsArea()
         {
             GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
-            BattleData(1);
+            BattleData(1, 3);
             GameFlowConfig flow = Battlefield(1);
             EasyUnitRPG near = flow.GetUnitList(UnitType.Enemy)[0];
-            EasyUnitRPG far = flow.GetUnitList(UnitType.Enemy)[1];
+            EasyUnitRPG beside = flow.GetUnitList(UnitType.Enemy)[1];
+            EasyUnitRPG far = flow.GetUnitList(UnitType.Enemy)[2];
             near.transform.position = new Vector3(0, 0, 50);
+            beside.transform.position = new Vector3(10, 0, 50);
             far.transform.position = new Vector3(300, 0, 0);
 
             // The HUD's bomb button readies the strike; a click on the map drops it where the marker is.
@@ -173,7 +175,9 @@ namespace TKGame.Tests
             StandInDriver.PressKey(KeyCode.Mouse0);
             StandInDriver.Frames(3);
             Assert.True(Shown<BattleAtkRPGControl>());
-            Until(() => near.CurrentHP == 0);
+
+            // Both tanks in the area are destroyed, the one outside is not.
+            Until(() => near.CurrentHP == 0 && beside.CurrentHP == 0);
             Assert.Equal(500, far.CurrentHP);
         }
 
