@@ -38,10 +38,13 @@ namespace TKGame.Tests
             return unit;
         }
 
-        /// <summary>Turns the shooter to the target, fires and lets the shell fly.</summary>
+        /// <summary>
+        /// Turns the shooter to where the aim assist aims, 1 m below the target's turret, fires and
+        /// lets the shell fly.
+        /// </summary>
         static void Shoot(EasyUnitRPG shooter, EasyUnitRPG target, FireTypeRPG type = FireTypeRPG.Normal)
         {
-            shooter.transform.rotation = Quaternion.LookRotation(target.transform.position - shooter.transform.position);
+            shooter.transform.rotation = Quaternion.LookRotation(target.m_turret.transform.position + new Vector3(0, -1, 0) - shooter.transform.position);
             shooter.Fire(type);
             StandInDriver.Frames(3);
         }
