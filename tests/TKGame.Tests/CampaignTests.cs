@@ -182,7 +182,7 @@ namespace TKGame.Tests
         }
 
         [Fact]
-        public void ResultsAreSentShownAndGrantedThenReturnToTheCampaign()
+        public void ResultsAreSentShownAndGrantedThenTheNextSectionIsPlayedInTheSameRun()
         {
             EnterVeteran();
             Click(UIControlName.UI_Garage, "Btn_Battle");
@@ -209,6 +209,37 @@ namespace TKGame.Tests
             Assert.Equal(GameMode.None, GameDataCenter.Instance.UIInternalCache.GameMode);
             Assert.True(Shown<UI_TopControl>());
             Assert.False(Shown<PVEStatisticsControl>());
+
+            // The bridge next, in the same run: the outpost's tanks are gone from the battle.
+            Until(() => Text(UIControlName.UI_Campaign, "Label_m_SectionName") == "Bridge");
+            Click(UIControlName.UI_Campaign, "ButtonEnterBattle");
+            Loading();
+            flow = Battlefield(2);
+            EasyUnitRPG player = flow.GetUnitList(UnitType.Player)[0];
+            Assert.Equal(new[] { player }, EntityManagerRPG.Instance.GetEntityListByType(UnitType.Player));
+
+            // The HUD's mode button hands the tank to the stick; fire held on the button shoots,
+            // and a shell into a rock misses: the captain says so.
+            Click(UIControlName.UI_BattleAtk_RPG, "Button_ControlMode");
+            Assert.Equal(DriveType.TC, PlayerControlManagerRPG.Instance.m_driveType);
+            GameObject rock = new GameObject("Rock");
+            rock.AddComponent<SphereCollider>().radius = 5;
+            rock.transform.position = player.transform.position + player.transform.forward * 20;
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
+            Until(() => Child(UIControlName.UI_HeadDialog, "Sprite_Portrait").activeInHierarchy);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
+            UnityEngine.Object.Destroy(rock);
+
+            // Won with one death, over two rounds: two stars, the bridge's own.
+            Destroy(flow, UnitType.Player);
+            Until(() => player.gameObject.activeSelf);
+            Destroy(flow, UnitType.Enemy);
+            Until(() => flow.m_curRnd == 1);
+            Destroy(flow, UnitType.Enemy);
+            Until(() => Shown<PVEStatisticsControl>() && Text(UIControlName.UI_PVEStatistics, "Label_ExpValue") == "80");
+            Assert.Equal(2, GameDataCenter.Instance.UserSectionlist.GetValue(1).star);
+            Assert.True(Child(UIControlName.UI_PVEStatistics, "Sprite_StarFront_2").activeSelf);
+            Assert.False(Child(UIControlName.UI_PVEStatistics, "Sprite_StarFront_3").activeSelf);
         }
 
         [Fact]

@@ -65,7 +65,10 @@ namespace TKData
             if (keys.Contains("expeditionList"))
                 ReadRows(data["expeditionList"], dc.ExpeditionList, (r, j) => r.ReadFromJson(j));
             if (keys.Contains("battle"))
+            {
                 dc.ServerDataBattle.ReadFromJson(data["battle"]);
+                dc.CurrentSection.LastBattleSectionId = dc.ServerDataBattle.CurSectionId;
+            }
         }
 
         static void ReadRows<T>(JsonData rows, List<T> list, Action<T, JsonData> read) where T : new()
