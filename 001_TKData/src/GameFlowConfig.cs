@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using TKData;
 using TKNetwork;
@@ -39,8 +40,9 @@ public class GameFlowConfig : MonoBehaviour
     }
 
     /// <summary>
-    /// Both sides take their fronts. Outside PVP the first player unit of the battle comes under the
-    /// player's hand, and the round starts after its cut scenes, if it has any.
+    /// Both sides take their fronts, and the first player unit of the battle comes under the
+    /// player's hand; in PVP the local player's own tank, on either side, and the round starts on the
+    /// server's clock. Elsewhere it starts after its cut scenes, if it has any, with their screen gone.
     /// </summary>
     void StartRound()
     {
@@ -48,18 +50,25 @@ public class GameFlowConfig : MonoBehaviour
         round.Init();
         round.PrepareBattle(m_curRnd, UnitType.Player);
         round.PrepareBattle(m_curRnd, UnitType.Enemy);
-        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP)
+        bool pvp = Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP;
+        if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
+        {
+            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(!pvp ? round.GetUnitList(UnitType.Player)[0]
+                : round.GetUnitList(UnitType.Player).Concat(round.GetUnitList(UnitType.Enemy))
+                    .First(u => Singleton<PVPMgr>.Instance.IsLocalPlayer(u.m_tankParameters.puid)));
+        }
+        if (pvp)
         {
             Singleton<TKNetworkManager>.Instance.TCP.Send(Mine.ProtocolId.C_2_S_READYBATTLE_NTF, new Mine.c_2_s_ReadyBattle_Ntf());
             return;
         }
-        if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
-        {
-            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(round.GetUnitList(UnitType.Player)[0]);
-        }
         if (round.m_cutScenes != null && round.m_cutScenes.Length > 0)
         {
-            round.PlayCutScene(() => round.StartBattle());
+            round.PlayCutScene(() =>
+            {
+                Singleton<GameUIControlManager>.Instance.HideUI(UIControlName.UI_CutScene);
+                round.StartBattle();
+            });
         }
         else
         {

@@ -204,18 +204,11 @@ namespace TKGame.Tests
                 && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
         }
 
-        /// <summary>The battle scene's joystick and the player's tank, as the HUD and result screen read them.</summary>
-        static void BattleScene(EasyUnitRPG player)
-        {
-            TestGame.InputManager();
-            Singleton<PlayerControlManagerRPG>.Instance.m_player = player;
-        }
-
         [Fact]
-        public void BattleEndShowsBothTeamsAndTheRewardsAreClaimed()
+        public void TheLocalTankIsPlayedToTheResultsWhereBoxesOpenForTheCashHeld()
         {
             Server server = LogIn(0f);
-            server.BattleTime = 2;
+            server.BattleTime = 5;
             if (GameDataCenter.Instance.MilitaryCfgList.Count == 0)
             {
                 bool loaded = false;
@@ -225,10 +218,20 @@ namespace TKGame.Tests
             string name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
             EnterMatch();
 
-            // The battle scene is an engine scene: the parts of it that the result screen touches.
-            EasyUnitRPG player = Singleton<Arsenal>.Instance.ProduceTank(TankCode.T26).GetComponent<EasyUnitRPG>();
-            player.m_unitType = UnitType.Player;
-            BattleScene(player);
+            // The PVP level, built as it holds it: the local player's own tank comes under the
+            // player's hand; it drives and fires from the HUD.
+            TestGame.Loading();
+            TestGame.Battlefield(1);
+            EasyUnitRPG player = Singleton<PlayerControlManagerRPG>.Instance.m_player;
+            Assert.True(Singleton<PVPMgr>.Instance.IsLocalPlayer(player.m_tankParameters.puid));
+            Assert.True(player.UnderControl);
+            UnityEngine.Vector3 start = player.transform.position;
+            StandInDriver.HoldKey(KeyCode.W, true);
+            Until(() => player.transform.position != start);
+            StandInDriver.HoldKey(KeyCode.W, false);
+            TestGame.Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
+            Until(() => player.GetNormalizedFireTime() < 1f);
+            TestGame.Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
 
             // The server's clock runs out: both teams' rows, own side first with its check mark.
             Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPStatistics) != null
@@ -241,7 +244,7 @@ namespace TKGame.Tests
             Assert.Equal("0", Child(Child(enemy, "Enemy_4").transform, "Label_m_Kill").GetComponent<UILabel>().text);
             Assert.True(Child(result, "Sprite_Lose").activeSelf);
 
-            // The battle's reward: honor, then the chosen box opens.
+            // The battle's reward: honor, then the chosen box opens free.
             UILabel honor = Child(result, "Label_m_Honor").GetComponent<UILabel>();
             Until(() => honor.text.StartsWith("+"));
             Transform box = Child(result, "Box_2").transform;
@@ -250,6 +253,32 @@ namespace TKGame.Tests
             Assert.False(Child(box, "Sprite_Chest").activeSelf);
             Assert.Equal(GameDataCenter.Instance.Reward.RewardList[0].num.ToString(), Child(box, "Label_m_Number").GetComponent<UILabel>().text);
             Assert.True(Child(Child(result, "Box_1").transform, "Container_DiamondChest").activeSelf);
+
+            // The next boxes cost the diamonds they show, the last of them more than the account
+            // has left: the server refuses it and it stays shut.
+            UserAccount account = GameDataCenter.Instance.UserAccountInfo.DataHandler;
+            foreach (string next in new[] { "Box_1", "Box_3" })
+            {
+                Transform paid = Child(result, next).transform;
+                int cash = account.cash, price = int.Parse(Child(paid, "Label_m_Diamond").GetComponent<UILabel>().text);
+                paid.gameObject.SendMessage("OnClick");
+                Until(() => Child(paid, "Container_Effect").activeSelf);
+                Assert.Equal(cash - price, account.cash);
+            }
+            Transform last = Child(result, "Box_0").transform;
+            int left = account.cash;
+            Assert.True(int.Parse(Child(last, "Label_m_Diamond").GetComponent<UILabel>().text) > left);
+            last.gameObject.SendMessage("OnClick");
+            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_MessageBox).gameObject.activeInHierarchy);
+            Assert.True(Child(last, "Sprite_Chest").activeSelf);
+            Assert.Equal(left, account.cash);
+
+            // Back leaves the battle for the menu.
+            Child(View(UIControlName.UI_MessageBox), "Btn_Return").SendMessage("OnClick");
+            Child(result, "Btn_Back").SendMessage("OnClick");
+            Until(() => UnityEngine.Object.FindObjectOfType<GameFlowManager>() == null
+                && GameUIControlManager.Instance.GetControl<PvPSectionControl>() is PvPSectionControl section && section.gameObject.activeInHierarchy);
+            Assert.Equal(GameMode.None, GameDataCenter.Instance.UIInternalCache.GameMode);
         }
     
         /// <summary>A battle unit on its own front, as the PVP level's fronts hold them.</summary>
@@ -313,16 +342,20 @@ namespace TKGame.Tests
             server.BattleTime = 60;
             EnterMatch();
 
-            // The battle scene's parts that the HUD reads: the joystick and the player's tank.
-            EasyUnitRPG player = Unit(GameDataCenter.Instance.ServerDataBattle.m_attackerList[0], UnitType.Player);
-            BattleScene(player);
-            BattleBoot.ShowBattleUI();
+            // The PVP level with the player's own tank under its hand, and the battle HUD.
+            TestGame.Loading();
+            TestGame.Battlefield(1);
+            EasyUnitRPG player = Singleton<PlayerControlManagerRPG>.Instance.m_player;
             Transform hud = View(UIControlName.UI_BattleAtk_RPG);
             GameObject own = Child(hud, "Slider_Own"), enemy = Child(hud, "Slider_Enemy");
 
-            // The player drives into the other camp's base: its side's bar grows each second.
-            player.transform.position = new UnityEngine.Vector3(0, 0, 100);
-            Until(() => own.activeSelf);
+            // The player drives into the other camp's base and holds there: its side's bar grows
+            // each second.
+            Until(() =>
+            {
+                player.transform.position = new UnityEngine.Vector3(0, 0, 100);
+                return own.activeSelf;
+            });
             int points = int.Parse(Child(own.transform, "Label_Rate").GetComponent<UILabel>().text);
             Assert.True(points >= 2);
             Assert.Equal(points / 100f, own.GetComponent<UISlider>().value);

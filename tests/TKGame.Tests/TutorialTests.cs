@@ -91,32 +91,12 @@ namespace TKGame.Tests
             TestGame.StartProgram(null);
             GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
 
-            // A round whose fronts are empty, with one cut scene; the player's tank is already placed.
-            GameObject field = new GameObject("RPGTerrain");
-            field.SetActive(false);
+            // The battle's first round has a cut scene.
+            TestGame.BattleData(1);
             GameObject camera = new GameObject("CutSceneCamera");
-            camera.transform.parent = field.transform;
             CameraPathAnimator path = camera.AddComponent<CameraPathAnimator>();
             path.animationObject = camera.transform;
-            GameRoundConfig round = new GameRoundConfig
-            {
-                m_playerFrontMgr = Front(field, UnitType.Player, 0, 0), m_enemyFrontMgr = Front(field, UnitType.Enemy, 0, 0),
-                m_occupiedArea = new OccupiedArea[0],
-                m_cutScenes = new[] { new CutSceneData { CameraPathAni = path, Content = "tutorial_battle" } },
-            };
-            GameObject flowObj = new GameObject("GameFlowConfig");
-            flowObj.transform.parent = field.transform;
-            GameFlowConfig flow = flowObj.AddComponent<GameFlowConfig>();
-            flow.m_gameRoundCfgs = new[] { round };
-            field.SetActive(true);
-            GameObject player = new GameObject("Player");
-            player.SetActive(false);
-            PlayerControlManagerRPG.Instance.m_player = player.AddComponent<EasyUnitRPG>();
-            GameObject boot = new GameObject("GameFlowManager");
-            boot.SetActive(false);
-            boot.AddComponent<GameFlowManager>().m_gameFlowConfigs = new[] { flow };
-            boot.SetActive(true);
-            StandInDriver.Frames(2);
+            GameRoundConfig round = TestGame.Battlefield(1, new CutSceneData { CameraPathAni = path, Content = "tutorial_battle" }).CurrentGameRound;
 
             Assert.True(Shown(UIControlName.UI_CutScene));
             Assert.True(Child(UIControlName.UI_CutScene, "Container_Message").activeSelf);
@@ -126,6 +106,7 @@ namespace TKGame.Tests
 
             Child(UIControlName.UI_CutScene, "Btn_Skip").SendMessage("OnClick");
             StandInDriver.Frames(5);
+            Assert.False(Shown(UIControlName.UI_CutScene));
             Assert.False(camera.activeSelf);
             Assert.True(round.TimerStep > 0f);
         }
