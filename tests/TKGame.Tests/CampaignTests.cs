@@ -17,9 +17,6 @@ namespace TKGame.Tests
     /// </summary>
     public class CampaignTests
     {
-        /// <summary>The scene's joystick; it never moves, the keys drive the tank.</summary>
-        class Joystick : CNAbstractController { }
-
         static int s_accounts;
 
         readonly string m_account = "captain" + ++s_accounts;
@@ -72,106 +69,6 @@ namespace TKGame.Tests
             StartProgram();
             Enter("Btn_Login");
             Until(() => Shown<GarageControl>());
-        }
-
-        /// <summary>
-        /// Waits for the Loading scene, which finds no battle level to load, then removes what the
-        /// level's load would: the loader and its screen. Its UI root stays, as a level has one.
-        /// </summary>
-        static void Loading()
-        {
-            Until(() => UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>() != null);
-            StandInDriver.Frames(3);
-            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<LoadingSceneHelper>().gameObject);
-            UnityEngine.Object.Destroy(GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Loading).gameObject);
-            StandInDriver.Frames(2);
-        }
-
-        static GameObject Node(GameObject parent, string name, Vector3 position)
-        {
-            GameObject go = new GameObject(name);
-            QuickTool.AttachParent(go.transform, parent.transform);
-            go.transform.position = position;
-            return go;
-        }
-
-        /// <summary>A front of lanes, side by side, each marching along +z from z.</summary>
-        static FrontManager Front(GameObject field, UnitType type, int lanes, float z)
-        {
-            GameObject go = Node(field, type + "Front", Vector3.zero);
-            FrontManager front = go.AddComponent<FrontManager>();
-            front.m_fronlines = new FrontlineRPG[lanes];
-            for (int i = 0; i < lanes; i++)
-            {
-                GameObject lane = Node(go, "Lane" + i, new Vector3(40 * i, 0, z));
-                FrontlineRPG line = lane.AddComponent<FrontlineRPG>();
-                line.m_start = Node(lane, "Start", new Vector3(40 * i, 0, z)).transform;
-                line.m_station = Node(lane, "Station", new Vector3(40 * i, 0, z + 5)).transform;
-                line.m_positions = new[] { line.m_station };
-                SpawnPointRPG spawn = lane.AddComponent<SpawnPointRPG>();
-                spawn.m_uType = type;
-                spawn.m_AIStrategy = AIStrategy.Assault;
-                front.m_fronlines[i] = line;
-            }
-            return front;
-        }
-
-        /// <summary>
-        /// The battle scene's roots in code, as a level holds them, and the battle started on it in
-        /// the current GameMode. The fronts take their tanks from ServerDataBattle; tanks see 10 m, so
-        /// no one fires unless told. An enemy-owned capture zone sits at z 200.
-        /// </summary>
-        static GameFlowConfig Battlefield(int rounds)
-        {
-            GameObject field = new GameObject("RPGTerrain");
-            field.SetActive(false);
-            FrontManager players = Front(field, UnitType.Player, 1, 0);
-            FrontManager enemies = Front(field, UnitType.Enemy, 2, 100);
-            GameObject zone = Node(field, "OccupiedArea", new Vector3(0, 0, 200));
-            zone.AddComponent<SphereCollider>().radius = 20;
-            OccupiedArea area = zone.AddComponent<OccupiedArea>();
-            area.m_ownType = UnitType.Enemy;
-            GameFlowConfig flow = Node(field, "GameFlowConfig", Vector3.zero).AddComponent<GameFlowConfig>();
-            flow.m_gameRoundCfgs = Enumerable.Range(0, rounds).Select(i => new GameRoundConfig
-            {
-                m_playerFrontMgr = players, m_enemyFrontMgr = enemies, m_occupiedArea = new[] { area },
-            }).ToArray();
-            GameObject steps = Node(field, "BattleTutorialHelper", Vector3.zero);
-            for (int i = 0; i < 15; i++)
-                Node(steps, "Step_" + i, Vector3.zero);
-            steps.AddComponent<BattleTutorialHelper>();
-            field.SetActive(true);
-
-            foreach (SCBattleTank tank in GameDataCenter.Instance.ServerDataBattle.m_defencerGroup.SelectMany(g => g)
-                .Concat(GameDataCenter.Instance.ServerDataBattle.m_attackerList))
-                tank.viewrange = 10;
-
-            GameObject input = new GameObject("InputManagerRPG");
-            input.SetActive(false);
-            input.AddComponent<InputManagerRPG>().m_movementJoystick = input.AddComponent<Joystick>();
-            input.SetActive(true);
-            GameObject boot = new GameObject("GameFlowManager");
-            boot.SetActive(false);
-            boot.AddComponent<GameFlowManager>().m_gameFlowConfigs = new[] { flow };
-            boot.SetActive(true);
-            StandInDriver.Frames(2);
-            return flow;
-        }
-
-        /// <summary>The battle's data as PVEFightStart answers it: one player tank, two enemies a round.</summary>
-        static void BattleData(int rounds)
-        {
-            if (GameDataCenter.Instance.TankCfglist.Count == 0)
-            {
-                TankCfg t26 = new TankCfg();
-                t26.tankurl = "Lv01/T_26";
-                GameDataCenter.Instance.TankCfglist.Add(6, t26);
-            }
-            TKServerDataBattle data = GameDataCenter.Instance.ServerDataBattle;
-            Func<SCBattleTank> tank = () => new SCBattleTank { tankid = 6, hp = 500, damage = 60, penetration = 50, armor = 40, reloadcd = 300, speed = 5 };
-            data.m_attackerList.Add(tank());
-            for (int i = 0; i < rounds; i++)
-                data.m_defencerGroup.Add(new System.Collections.Generic.List<SCBattleTank> { tank(), tank() });
         }
 
         static E_BattleResult Fight(GameMode mode, Action<GameFlowConfig> play, int rounds = 1)
@@ -274,27 +171,32 @@ namespace TKGame.Tests
         public void AirAttackHitsTheUnitsInsideItsArea()
         {
             GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
-            BattleData(1);
+            BattleData(1, 3);
             GameFlowConfig flow = Battlefield(1);
             EasyUnitRPG near = flow.GetUnitList(UnitType.Enemy)[0];
-            EasyUnitRPG far = flow.GetUnitList(UnitType.Enemy)[1];
+            EasyUnitRPG beside = flow.GetUnitList(UnitType.Enemy)[1];
+            EasyUnitRPG far = flow.GetUnitList(UnitType.Enemy)[2];
             near.transform.position = new Vector3(0, 0, 50);
+            beside.transform.position = new Vector3(10, 0, 50);
             far.transform.position = new Vector3(300, 0, 0);
 
-            // Key 1 readies the strike; a click on the map drops it where the marker is.
+            // The HUD's bomb button readies the strike; a click on the map drops it where the marker is.
             StandInDriver.Frames(40);
-            StandInDriver.PressKey(KeyCode.Alpha1);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", false);
             StandInDriver.Frames(30);
             Assert.False(Shown<BattleAtkRPGControl>());
             StandInDriver.PressKey(KeyCode.Mouse0);
             StandInDriver.Frames(3);
             Assert.True(Shown<BattleAtkRPGControl>());
-            Until(() => near.CurrentHP == 0);
+
+            // Both tanks in the area are destroyed, the one outside is not.
+            Until(() => near.CurrentHP == 0 && beside.CurrentHP == 0);
             Assert.Equal(500, far.CurrentHP);
         }
 
         [Fact]
-        public void ResultsAreSentShownAndGrantedThenReturnToTheCampaign()
+        public void ResultsAreSentShownAndGrantedThenTheNextSectionIsPlayedInTheSameRun()
         {
             EnterVeteran();
             Click(UIControlName.UI_Garage, "Btn_Battle");
@@ -321,6 +223,37 @@ namespace TKGame.Tests
             Assert.Equal(GameMode.None, GameDataCenter.Instance.UIInternalCache.GameMode);
             Assert.True(Shown<UI_TopControl>());
             Assert.False(Shown<PVEStatisticsControl>());
+
+            // The bridge next, in the same run: the outpost's tanks are gone from the battle.
+            Until(() => Text(UIControlName.UI_Campaign, "Label_m_SectionName") == "Bridge");
+            Click(UIControlName.UI_Campaign, "ButtonEnterBattle");
+            Loading();
+            flow = Battlefield(2);
+            EasyUnitRPG player = flow.GetUnitList(UnitType.Player)[0];
+            Assert.Equal(new[] { player }, EntityManagerRPG.Instance.GetEntityListByType(UnitType.Player));
+
+            // The HUD's mode button hands the tank to the stick; fire held on the button shoots,
+            // and a shell into a rock misses: the captain says so.
+            Click(UIControlName.UI_BattleAtk_RPG, "Button_ControlMode");
+            Assert.Equal(DriveType.TC, PlayerControlManagerRPG.Instance.m_driveType);
+            GameObject rock = new GameObject("Rock");
+            rock.AddComponent<SphereCollider>().radius = 5;
+            rock.transform.position = player.transform.position + player.transform.forward * 20;
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
+            Until(() => Child(UIControlName.UI_HeadDialog, "Sprite_Portrait").activeInHierarchy);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
+            UnityEngine.Object.Destroy(rock);
+
+            // Won with one death, over two rounds: two stars, the bridge's own.
+            Destroy(flow, UnitType.Player);
+            Until(() => player.gameObject.activeSelf);
+            Destroy(flow, UnitType.Enemy);
+            Until(() => flow.m_curRnd == 1);
+            Destroy(flow, UnitType.Enemy);
+            Until(() => Shown<PVEStatisticsControl>() && Text(UIControlName.UI_PVEStatistics, "Label_ExpValue") == "80");
+            Assert.Equal(2, GameDataCenter.Instance.UserSectionlist.GetValue(1).star);
+            Assert.True(Child(UIControlName.UI_PVEStatistics, "Sprite_StarFront_2").activeSelf);
+            Assert.False(Child(UIControlName.UI_PVEStatistics, "Sprite_StarFront_3").activeSelf);
         }
 
         [Fact]
@@ -340,15 +273,32 @@ namespace TKGame.Tests
             Until(() => Child(UIControlName.UI_BattleTutorial, "Step_02").activeSelf);
             StandInDriver.HoldKey(KeyCode.W, false);
 
-            // Step 3: turning the view to the marker on the left goes on, as a drag turns it.
+            // Step 3: a drag to the left on the HUD's touch zone turns the view to the marker there.
             Click(UIControlName.UI_BattleTutorial, "Step_02/Btn_Next");
             Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_03").activeSelf);
+            float x = 900;
+            StandInDriver.MovePointer(x, 360);
+            Press(UIControlName.UI_BattleAtk_RPG, "Btn_TouchZone", true);
+            StandInDriver.HoldKey(KeyCode.Mouse0, true);
             Until(() =>
             {
-                GameCameraManager.Instance.RotateCamera(-1f, 0f);
+                StandInDriver.MovePointer(x -= 10, 360);
                 return Child(UIControlName.UI_BattleTutorial, "Step_04").activeSelf;
             });
+            StandInDriver.HoldKey(KeyCode.Mouse0, false);
+            Press(UIControlName.UI_BattleAtk_RPG, "Btn_TouchZone", false);
             Assert.Equal("Step_3", BattleTutorialMgr.Instance.Helper.m_curStep.name);
+
+            // Step 5 goes on once an enemy is under the crosshair; step 6 shows the fire button,
+            // whose press goes on.
+            Click(UIControlName.UI_BattleTutorial, "Step_04/Btn_Next");
+            Transform camera = GameCameraManager.Instance.m_playerCam.transform;
+            flow.GetUnitList(UnitType.Enemy)[0].transform.position = camera.position + camera.forward * 30;
+            Until(() => Child(UIControlName.UI_BattleTutorial, "Step_06").activeSelf);
+            Assert.True(Child(UIControlName.UI_BattleAtk_RPG, "Button_Fire").activeSelf);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
+            Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_07").activeSelf);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
 
             // The enemies destroyed end it: won, and the server marks the tutorial done.
             Func<bool> finished = UserAnswered();

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A call that a UIButton makes on click, or a tween when it ends: a callback, or a public method of a target component by name.
+/// A call that a UIButton makes on click, a UIEventTrigger on press or release, or a tween when it ends: a callback, or a public method of a target component by name.
 /// </summary>
 public class EventDelegate
 {
@@ -54,7 +54,8 @@ public class EventDelegate
     /// <summary>
     /// Runs the call. Each parameter gets its set argument: a value, an enum member's name, or `Component.field`
     /// read then from that component of the clicked object (UIButton.current); a parameter with none set gets the
-    /// clicked object or its component of the parameter's type.
+    /// clicked object, its component of the parameter's type, or for a bool its UIToggle's value (NGUI's parameter
+    /// bound to it).
     /// </summary>
     internal void Execute()
     {
@@ -90,6 +91,10 @@ public class EventDelegate
         if (type == typeof(GameObject))
         {
             return go;
+        }
+        if (type == typeof(bool))
+        {
+            return go.GetComponent<UIToggle>().value;
         }
         return go.transform.GetComponents<Component>().FirstOrDefault(c => type.IsInstanceOfType(c));
     }

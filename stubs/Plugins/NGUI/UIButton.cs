@@ -1,5 +1,6 @@
-// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIButtonActivate, UIEventListener and UICamera. A click is the
-// message "OnClick" sent to the clicked object, as NGUI's UICamera sends it.
+// Stands in for NGUI's click handling: UIButtonColor, UIButton, UIButtonActivate, UIEventTrigger, UIEventListener and
+// UICamera. A click is the message "OnClick" sent to the clicked object, as NGUI's UICamera sends it; a press
+// OnPress(bool).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -111,6 +112,37 @@ public class UIButtonActivate : MonoBehaviour
     protected void OnClick()
     {
         target.SetActive(state);
+    }
+}
+
+/// <summary>
+/// Runs its onPress calls when its object is pressed and its onRelease calls when it is let go (NGUI sends
+/// OnPress(true) and OnPress(false) to the pressed object).
+/// </summary>
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+
+    protected void OnPress(bool pressed)
+    {
+        foreach (EventDelegate call in (pressed ? onPress : onRelease).ToArray())
+        {
+            call.Execute();
+        }
+    }
+
+    /// <summary>
+    /// From the prefab loader: `onPress=Method` and `onRelease=Method`, as EventDelegate.FromSetting reads them.
+    /// </summary>
+    private void OnPrefabSetting(string name, string value)
+    {
+        EventDelegate call = EventDelegate.FromSetting(this, value);
+        if (call != null)
+        {
+            (name == "onPress" ? onPress : onRelease).Add(call);
+        }
     }
 }
 
