@@ -156,6 +156,10 @@ namespace GameServer
                     ServePage(ctx, path.Substring(0, path.Length - 4));
                 else ctx.Response.StatusCode = 404;
             }
+            catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
+            {
+                // Stopped, or the client gone, while answering: there is no one left to answer.
+            }
             catch (Exception e)
             {
                 Console.Error.WriteLine("GameServer: " + e);
