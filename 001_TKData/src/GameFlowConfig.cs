@@ -40,8 +40,8 @@ public class GameFlowConfig : MonoBehaviour
     }
 
     /// <summary>
-    /// Both sides take their fronts, and the first player unit of the battle comes under the
-    /// player's hand; in PVP the local player's own tank, on either side, and the round starts on the
+    /// Both sides take their fronts, and the round's first player unit comes under the player's
+    /// hand; in PVP the local player's own tank, on either side, and the round starts on the
     /// server's clock. Elsewhere it starts after its cut scenes, if it has any, with their screen gone.
     /// </summary>
     void StartRound()
@@ -51,11 +51,12 @@ public class GameFlowConfig : MonoBehaviour
         round.PrepareBattle(m_curRnd, UnitType.Player);
         round.PrepareBattle(m_curRnd, UnitType.Enemy);
         bool pvp = Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.PVP;
-        if (Singleton<PlayerControlManagerRPG>.Instance.m_player == null)
+        EasyUnitRPG player = !pvp ? round.GetUnitList(UnitType.Player)[0]
+            : round.GetUnitList(UnitType.Player).Concat(round.GetUnitList(UnitType.Enemy))
+                .First(u => Singleton<PVPMgr>.Instance.IsLocalPlayer(u.m_tankParameters.puid));
+        if (Singleton<PlayerControlManagerRPG>.Instance.m_player != player)
         {
-            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(!pvp ? round.GetUnitList(UnitType.Player)[0]
-                : round.GetUnitList(UnitType.Player).Concat(round.GetUnitList(UnitType.Enemy))
-                    .First(u => Singleton<PVPMgr>.Instance.IsLocalPlayer(u.m_tankParameters.puid)));
+            Singleton<PlayerControlManagerRPG>.Instance.SetControlUnit(player);
         }
         if (pvp)
         {
@@ -97,6 +98,8 @@ public class GameFlowConfig : MonoBehaviour
         if (result == E_BattleResult.Win && m_curRnd < m_gameRoundCfgs.Length - 1)
         {
             m_curRnd++;
+            // The last round's pending respawns go with it; the next round takes its own units.
+            Singleton<TKActionManager>.Instance.Clear();
             StartRound();
             Singleton<GameUIControlManager>.Instance.GetControl<BattleAtkRPGControl>().SetDirty();
             return;

@@ -67,6 +67,7 @@ public class OccupiedArea : MonoBehaviour
 
     public void Reset()
     {
+        m_occupiedPoint = 0f;
     }
 
     void UpdateOccupyPoint()

@@ -104,7 +104,7 @@ public class PVPStatisticsControl : GameUIControlBase
         TKMsg.TKMsgManager.MsgHandler.ClientReq_GetPVPReward();
 
         // A result is derived locally only when none was set. A draw (kills equal deaths) counts
-        // as a loss.
+        // as a loss. The banner shows the result however it was set.
         if (Singleton<GameDataCenter>.Instance.BattleResult == E_BattleResult.Invalid)
         {
             int kill = Singleton<BattleInfoManager>.Instance.Records[FightRecordType.Kill];
@@ -112,14 +112,14 @@ public class PVPStatisticsControl : GameUIControlBase
             if (kill > death)
             {
                 Singleton<GameDataCenter>.Instance.BattleResult = E_BattleResult.Win;
-                m_win.SetActive(true);
             }
             else
             {
                 Singleton<GameDataCenter>.Instance.BattleResult = E_BattleResult.Lose;
-                m_lose.SetActive(true);
             }
         }
+        m_win.SetActive(Singleton<GameDataCenter>.Instance.BattleResult == E_BattleResult.Win);
+        m_lose.SetActive(Singleton<GameDataCenter>.Instance.BattleResult == E_BattleResult.Lose);
         ShowInfo();
         base.Init();
     }

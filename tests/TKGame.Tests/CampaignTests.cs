@@ -138,6 +138,21 @@ namespace TKGame.Tests
                 Destroy(flow, UnitType.Enemy);
             }, 2));
 
+            // The player's tank destroyed just before the round is won: the next round's first tank
+            // is under the player's hand, and the last round's pending respawn brings back no one.
+            Assert.Equal(E_BattleResult.Win, Fight(GameMode.CampaignMode, flow =>
+            {
+                Destroy(flow, UnitType.Player);
+                Destroy(flow, UnitType.Enemy);
+                Until(() => flow.m_curRnd == 1);
+                EasyUnitRPG player = flow.GetUnitList(UnitType.Player)[0];
+                Assert.Same(player, PlayerControlManagerRPG.Instance.m_player);
+                StandInDriver.Frames(120);
+                Assert.Equal(new[] { player }, EntityManagerRPG.Instance.GetEntityListByType(UnitType.Player));
+                Assert.True(player.UnderControl && !player.EnableAI);
+                Destroy(flow, UnitType.Enemy);
+            }, 2));
+
             // The player destroyed loses, once the two respawns of a campaign are spent.
             Assert.Equal(E_BattleResult.Lose, Fight(GameMode.CampaignMode, flow =>
             {
@@ -158,13 +173,18 @@ namespace TKGame.Tests
                 Time.timeScale = 30;
             }));
 
-            // The enemy's zone held by the player for 50 s wins the round.
+            // The enemy's zone held by the player for 50 s wins the round; the next round's zone
+            // starts again from nothing, and is held again.
             Assert.Equal(E_BattleResult.Win, Fight(GameMode.CampaignMode, flow =>
             {
-                flow.CurrentGameRound.m_occupiedArea[0].transform.position = Vector3.zero;
+                OccupiedArea zone = flow.CurrentGameRound.m_occupiedArea[0];
+                zone.transform.position = Vector3.zero;
                 Time.timeScale = 10;
-            }));
-            Assert.Equal(100, (int)GameFlowManager.Instance.ActiveGameFlow.CurrentGameRound.m_occupiedArea[0].m_occupiedPoint);
+                Until(() => flow.m_curRnd == 1);
+                StandInDriver.Frames(30);
+                Assert.Equal(E_BattleResult.None, GameDataCenter.Instance.BattleResult);
+                Assert.InRange(zone.m_occupiedPoint, 1, 99);
+            }, 2));
         }
 
         [Fact]

@@ -365,6 +365,17 @@ namespace TKGame.Tests
             // Out of the base, the bar drops and hides again.
             player.transform.position = new UnityEngine.Vector3(0, 0, 0);
             Until(() => !own.activeSelf);
+
+            // The whole team holds the base to 100: the battle ends, and its results show the win.
+            TestGame.Until(() =>
+            {
+                foreach (EasyUnitRPG unit in EntityManagerRPG.Instance.GetEntityListByType(player.m_unitType))
+                    unit.transform.position = new UnityEngine.Vector3(0, 0, 100);
+                return GameUIControlManager.Instance.GetControl<PVPStatisticsControl>() is PVPStatisticsControl result && result.gameObject.activeInHierarchy;
+            }, 15000);
+            Assert.Equal(E_BattleResult.Win, GameDataCenter.Instance.BattleResult);
+            Assert.True(Child(View(UIControlName.UI_PVPStatistics), "Sprite_Win").activeSelf);
+            Assert.False(Child(View(UIControlName.UI_PVPStatistics), "Sprite_Lose").activeSelf);
             Singleton<PVPMgr>.Instance.Deinit();
         }
     }
