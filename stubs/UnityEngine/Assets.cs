@@ -92,24 +92,25 @@ namespace UnityEngine
 
 		private static void Apply(GameObject go, GameObject root, List<GameObject> roots, string name, string value, string path)
 		{
-			const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 			Component owner = null;
+			string[] names = name.Split('.');
 			foreach (Component c in go.m_components)
 			{
-				Type type = c.GetType();
-				FieldInfo field = null;
-				PropertyInfo prop = null;
-				for (Type t = type; field == null && prop == null && t != null; t = t.BaseType)
+				// `a.b` is the field b of the object in the field a.
+				object target = c;
+				MemberInfo member = Member(c.GetType(), names[0]);
+				for (int i = 1; member != null && i < names.Length; i++)
 				{
-					field = t.GetField(name, Flags | BindingFlags.DeclaredOnly);
-					prop = field == null ? t.GetProperty(name, Flags | BindingFlags.DeclaredOnly) : null;
-					if (prop != null && !prop.CanWrite) prop = null;
+					target = member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target);
+					member = target == null ? null : Member(target.GetType(), names[i]);
 				}
-				if (field == null && prop == null) continue;
+				if (member == null) continue;
 				owner = c;
+				FieldInfo field = member as FieldInfo;
+				PropertyInfo prop = member as PropertyInfo;
 				if (!Convert(field?.FieldType ?? prop.PropertyType, value, root, roots, out object result)) break;
-				if (field != null) field.SetValue(c, result);
-				else prop.SetValue(c, result);
+				if (field != null) field.SetValue(target, result);
+				else prop.SetValue(target, result);
 				return;
 			}
 			foreach (Component c in owner == null ? go.m_components : go.m_components.Where(c => c == owner).Concat(go.m_components))
@@ -123,6 +124,20 @@ namespace UnityEngine
 				return;
 			}
 			Debug.LogWarning("The setting " + name + "=" + value + " of " + go.name + " in " + path + " fits no component.");
+		}
+
+		/// <summary>The field, or else the writable property, of the type or its bases; null if none.</summary>
+		private static MemberInfo Member(Type type, string name)
+		{
+			const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+			for (Type t = type; t != null; t = t.BaseType)
+			{
+				FieldInfo field = t.GetField(name, Flags);
+				if (field != null) return field;
+				PropertyInfo prop = t.GetProperty(name, Flags);
+				if (prop != null && prop.CanWrite) return prop;
+			}
+			return null;
 		}
 
 		/// <summary>The setting's text as a value of the field's type, by the format's rules.</summary>

@@ -283,15 +283,24 @@ namespace TKGame.Tests
             Until(() => GameDataCenter.Instance.LevelToLoad == "Terrain_00");
             Loading();
             Assert.Equal(GameMode.BattleTutorial, GameDataCenter.Instance.UIInternalCache.GameMode);
-            BattleData(1);
             GameFlowConfig flow = Battlefield(1);
+
+            // The tutorial has no battle data: its tanks are their prefabs, with the prefab's parameters.
+            EasyUnitRPG player = PlayerControlManagerRPG.Instance.m_player;
+            TankParameters prefab = ((GameObject)Resources.Load("Tank/Lv01/T_26")).GetComponent<EasyUnitRPG>().m_tankParameters;
+            Assert.Equal(prefab.hp, player.CurrentHP);
+            foreach (EasyUnitRPG unit in flow.GetUnitList(UnitType.Player).Concat(flow.GetUnitList(UnitType.Enemy)))
+                unit.m_tankParameters.viewrange = 10;
 
             // Step 1: the fire button waits, and driving forward goes on.
             Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_01").activeSelf);
             Assert.False(Child(UIControlName.UI_BattleAtk_RPG, "Button_Fire").activeSelf);
+            Vector3 start = player.transform.position, forward = player.transform.forward;
             StandInDriver.HoldKey(KeyCode.W, true);
             Until(() => Child(UIControlName.UI_BattleTutorial, "Step_02").activeSelf);
             StandInDriver.HoldKey(KeyCode.W, false);
+            Vector3 moved = player.transform.position - start;
+            Assert.True(moved.x * forward.x + moved.y * forward.y + moved.z * forward.z > 0);
 
             // Step 3: a drag to the left on the HUD's touch zone turns the view to the marker there.
             Click(UIControlName.UI_BattleTutorial, "Step_02/Btn_Next");
