@@ -104,7 +104,7 @@ namespace GameServer
         JsonData LoginGameServer(Call c)
         {
             Account a = OpenSession(c, Identify(c));
-            a.LastServer = 1;
+            a.LastServer = c.Server;
             return Json.Obj();
         }
 
@@ -146,11 +146,14 @@ namespace GameServer
             return Json.Obj("cdnList", list);
         }
 
-        /// <summary>Two servers on this machine, both this one, so that the login screen's choice can be tried.</summary>
+        /// <summary>
+        /// Two servers on this machine, both this one under their ids' paths, so that the login
+        /// screen's choice can be tried and is remembered.
+        /// </summary>
         JsonData ServerList(Call c)
         {
             JsonData[] servers = new[] { "Local", "Local 2" }.Select((name, i) => Json.Obj("ServerId", i + 1, "ServerName", name, "ServerStatus", 1,
-                "ServerUrl", "http://127.0.0.1:" + m_port + "/", "PVPHost", "127.0.0.1", "PVPPort", m_port + 1)).ToArray();
+                "ServerUrl", "http://127.0.0.1:" + m_port + "/" + (i + 1) + "/", "PVPHost", "127.0.0.1", "PVPPort", m_port + 1)).ToArray();
             return Json.Obj("serverList", servers, "DefaultServerId", 1, "LastServerId", c.Acc == null ? 0 : c.Acc.LastServer);
         }
 

@@ -29,6 +29,8 @@ namespace GameServer
             public Dictionary<string, string> Form;
             public Account Acc;
             public int Now;
+            /// <summary>The listed game server the request was sent to; 0 for the login server.</summary>
+            public int Server;
             public string NewSid;
 
             public string Str(string key)
@@ -151,9 +153,13 @@ namespace GameServer
             try
             {
                 string path = ctx.Request.Url.AbsolutePath.TrimStart('/');
+                // A listed game server's pages are under its id: /2/user.php is user.php on server 2.
+                int server, slash = path.IndexOf('/');
+                if (slash > 0 && int.TryParse(path.Substring(0, slash), out server)) path = path.Substring(slash + 1);
+                else server = 0;
                 if (path.StartsWith("cdn/")) ServeFile(ctx, Uri.UnescapeDataString(path.Substring(4)));
                 else if (path.EndsWith(".php") && Array.IndexOf(s_pages, path.Substring(0, path.Length - 4)) >= 0)
-                    ServePage(ctx, path.Substring(0, path.Length - 4));
+                    ServePage(ctx, path.Substring(0, path.Length - 4), server);
                 else ctx.Response.StatusCode = 404;
             }
             catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
@@ -181,11 +187,11 @@ namespace GameServer
             ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
         }
 
-        void ServePage(HttpListenerContext ctx, string page)
+        void ServePage(HttpListenerContext ctx, string page, int server)
         {
             string body;
             using (StreamReader r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-            Call call = new Call { Form = new Dictionary<string, string>(), Now = Now() };
+            Call call = new Call { Form = new Dictionary<string, string>(), Now = Now(), Server = server };
             foreach (string pair in body.Split('&'))
             {
                 int eq = pair.IndexOf('=');

@@ -139,8 +139,18 @@ namespace TKGame.Tests
             Assert.False(Child(UIControlName.UI_Login, "Container_Servers").activeSelf);
             Assert.Equal("Local 2", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
             Assert.Equal(2, GameDataCenter.Instance.ServerId);
-            Assert.Equal(TKMsgConstant.HttpLoginServer, GameDataCenter.Instance.CurWebServer);
+            Assert.Equal(TKMsgConstant.HttpLoginServer + "2/", GameDataCenter.Instance.CurWebServer);
             Assert.Equal(new Uri(TKMsgConstant.HttpLoginServer).Port + 1, GameDataCenter.Instance.PVPPort);
+
+            // Entered on it, the next run's login screen names it as the last server.
+            Click(UIControlName.UI_Login, "Btn_Enter");
+            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == m_account);
+            StartProgram();
+            TypeIn("secret");
+            Click(UIControlName.UI_Login, "Btn_Login");
+            UntilLoggedIn();
+            Assert.Equal("Local 2", Child(UIControlName.UI_Login, "Label_m_LastServer").GetComponent<UILabel>().text);
+            Assert.Equal(2, GameDataCenter.Instance.ServerId);
         }
 
         [Fact]

@@ -57,7 +57,7 @@ namespace TKGame.Tests
             UserAccount account = Enter("alice");
 
             GameDataCenter dc = GameDataCenter.Instance;
-            Assert.Equal(TKMsgConstant.HttpLoginServer, dc.CurWebServer);
+            Assert.Equal(TKMsgConstant.HttpLoginServer + "1/", dc.CurWebServer);
             Assert.Equal("127.0.0.1", dc.ServerList[dc.DefaultServerId].PVPHost);
             Assert.Equal(account.uid, dc.UserInfo.UID);
             Assert.Equal(new[] { 1, 500, 50 }, new[] { account.level, account.gas, account.cash });
