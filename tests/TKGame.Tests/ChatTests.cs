@@ -98,7 +98,7 @@ namespace TKGame.Tests
         {
             LogIn(account, "Btn_Login");
             Click(UIControlName.UI_Login, "Btn_Enter");
-            Until(() => View(UIControlName.UI_Chat) != null && View(UIControlName.UI_Chat).activeInHierarchy);
+            Until(() => Shown(UIControlName.UI_Chat));
             Click(UIControlName.UI_Chat, "Btn_ChatToMax");
         }
 

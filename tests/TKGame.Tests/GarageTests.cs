@@ -53,11 +53,6 @@ namespace TKGame.Tests
             Until(() => GameUIControlManager.Instance.GetControl<GarageControl>() != null && Text(UIControlName.UI_Garage, "Label_m_TankName") != "");
         }
 
-        static bool Shown(UIControlName name)
-        {
-            return View(name) != null && View(name).activeInHierarchy;
-        }
-
         static string Text(UIControlName name, string label)
         {
             return Child(name, label).GetComponent<UILabel>().text ?? "";

@@ -85,11 +85,6 @@ namespace TKGame.Tests
             return QuickTool.FindChildRecursively(root, child).GetComponent<UILabel>();
         }
 
-        static bool IsShown(UIControlName screen)
-        {
-            return Singleton<GameUIControlManager>.Instance.GetUIControl<GameUIControlBase>(screen).gameObject.activeSelf;
-        }
-
         [Fact]
         public void RequestSendsItsFormAndItsHandlerRunsOnTheMainThreadWithTheParsedAnswer()
         {
@@ -121,7 +116,7 @@ namespace TKGame.Tests
         {
             m_answer = n => "{\"status\":3,\"msg\":\"Not enough diamonds\"}";
             TKMsgManager.MsgHandler.ClientReq_GetShop();
-            TestGame.Until(() => IsShown(UIControlName.UI_MessageBox));
+            TestGame.Until(() => TestGame.Shown(UIControlName.UI_MessageBox));
             Assert.Equal("Not enough diamonds", Label(UIControlName.UI_MessageBox, "Label_Message").text);
         }
 
@@ -132,15 +127,15 @@ namespace TKGame.Tests
             // is answered.
             m_answer = n => n < 2 ? null : "{\"status\":0,\"data\":{\"announcement\":\"back\"}}";
             TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
-            TestGame.Until(() => IsShown(UIControlName.UI_Http_Retry_Root), 10000);
+            TestGame.Until(() => TestGame.Shown(UIControlName.UI_Http_Retry_Root), 10000);
             Assert.Equal(2, RequestCount);
-            Assert.False(IsShown(UIControlName.UI_Waiting));
+            Assert.False(TestGame.Shown(UIControlName.UI_Waiting));
 
             Transform retry = Singleton<GameUIControlManager>.Instance.GetUIControl<HttpRetryControl>(UIControlName.UI_Http_Retry_Root).transform;
             QuickTool.FindChildRecursively(retry, "Btn_Retry").SendMessage("OnClick");
             TestGame.Until(() => GameDataCenter.Instance.AnnouncementStr == "back");
             Assert.Equal(3, RequestCount);
-            Assert.False(IsShown(UIControlName.UI_Http_Retry_Root));
+            Assert.False(TestGame.Shown(UIControlName.UI_Http_Retry_Root));
         }
     }
 }

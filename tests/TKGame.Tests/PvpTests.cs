@@ -116,9 +116,7 @@ namespace TKGame.Tests
             // The account has played the battle tutorial, whose end reports this.
             TKMsgManager.MsgHandler.ClientReq_FinishBattleTutorial();
             TestGame.Click(UIControlName.UI_Login, "Btn_Enter");
-            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account
-                && GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_Garage) != null
-                && View(UIControlName.UI_Garage).gameObject.activeInHierarchy);
+            Until(() => GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname == account && TestGame.Shown(UIControlName.UI_Garage));
             return s_server;
         }
 
@@ -177,8 +175,7 @@ namespace TKGame.Tests
 
             Until(() => GameDataCenter.Instance.UIInternalCache.GameMode == GameMode.PVP);
             Assert.Equal("Terrain_01_Big", GameDataCenter.Instance.LevelToLoad);
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
-                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+            Until(() => TestGame.Shown(UIControlName.UI_PVPTeamView));
 
             Transform teams = View(UIControlName.UI_PVPTeamView);
             Transform ours = Child(teams, "Grid_OurTeam").transform, theirs = Child(teams, "Grid_EnemyTeam").transform;
@@ -200,8 +197,7 @@ namespace TKGame.Tests
         {
             Child(View(UIControlName.UI_Garage), "Btn_Versus").SendMessage("OnClick");
             Child(View(UIControlName.UI_PvPSection), "Btn_PVP_Team").SendMessage("OnClick");
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPTeamView) != null
-                && View(UIControlName.UI_PVPTeamView).gameObject.activeInHierarchy);
+            Until(() => TestGame.Shown(UIControlName.UI_PVPTeamView));
         }
 
         [Fact]
@@ -234,8 +230,7 @@ namespace TKGame.Tests
             TestGame.Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", false);
 
             // The server's clock runs out: both teams' rows, own side first with its check mark.
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_PVPStatistics) != null
-                && View(UIControlName.UI_PVPStatistics).gameObject.activeInHierarchy);
+            Until(() => TestGame.Shown(UIControlName.UI_PVPStatistics));
             Transform result = View(UIControlName.UI_PVPStatistics);
             Transform allay = Child(result, "Container_AllayTeam").transform, enemy = Child(result, "Container_EnemyTeam").transform;
             Assert.Equal(name, Child(Child(allay, "Allay_0").transform, "Label_m_Name").GetComponent<UILabel>().text);
@@ -269,7 +264,7 @@ namespace TKGame.Tests
             int left = account.cash;
             Assert.True(int.Parse(Child(last, "Label_m_Diamond").GetComponent<UILabel>().text) > left);
             last.gameObject.SendMessage("OnClick");
-            Until(() => GameUIControlManager.Instance.GetUIControl((int)UIControlName.UI_MessageBox).gameObject.activeInHierarchy);
+            Until(() => TestGame.Shown(UIControlName.UI_MessageBox));
             Assert.True(Child(last, "Sprite_Chest").activeSelf);
             Assert.Equal(left, account.cash);
 

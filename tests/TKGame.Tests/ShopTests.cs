@@ -35,11 +35,6 @@ namespace TKGame.Tests
             get { return GameDataCenter.Instance.UserAccountInfo.DataHandler; }
         }
 
-        static bool Shown(UIControlName name)
-        {
-            return View(name) != null && View(name).activeSelf;
-        }
-
         static string Text(Transform root, string child)
         {
             return QuickTool.FindChildRecursively(root, child).GetComponent<UILabel>().text;

@@ -73,11 +73,18 @@ namespace TKGame.Tests
             Until(() => Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
         }
 
-        /// <summary>The screen's object, or null while it is not loaded.</summary>
+        /// <summary>The screen's object, loaded (hidden) if it is not yet; null where no UIRoot is there to hold it.</summary>
         public static GameObject View(UIControlName name)
         {
             GameUIControlBase control = GameUIControlManager.Instance.GetUIControl((int)name);
             return control == null ? null : control.gameObject;
+        }
+
+        /// <summary>Whether the screen is shown; as View, it loads the screen (hidden) if it is not yet.</summary>
+        public static bool Shown(UIControlName name)
+        {
+            GameObject view = View(name);
+            return view != null && view.activeInHierarchy;
         }
 
         /// <summary>The screen's object by name, or by names down the tree joined with '/'.</summary>

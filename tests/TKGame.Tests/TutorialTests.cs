@@ -18,11 +18,6 @@ namespace TKGame.Tests
 
         readonly string m_account = "recruit" + ++s_accounts;
 
-        static bool Shown(UIControlName name)
-        {
-            return GameUIControlManager.Instance.GetUIControl((int)name).gameObject.activeInHierarchy;
-        }
-
         static void Until(Func<bool> condition)
         {
             TestGame.Until(condition, 5000);
