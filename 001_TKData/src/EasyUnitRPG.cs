@@ -448,8 +448,8 @@ public partial class EasyUnitRPG : MonoBehaviour, IMsgHandler
             Vector3 from = transform.InverseTransformPoint(attacker.transform.position);
             float angle = Vector3.Angle(Vector3.forward, new Vector3(from.x, 0f, from.z));
             LastUnderFireDir = from.x > 0 ? -angle : angle;
-            // The AI answers fire from an enemy it has no target for.
-            if (m_targetUnit == null && attacker.m_unitType == m_targetUnitType)
+            // The AI answers fire from an enemy it has no target for; the player aims the tank under its hand.
+            if (!m_underControl && m_targetUnit == null && attacker.m_unitType == m_targetUnitType)
             {
                 m_targetUnit = attacker;
             }

@@ -318,11 +318,17 @@ namespace TKGame.Tests
             Press(UIControlName.UI_BattleAtk_RPG, "Btn_TouchZone", false);
             Assert.Equal("Step_3", BattleTutorialMgr.Instance.Helper.m_curStep.name);
 
-            // Step 5 goes on once an enemy is under the crosshair; step 6 shows the fire button,
-            // whose press goes on.
+            // Step 5 goes on once an enemy is under the crosshair, not when an enemy's shell hits;
+            // step 6 shows the fire button, whose press goes on.
             Click(UIControlName.UI_BattleTutorial, "Step_04/Btn_Next");
+            EasyUnitRPG enemy = flow.GetUnitList(UnitType.Enemy)[0];
+            int hp = player.CurrentHP;
+            player.ProcessMsg((int)E_Msg_EasyUnitRPG.UnderFire, new object[] { enemy });
+            StandInDriver.Frames(10);
+            Assert.True(player.CurrentHP < hp);
+            Assert.True(Child(UIControlName.UI_BattleTutorial, "Step_05").activeSelf);
             Transform camera = GameCameraManager.Instance.m_playerCam.transform;
-            flow.GetUnitList(UnitType.Enemy)[0].transform.position = camera.position + camera.forward * 30;
+            enemy.transform.position = camera.position + camera.forward * 30;
             Until(() => Child(UIControlName.UI_BattleTutorial, "Step_06").activeSelf);
             Assert.True(Child(UIControlName.UI_BattleAtk_RPG, "Button_Fire").activeSelf);
             Press(UIControlName.UI_BattleAtk_RPG, "Button_Fire", true);
