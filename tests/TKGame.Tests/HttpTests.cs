@@ -7,6 +7,7 @@ using System.Threading;
 using LitJson;
 using TKData;
 using TKMsg;
+using TKNetwork;
 using UnityEngine;
 using Xunit;
 
@@ -109,6 +110,27 @@ namespace TKGame.Tests
             }
             Assert.Equal(new[] { "/mail.php?act=ReadMail&mailId=7&phpl=en", "/comment.php?act=GetAnnouncement&phpl=en" }, m_requests);
             Assert.Equal(new[] { "every", "True Server opens at 9 Server opens at 9", "every" }, seen);
+        }
+
+        [Fact]
+        public void AnswerThatComesAfterTheProgramStartedAgainStaysWithTheRunThatAsked()
+        {
+            // In one test process the last run's web thread lives on, and answers once the next run has started.
+            using (ManualResetEventSlim restarted = new ManualResetEventSlim(), answered = new ManualResetEventSlim())
+            {
+                m_answer = n => { restarted.Wait(); return "{\"status\":0,\"data\":{\"announcement\":\"last run\"}}"; };
+                TKWebRequest lastRun = TKNetworkManager.Instance.WebRequest;
+                Action<JsonData> every = lastRun.ProcessResponseEvery;
+                lastRun.ProcessResponseEvery = data => { every(data); answered.Set(); };
+                TKMsgManager.MsgHandler.ClientReq_GetAnnouncement();
+                TestGame.Until(() => RequestCount == 1);
+
+                TestGame.StartProgram();
+                restarted.Set();
+                Assert.True(answered.Wait(5000));
+                StandInDriver.Frames(3);
+                Assert.NotEqual("last run", GameDataCenter.Instance.AnnouncementStr);
+            }
         }
 
         [Fact]

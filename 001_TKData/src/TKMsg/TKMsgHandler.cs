@@ -78,10 +78,12 @@ namespace TKMsg
                 form.Append("&" + fields[i] + "=" + Uri.EscapeDataString(s));
             }
             bool session = act == "Reg" || act == "Login" || act == "sLogin" || act == "LoginGameServer";
+            // Taken here, on the main thread: the answer comes on the web thread, where no singleton is made.
+            GameHttpResponseManger answers = GameHttpResponseManger.Instance;
             TKNetworkManager.Instance.WebRequest.SendWebRequsetAsyn(url, form, data =>
             {
                 if (id.HasValue)
-                    GameHttpResponseManger.Instance.Dispatch(id.Value, data, TKDataAnswer.Read);
+                    answers.Dispatch(id.Value, data, TKDataAnswer.Read);
             }, session);
         }
 
