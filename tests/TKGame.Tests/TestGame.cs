@@ -175,7 +175,7 @@ namespace TKGame.Tests
         /// <summary>
         /// The battle scene's roots in code, as a level holds them, and the battle started on it in
         /// the current GameMode. The fronts, of five lanes as a PVP camp, take their tanks from
-        /// ServerDataBattle; tanks see 10 m, so no one fires unless told. An enemy-owned capture zone
+        /// ServerDataBattle, whose tanks see 10 m, so no one fires unless told. An enemy-owned capture zone
         /// sits at z 200. The first round plays the cut scenes given.
         /// </summary>
         public static GameFlowConfig Battlefield(int rounds, params CutSceneData[] cutScenes)
