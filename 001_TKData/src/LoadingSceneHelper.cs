@@ -111,9 +111,10 @@ public class LoadingSceneHelper : MonoBehaviour
         LogManager.Log("OnLevelWasLoaded: " + level);
         if (m_www != null)
         {
-            // Unload(true) also unloads the objects loaded from the bundle, so the scene must
-            // already hold its own references.
-            m_www.assetBundle.Unload(true);
+            // Unload(false) frees the bundle but keeps the objects loaded from it, which the
+            // scene uses.
+            m_www.assetBundle.Unload(false);
+            m_www.Dispose();
             m_www = null;
         }
     }

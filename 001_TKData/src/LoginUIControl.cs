@@ -242,9 +242,8 @@ public class LoginUIControl : GameUIControlBase
         m_serverListRoot.Reposition();
         // A LastServerId of 0 means no earlier login, and DefaultServerId is used then.
         int lastLogInServerId = GameDataCenter.Instance.LastServerId == 0 ? GameDataCenter.Instance.DefaultServerId : GameDataCenter.Instance.LastServerId;
-        // The fallback assumes that key 0 exists. If it is missing, the indexer throws
-        // KeyNotFoundException.
-        int curSeverId = serverList.ContainsKey(lastLogInServerId) ? lastLogInServerId : serverList[0].ServerId;
+        // A server that is no longer listed falls back to the first one listed.
+        int curSeverId = serverList.ContainsKey(lastLogInServerId) ? lastLogInServerId : new List<int>(serverList.Keys)[0];
         SetCurrentServer(curSeverId);
         m_enterGame.SetActive(true);
         // SDK 模式下由SDK控制服务器选择

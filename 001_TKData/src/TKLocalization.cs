@@ -161,9 +161,8 @@ public class TKLocalization : Singleton<TKLocalization>
 				{
 					// A cell that opens with a quote joins the next pieces back together with
 					// commas until one ends with a quote, so a quoted "a,b" comes back as a,b. An
-					// empty piece inside the quotes throws, which is caught below and returns only
-					// the cells read so far.
-					if (temp[temp.Length - 1] == '"')
+					// empty piece inside the quotes is a comma of the cell.
+					if (temp.Length > 0 && temp[temp.Length - 1] == '"')
 					{
 						totalLine = totalLine + ',' + temp.Substring(0, temp.Length - 1);
 						info.Add(totalLine.Clone() as string);
@@ -176,7 +175,12 @@ public class TKLocalization : Singleton<TKLocalization>
 				}
 				else
 				{
-					if (temp != string.Empty && temp[0] == '"')
+					if (temp.Length > 1 && temp[0] == '"' && temp[temp.Length - 1] == '"')
+					{
+						// A quoted cell without a comma opens and closes in one piece.
+						info.Add(temp.Substring(1, temp.Length - 2));
+					}
+					else if (temp != string.Empty && temp[0] == '"')
 					{
 						//这个分片标志多行字符开始
 						totalLine = string.Empty;

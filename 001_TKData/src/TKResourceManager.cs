@@ -174,15 +174,15 @@ public class TKResourceManager : Singleton<TKResourceManager>
 			yield break;
 		}
 
+		if( m_www != null ) m_www.Dispose();
 		m_www = new WWW( m_curDownload.url );
 		LogManager.Log( "download res: " + m_curDownload.url );
 		yield return m_www;
 
 		// Nothing is written unless the MD5 of the downloaded bytes matches the expected checksum.
-		if( Checksum( m_www.bytes, m_curDownload.checksum ) )
+		string filename = m_curDownload.url.Substring( m_curDownload.url.LastIndexOf( '/' ) );
+		if( Checksum( m_www.bytes, m_curDownload.checksum ) && SaveRes( filename, m_www.bytes ) )
 		{
-			string filename = m_curDownload.url.Substring( m_curDownload.url.LastIndexOf( '/' ) );
-			SaveRes( filename, m_www.bytes );
 			IsSceneResource( filename );
 
 			if( Path.GetExtension( m_curDownload.url ).Equals( ".zip" ) )
@@ -196,8 +196,8 @@ public class TKResourceManager : Singleton<TKResourceManager>
 		}
 		else
 		{
-			// A checksum failure empties the whole list and stops the chain; finished callbacks
-			// are not fired.
+			// A checksum or save failure empties the whole list and stops the chain; finished
+			// callbacks are not fired.
 			resList.Clear();
 			LogManager.LogError( "download checksum error" );
 			if( OnDownloadErrorCallback != null )
@@ -207,7 +207,7 @@ public class TKResourceManager : Singleton<TKResourceManager>
 		}
 	}
 	
-	private void SaveRes( string name, byte[] content )
+	private bool SaveRes( string name, byte[] content )
 	{
 		try
 		{
@@ -218,11 +218,13 @@ public class TKResourceManager : Singleton<TKResourceManager>
 				fs.Write( content, 0, content.Length );
 				fs.Close();
 			}
+			return true;
 		}
 		catch( Exception ex )
 		{
 			LogManager.LogError( ex.Message );
 		}
+		return false;
 	}
 
 	public string GetStatic()

@@ -211,13 +211,14 @@ namespace GameServer
 
         /// <summary>
         /// Adds the partial-update keys of everything a grant or a spending may change, and the reward list. A chip
-        /// once held stays in the chips at 0, as the client reads the chip it composed again after the answer.
+        /// once held stays in the chips at 0, as the client reads the chip it composed again after the answer; an item
+        /// once held is sent at 0 too, which takes it off the client's items.
         /// </summary>
         JsonData Changed(Account a, JsonData d, List<JsonData> rewards = null)
         {
             d["_dataUser"] = UserPart(a);
             d["_dataTank"] = TankMap(a);
-            d["_dataItem"] = Json.Counts(a.Items);
+            d["_dataItem"] = Json.Counts(a.Items, 0);
             d["_dataChip"] = Json.Counts(a.Chips, 0);
             d["_dataEquip"] = Json.Counts(a.Equips);
             if (rewards != null) d["_dataReward"] = Json.Arr(rewards);

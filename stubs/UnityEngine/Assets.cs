@@ -382,5 +382,8 @@ namespace UnityEngine
 		public float progress { get { return m_done ? 1f : 0f; } }
 
 		public AssetBundle assetBundle { get { return m_done && error == null ? new AssetBundle() : null; } }
+
+		/// <summary>Lets go of the downloaded bytes.</summary>
+		public void Dispose() { m_bytes = new byte[0]; }
 	}
 }

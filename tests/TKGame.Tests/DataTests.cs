@@ -142,19 +142,20 @@ namespace TKGame.Tests
         }
 
         [Fact]
-        public void AnAnswerReplacesItemsAddsNewTanksAndKeepsItsReward()
+        public void AnAnswerUpdatesItemsAddsNewTanksAndKeepsItsReward()
         {
             GameDataCenter dc = GameDataCenter.Instance;
             dc.NewTanks.Clear();
-            Answer("BuyGoods", "{\"_currTime\":1005,\"_dataItem\":{\"2\":7},\"_dataTank\":{" + Tank(12) + "},"
+            int item2 = dc.UserItems.DataHandler.GetValue(2).num;
+            Answer("BuyGoods", "{\"_currTime\":1005,\"_dataItem\":{\"1\":0},\"_dataTank\":{" + Tank(12) + "},"
                 + "\"_dataReward\":[{\"type\":" + (int)ItemType.item + ",\"id\":2,\"num\":4},{\"type\":" + (int)ItemType.Exp + ",\"id\":0,\"num\":30}]}");
             TKMsgManager.MsgHandler.ClientReq_BuyGoods(2, ShopBuyPriceType.none, 4);
             Pump(() => dc.UserTanks.DataHandler.MapValue.ContainsKey(12));
 
             Assert.StartsWith("act=BuyGoods&goodsid=2&priceType=-1&num=4&phpl=", FormOf("BuyGoods"));
-            // The item list of the answer is the whole inventory: item 1 is gone.
+            // The item list of the answer holds only the changed counts: item 1, spent to 0, is gone, item 2 is kept.
             Assert.Equal(new[] { 2 }, new List<int>(dc.UserItems.DataHandler.MapValue.Keys));
-            Assert.Equal(7, dc.UserItems.DataHandler.GetValue(2).num);
+            Assert.Equal(item2, dc.UserItems.DataHandler.GetValue(2).num);
             // Tank 12 was not there before: it is marked new and the mark is stored on the server.
             Assert.Equal(new List<int> { 12 }, dc.NewTanks);
             Pump(() => FormOf("SetUserClientData") != null);

@@ -134,6 +134,36 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void WebRequestWithNoHandlersAttachedRetriesItsOwnFailedSendAndReadsAnAnswer()
+        {
+            m_answer = n => "{\"status\":0,\"data\":{\"announcement\":\"plain\"}}";
+            // A web request of its own, the only one on a new queue; no frame runs, so the game makes no other.
+            TestGame.DropSingletons();
+            TKWebRequest web = new TKWebRequest();
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string closed = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            var answers = new List<string>();
+
+            // A send on this thread to a closed port fails; its retry goes to the queue, not an earlier request.
+            web.SendWebRequsetSync(closed, new System.Text.StringBuilder("act=Login"), data => answers.Add("closed"));
+            // A session request whose answer sets no cookie still reaches its callback.
+            web.SendWebRequsetAsyn(TKMsgConstant.HttpLoginServer + TKMsgConstant.Page_login, new System.Text.StringBuilder("act=Login"),
+                data => answers.Add((string)data["announcement"]), true);
+            Assert.True(SpinWait.SpinUntil(() => answers.Count == 1, 10000));
+            Assert.Equal(new[] { "plain" }, answers);
+
+            // With no every-answer hook, a good answer is not reported as an error.
+            var codes = new List<NetWebRequestCode>();
+            web.WebRequestNotify = codes.Add;
+            web.SendWebRequsetAsyn(TKMsgConstant.HttpLoginServer + TKMsgConstant.Page_login, new System.Text.StringBuilder("act=Login"), data => { });
+            Assert.True(SpinWait.SpinUntil(() => codes.Contains(NetWebRequestCode.end), 10000));
+            Assert.Equal(new[] { NetWebRequestCode.start, NetWebRequestCode.end }, codes);
+            Assert.Equal(2, RequestCount);
+        }
+
+        [Fact]
         public void ErrorStatusShowsTheServersMessageInTheMessageBox()
         {
             m_answer = n => "{\"status\":3,\"msg\":\"Not enough diamonds\"}";

@@ -123,6 +123,17 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void ServerListWithoutTheDefaultServerOffersTheFirstListed()
+        {
+            string server = "{\"ServerId\":5,\"ServerName\":\"Five\",\"ServerStatus\":1,\"ServerUrl\":\"http://127.0.0.1/5/\",\"PVPHost\":\"127.0.0.1\",\"PVPPort\":9}";
+            GameHttpResponseManger.Instance.Dispatch(TKMsgHandler.ResponseID.ServerList,
+                LitJson.JsonMapper.ToObject("{\"serverList\":[" + server + "],\"DefaultServerId\":1,\"LastServerId\":0}"), TKDataAnswer.Read);
+            StandInDriver.Frame();
+            Assert.Equal("Five", Child(UIControlName.UI_Login, "Label_m_CurrentServer").GetComponent<UILabel>().text);
+            Assert.True(Child(UIControlName.UI_Login, "Container_EnterGame").activeSelf);
+        }
+
+        [Fact]
         public void ServerListShownAndChosen()
         {
             Register();

@@ -1,3 +1,4 @@
+using System.IO;
 using TKData;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,24 @@ namespace TKGame.Tests
 
             QuickTool.FindChildRecursively(box.transform, "Btn_Return").SendMessage("OnClick");
             Assert.False(IsOpen(ui, UIControlName.UI_MessageBox));
+        }
+
+        [Fact]
+        public void QuotedCellsOfTheLocalizationTableKeepTheirLanguageColumns()
+        {
+            TestGame.Start();
+            StandInDriver.ProjectFolder = StandInDriver.PersistentDataPath;
+            string data = Path.Combine(StandInDriver.ProjectFolder, "Resources", "Data");
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "TankLocalization.txt"), "key,en,de\nhi,\"Hello\",Hallo\nbye,\"Bye,, then\",Tschuess\n");
+            File.WriteAllText(Path.Combine(data, "TankUILocalization.txt"), "key,en,de\n");
+
+            TKLocalization.Instance.SetLanguage("en");
+            Assert.Equal("Hello", TKLocalization.Localize("hi"));
+            Assert.Equal("Bye,, then", TKLocalization.Localize("bye"));
+            TKLocalization.Instance.SetLanguage("de");
+            Assert.Equal("Hallo", TKLocalization.Localize("hi"));
+            Assert.Equal("Tschuess", TKLocalization.Localize("bye"));
         }
 
         [Fact]

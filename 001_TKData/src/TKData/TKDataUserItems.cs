@@ -46,10 +46,8 @@ namespace TKData
         /// Parses a "_dataItem" diff of id to count.
         /// </summary>
         private NetResponseAnalyze<MapArray<int, UserItem>> m_DelegateRewardDataAnalyze = new NetResponseAnalyze<MapArray<int, UserItem>>((data, value) => {
-            // The map is cleared before the diff is read, so the update step below is never
-            // reached. Items missing from the diff disappear, and counts below 1 for new keys are
-            // still added.
-            value.Clear();
+            // Items missing from the diff keep their counts; a count below 1 removes a held item,
+            // and counts below 1 for new keys are still added.
             if (data.Count == 0)
             {
                 return null;

@@ -16,7 +16,7 @@ namespace TKMsg
         /// Ends with "/" so a page name can be appended directly, e.g. HttpLoginServer +
         /// Page_login.
         /// </summary>
-        public static string HttpLoginServer = "http://203.0.113.10/";
+        public static string HttpLoginServer = "https://203.0.113.10/";
 
         public static string GameName = "tank-android-ZH_CN";
         public static string Page_spp = "spp.php";

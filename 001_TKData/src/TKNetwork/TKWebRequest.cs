@@ -229,13 +229,13 @@ namespace TKNetwork
 					requestStream.Close();
 				}
 				LogManager.Log("Client http request: " + reqUrl + "  reqParam:" + reqParam);
-				return this.GetWebResponse(this.m_webRequest, recordSessionId);
+				return this.GetWebResponse(this.m_webRequest, temp);
 			}
 			catch (Exception ex)
 			{
-				// Retry re-queues the current request while RetryCount is above zero; the failure
-				// is reported only once retries run out.
-				if (!this.Retry())
+				// Retry re-queues this request while RetryCount is above zero; the failure is
+				// reported only once retries run out.
+				if (!this.Retry(temp))
 				{
 					LogManager.Log("null System.Exception");
 					if (this.WebRequestNotify != null)
@@ -263,13 +263,13 @@ namespace TKNetwork
 						try
 						{
 							response(data["data"]);
-							this.ProcessResponseEvery(data["data"]);
+							this.ProcessResponseEvery?.Invoke(data["data"]);
 							return true;
 						}
 						catch (Exception ex)
 						{
 							LogManager.LogError(ex.ToString());
-							this.WebRequestNotify(NetWebRequestCode.unKonwn);
+							this.WebRequestNotify?.Invoke(NetWebRequestCode.unKonwn);
 							return false;
 						}
 					}
@@ -303,9 +303,9 @@ namespace TKNetwork
 				if (requestParma != null)
 				{
 					this.m_requestListManger.m_pCurrentParma = requestParma;
-					this.WebRequestNotify(NetWebRequestCode.start);
+					this.WebRequestNotify?.Invoke(NetWebRequestCode.start);
 					JsonData data = this.OnSendWebRequset(requestParma);
-					this.WebRequestNotify(NetWebRequestCode.end);
+					this.WebRequestNotify?.Invoke(NetWebRequestCode.end);
 					if (data != null)
 					{
 						this.ParseJsonData(data, requestParma.m_onSeverResponse);
@@ -369,14 +369,14 @@ namespace TKNetwork
 			}
 		}
 
-		private JsonData GetWebResponse(WebRequest req, bool recordSessionId)
+		private JsonData GetWebResponse(WebRequest req, CRequestParma temp)
 		{
 			try
 			{
 				using (HttpWebResponse httpWebResponse = (HttpWebResponse)req.GetResponse())
 				{
 					System.Net.WebHeaderCollection headers = httpWebResponse.Headers;
-					if (recordSessionId)
+					if (temp.m_recordSessionId && httpWebResponse.Cookies.Count > 0)
 					{
 						// Only the first response cookie is kept as the session.
 						TKWebRequest.m_cookieSession = httpWebResponse.Cookies[0];
@@ -405,7 +405,8 @@ namespace TKNetwork
 			}
 			catch (WebException ex)
 			{
-				if (!this.Retry())
+				if (ex.Response != null) ex.Response.Close();
+				if (!this.Retry(temp))
 				{
 					LogManager.Log("WebException ex");
 					if (this.WebRequestNotify != null)
@@ -429,16 +430,16 @@ namespace TKNetwork
 		}
 
 		/// <summary>
-		/// Decrements RetryCount on the current request and re-queues it. Returns false once the
+		/// Decrements RetryCount on the failed request and re-queues it. Returns false once the
 		/// count is zero or below.
 		/// </summary>
-		private bool Retry()
+		private bool Retry(CRequestParma temp)
 		{
-			if (this.m_requestListManger.m_pCurrentParma.RetryCount > 0)
+			if (temp.RetryCount > 0)
 			{
 				LogManager.Log("Retry Http Request");
-				this.m_requestListManger.m_pCurrentParma.RetryCount--;
-				this.ReSendWebRequestAsyn();
+				temp.RetryCount--;
+				this.m_requestListManger.AddStuRequest(temp);
 				return true;
 			}
 			return false;
