@@ -26,6 +26,7 @@ public class FlockController : MonoBehaviour
 			// The prefab carries both components; copies act only as members.
 			instance.GetComponent<FlockController>().enabled = false;
 			instance.GetComponent<Flock>().enabled = true;
+			instance.GetComponent<Flock>().controller = this;
 
             SelectAvailablePlace(instance.transform);
 
