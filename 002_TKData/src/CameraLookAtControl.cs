@@ -96,6 +96,8 @@ public class CameraLookAtControl : MonoBehaviour
 
                 m_lastMousePosition = Input.mousePosition;
             }
+            else // Released: the next press starts a new drag from where the pointer is then.
+                m_lastMousePosition = Vector3.zero;
         }
 
         // Zoom speed is 100 units per second for each scroll step; the result is clamped to
