@@ -104,9 +104,11 @@ public class TurretSystemBhv : MonoBehaviour
 		Vector3 tarPos     = new Vector3(targetOnT.x, 0.0f, targetOnT.z);
 		
 		Vector3 targetOnG  = m_targetTrans == null 
-                                ? new Vector3(0, 0, 1) 
+                                ? m_gunTrans.InverseTransformPoint(m_defaultTrans.position) 
                                 : m_gunTrans.InverseTransformPoint(m_targetTrans.position);
 		Vector3 tarPos2    = new Vector3(targetOnG.x, 0.0f, targetOnG.z);
+		// With no target the default point gives the turret its side; the gun keeps its pitch.
+		if (m_targetTrans == null) targetOnG = tarPos2;
 
         // 有运动
         State = TurretState.Rotate;

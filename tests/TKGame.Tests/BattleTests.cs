@@ -224,6 +224,24 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void ATurretWithNoTargetTurnsItsSideGunOntoThePointAhead()
+        {
+            TestGame.Start();
+            GameObject tank = new GameObject("Tank");
+            GameObject turret = TestGame.Node(tank, "Turret", Vector3.zero);
+            GameObject gun = TestGame.Node(turret, "Cannon", new Vector3(0.5f, 1, 0));
+            TurretSystemBhv bhv = tank.AddComponent<TurretSystemBhv>();
+            bhv.Init(turret.transform, gun.transform, TestGame.Node(gun, "DummyFire", new Vector3(0, 0, 3)).transform, 90);
+
+            // Turned 20° left, the point 5 m ahead of the tank lies to the right: the turret turns
+            // right until the gun, 0.5 m right of its axis, points at it, and stops.
+            turret.transform.localEulerAngles = new Vector3(0, -20, 0);
+            StandInDriver.Frame();
+            TestGame.Until(() => bhv.State == TurretState.Stop, 100);
+            Assert.Equal(0, gun.transform.InverseTransformPoint(new Vector3(0, 0, 5)).x, 2);
+        }
+
+        [Fact]
         public void ModifyTankPutsOnTheTurretAndCannonModels()
         {
             StartBattle();
