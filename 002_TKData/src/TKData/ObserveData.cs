@@ -78,7 +78,11 @@ public class ObserveData<T>
         for (int i = 0; i < m_NotifyList.Count; i++)
         {
             // No old value is kept, so listeners get the current value in both parameters.
-            m_NotifyList[i](m_pValue, m_pValue);
+            NotifyValueChange<T> f = m_NotifyList[i];
+            f(m_pValue, m_pValue);
+            // A listener that removed itself (or one before it) moved the next into this slot.
+            if (i < m_NotifyList.Count && m_NotifyList[i] != f)
+                i--;
         }
         m_pLock = false;
     }
