@@ -130,6 +130,55 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void AFlockSpawnedByItsControllerSteersItsMembers()
+        {
+            TestGame.Start();
+            GameObject bird = new GameObject("Bird");
+            bird.AddComponent<Rigidbody>();
+            bird.AddComponent<Flock>().enabled = false;
+            bird.AddComponent<FlockController>().enabled = false;
+            FlockController flock = new GameObject("Flock").AddComponent<FlockController>();
+            flock.prefab = bird;
+            flock.flockSize = 3;
+
+            flock.Init();
+            StandInDriver.Frames(2);
+            foreach (GameObject member in flock.flockList)
+                Assert.InRange(member.rigidbody.velocity.magnitude, flock.minVelocity - 0.01f, flock.maxVelocity + 0.01f);
+        }
+
+        [Fact]
+        public void ACameraDragTurnsByThePointersMoveSinceItsOwnPress()
+        {
+            TestGame.Start();
+            GameObject h = new GameObject("Camera_H");
+            GameObject v = TestGame.Node(h, "Camera_V", Vector3.zero);
+            CameraLookAtControl look = TestGame.Node(v, "SceneCamera", Vector3.zero).AddComponent<CameraLookAtControl>();
+            look.m_horizontalRoot = h.transform;
+            look.m_verticalRoot = v.transform;
+            look.m_maxVerticalAngle = 40;
+            look.m_minZ = look.m_maxZ = -8;
+            look.m_mouseSensitivity = 1;
+
+            // A drag of 30 pixels to the right, then the button is let go.
+            StandInDriver.MovePointer(100, 100);
+            StandInDriver.HoldKey(KeyCode.Mouse0, true);
+            StandInDriver.Frame();
+            StandInDriver.MovePointer(130, 100);
+            StandInDriver.Frame();
+            float turned = h.transform.localEulerAngles.y;
+            Assert.Equal(30 * Time.deltaTime, turned, 3);
+            StandInDriver.HoldKey(KeyCode.Mouse0, false);
+            StandInDriver.Frame();
+
+            // The pointer moves away with the button up; the next press starts a new drag there.
+            StandInDriver.MovePointer(600, 100);
+            StandInDriver.HoldKey(KeyCode.Mouse0, true);
+            StandInDriver.Frame();
+            Assert.Equal(turned, h.transform.localEulerAngles.y, 3);
+        }
+
+        [Fact]
         public void ActionManagerRunsNextFrameDelayedAndCheckedActions()
         {
             StartTicking();
