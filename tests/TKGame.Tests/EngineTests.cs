@@ -9,7 +9,7 @@ namespace TKGame.Tests
 {
     /// <summary>
     /// The game's base classes run through the engine stand-in: singletons, messages, sorted maps and
-    /// the timers and actions ticked by UpdateDelegateManager each frame.
+    /// the timers and actions ticked by UpdateDelegateManager each frame; a flock and the orbit camera run by frames.
     /// </summary>
     public class EngineTests
     {
