@@ -59,8 +59,8 @@ public class AudioSourceControl : MonoBehaviour,IAudioSourceControl {
 		for (int i = 0; i < m_audioSources.Count; i++) {
 			m_audioSources[i].Stop();
 		}
-		// This clears the manager's control even when another instance registered later.
-		Singleton<AudioSourceControlManager>.Instance.UnRegisterControl ();
+		// Clears the manager's control only while it is still this one.
+		Singleton<AudioSourceControlManager>.Instance.UnRegisterControl (this);
 	}
 
 	public void PlayMusic(string name){

@@ -15,8 +15,9 @@ public class AudioSourceControlManager : Singleton<AudioSourceControlManager>,IA
 	}
 
 	// 没有播放器被使用了，置空
-	public void UnRegisterControl(){
-		m_curAudioControlAction = null;
+	public void UnRegisterControl(IAudioSourceControl ctl){
+		if (m_curAudioControlAction == ctl)
+			m_curAudioControlAction = null;
 	}
 
 	/// <summary>
