@@ -884,31 +884,8 @@ public class BattleAtkRPGControl : GameUIControlBase
 		}
 		else
 		{
-			List<EasyUnitRPG> partnerList = null;
-			{
-				partnerList = MonoSingleton<GameFlowManager>.Instance.ActiveGameFlow.GetUnitList(UnitType.Player);
-			}
-			
-			if(target.m_unitType == UnitType.Player)
-			{
-				// Slot layout assumed here: allies take slots 0.. in list order minus one, because
-				// list index 0 has no slot. Enemies follow after the allies. Example: with 4
-				// player-side units, enemy #2 uses slot 3 + 2 = 5.
-				int hudIdx = partnerList.IndexOf(target) - 1;
-				m_unitHUDs[hudIdx].SetState(state, isShow);
-			}
-			else if(target.m_unitType == UnitType.Enemy)
-			{
-				// This is the count of ally slots, taken before partnerList is reused below for
-				// the enemy list.
-				int hudIdx = partnerList.Count - 1;
-				
-				{
-					partnerList = MonoSingleton<GameFlowManager>.Instance.ActiveGameFlow.GetUnitList(UnitType.Enemy);
-				}
-				
-				m_unitHUDs[partnerList.IndexOf(target) + hudIdx].SetState(state, isShow);
-			}
+			// The slot is the one BindHUD handed out and stored on the unit.
+			m_unitHUDs[target.m_HUDIdx].SetState(state, isShow);
 		}
 	}
 	

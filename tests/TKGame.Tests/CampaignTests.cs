@@ -200,6 +200,12 @@ namespace TKGame.Tests
             beside.transform.position = new Vector3(10, 0, 50);
             far.transform.position = new Vector3(300, 0, 0);
 
+            // A shell in an enemy's track shows on that tank's own tag and on no other.
+            beside.ProcessMsg((int)E_Msg_EasyUnitRPG.UnderFire, new object[] { flow.GetUnitList(UnitType.Player)[0], null, null, E_UnitSubpartType.Track_Left });
+            for (int i = 1; i <= 16; i++)
+                Assert.Equal(Child(UIControlName.UI_BattleAtk_RPG, "Container_UnitInfo_" + i).GetComponent<ContainerUnitInfo>().m_unit == beside,
+                    Child(UIControlName.UI_BattleAtk_RPG, "Container_UnitInfo_" + i + "/Sprite_TrackBroken").activeSelf);
+
             // The HUD's bomb button readies the strike; a click on the map drops it where the marker is.
             StandInDriver.Frames(40);
             Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", true);
