@@ -263,6 +263,8 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
         // Hits from RaycastAll come in no guaranteed order. The bubble sort below puts them
         // nearest first, so the loop picks the closest hit.
         RaycastHit[] hits = Physics.RaycastAll(m_camRaycastTrans.position, m_camRaycastTrans.forward, 500f, (int)Layers.TANK_PRE_IGNORE_COLLIDERS);
+        // The player's own tank is dropped so the ray passes through it; a ray that meets only it hits nothing.
+        hits = System.Array.FindAll(hits, h => h.transform != PlayerControlManagerRPG.Instance.m_player.transform);
 
         if (hits.Length > 1)
         {
@@ -520,8 +522,8 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
         float phi = Mathf.Atan(opposite);
         m_pitchOffsetAngle = phi * Mathf.Rad2Deg;
 
-        m_viewOffsetYMoment = m_attachRoot.localPosition.y / opposite + Mathf.Abs(m_attachRoot.localPosition.z);
-        m_viewOffsetYMoment = m_viewOffsetYMoment * Mathf.Sin(phi);
+        // (y / opposite + |z|) * sin phi, with opposite = tan phi, so that a zero offset gives y, not 0 / 0.
+        m_viewOffsetYMoment = m_attachRoot.localPosition.y * Mathf.Cos(phi) + Mathf.Abs(m_attachRoot.localPosition.z) * Mathf.Sin(phi);
 
         float pitchAngle = 90 + m_pitchOffsetAngle - m_pitchMax;
         float rightSideA = m_viewOffsetYMoment / Mathf.Sin(pitchAngle * Mathf.Deg2Rad);
