@@ -110,7 +110,9 @@ public class PVPMgr : Singleton<PVPMgr>
         GameDataCenter.Instance.LevelToLoad = "Terrain_01_Big";
 
         GameDataCenter.Instance.ServerDataBattle.ReadFromProto(msg);
-        // Only camp 1's tank positions are parsed here.
+        // A new dungeon starts the server's tank states afresh with camp 1's; camp 2's follow in
+        // S_2_C_USERTANKPARAM_NTF.
+        GameDataCenter.Instance.NetRTData.Clear();
         ParseNetRTData(msg.playerList_camp1);
         m_occupy_1 = msg.Occupy_camp1 == YesOrNo.Yes ? true : false;
         m_occupy_2 = msg.Occupy_camp2 == YesOrNo.Yes ? true : false;

@@ -188,7 +188,9 @@ namespace TKGame.Tests
             // Four robots on our side and five on theirs drive the tank of the player's.
             string tank = GameDataCenter.Instance.ServerDataBattle.m_defencerGroup[0][0].nickname;
             Assert.Equal(tank, Child(ours.GetChild(1), "Label_m_PlayerName").GetComponent<UILabel>().text);
-            Assert.Equal(5, GameDataCenter.Instance.NetRTData.Count);
+            // Both camps' places and HP from the server are kept, the player's own among them.
+            Assert.Equal(10, GameDataCenter.Instance.NetRTData.Count);
+            Assert.Contains(GameDataCenter.Instance.ServerDataBattle.m_attackerList[0].uid, GameDataCenter.Instance.NetRTData.Keys);
             Singleton<PVPMgr>.Instance.Deinit();
         }
     

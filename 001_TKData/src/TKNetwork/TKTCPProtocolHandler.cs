@@ -174,9 +174,7 @@ namespace TKNetwork
 			{
 				s_2_c_UserTankParam_Ntf paramNtf = Serializer.Deserialize<s_2_c_UserTankParam_Ntf>(memStream);
 				Singleton<TKData.GameDataCenter>.Instance.ServerDataBattle.ReadFromProto(paramNtf);
-				// NetRTData is emptied first, so afterwards it holds only what ParseNetRTData
-				// builds from this message's camp 2 list.
-				Singleton<TKData.GameDataCenter>.Instance.NetRTData.Clear();
+				// Camp 2's tank states join camp 1's, which PVPMgr.PrepareBattle stored from the ack.
 				Singleton<PVPMgr>.Instance.ParseNetRTData(paramNtf.playerList_camp2);
 				break;
 			}
