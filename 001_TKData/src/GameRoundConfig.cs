@@ -137,7 +137,7 @@ public class GameRoundConfig
     public void StartBattle(int clock = 0)
     {
         m_battleStart = true;
-        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.BattleNormal)
+        if (Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.BattleNormal || Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.TimeTrial)
         {
             // 开始计时
             m_roundTimer.Start();

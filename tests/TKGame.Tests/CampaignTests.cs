@@ -172,6 +172,14 @@ namespace TKGame.Tests
                 GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
                 Time.timeScale = 30;
             }));
+            // A round that starts in a time trial runs its clock too.
+            Assert.Equal(E_BattleResult.Win, Fight(GameMode.CampaignMode, flow =>
+            {
+                Destroy(flow, UnitType.Enemy);
+                GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
+                Until(() => flow.m_curRnd == 1);
+                Time.timeScale = 30;
+            }, 2));
 
             // The enemy's zone held by the player for 50 s wins the round; the next round's zone
             // starts again from nothing, and is held again.
