@@ -78,9 +78,9 @@ public class FrontManager : MonoBehaviour {
         }
 
         if (dataList != null && dataList.Count > 0) {
-            // With reused units, count is the unit count, not capped by lane count; more units
-            // than lanes would index past m_fronlines.
-            int count = unitlist == null ? Mathf.Min(m_fronlines.Length, dataList.Count) : unitlist.Count;
+            // One lane per data entry, or per reused unit when there are fewer, as far as there
+            // are lanes; reused units past that take no lane.
+            int count = Mathf.Min(Mathf.Min(m_fronlines.Length, dataList.Count), unitlist == null ? dataList.Count : unitlist.Count);
             for (int j = 0; j < count; ++j) {
                 m_actFnt.Add(m_fronlines[j]);
                 if (unitlist != null) {

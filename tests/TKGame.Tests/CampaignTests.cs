@@ -153,6 +153,21 @@ namespace TKGame.Tests
                 Destroy(flow, UnitType.Enemy);
             }, 2));
 
+            // Two tanks go on into a round whose front has one lane: one of them takes it.
+            StartProgram();
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
+            BattleData(2);
+            GameDataCenter.Instance.ServerDataBattle.m_attackerList.Add(GameDataCenter.Instance.ServerDataBattle.m_attackerList[0]);
+            GameFlowConfig narrow = Battlefield(2);
+            GameObject lane = new GameObject("Round2");
+            lane.SetActive(false);
+            narrow.m_gameRoundCfgs[1].m_playerFrontMgr = Front(lane, UnitType.Player, 1, 0);
+            lane.SetActive(true);
+            Destroy(narrow, UnitType.Enemy);
+            Until(() => narrow.m_curRnd == 1);
+            Assert.Single(narrow.GetUnitList(UnitType.Player));
+            Assert.All(narrow.GetUnitList(UnitType.Enemy), u => Assert.True(u.gameObject.activeSelf));
+
             // The player destroyed loses, once the two respawns of a campaign are spent.
             Assert.Equal(E_BattleResult.Lose, Fight(GameMode.CampaignMode, flow =>
             {
