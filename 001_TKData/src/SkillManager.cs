@@ -18,6 +18,8 @@ public class SkillManager : Singleton<SkillManager>
 	
 	private float m_lastAOETime;
 	private float m_AOEInterval = 1;
+	/// <summary>When the last rocket barrage's second damage pass has run.</summary>
+	private float m_katyushaEndTime;
 	
 	#region 空袭
 	private GameObject m_airAttackRoot;
@@ -379,7 +381,8 @@ public class SkillManager : Singleton<SkillManager>
 
 	public void KatyushaAttackReady()
 	{
-		if (Time.time - m_lastAOETime < m_AOEInterval)
+		// A barrage under way keeps the launchers and the aimed area until its damage passes have run.
+		if (Time.time - m_lastAOETime < m_AOEInterval || Time.time < m_katyushaEndTime)
 		{
 			return;
 		}
@@ -400,6 +403,7 @@ public class SkillManager : Singleton<SkillManager>
 		m_katyushaCameraAni.Play();
 
 		m_lastAOETime = Time.time;
+		m_katyushaEndTime = Time.time + 0.3f + 4f;
 		m_katyushaFireIdx = 0;
 		Singleton<TKActionManager>.Instance.AddAction(KatyushaAttackNow, 0.3f);
 	}

@@ -245,6 +245,31 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void ARocketBarrageStrikesBeforeTheNextIsAimed()
+        {
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
+            BattleData(1);
+            GameFlowConfig flow = Battlefield(1);
+            EasyUnitRPG enemy = flow.GetUnitList(UnitType.Enemy)[0];
+            StandInDriver.Frames(40);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", false);
+            StandInDriver.Frames(30);
+            StandInDriver.PressKey(KeyCode.Mouse0);
+            StandInDriver.Frames(70);
+
+            // The cooldown is over but the rockets are still in the air: the button opens no aiming view.
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", false);
+            Assert.True(Shown<BattleAtkRPGControl>());
+            Until(() =>
+            {
+                enemy.transform.position = Vector3.zero;
+                return enemy.CurrentHP == 0;
+            });
+        }
+
+        [Fact]
         public void ResultsAreSentShownAndGrantedThenTheNextSectionIsPlayedInTheSameRun()
         {
             EnterVeteran();
