@@ -60,17 +60,14 @@ public class SoldierAI : MonoBehaviour, IMsgHandler
 	}
 	void UpdateFireState()
 	{
-		if (m_targetTrans != null && m_targetTrans.gameObject.activeSelf)
+		// Firing stops once the target is gone, inactive, hidden or at or beyond fire range; the
+		// comparison uses squared distances.
+		if (m_targetTrans == null || !m_targetTrans.gameObject.activeSelf || !IfTargetInSight(m_targetTrans)
+		    || (transform.position - m_targetTrans.position).sqrMagnitude >= m_fireRange * m_fireRange)
 		{
-			// Firing stops once the target is hidden or at or beyond fire range; the comparison
-			// uses squared distances.
-			if (!IfTargetInSight(m_targetTrans)
-			    || (transform.position - m_targetTrans.position).sqrMagnitude >= m_fireRange * m_fireRange)
-			{
-				m_targetTrans = null;
-				m_state = E_SoldierState.Idle;
-				m_animator.Play("idle");
-			}
+			m_targetTrans = null;
+			m_state = E_SoldierState.Idle;
+			m_animator.Play("idle");
 		}
 	}
 	void UpdateTrackState()

@@ -224,6 +224,26 @@ namespace TKGame.Tests
         }
 
         [Fact]
+        public void SoldierFiringAtATankThatLeavesTheBattleStopsFiring()
+        {
+            StartBattle();
+            EasyUnitRPG tank = Tank(UnitType.Player, new Vector3(0, 0, 20), 50);
+            GameObject go = new GameObject("Soldier");
+            go.AddComponent<Animator>();
+            SoldierAI soldier = go.AddComponent<SoldierAI>();
+            soldier.m_viewTrans = go.transform;
+            soldier.m_fireRange = 50;
+            soldier.m_state = E_SoldierState.Fire;
+            soldier.m_targetTrans = tank.transform;
+            StandInDriver.Frames(3);
+            Assert.Equal(E_SoldierState.Fire, soldier.m_state);
+
+            tank.gameObject.SetActive(false);
+            StandInDriver.Frames(3);
+            Assert.Equal(E_SoldierState.Idle, soldier.m_state);
+        }
+
+        [Fact]
         public void ModifyTankPutsOnTheTurretAndCannonModels()
         {
             StartBattle();
