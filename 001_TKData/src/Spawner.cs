@@ -83,14 +83,14 @@ public class Spawner : MonoBehaviour {
 		return cachedObject;
 	}
 
-	/// Use Despawn() instead of Destroy() for any object that might have been created with Spawn().
-	/// Despawn will determine if an object is cached based on information
+	/// Use Spawner.Destroy() instead of Object.Destroy() for any object that might have been created with Spawn().
+	/// It will determine if an object is cached based on information
 	/// stored in the Spawner on Spawn(). If the object being destroyed is
 	/// cached, it will be returned to the cache. If it is not cached,
 	/// Destroy() will be called for the object.
 	/// @param derived This is a static call
 	/// @param objectToDestroy The in use cached object
-	private static void Destroy( GameObject objectToDestroy )
+	public static void Destroy( GameObject objectToDestroy )
 	{
 		// Destroy objects if they aren't cached
 		if( s_spawner && s_spawner.m_activeCachedObjects.ContainsKey( objectToDestroy ) )
