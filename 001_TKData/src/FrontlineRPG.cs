@@ -206,7 +206,7 @@ public class FrontlineRPG : MonoBehaviour {
             Gizmos.color = Color.white;
             Gizmos.DrawLine(m_start.position, m_station.position);
         }
-        if (m_positions != null) {
+        if (m_positions != null && m_positions.Length > 0) {
             Gizmos.color = Color.green;
             Gizmos.DrawWireSphere(m_positions[0].position, 1f);
             for (int i = 1; i < m_positions.Length; ++i) {

@@ -22,7 +22,7 @@ public class MovingWayHelper : MonoBehaviour
 
     void OnDrawGizmos()
     {
-        if (!m_drawWay || m_movePoints == null)
+        if (!m_drawWay || m_movePoints == null || m_movePoints.Length == 0)
         {
             return;
         }

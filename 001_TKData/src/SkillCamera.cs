@@ -18,10 +18,10 @@ public class SkillCamera : MonoBehaviour
         if (m_targetTrans != null)
         {
             // Eases 10% of the remaining distance each frame, so the speed depends on frame rate
-            // and the camera never lands exactly on the target. Euler angles lerp per component,
-            // so a jump such as 350 to 10 degrees swings the long way round.
+            // and the camera never lands exactly on the target. The rotation eases half the way
+            // each frame along the shorter turn, so 350 to 10 degrees crosses 0.
             m_moveObj.transform.position = Vector3.Lerp(m_moveObj.transform.position, m_targetTrans.transform.position, 0.1f);
-            m_moveObj.transform.eulerAngles = Vector3.Lerp(m_moveObj.transform.eulerAngles, m_targetTrans.transform.eulerAngles, 0.5f);
+            m_moveObj.transform.rotation = Quaternion.Slerp(m_moveObj.transform.rotation, m_targetTrans.transform.rotation, 0.5f);
         }
     }
 

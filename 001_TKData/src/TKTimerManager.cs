@@ -18,10 +18,12 @@ public class TKTimerManager : Singleton<TKTimerManager>
 	
 	public void Update()
 	{
-		// Every registered timer is ticked each frame in registration order.
-		for( int i = 0; i < m_timeList.Count; i++ )
+		// Every registered timer is ticked each frame in registration order, from a copy, so a
+		// timer that stops itself here does not make the next one miss its tick.
+		TKTimer[] timers = m_timeList.ToArray();
+		for( int i = 0; i < timers.Length; i++ )
 		{
-			m_timeList[i].UpdateTimer();
+			timers[i].UpdateTimer();
 		}
 	}
 
