@@ -153,6 +153,21 @@ namespace TKGame.Tests
                 Destroy(flow, UnitType.Enemy);
             }, 2));
 
+            // Two tanks go on into a round whose front has one lane: one of them takes it.
+            StartProgram();
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
+            BattleData(2);
+            GameDataCenter.Instance.ServerDataBattle.m_attackerList.Add(GameDataCenter.Instance.ServerDataBattle.m_attackerList[0]);
+            GameFlowConfig narrow = Battlefield(2);
+            GameObject lane = new GameObject("Round2");
+            lane.SetActive(false);
+            narrow.m_gameRoundCfgs[1].m_playerFrontMgr = Front(lane, UnitType.Player, 1, 0);
+            lane.SetActive(true);
+            Destroy(narrow, UnitType.Enemy);
+            Until(() => narrow.m_curRnd == 1);
+            Assert.Single(narrow.GetUnitList(UnitType.Player));
+            Assert.All(narrow.GetUnitList(UnitType.Enemy), u => Assert.True(u.gameObject.activeSelf));
+
             // The player destroyed loses, once the two respawns of a campaign are spent.
             Assert.Equal(E_BattleResult.Lose, Fight(GameMode.CampaignMode, flow =>
             {
@@ -172,6 +187,14 @@ namespace TKGame.Tests
                 GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
                 Time.timeScale = 30;
             }));
+            // A round that starts in a time trial runs its clock too.
+            Assert.Equal(E_BattleResult.Win, Fight(GameMode.CampaignMode, flow =>
+            {
+                Destroy(flow, UnitType.Enemy);
+                GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.TimeTrial;
+                Until(() => flow.m_curRnd == 1);
+                Time.timeScale = 30;
+            }, 2));
 
             // The enemy's zone held by the player for 50 s wins the round; the next round's zone
             // starts again from nothing, and is held again.
@@ -200,6 +223,12 @@ namespace TKGame.Tests
             beside.transform.position = new Vector3(10, 0, 50);
             far.transform.position = new Vector3(300, 0, 0);
 
+            // A shell in an enemy's track shows on that tank's own tag and on no other.
+            beside.ProcessMsg((int)E_Msg_EasyUnitRPG.UnderFire, new object[] { flow.GetUnitList(UnitType.Player)[0], null, null, E_UnitSubpartType.Track_Left });
+            for (int i = 1; i <= 16; i++)
+                Assert.Equal(Child(UIControlName.UI_BattleAtk_RPG, "Container_UnitInfo_" + i).GetComponent<ContainerUnitInfo>().m_unit == beside,
+                    Child(UIControlName.UI_BattleAtk_RPG, "Container_UnitInfo_" + i + "/Sprite_TrackBroken").activeSelf);
+
             // The HUD's bomb button readies the strike; a click on the map drops it where the marker is.
             StandInDriver.Frames(40);
             Press(UIControlName.UI_BattleAtk_RPG, "Button_Bomb", true);
@@ -213,6 +242,31 @@ namespace TKGame.Tests
             // Both tanks in the area are destroyed, the one outside is not.
             Until(() => near.CurrentHP == 0 && beside.CurrentHP == 0);
             Assert.Equal(500, far.CurrentHP);
+        }
+
+        [Fact]
+        public void ARocketBarrageStrikesBeforeTheNextIsAimed()
+        {
+            GameDataCenter.Instance.UIInternalCache.GameMode = GameMode.CampaignMode;
+            BattleData(1);
+            GameFlowConfig flow = Battlefield(1);
+            EasyUnitRPG enemy = flow.GetUnitList(UnitType.Enemy)[0];
+            StandInDriver.Frames(40);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", false);
+            StandInDriver.Frames(30);
+            StandInDriver.PressKey(KeyCode.Mouse0);
+            StandInDriver.Frames(70);
+
+            // The cooldown is over but the rockets are still in the air: the button opens no aiming view.
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", true);
+            Press(UIControlName.UI_BattleAtk_RPG, "Button_Katyusha", false);
+            Assert.True(Shown<BattleAtkRPGControl>());
+            Until(() =>
+            {
+                enemy.transform.position = Vector3.zero;
+                return enemy.CurrentHP == 0;
+            });
         }
 
         [Fact]
