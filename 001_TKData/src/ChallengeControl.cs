@@ -658,7 +658,10 @@ public class ChallengeControl : GameUIControlBase {
                     m_curSelectedTankItem = go;
                 }
             } else {
-                ShowTankInfo(go, false, val.uniqueTankID, false);
+                // An expedition in setup holds its slot's tank without making it active: it is
+                // marked and remembered too, so confirm keeps it.
+                ShowTankInfo(go, false, val.uniqueTankID, helperCom.m_intValue == val.uniqueTankID);
+                if (helperCom.m_intValue == val.uniqueTankID) m_curSelectedTankItem = go;
             }
             IntHelperBehaviour subHelperCom = go.AddComponent<IntHelperBehaviour>();
             subHelperCom.m_intValue = val.uniqueTankID;

@@ -876,7 +876,7 @@ namespace GameServer
             if (c.Int("set") == 1)
             {
                 OwnTank(c.Acc, id);
-                Check(!c.Acc.Expeditions.Values.Any(x => x.Team.Contains(id)), "tank already in a team");
+                Check(e.Team[pos - 1] == id || !c.Acc.Expeditions.Values.Any(x => x.Team.Contains(id)), "tank already in a team");
                 e.Team[pos - 1] = id;
             }
             else e.Team[pos - 1] = 0;

@@ -517,9 +517,14 @@ namespace TKGame.Tests
             int tank = Account.DefaultTankUniqueID;
             SetTank(0);
             Until(() => Expedition(0).tankid1 == tank);
+            // Opened on the filled place, the picker marks its tank, and confirm keeps it there.
+            Challenge("Grid_Team").GetChild(0).gameObject.SendMessage("OnClick");
+            Assert.True(Active(QuickTool.FindChildRecursively(Challenge("Panel_TankSelect"), "Grid").GetChild(0), "Sprite_Selected"));
+            Press(Challenge("Panel_TankSelect"), "Btn_Confirm");
             Assert.True(Active(Challenge("Grid_Team").GetChild(0), "Sprite_Tank"));
             Press(Challenge("Container_Detail"), "Btn_StartExpedition");
             Until(() => Challenge("Container_Onwork").gameObject.activeSelf);
+            Assert.False(Shown(UIControlName.UI_MessageBox));
             Assert.Equal(0, Expedition(0).status);
             Assert.Equal("10", Text(Challenge("Container_Onwork"), "Label_m_BuyExpedition"));
             Assert.False(Active(Challenge("Container_Onwork"), "Btn_GetPrize"));
