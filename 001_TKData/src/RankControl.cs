@@ -396,6 +396,7 @@ public class RankControl : GameUIControlBase
         }
         else//未上榜
         {
+            m_LvlPlayer.SetActive(true);
             SetLvlMyItemInfo(m_LvlPlayer, myInfo.Rank, myInfo.NickName, myInfo.Level, false);
         }
 
@@ -585,6 +586,7 @@ public class RankControl : GameUIControlBase
         }
         else//未上榜
         {
+            m_FightPlayer.SetActive(true);
             SetFightMyItemInfo(m_FightPlayer, myInfo.Rank, myInfo.NickName, myInfo.Level, myInfo.tankInfo.combat, false);
         }
 
@@ -847,6 +849,7 @@ public class RankControl : GameUIControlBase
         }
         else//未上榜
         {
+            m_CollectPlayer.SetActive(true);
             SetCollectMyItemInfo(m_CollectPlayer, myInfo.Rank, myInfo.NickName, myInfo.Level, myInfo.rateoftankcollection, false);
         }
         // nSelectIdx must be a valid index into RankingCollectList.

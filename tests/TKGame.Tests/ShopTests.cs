@@ -419,18 +419,50 @@ namespace TKGame.Tests
             Assert.Equal(GameDataCenter.Instance.RankingCollectList[0].rateoftankcollection.ToString(), Text(collect, "Label_m_CollectDetail"));
         }
 
+        /// <summary>Other players register, each in a session of its own, and win the first section if told.</summary>
+        void Players(int count, bool win)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                using (HttpClient http = new HttpClient())
+                {
+                    Action<string, string> post = (page, form) => http.PostAsync("http://127.0.0.1:" + m_port + "/" + page,
+                        new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded")).Result.EnsureSuccessStatusCode();
+                    post(TKMsgConstant.Page_login, "act=Reg&account=ahead" + i + "&password=secret");
+                    if (!win) continue;
+                    post(TKMsgConstant.Page_pve, "act=PVEFightStart&chapterId=0&sectionId=0");
+                    post(TKMsgConstant.Page_pve, "act=PVEFightExit&records=" + Uri.EscapeDataString("{\"4\":1}"));
+                }
+            }
+        }
+
+        [Fact]
+        public void RankOutOfTheListInItsOwnRow()
+        {
+            // First, the player is in the list: its own row is hidden.
+            EnterGarage();
+            Click(UIControlName.UI_MainUI, "Btn_Rank");
+            Transform level = Child(UIControlName.UI_Ranking, "Container_LevelRank").transform;
+            Until(() => QuickTool.FindChildRecursively(level, "Grid_RankNormal").childCount > 0);
+            Assert.False(Active(level, "Container_RankPlayer"));
+            Click(UIControlName.UI_Top, "Button_Return");
+
+            // 1999 players win a battle and pass it: from 2000 on, the own row says the player is out of the rank.
+            Players(1999, true);
+            bool ranked = false;
+            GameHttpResponseManger.Instance.AddMap(TKMsgHandler.ResponseID.GetTopRank, data => ranked = true);
+            Click(UIControlName.UI_MainUI, "Btn_Rank");
+            Until(() => ranked);
+            Assert.Equal(2000, GameDataCenter.Instance.RankingLevelList.Find(r => r.Uid == Account.uid).Rank);
+            Assert.True(Active(level, "Container_RankPlayer"));
+            Assert.True(Active(level, "Label_OutRankLevel"));
+        }
+
         [Fact]
         public void RankBelowTheTopTenInItsOwnRow()
         {
             // Ten players who registered earlier rank above this one.
-            using (HttpClient http = new HttpClient())
-            {
-                for (int i = 0; i < 10; i++)
-                {
-                    StringContent form = new StringContent("act=Reg&account=ahead" + i + "&password=secret", Encoding.UTF8, "application/x-www-form-urlencoded");
-                    http.PostAsync("http://127.0.0.1:" + m_port + "/" + TKMsgConstant.Page_login, form).Result.EnsureSuccessStatusCode();
-                }
-            }
+            Players(10, false);
             EnterGarage();
             Click(UIControlName.UI_MainUI, "Btn_Rank");
             Transform level = Child(UIControlName.UI_Ranking, "Container_LevelRank").transform;
