@@ -196,7 +196,8 @@ public class UI_TopControl : GameUIControlBase
         m_CurrencyGasNext.text = levelInfo.maxgas.ToString();
 
         //晋升等级
-        int nextLevel = Mathf.Min(Singleton<GameDataCenter>.Instance.UserexpCfgList.Count - 1, level + 1);
+        // Past the top level no entry follows, and the gauge is full.
+        int nextLevel = level + 1;
         if (Singleton<GameDataCenter>.Instance.UserexpCfgList.ContainsKey(nextLevel))
         {
             levelInfo = Singleton<GameDataCenter>.Instance.UserexpCfgList[nextLevel];
@@ -227,7 +228,7 @@ public class UI_TopControl : GameUIControlBase
 
 
         //晋升军衔
-        int nextRank = Mathf.Min(Singleton<GameDataCenter>.Instance.MilitaryCfgList.Count - 1, rank + 1);
+        int nextRank = rank + 1;
         if (Singleton<GameDataCenter>.Instance.MilitaryCfgList.ContainsKey(nextRank))
         {
             rankInfo = Singleton<GameDataCenter>.Instance.MilitaryCfgList[nextRank];
@@ -288,27 +289,11 @@ public class UI_TopControl : GameUIControlBase
 
         int level = userAccount.level;
 
-        // Starts one past the player's level and steps forward while the entry keeps the same rank
-        // name as the one indexed by level, ending at the first entry with a different name or at
-        // the table count.
-        int rank = Mathf.Min(Singleton<GameDataCenter>.Instance.MilitaryCfgList.Count - 1, level + 1);
-        while (rank < Singleton<GameDataCenter>.Instance.MilitaryCfgList.Count)
+        // The next level's entry holds the experience the current level needs, as in
+        // RefreshRankInfo; past the top level none follows.
+        if (Singleton<GameDataCenter>.Instance.UserexpCfgList.ContainsKey(level + 1))
         {
-            if (string.Compare(Singleton<GameDataCenter>.Instance.MilitaryCfgList[level].militaryName,
-                Singleton<GameDataCenter>.Instance.MilitaryCfgList[rank].militaryName) == 0)
-            {
-                rank++;
-            }
-            else
-            {
-                break;
-            }
-        }
-        if (Singleton<GameDataCenter>.Instance.MilitaryCfgList.ContainsKey(rank))
-        {
-            // The index found in the rank table is then used to read the level experience table,
-            // so both tables must share keys.
-            UserexpCfg levelInfo = Singleton<GameDataCenter>.Instance.UserexpCfgList[rank];
+            UserexpCfg levelInfo = Singleton<GameDataCenter>.Instance.UserexpCfgList[level + 1];
 
             int currentExp = Singleton<GameDataCenter>.Instance.UserAccountInfo.DataHandler.expTotal;
 
