@@ -276,9 +276,9 @@ public class GarageControl : GameUIControlBase
         foreach (var item in GameDataCenter.Instance.UserChips.DataHandler.MapValue)
         {
             int tmpChipId = item.Value.chipid;
-            // Compares the owned chip's build count against the configured one for the same chip
-            // id.
-            if (item.Value.chipCfg.buildNum > GameDataCenter.Instance.ChipCfg[tmpChipId].buildNum)
+            // The owned count reaches what the chip's config needs to build its part; chips that
+            // build nothing (buildNum 0) give no tip.
+            if (item.Value.chipCfg.buildNum > 0 && item.Value.num >= GameDataCenter.Instance.ChipCfg[tmpChipId].buildNum)
             {
                 if (!m_TipLists.Contains(8))
                 {
@@ -308,8 +308,8 @@ public class GarageControl : GameUIControlBase
 
         //每日PVP
         TKData.UserTask pDailyPVP = mapDailyTask.GetValue(10001);
-        // Only the minutes field of the current UTC time, 0-59, not total minutes of the day.
-        int minutes = DateTime.UtcNow.TimeOfDay.Minutes;
+        // Whole minutes since 1970 (UTC), as PVPStatisticsControl stores the PVP end time.
+        int minutes = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes;
 
         int timespan = minutes - GameDataCenter.Instance.PVPEndTimeStamp;
 
@@ -532,13 +532,11 @@ public class GarageControl : GameUIControlBase
                         var uequip = GameDataCenter.Instance.UserEquips.GetValue(userEquips[i]);
                         for (int j = 0; j < uequip.EquipCfg.matchtankids.Count; j++)
                         {
-                            // This match uses tankid while CheckTipList matched inittankid, so a
-                            // tip can show without any part being found here; then the click only
-                            // falls through to break.
+                            // The same match as CheckTipList, on the default tank's base model.
                             var utank = LeeUtility.Instance.GetDefaultTank();
                             if (uequip.EquipCfg.steelnum * 5 < GameDataCenter.Instance.UserAccountInfo.DataHandler.steel
                                 && uequip.EquipCfg.equiplv < uequip.EquipCfg.equiplvmax
-                                && utank.tankcfg.tankid == uequip.EquipCfg.matchtankids[j])
+                                && utank.tankcfg.inittankid == uequip.EquipCfg.matchtankids[j])
                             {
                                 GameUIControlManager.Instance.PushUI(UIControlName.UI_TankMod);
                                 GameUIControlManager.Instance.ProcessMsg((int)UIControlID.UI_TankMod, (int)TankModELEvent.RefreshWithEquipType, uequip.EquipCfg.equiptype);

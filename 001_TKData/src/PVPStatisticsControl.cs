@@ -89,9 +89,8 @@ public class PVPStatisticsControl : GameUIControlBase
 
     public override void Init()
     {
-        // Stores only the minute field of the current UTC time of day, so the value is 0 to 59,
-        // not a full timestamp.
-        Singleton<GameDataCenter>.Instance.PVPEndTimeStamp = DateTime.UtcNow.TimeOfDay.Minutes;
+        // The end time in whole minutes since 1970 (UTC), the unit the garage's PVP tip compares.
+        Singleton<GameDataCenter>.Instance.PVPEndTimeStamp = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMinutes;
         m_rewardTime = 0;
         // Diamond chest overlays start hidden; the first chest response shows them on the chests
         // that were not opened.
