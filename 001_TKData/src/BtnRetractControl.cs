@@ -1,11 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// Both buttons share one isRotate flag, so opening one side and then clicking the other side
-/// reverses that other side instead of opening it.
+/// Each side keeps its own flag: isRotate for the right panel, isLeftRotate for the left.
 /// </summary>
 public class BtnRetractControl : GameMonoBehaviour {
 	public bool isRotate;
+	public bool isLeftRotate;
 	public GameObject leftBtn;
 	public GameObject rightBtn;
 	public TweenPosition leftTweenPos;
@@ -29,14 +29,14 @@ public class BtnRetractControl : GameMonoBehaviour {
 
 	public void OnButtonLeftRetractClick ()
 	{
-		if (!this.isRotate) {
+		if (!this.isLeftRotate) {
 			this.leftTweenPos.PlayForward ();
 			this.leftBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 180f);
-			this.isRotate = true;
+			this.isLeftRotate = true;
 		} else {
 			this.leftTweenPos.PlayReverse ();
 			this.leftBtn.transform.localEulerAngles = new Vector3 (0f, 0f, 0f);
-			this.isRotate = false;
+			this.isLeftRotate = false;
 		}
 	}
 }

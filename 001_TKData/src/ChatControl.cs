@@ -181,9 +181,9 @@ public class ChatControl : GameUIControlBase {
 
     public void SetPopDetail(string pInfo) {
         Debug.LogWarning("===> " + pInfo);
-        // The link text is "uid+name", as built by BuildChatLine. Input without a '+' throws on
-        // tagSplit[1].
-        var tagSplit = pInfo.Split('+');
+        // The link text is "uid+name", as built by BuildChatLine; a '+' in the name stays in the
+        // name. Input without a '+' throws on tagSplit[1].
+        var tagSplit = pInfo.Split(new char[] { '+' }, 2);
         
         m_AddFriendId = tagSplit[0];
         var txt = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;

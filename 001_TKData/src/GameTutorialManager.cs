@@ -164,12 +164,12 @@ public class GameTutorialManager : Singleton<GameTutorialManager>
     }
 
     /// <summary>
-    /// This compares the step number with the number of groups. It works only if GIds run from 0 to
-    /// count minus 1, or from 1 with one of them missing.
+    /// Done once the step has no group of its own, past the last; step 0 without a group means none
+    /// yet.
     /// </summary>
     public bool IsFinished()
     {
-        return m_curStep >= m_tutorialCfgs.Count;
+        return m_curStep > 0 && !m_tutorialCfgs.ContainsKey(m_curStep);
     }
 }
 

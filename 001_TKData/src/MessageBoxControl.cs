@@ -31,7 +31,7 @@ public class MessageBoxControl :GameUIControlBase {
     void ShowMeaasge(object[] objs)
     {
         m_Label.text = TKLocalization.Localize(objs[0] as string);
-        if(objs.Length>1) { m_confirmAct = objs[1] as Action;  }
+        m_confirmAct = objs.Length > 1 ? objs[1] as Action : null;
         Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_MessageBox);
     }
 }

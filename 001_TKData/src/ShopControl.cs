@@ -110,8 +110,8 @@ public class ShopControl : GameUIControlBase
 			UILabel labelLimit = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_Limit").GetComponent<UILabel>();
 			GameObject goLimit = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_Limit").gameObject;
 			// Both limits zero hides the label. Account limit only shows what is left, e.g. limit
-			// 5 with 2 bought shows 3; day limit only works the same way. When both limits are
-			// above zero no branch runs and the label stays as in the template.
+			// 5 with 2 bought shows 3; day limit only works the same way. With both limits the
+			// smaller of the two counts left shows.
 			if(gd.account_limit == 0 && gd.day_limit == 0)
 			{
 				labelLimit.gameObject.SetActive(false);
@@ -129,6 +129,12 @@ public class ShopControl : GameUIControlBase
 				labelLimit.gameObject.SetActive(true);
 				goLimit.SetActive(true);
 				labelLimit.text = (gd.day_limit - gd.day_buycount).ToString();
+			}
+			else
+			{
+				labelLimit.gameObject.SetActive(true);
+				goLimit.SetActive(true);
+				labelLimit.text = Mathf.Min(gd.account_limit - gd.account_buycount, gd.day_limit - gd.day_buycount).ToString();
 			}
 			
 			shopItem.SetActive(true);

@@ -111,8 +111,8 @@ public class TaskControl : GameUIControlBase {
 	// reward button
 	public void OnButtonGetRewardClick(Transform target)
 	{
-		// The grid index matches the row only while every task is drawn; ShowTasks skips some
-		// tasks, so after a skip the index points further back in the list than the clicked cell.
+		// The grid index is the list index: the tasks ShowTasks skips (status 3; type 2 tasks are
+		// in neither list) sort after all others, so none precedes a drawn row.
 		int index = m_taskGrid.GetIndex(target);
 
 		TKMsgManager.MsgHandler.ClientReq_GetTaskReward((GameDataCenter.Instance.TaskList.DataHandler[m_curType].ValueIndex(index)as UserTask).TaskID);

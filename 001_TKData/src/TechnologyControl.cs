@@ -307,9 +307,11 @@ public class TechnologyControl : GameUIControlBase
 	void OnResponseDone(JsonData data)
 	{
 		// After getting a tank, the tree is re-marked as owned, the same tech is reselected to
-		// switch to the level-up panel, then rewards are shown.
+		// switch to the level-up panel, after the click that RefreshTankGet queues on the default
+		// or first tank, then rewards are shown.
+		int _techId = m_techId;
 		RefreshTankGet();
-		OnButtonTechClick(m_techId);
+		TKActionManager.Instance.AddAction(() => OnButtonTechClick(_techId), .01f);
 		GameUIControlManager.Instance.ShowUI(UIControlName.UI_RewardList);
 	}
 
