@@ -180,8 +180,8 @@ namespace TKNetwork
 		}
 
 		/// <summary>
-		/// Sends on the calling thread without queueing; the returned data is not parsed on this
-		/// path.
+		/// Sends on the calling thread without queueing, though a failed send is retried through
+		/// the queue; the returned data is not parsed on this path.
 		/// </summary>
 		public void SendWebRequsetSync(string reqUrl, StringBuilder reqParam, Action<JsonData> onSeverResponse, bool recordSessionId = false)
 		{
