@@ -18,12 +18,14 @@ public class TKTimerManager : Singleton<TKTimerManager>
 	
 	public void Update()
 	{
-		// Every registered timer is ticked each frame in registration order, from a copy, so a
-		// timer that stops itself here does not make the next one miss its tick.
-		TKTimer[] timers = m_timeList.ToArray();
-		for( int i = 0; i < timers.Length; i++ )
+		// Every registered timer is ticked each frame in registration order.
+		for( int i = 0; i < m_timeList.Count; i++ )
 		{
-			timers[i].UpdateTimer();
+			TKTimer timer = m_timeList[i];
+			timer.UpdateTimer();
+			// A timer that stopped itself moved the next one into this slot.
+			if( i < m_timeList.Count && m_timeList[i] != timer )
+				i--;
 		}
 	}
 
