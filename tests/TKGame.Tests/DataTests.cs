@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using LitJson;
@@ -44,12 +43,7 @@ namespace TKGame.Tests
         public DataTests()
         {
             TestGame.Start();
-            int port;
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string url = "http://127.0.0.1:" + port + "/";
+            string url = "http://127.0.0.1:" + TestGame.FreePort() + "/";
             m_listener.Prefixes.Add(url);
             m_listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using LitJson;
 using TKData;
@@ -30,11 +29,7 @@ namespace TKGame.Tests
             StandInDriver.LoadScene("GameStartMenu");
             Singleton<TKLocalization>.Instance.SetLanguage("en");
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string server = "http://127.0.0.1:" + port + "/";
+            string server = "http://127.0.0.1:" + TestGame.FreePort() + "/";
             m_listener.Prefixes.Add(server);
             m_listener.Start();
             TKMsgConstant.HttpLoginServer = server;
@@ -140,10 +135,7 @@ namespace TKGame.Tests
             // A web request of its own, the only one on a new queue; no frame runs, so the game makes no other.
             TestGame.DropSingletons();
             TKWebRequest web = new TKWebRequest();
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string closed = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
+            string closed = "http://127.0.0.1:" + TestGame.FreePort() + "/";
             var answers = new List<string>();
 
             // A send on this thread to a closed port fails; its retry goes to the queue, not an earlier request.
