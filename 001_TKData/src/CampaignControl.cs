@@ -51,7 +51,7 @@ public class CampaignControl : GameUIControlBase {
 		this.m_selectedSectionId = 1;
 		this.InitChapterButtons ();
 		// Message (5,0) with "campaign" is sent to other UI, keyed by this screen's name.
-		Singleton<GameUIControlManager>.Instance.ProcessMsg (5, 0, new object[] {
+		Singleton<GameUIControlManager>.Instance.ProcessMsg ((int)UIControlName.UI_Top, (int)GarageMsgDefine.MsgID.UpdateSelectTitle, new object[] {
 			"campaign"
 		});
 		base.Init ();
@@ -71,27 +71,27 @@ public class CampaignControl : GameUIControlBase {
 		int chapterid = Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue (Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid).chapterid;
 		for (int j = 0; j < userChapterlist.Count; j++) {
 			UserChapter uChapter = userChapterlist.GetValue (j);
-			GameObject gameObject = this.m_chapterBtns.GetChild (j).gameObject;
-			gameObject.SetActive (true);
-			QuickTool.FindChildRecursively (gameObject.transform, "Label_m_ChapterName").gameObject.GetComponent<UILabel> ().text = uChapter.chaptername;
-			GameObject gameObject2 = QuickTool.FindChildRecursively (gameObject.transform, "Texture_Lock").gameObject;
-			GameObject gameObject3 = QuickTool.FindChildRecursively (gameObject.transform, "Container_Title").gameObject;
-			UILabel componentInChildren = QuickTool.FindChildRecursively (gameObject.transform, "Label_m_Reward").GetComponent<UILabel> ();
-			UIButton component = gameObject.GetComponent<UIButton> ();
+			GameObject chapterButton = this.m_chapterBtns.GetChild (j).gameObject;
+			chapterButton.SetActive (true);
+			QuickTool.FindChildRecursively (chapterButton.transform, "Label_m_ChapterName").gameObject.GetComponent<UILabel> ().text = uChapter.chaptername;
+			GameObject lockTexture = QuickTool.FindChildRecursively (chapterButton.transform, "Texture_Lock").gameObject;
+			GameObject titleContainer = QuickTool.FindChildRecursively (chapterButton.transform, "Container_Title").gameObject;
+			UILabel rewardLabel = QuickTool.FindChildRecursively (chapterButton.transform, "Label_m_Reward").GetComponent<UILabel> ();
+			UIButton button = chapterButton.GetComponent<UIButton> ();
 			// Chapter indexes are compared against chapterid, so the list is treated as indexed by
 			// chapter id.
 			if (j > chapterid) {
-				component.enabled = false;
-				component.SetState (UIButtonColor.State.Disabled, true);
-				gameObject2.SetActive (true);
-				gameObject3.SetActive (false);
-				componentInChildren.gameObject.SetActive (false);
+				button.enabled = false;
+				button.SetState (UIButtonColor.State.Disabled, true);
+				lockTexture.SetActive (true);
+				titleContainer.SetActive (false);
+				rewardLabel.gameObject.SetActive (false);
 			} else {
-				component.enabled = true;
-				component.SetState (UIButtonColor.State.Normal, true);
-				gameObject2.SetActive (false);
-				gameObject3.SetActive (true);
-				componentInChildren.gameObject.SetActive (false);
+				button.enabled = true;
+				button.SetState (UIButtonColor.State.Normal, true);
+				lockTexture.SetActive (false);
+				titleContainer.SetActive (true);
+				rewardLabel.gameObject.SetActive (false);
 			}
 		}
 		// Opens the chapter of the next battle section straight away, so the chapter list is
@@ -115,20 +115,20 @@ public class CampaignControl : GameUIControlBase {
 	/// </summary>
 	private void SelectLastAvailableSection ()
 	{
-		UserChapter value = Singleton<GameDataCenter>.Instance.UserChapterlist.GetValue (this.m_selectedChapterId);
-		int num = value.usersectionids.Length;
+		UserChapter chapter = Singleton<GameDataCenter>.Instance.UserChapterlist.GetValue (this.m_selectedChapterId);
+		int sectionCount = chapter.usersectionids.Length;
 		GameObject sectionButtonToClick = null;
 		// Iterates over grid children and indexes usersectionids, so a chapter with fewer ids than
 		// cells throws.
 		for (int i = 0; i < this.m_gridSections.transform.childCount; i++) {
 			Transform child = this.m_gridSections.transform.GetChild (i);
-			int num2 = value.usersectionids [i];
-			child.GetComponent<IntHelperBehaviour> ().m_intValue = num2;
-			UserSection value2 = Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue (num2);
-			QuickTool.FindChildRecursively (child, "Label_m_Title_Section").GetComponent<UILabel> ().text = value2.sectionname;
-			if (num2 < Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid) {
-				this.SetSectionCellInfo (child, true, value2.star);
-			} else if (num2 == Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid) {
+			int sectionId = chapter.usersectionids [i];
+			child.GetComponent<IntHelperBehaviour> ().m_intValue = sectionId;
+			UserSection section = Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue (sectionId);
+			QuickTool.FindChildRecursively (child, "Label_m_Title_Section").GetComponent<UILabel> ().text = section.sectionname;
+			if (sectionId < Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid) {
+				this.SetSectionCellInfo (child, true, section.star);
+			} else if (sectionId == Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid) {
 				sectionButtonToClick = child.gameObject;
 				this.SetSectionCellInfo (child, true, 0);
 			} else {
@@ -136,7 +136,7 @@ public class CampaignControl : GameUIControlBase {
 			}
 		}
 		// When the whole chapter is already cleared, the first section is selected instead.
-		if (Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid > value.usersectionids [num - 1]) {
+		if (Singleton<GameDataCenter>.Instance.CurrentSection.maxsectionid > chapter.usersectionids [sectionCount - 1]) {
 			sectionButtonToClick = this.m_gridSections.transform.GetChild (0).gameObject;
 		}
 		// The click is deferred through TKActionManager. sectionButtonToClick stays null when no
@@ -151,32 +151,32 @@ public class CampaignControl : GameUIControlBase {
 	/// </summary>
 	private void SetSectionCellInfo (Transform root, bool enable, int starNum)
 	{
-		UIButton component = root.GetComponent<UIButton> ();
-		UIToggle component2 = root.GetComponent<UIToggle> ();
+		UIButton button = root.GetComponent<UIButton> ();
+		UIToggle toggle = root.GetComponent<UIToggle> ();
 		// Clears any toggle left over from an earlier chapter, so only the deferred click selects
 		// a cell.
-		component2.value = false;
+		toggle.value = false;
 		root.collider.enabled = enable;
-		component.enabled = enable;
+		button.enabled = enable;
 		if (enable) {
-			component.SetState (UIButtonColor.State.Normal, true);
+			button.SetState (UIButtonColor.State.Normal, true);
 		} else {
-			component.SetState (UIButtonColor.State.Disabled, true);
+			button.SetState (UIButtonColor.State.Disabled, true);
 		}
-		GameObject gameObject = QuickTool.FindChildRecursively (root, "Container_Star").gameObject;
-		GameObject gameObject2 = QuickTool.FindChildRecursively (root, "Sprite_New").gameObject;
+		GameObject starContainer = QuickTool.FindChildRecursively (root, "Container_Star").gameObject;
+		GameObject newSprite = QuickTool.FindChildRecursively (root, "Sprite_New").gameObject;
 		if (starNum > 0) {
-			gameObject.SetActive (true);
-			gameObject2.SetActive (false);
-			QuickTool.FindChildRecursively (gameObject.transform, "Sprite_Star1").GetChild (0).gameObject.SetActive (starNum > 0);
-			QuickTool.FindChildRecursively (gameObject.transform, "Sprite_Star2").GetChild (0).gameObject.SetActive (starNum > 1);
-			QuickTool.FindChildRecursively (gameObject.transform, "Sprite_Star3").GetChild (0).gameObject.SetActive (starNum > 2);
+			starContainer.SetActive (true);
+			newSprite.SetActive (false);
+			QuickTool.FindChildRecursively (starContainer.transform, "Sprite_Star1").GetChild (0).gameObject.SetActive (starNum > 0);
+			QuickTool.FindChildRecursively (starContainer.transform, "Sprite_Star2").GetChild (0).gameObject.SetActive (starNum > 1);
+			QuickTool.FindChildRecursively (starContainer.transform, "Sprite_Star3").GetChild (0).gameObject.SetActive (starNum > 2);
 		} else if (starNum == 0) {
-			gameObject.SetActive (false);
-			gameObject2.SetActive (true);
+			starContainer.SetActive (false);
+			newSprite.SetActive (true);
 		} else {
-			gameObject.SetActive (false);
-			gameObject2.SetActive (false);
+			starContainer.SetActive (false);
+			newSprite.SetActive (false);
 		}
 	}
 
@@ -193,44 +193,44 @@ public class CampaignControl : GameUIControlBase {
 		this.m_Need1.text = defaultTank.tankEquipShellcost.ToString ();
 		this.m_Need2.text = defaultTank.tankEquipSteelcost.ToString ();
 		this.m_Need3.text = defaultTank.tankEquipGascost.ToString ();
-		UserSection value = Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue (this.m_selectedSectionId);
-		GameObject gameObject = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Label_m_SectionName").gameObject;
-		gameObject.GetComponent<UILabel> ().text = value.sectionname;
-		GameObject gameObject2 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Label_m_SectionDesc").gameObject;
-		gameObject2.GetComponent<UILabel> ().text = value.sectiondesc;
-		GameObject gameObject3 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star1").gameObject;
-		GameObject gameObject4 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star2").gameObject;
-		GameObject gameObject5 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star3").gameObject;
-		gameObject3.SetActive (value.star > 0);
-		gameObject4.SetActive (value.star > 1);
-		gameObject5.SetActive (value.star > 2);
-		GameObject gameObject6 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Grid_Rewards").gameObject;
+		UserSection section = Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue (this.m_selectedSectionId);
+		GameObject sectionNameLabel = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Label_m_SectionName").gameObject;
+		sectionNameLabel.GetComponent<UILabel> ().text = section.sectionname;
+		GameObject sectionDescLabel = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Label_m_SectionDesc").gameObject;
+		sectionDescLabel.GetComponent<UILabel> ().text = section.sectiondesc;
+		GameObject star1 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star1").gameObject;
+		GameObject star2 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star2").gameObject;
+		GameObject star3 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Sprite_m_Star3").gameObject;
+		star1.SetActive (section.star > 0);
+		star2.SetActive (section.star > 1);
+		star3.SetActive (section.star > 2);
+		GameObject rewardGrid = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Grid_Rewards").gameObject;
 		// DestroyImmediate is used so childCount drops at once; a delayed Destroy would keep this
 		// loop running forever.
-		while (gameObject6.transform.childCount > 0) {
-			UnityEngine.Object.DestroyImmediate (gameObject6.transform.GetChild (0).gameObject);
+		while (rewardGrid.transform.childCount > 0) {
+			UnityEngine.Object.DestroyImmediate (rewardGrid.transform.GetChild (0).gameObject);
 		}
 		// The prefab is hidden, and each copy is switched on after AddChild. The icon is set on
 		// the prefab before each copy, so each copy takes the icon current at that moment.
-		GameObject gameObject7 = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Btn_Parts_Prefab").gameObject;
-		gameObject7.SetActive (false);
+		GameObject rewardTemplate = QuickTool.FindChildRecursively (this.m_Container_SectionDetail.transform, "Btn_Parts_Prefab").gameObject;
+		rewardTemplate.SetActive (false);
 		UserSectionMode userSectionMode = null;
 		// Only Easy rewards are listed; a section without Easy shows no rewards.
-		if (value.sectionmode.ContainsKey (PVESectionDifficulty.Easy)) {
-			userSectionMode = value.sectionmode [PVESectionDifficulty.Easy];
+		if (section.sectionmode.ContainsKey (PVESectionDifficulty.Easy)) {
+			userSectionMode = section.sectionmode [PVESectionDifficulty.Easy];
 			for (int i = 0; i < userSectionMode.rewards.Length; i++) {
 				int rewardId = userSectionMode.rewards [i];
 				// Reward ids missing from RewardCfg are skipped.
 				if (Singleton<GameDataCenter>.Instance.RewardCfg.ContainsKey (rewardId)) {
 					RewardCfg rewardCfg = Singleton<GameDataCenter>.Instance.RewardCfg [rewardId];
 					string spriteName = Common.GetIconUrl (rewardCfg.type, rewardCfg.typeid);
-					GameObject gameObject8 = QuickTool.FindChildRecursively (gameObject7.transform, "Sprite_Icon").gameObject;
-					gameObject8.GetComponent<UISprite> ().spriteName = spriteName;
-					GameObject gameObject9 = NGUITools.AddChild (gameObject6, gameObject7);
-					gameObject9.SetActive (true);
+					GameObject rewardIcon = QuickTool.FindChildRecursively (rewardTemplate.transform, "Sprite_Icon").gameObject;
+					rewardIcon.GetComponent<UISprite> ().spriteName = spriteName;
+					GameObject rewardItem = NGUITools.AddChild (rewardGrid, rewardTemplate);
+					rewardItem.SetActive (true);
 				}
 			}
-			gameObject6.GetComponent<UIGrid> ().Reposition ();
+			rewardGrid.GetComponent<UIGrid> ().Reposition ();
 		}
 	}
 
