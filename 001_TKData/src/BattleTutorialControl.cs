@@ -17,12 +17,12 @@ public class BattleTutorialControl : GameUIControlBase {
 	{
 		// Every child of PanelBattleTutorial is a step, so reordering children reorders the
 		// tutorial.
-		Transform transform = QuickTool.FindChildRecursively (base.transform, "PanelBattleTutorial");
+		Transform stepRoot = QuickTool.FindChildRecursively (base.transform, "PanelBattleTutorial");
 		this.m_steps = new List<GameObject> ();
-		for (int i = 0; i < transform.childCount; i++) {
-			GameObject gameObject = transform.GetChild (i).gameObject;
-			gameObject.SetActive (false);
-			this.m_steps.Add (gameObject);
+		for (int i = 0; i < stepRoot.childCount; i++) {
+			GameObject step = stepRoot.GetChild (i).gameObject;
+			step.SetActive (false);
+			this.m_steps.Add (step);
 		}
 		// Fifteen actions, one per step; if there are more panels than actions, reaching an extra
 		// panel throws on the index.
@@ -44,7 +44,7 @@ public class BattleTutorialControl : GameUIControlBase {
 		this.m_stepActs.Add (new Action (this.EmptyFunc));
 		this.m_msgHandler = new MsgHandler ();
 		// Message 0 advances the tutorial; this controller only ever advances and never goes back.
-		this.m_msgHandler.RegisterAction (0, new Action<object[]> (this.NextStep));
+		this.m_msgHandler.RegisterAction ((int)E_MSG_UI_BattleTutorial.NextStep, new Action<object[]> (this.NextStep));
 		base.Awake ();
 	}
 
@@ -57,12 +57,12 @@ public class BattleTutorialControl : GameUIControlBase {
 	{
 		if (this.m_curStepObj != null) {
 			this.m_curStepObj.SetActive (false);
-			int num = this.m_steps.IndexOf (this.m_curStepObj);
-			num++;
-			if (num < this.m_steps.Count) {
-				this.m_steps [num].SetActive (true);
-				this.m_stepActs [num].Invoke ();
-				this.m_curStepObj = this.m_steps [num];
+			int stepIdx = this.m_steps.IndexOf (this.m_curStepObj);
+			stepIdx++;
+			if (stepIdx < this.m_steps.Count) {
+				this.m_steps [stepIdx].SetActive (true);
+				this.m_stepActs [stepIdx].Invoke ();
+				this.m_curStepObj = this.m_steps [stepIdx];
 			} else {
 				LogManager.Log ("idx out of range");
 			}
@@ -91,7 +91,7 @@ public class BattleTutorialControl : GameUIControlBase {
 	/// </summary>
 	private void Act_T1 ()
 	{
-		Singleton<GameUIControlManager>.Instance.ProcessMsg (10, 12, null);
+		Singleton<GameUIControlManager>.Instance.ProcessMsg ((int)UIControlName.UI_BattleAtk_RPG, (int)BattleSceneMsg.BattleTutorial_1, null);
 		MonoSingleton<InputManagerRPG>.Instance.JoyStickMoveForwardCallback = delegate() {
 			this.OnButtonNextClick ();
 		};
@@ -103,9 +103,9 @@ public class BattleTutorialControl : GameUIControlBase {
 	/// </summary>
 	private void Act_T3 ()
 	{
-		GameObject gameObject = new GameObject ("RotTarget");
-		gameObject.transform.position = Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.position - Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.right * 20f;
-		MonoSingleton<GameCameraManager>.Instance.TargetToRot = gameObject;
+		GameObject rotTarget = new GameObject ("RotTarget");
+		rotTarget.transform.position = Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.position - Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.right * 20f;
+		MonoSingleton<GameCameraManager>.Instance.TargetToRot = rotTarget;
 		MonoSingleton<GameCameraManager>.Instance.RotCallback = delegate() {
 			this.OnButtonNextClick ();
 		};
@@ -122,9 +122,9 @@ public class BattleTutorialControl : GameUIControlBase {
 
 	private void Act_T8 ()
 	{
-		GameObject gameObject = new GameObject ("RotTarget");
-		gameObject.transform.position = Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.position - Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.right * 20f;
-		MonoSingleton<GameCameraManager>.Instance.TargetToRot = gameObject;
+		GameObject rotTarget = new GameObject ("RotTarget");
+		rotTarget.transform.position = Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.position - Singleton<PlayerControlManagerRPG>.Instance.m_player.transform.right * 20f;
+		MonoSingleton<GameCameraManager>.Instance.TargetToRot = rotTarget;
 		MonoSingleton<GameCameraManager>.Instance.RotCallback = delegate() {
 			this.OnButtonNextClick ();
 		};
@@ -140,7 +140,7 @@ public class BattleTutorialControl : GameUIControlBase {
 	/// </summary>
 	private void Act_T6 ()
 	{
-		Singleton<GameUIControlManager>.Instance.ProcessMsg (10, 13, new object[] {
+		Singleton<GameUIControlManager>.Instance.ProcessMsg ((int)UIControlName.UI_BattleAtk_RPG, (int)BattleSceneMsg.BattleTutorial_6, new object[] {
 			new Action (this.OnButtonNextClick)
 		});
 	}
@@ -151,7 +151,7 @@ public class BattleTutorialControl : GameUIControlBase {
 	/// </summary>
 	private void Act_T9 ()
 	{
-		Singleton<GameUIControlManager>.Instance.ProcessMsg (10, 14, new object[] {
+		Singleton<GameUIControlManager>.Instance.ProcessMsg ((int)UIControlName.UI_BattleAtk_RPG, (int)BattleSceneMsg.BattleTutorial_9, new object[] {
 			new Action (this.OnButtonNextClick)
 		});
 		MonoSingleton<GameFlowManager>.Instance.ActiveGameFlow.BattleResultCallback = delegate() {
@@ -161,7 +161,7 @@ public class BattleTutorialControl : GameUIControlBase {
 
 	private void Act_T10 ()
 	{
-		Singleton<GameUIControlManager>.Instance.ProcessMsg (10, 15, null);
+		Singleton<GameUIControlManager>.Instance.ProcessMsg ((int)UIControlName.UI_BattleAtk_RPG, (int)BattleSceneMsg.BattleTutorial_10, null);
 	}
 
 	private void Act_T12 ()
