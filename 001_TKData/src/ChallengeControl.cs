@@ -147,7 +147,7 @@ public class ChallengeControl : GameUIControlBase {
     public override void Init() {
         TKMsgManager.MsgHandler.ClientReq_GetExpeditionList();
 
-        Singleton<GameUIControlManager>.Instance.ProcessMsg(5, 0, new object[] { "campaign" });
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_Top, (int)GarageMsgDefine.MsgID.UpdateSelectTitle, new object[] { "campaign" });
 
         m_timers.Restart();
         base.Init();
@@ -277,10 +277,10 @@ public class ChallengeControl : GameUIControlBase {
              GameObject staytime = QuickTool.FindChildRecursively(go.transform, "Label_Time").gameObject;
              // Status 0 is counted as running, and 1 and 3 as finished and not yet collected; all
              // three hold a team. This count sets the free-team figure shown in the detail view.
-             if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3) {
+             if (expedition.status == ExpeditionStatus.Ready || expedition.status == ExpeditionStatus.Completed || expedition.status == ExpeditionStatus.Error) {
                  m_workingExpedition++;
              }
-             if (expedition.status == 0) {
+             if (expedition.status == ExpeditionStatus.Ready) {
                  staytime.SetActive(true);
                  int tempSeconds;
                  // m_steps is cleared before every rebuild from a server reply, so a fresh
@@ -301,7 +301,7 @@ public class ChallengeControl : GameUIControlBase {
                  timeLabel.text = GetClockString(expeditionStatic.timecost);
              }
              GameObject finishMark = QuickTool.FindChildRecursively(go.transform, "Sprite_FinishedMark").gameObject;
-             if (expedition.status == 1 || expedition.status == 3) {
+             if (expedition.status == ExpeditionStatus.Completed || expedition.status == ExpeditionStatus.Error) {
                 finishMark.SetActive(true);
              } else {
                  finishMark.SetActive(false);
@@ -343,7 +343,7 @@ public class ChallengeControl : GameUIControlBase {
          m_gridExpeditions.GetChildList().ForEach((Transform v) => {
              IntHelperBehaviour helperCom = v.GetComponent<IntHelperBehaviour>();
              TKDataExpedition expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[helperCom.m_intValue];
-             if (expedition.status == 0) {
+             if (expedition.status == ExpeditionStatus.Ready) {
                  UILabel timeLabel = QuickTool.FindChildRecursively(v, "Label_m_Time").GetComponent<UILabel>();
                  int seconds = 0;
                  m_steps.TryGetValue(expedition.expeditionid, out seconds);
@@ -353,7 +353,7 @@ public class ChallengeControl : GameUIControlBase {
          // m_selectedExpeditionId is a position in ExpeditionList, not an expedition id, so this
          // lookup needs the list to still hold at least that many entries.
          TKDataExpedition selectedExpedition = Singleton<GameDataCenter>.Instance.ExpeditionList[m_selectedExpeditionId];
-         if (selectedExpedition.status == 0) {
+         if (selectedExpedition.status == ExpeditionStatus.Ready) {
              int seconds = 0;
              m_steps.TryGetValue(selectedExpedition.expeditionid, out seconds);
              m_lbTimeLeft.text = GetClockString(seconds);
@@ -372,10 +372,10 @@ public class ChallengeControl : GameUIControlBase {
          // Any status from 0 up means the expedition holds a team, so the work panel replaces the
          // setup panel. Only 0 shows the countdown and the buy and cancel buttons; other statuses
          // show the collect button.
-         if (expedition.status > -1) {
+         if (expedition.status > ExpeditionStatus.Idle) {
              m_detail.SetActive(false);
              m_work.SetActive(true);
-             if (expedition.status == 0) {
+             if (expedition.status == ExpeditionStatus.Ready) {
                  m_lbFinish.SetActive(false);
                  m_lbWork.SetActive(true);
                  m_btnBuy.SetActive(true);
@@ -507,12 +507,12 @@ public class ChallengeControl : GameUIControlBase {
              usedMarkSpt.SetActive(false);
          }
      }
-     private void ShowTankInfo(GameObject teamElement, bool inExpedition, int uniqueTankID, bool bSelected) {
-         UISprite iconSpt = QuickTool.FindChildRecursively(teamElement.transform, "Sprite_Icon").GetComponent<UISprite>();
-         UISprite nationSpt = QuickTool.FindChildRecursively(teamElement.transform, "Sprite_m_Nation").GetComponent<UISprite>();
-         GameObject usedMarkSpt = QuickTool.FindChildRecursively(teamElement.transform, "Sprite_State").gameObject;
-         UILabel tankNameLabel = QuickTool.FindChildRecursively(teamElement.transform, "Label_m_TankName").GetComponent<UILabel>();
-         GameObject selectMarkSpt = QuickTool.FindChildRecursively(teamElement.transform, "Sprite_Selected").gameObject;
+     private void ShowTankInfo(GameObject tankElement, bool inExpedition, int uniqueTankID, bool bSelected) {
+         UISprite iconSpt = QuickTool.FindChildRecursively(tankElement.transform, "Sprite_Icon").GetComponent<UISprite>();
+         UISprite nationSpt = QuickTool.FindChildRecursively(tankElement.transform, "Sprite_m_Nation").GetComponent<UISprite>();
+         GameObject usedMarkSpt = QuickTool.FindChildRecursively(tankElement.transform, "Sprite_State").gameObject;
+         UILabel tankNameLabel = QuickTool.FindChildRecursively(tankElement.transform, "Label_m_TankName").GetComponent<UILabel>();
+         GameObject selectMarkSpt = QuickTool.FindChildRecursively(tankElement.transform, "Sprite_Selected").gameObject;
 
          UserTank userTank = Singleton<GameDataCenter>.Instance.UserTanks.DataHandler.GetValue(uniqueTankID);
          iconSpt.spriteName = Common.GetTankIconURL(userTank.tankcfg.tankurl);
@@ -632,39 +632,39 @@ public class ChallengeControl : GameUIControlBase {
         IntHelperBehaviour helperCom = buttonTrans.GetComponent<IntHelperBehaviour>();
         UIGrid grid = m_gridTanks.GetComponent<UIGrid>();
         while (m_gridTanks.transform.childCount > 0) { DestroyImmediate(m_gridTanks.GetChild(0).gameObject); }
-        MapArray<int, UserTank> array = Singleton<GameDataCenter>.Instance.UserTanks.DataHandler;
-        for (int i = 0; i < array.Count; i++) {
-            UserTank val = (UserTank)array.ValueIndex(i);
+        MapArray<int, UserTank> userTanks = Singleton<GameDataCenter>.Instance.UserTanks.DataHandler;
+        for (int i = 0; i < userTanks.Count; i++) {
+            UserTank userTank = (UserTank)userTanks.ValueIndex(i);
             bool bSkip = false;
             // Tanks already placed in other slots of this expedition are hidden. The tank in the
             // slot being edited stays, so it can be kept or cleared.
-            if (expedition.tankid1 == val.uniqueTankID && helperCom.m_intValue != val.uniqueTankID) {
+            if (expedition.tankid1 == userTank.uniqueTankID && helperCom.m_intValue != userTank.uniqueTankID) {
                 bSkip = true;
-            } else if (expedition.tankid2 == val.uniqueTankID && helperCom.m_intValue != val.uniqueTankID) {
+            } else if (expedition.tankid2 == userTank.uniqueTankID && helperCom.m_intValue != userTank.uniqueTankID) {
                 bSkip = true;
-            } else if (expedition.tankid3 == val.uniqueTankID && helperCom.m_intValue != val.uniqueTankID) {
+            } else if (expedition.tankid3 == userTank.uniqueTankID && helperCom.m_intValue != userTank.uniqueTankID) {
                 bSkip = true;
-            } else if (expedition.tankid4 == val.uniqueTankID && helperCom.m_intValue != val.uniqueTankID) {
+            } else if (expedition.tankid4 == userTank.uniqueTankID && helperCom.m_intValue != userTank.uniqueTankID) {
                 bSkip = true;
             }
             if (bSkip) continue;
             GameObject go = NGUITools.AddChild(m_gridTanks.gameObject, m_selTankElement);
             TKDataExpedition inExpedition = new TKDataExpedition();
-            if (FindActiveExpedition(val.uniqueTankID) != null) {
-                if (helperCom.m_intValue != val.uniqueTankID) {
-                    ShowTankInfo(go, true, val.uniqueTankID, false);
+            if (FindActiveExpedition(userTank.uniqueTankID) != null) {
+                if (helperCom.m_intValue != userTank.uniqueTankID) {
+                    ShowTankInfo(go, true, userTank.uniqueTankID, false);
                 } else {
-                    ShowTankInfo(go, true, val.uniqueTankID, true);
+                    ShowTankInfo(go, true, userTank.uniqueTankID, true);
                     m_curSelectedTankItem = go;
                 }
             } else {
                 // An expedition in setup holds its slot's tank without making it active: it is
                 // marked and remembered too, so confirm keeps it.
-                ShowTankInfo(go, false, val.uniqueTankID, helperCom.m_intValue == val.uniqueTankID);
-                if (helperCom.m_intValue == val.uniqueTankID) m_curSelectedTankItem = go;
+                ShowTankInfo(go, false, userTank.uniqueTankID, helperCom.m_intValue == userTank.uniqueTankID);
+                if (helperCom.m_intValue == userTank.uniqueTankID) m_curSelectedTankItem = go;
             }
             IntHelperBehaviour subHelperCom = go.AddComponent<IntHelperBehaviour>();
-            subHelperCom.m_intValue = val.uniqueTankID;
+            subHelperCom.m_intValue = userTank.uniqueTankID;
             go.SetActive(true);
         }
         m_gridTanks.Reposition();
@@ -673,7 +673,7 @@ public class ChallengeControl : GameUIControlBase {
     private TKDataExpedition FindActiveExpedition(int tankId) {
         for (int i = 0; i < Singleton<GameDataCenter>.Instance.ExpeditionList.Count; i++) {
             TKDataExpedition expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
-            if (expedition.status > -1) {
+            if (expedition.status > ExpeditionStatus.Idle) {
                 if (expedition.tankid1 == tankId || expedition.tankid2 == tankId || expedition.tankid3 == tankId || expedition.tankid4 == tankId) {
                     return expedition;
                 }
@@ -719,7 +719,7 @@ public class ChallengeControl : GameUIControlBase {
             IntHelperBehaviour helperCom = m_curSelectedTankItem.GetComponent<IntHelperBehaviour>();
             // The slot is redrawn at once with status -1, before the server confirms. The server
             // reply then rebuilds the whole view.
-            ShowTeamInfo(m_curSelectTeamItem, -1, helperCom.m_intValue);
+            ShowTeamInfo(m_curSelectTeamItem, ExpeditionStatus.Idle, helperCom.m_intValue);
             TKMsgManager.MsgHandler.ClientReq_SetTankToExpedition(expedition.expeditionid, helperCom.m_intValue, m_curSelectTeamPos, true);
         } else {
             // With nothing selected, the slot is cleared by sending tank 0 and false.
