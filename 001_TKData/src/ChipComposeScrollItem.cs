@@ -31,14 +31,14 @@ using TKData;
             m_Index = pIndex;
             m_ItemId = Singleton<GameUIControlManager>.Instance.GetUIControl<PartsDevelopControl>(UIControlName.UI_PartsDevelop).m_ChipsForCompose[m_Index];
 
-            UserChip UC = Singleton<GameDataCenter>.Instance.UserChips.GetUserChip(m_ItemId);
-            ChipCfg tCP = UC.chipCfg;
+            UserChip userChip = Singleton<GameDataCenter>.Instance.UserChips.GetUserChip(m_ItemId);
+            ChipCfg chipCfg = userChip.chipCfg;
 
-            m_PartsName.text = tCP.name;
-            m_PartsDescription.text = tCP.des;
+            m_PartsName.text = chipCfg.name;
+            m_PartsDescription.text = chipCfg.des;
             // Shows the owned count with an "x" prefix; for example, 3 becomes "x3".
-            m_Number.text = "x" + UC.num;
-            m_Sprite_PartsIcon.spriteName = tCP.url;
+            m_Number.text = "x" + userChip.num;
+            m_Sprite_PartsIcon.spriteName = chipCfg.url;
         }
 
         public override void Selected(bool pValue)

@@ -29,15 +29,15 @@ using TKData;
             // entry before the item is filled.
             m_ItemId = Singleton<GameUIControlManager>.Instance.GetUIControl<PartsDevelopControl>(UIControlName.UI_PartsDevelop).m_EquipsForDeCompose[m_Index];
 
-            UserEquip UC = Singleton<GameDataCenter>.Instance.UserEquips.GetValue(m_ItemId);
-            TankequipCfg tCP = UC.EquipCfg;
+            UserEquip userEquip = Singleton<GameDataCenter>.Instance.UserEquips.GetValue(m_ItemId);
+            TankequipCfg equipCfg = userEquip.EquipCfg;
 
-            m_PartsName.text = tCP.equipname;
+            m_PartsName.text = equipCfg.equipname;
             // Equipment has no description here. The label is set explicitly so it does not keep
             // text it held before.
             m_PartsDescription.text = string.Empty;
-            m_Number.text = "x" + UC.num;
-            m_Sprite_PartsIcon.spriteName = tCP.tankequipurl;
+            m_Number.text = "x" + userEquip.num;
+            m_Sprite_PartsIcon.spriteName = equipCfg.tankequipurl;
         }
 
         public override void Selected(bool pValue)
