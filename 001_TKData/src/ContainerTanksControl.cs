@@ -129,12 +129,12 @@ public class ContainerTanksControl : GameUIControlBase
         MapArray<int, TKData.TankCfg> tankCfglist = Singleton<TKData.GameDataCenter>.Instance.TankCfglist;
         var valDict =
             Singleton<TKData.GameDataCenter>.Instance.UserTanks.DataHandler.MapValue;
-        List<TKData.UserTank> lstParams = new List<TKData.UserTank>();
+        List<TKData.UserTank> sortedTanks = new List<TKData.UserTank>();
         foreach (var item in valDict)
         {
-            lstParams.Add(item.Value);
+            sortedTanks.Add(item.Value);
         }
-        lstParams.Sort(s_comparison);
+        sortedTanks.Sort(s_comparison);
 
         //排序结束
         var grid = m_gridTanks.GetComponent<UIGrid>();
@@ -143,9 +143,9 @@ public class ContainerTanksControl : GameUIControlBase
         {
             GameObject.DestroyImmediate(m_gridTanks.GetChild(0).gameObject);
         }
-        for (int i = 0; i < lstParams.Count; i++)
+        for (int i = 0; i < sortedTanks.Count; i++)
         {
-            var tank = lstParams[i];
+            var tank = sortedTanks[i];
             // Tanks with no config entry are skipped with a warning, so the grid can hold fewer
             // elements than the user owns.
             if (tankCfglist.MapValue.ContainsKey(tank.tankid))
@@ -277,7 +277,7 @@ public class ContainerTanksControl : GameUIControlBase
     {
 		// Saving the name lets a later rebuild select the same tank again.
 		Singleton<GameDataCenter>.Instance.UIInternalCache.LastTankIdxName = buttonTrans.name;
-        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlMsgID.SelectTank, 1, buttonTrans);
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlMsgID.SelectTank, (int)GarageControlEvent.TankElement_Click, buttonTrans);
         m_UICenterOnChild.CenterOn(buttonTrans);
 
         if (null != mLastSelected)
@@ -318,28 +318,28 @@ public class ContainerTanksControl : GameUIControlBase
             var record = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
             if(record.tankid1 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid2 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid3 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid4 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
