@@ -101,9 +101,9 @@ public class BattleAtkRPGControl : GameUIControlBase
 		m_tweenPlayerUnderAttackList = new List<UITweener>();
 		for(int i = 0; i < 2; i++)
 		{
-			UITweener t = QuickTool.FindChildRecursively(transform, "Texture_PlayerUnderAttack_" + (i + 1).ToString("00")).GetComponent<UITweener>();
-			m_tweenPlayerUnderAttackList.Add(t);
-			t.gameObject.SetActive(false);
+			UITweener underAttackTween = QuickTool.FindChildRecursively(transform, "Texture_PlayerUnderAttack_" + (i + 1).ToString("00")).GetComponent<UITweener>();
+			m_tweenPlayerUnderAttackList.Add(underAttackTween);
+			underAttackTween.gameObject.SetActive(false);
 		}
 		
 		m_labelPlayerNum = QuickTool.FindChildRecursively(transform, "Label_PlayerNum").GetComponent<UILabel>();
@@ -121,8 +121,7 @@ public class BattleAtkRPGControl : GameUIControlBase
 		m_sliderEnemyOccupy.gameObject.SetActive(false);
 		m_labelEnemyOccupyPoint = QuickTool.FindChildRecursively(m_sliderEnemyOccupy.transform, "Label_Rate").GetComponent<UILabel>();
 		m_textureMiniMap = QuickTool.FindChildRecursively(transform, "Texture_MiniMap").GetComponent<UITexture>();
-		Texture t1 = Resources.Load("UI/MiniMap/" + GameDataCenter.Instance.LevelToLoad + "_MiniMap") as Texture;
-		m_textureMiniMap.mainTexture = t1;
+		m_textureMiniMap.mainTexture = Resources.Load("UI/MiniMap/" + GameDataCenter.Instance.LevelToLoad + "_MiniMap") as Texture;
 		m_pause = QuickTool.FindChildRecursively(transform, "Button_PauseGame").gameObject;
 		m_crossHairCircleRoot = QuickTool.FindChildRecursively(transform, "Container_CrosshairCircle").GetComponent<UIWidget>();
 		m_crossHairOneLine = QuickTool.FindChildRecursively(transform, "OneLineRoot").gameObject;
@@ -138,8 +137,7 @@ public class BattleAtkRPGControl : GameUIControlBase
 			// overlap.
 			trail.transform.localEulerAngles = new Vector3(0f, 0f, -10 * i);
 			trail.SetActive(true);
-			UITexture t = trail.GetComponentInChildren<UITexture>();
-			m_crossHairOneLineList.Add(t);
+			m_crossHairOneLineList.Add(trail.GetComponentInChildren<UITexture>());
 		}
 		// The template line is hidden, and only its 36 copies are used.
 		m_crossHairOneLine.SetActive(false);
@@ -180,43 +178,43 @@ public class BattleAtkRPGControl : GameUIControlBase
 		m_labelTargetDistance = QuickTool.FindChildRecursively(transform, "Label_TargetDistance").GetComponent<UILabel>();
 		m_labelTargetDistance.gameObject.SetActive(false);
 		
-		Transform m_containerMiniMap = QuickTool.FindChildRecursively(transform, "Container_MiniMap");
-		m_playerTagRoot = QuickTool.FindChildRecursively(m_containerMiniMap, "PlayerTagRoot");
+		Transform containerMiniMap = QuickTool.FindChildRecursively(transform, "Container_MiniMap");
+		m_playerTagRoot = QuickTool.FindChildRecursively(containerMiniMap, "PlayerTagRoot");
 		m_playerTagRoot.gameObject.SetActive(false);
 		
-		GameObject partnerTagTemplate = QuickTool.FindChildRecursively(m_containerMiniMap, "Sprite_PartnerTag").gameObject;
+		GameObject partnerTagTemplate = QuickTool.FindChildRecursively(containerMiniMap, "Sprite_PartnerTag").gameObject;
 		partnerTagTemplate.SetActive(false);
 		for(int i = 0; i < 8; i++)
 		{
 			GameObject uiTagPartner = Instantiate(partnerTagTemplate) as GameObject;
-			QuickTool.AttachParent(uiTagPartner.transform, m_containerMiniMap);
+			QuickTool.AttachParent(uiTagPartner.transform, containerMiniMap);
 			m_spritePartnerTag.Add(uiTagPartner.GetComponent<UISprite>());
 			uiTagPartner.SetActive(false);
 		}
 		
-		GameObject enemyTagTemplate = QuickTool.FindChildRecursively(m_containerMiniMap, "Sprite_EnemyTag").gameObject;
+		GameObject enemyTagTemplate = QuickTool.FindChildRecursively(containerMiniMap, "Sprite_EnemyTag").gameObject;
 		enemyTagTemplate.SetActive(false);
 		for(int i = 0; i < 16; i++)
 		{
 			GameObject uiTagEnemy = Instantiate(enemyTagTemplate) as GameObject;
-			QuickTool.AttachParent(uiTagEnemy.transform, m_containerMiniMap);
+			QuickTool.AttachParent(uiTagEnemy.transform, containerMiniMap);
 			m_spriteEnemyTag.Add(uiTagEnemy.GetComponent<UISprite>());
 			uiTagEnemy.SetActive(false);
 		}
 		
-		GameObject bossTagTemplate = QuickTool.FindChildRecursively(m_containerMiniMap, "Sprite_BossTag").gameObject;
+		GameObject bossTagTemplate = QuickTool.FindChildRecursively(containerMiniMap, "Sprite_BossTag").gameObject;
 		bossTagTemplate.SetActive(false);
 		for(int i = 0; i < 16; i++)
 		{
 			GameObject uiTagBoss = Instantiate(bossTagTemplate) as GameObject;
-			QuickTool.AttachParent(uiTagBoss.transform, m_containerMiniMap);
+			QuickTool.AttachParent(uiTagBoss.transform, containerMiniMap);
 			m_spriteBossTag.Add(uiTagBoss.GetComponent<UISprite>());
 			uiTagBoss.SetActive(false);
 		}
 		
-		m_OccupyMarkPlayer = QuickTool.FindChildRecursively(m_containerMiniMap, "Sprite_OccupyMarkPlayer");
+		m_OccupyMarkPlayer = QuickTool.FindChildRecursively(containerMiniMap, "Sprite_OccupyMarkPlayer");
 		m_OccupyMarkPlayer.gameObject.SetActive(false);
-		m_OccupyMarkEnemy = QuickTool.FindChildRecursively(m_containerMiniMap, "Sprite_OccupyMarkEnemy");
+		m_OccupyMarkEnemy = QuickTool.FindChildRecursively(containerMiniMap, "Sprite_OccupyMarkEnemy");
 		m_OccupyMarkEnemy.gameObject.SetActive(false);
 		
 		GameObject hudTemplate = QuickTool.FindChildRecursively(transform, "Container_UnitInfo").gameObject;
@@ -469,7 +467,7 @@ public class BattleAtkRPGControl : GameUIControlBase
 		int lightCount = (int)(CrossHairOneLineCount * atkCrntTime);
 		// The ring turns green only when all 36 segments are lit, meaning the gun is fully
 		// reloaded. Any partial reload is red.
-		Color c1 = lightCount == CrossHairOneLineCount ? Color.green : Color.red;
+		Color ringColor = lightCount == CrossHairOneLineCount ? Color.green : Color.red;
 		
 		// The spread never drops below 0.4° when zoomed in or 1.6° otherwise, so the ring keeps a
 		// minimum size even when the unit reports a smaller bias.
@@ -486,7 +484,7 @@ public class BattleAtkRPGControl : GameUIControlBase
 		
 		for(int i = 0; i < lightCount; i++)
 		{
-			m_crossHairOneLineList[i].color = c1;
+			m_crossHairOneLineList[i].color = ringColor;
 			m_crossHairOneLineList[i].transform.localPosition = new Vector3(0f, posMod, 0f);
 			m_crossHairOneLineList[i].height = height;
 			m_crossHairOneLineList[i].width = width;
@@ -975,17 +973,17 @@ public class BattleAtkRPGControl : GameUIControlBase
 	void UpdateHp(object[] objs)
 	{
 		int hudIdx = (int)objs[0];
-		int hp1 = (int)objs[1];
-		int hp2 = (int)objs[2];
+		int oldHP = (int)objs[1];
+		int newHP = (int)objs[2];
 		int hpMax = (int)objs[3];
 		
 		// Both fractions divide by hpMax, so the message must carry a non-zero maximum. With 0,
 		// the integer-to-float division gives infinity or NaN instead of throwing.
-		float delta1 = hp1 / (float)hpMax;
-		float delta2 = hp2 / (float)hpMax;
+		float delta1 = oldHP / (float)hpMax;
+		float delta2 = newHP / (float)hpMax;
 		// hpD is the new HP minus the old HP. Positive values are shown in green with a "+",
 		// negative values in red, and zero shows no label.
-		int hpD = hp2 - hp1;
+		int hpD = newHP - oldHP;
 		
 		ContainerUnitInfo info = m_unitHUDs[hudIdx];
 		//Update UnitHUD
@@ -1028,28 +1026,28 @@ public class BattleAtkRPGControl : GameUIControlBase
 		{
 			return;
 		}
-		int p1;
-		int p2;
-		// The counts are swapped when the player is on the Enemy side, so p1 is always the local
-		// side's points and p2 the opponent's.
+		int ownPoints;
+		int enemyPoints;
+		// The counts are swapped when the player is on the Enemy side, so ownPoints is always the
+		// local side's points and enemyPoints the opponent's.
 		if(m_playerUnit.m_unitType == UnitType.Player)
 		{
-			p1 = (int)objs[0];
-			p2 = (int)objs[1];
+			ownPoints = (int)objs[0];
+			enemyPoints = (int)objs[1];
 		}
 		else
 		{
-			p1 = (int)objs[1];
-			p2 = (int)objs[0];
+			ownPoints = (int)objs[1];
+			enemyPoints = (int)objs[0];
 		}
 		
 		// Reaching exactly 100 points decides the result, and the local side is checked first. Any
 		// other pair of values resets the result to None.
-		if(p1 == 100)
+		if(ownPoints == 100)
 		{
 			GameDataCenter.Instance.BattleResult = E_BattleResult.Win;
 		}
-		else if(p2 == 100)
+		else if(enemyPoints == 100)
 		{
 			GameDataCenter.Instance.BattleResult = E_BattleResult.Lose;
 		}
@@ -1059,10 +1057,10 @@ public class BattleAtkRPGControl : GameUIControlBase
 		}
 		
 		// A bar is shown only when that side has at least 1 point.
-		if(p1 > 0)
+		if(ownPoints > 0)
 		{
-			m_sliderPlayerOccupy.value = p1 / 100f;
-			m_labelPlayerOccupyPoint.text = p1.ToString();
+			m_sliderPlayerOccupy.value = ownPoints / 100f;
+			m_labelPlayerOccupyPoint.text = ownPoints.ToString();
 			m_sliderPlayerOccupy.gameObject.SetActive(true);
 		}
 		else
@@ -1070,10 +1068,10 @@ public class BattleAtkRPGControl : GameUIControlBase
 			m_sliderPlayerOccupy.gameObject.SetActive(false);
 		}
 		
-		if(p2 > 0)
+		if(enemyPoints > 0)
 		{
-			m_sliderEnemyOccupy.value = p2 / 100f;
-			m_labelEnemyOccupyPoint.text = p2.ToString();
+			m_sliderEnemyOccupy.value = enemyPoints / 100f;
+			m_labelEnemyOccupyPoint.text = enemyPoints.ToString();
 			m_sliderEnemyOccupy.gameObject.SetActive(true);
 		}
 		else
