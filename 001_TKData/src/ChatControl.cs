@@ -186,10 +186,10 @@ public class ChatControl : GameUIControlBase {
         var tagSplit = pInfo.Split(new char[] { '+' }, 2);
         
         m_AddFriendId = tagSplit[0];
-        var txt = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;
+        var selfUid = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;
         // Clicking your own name does nothing. Your own uid is built as PUID_ServerId, the same
         // form used when sending.
-        if(txt == m_AddFriendId) {
+        if(selfUid == m_AddFriendId) {
             return;
         }
         if(GameDataCenter.Instance.FriendList.DataHandler.MapValue.ContainsKey(m_AddFriendId)) {
@@ -250,20 +250,20 @@ public class ChatControl : GameUIControlBase {
         if (string.IsNullOrEmpty(m_UIInput.value)) {
             return;
         }
-        var txt = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;
-        var name = TKData.GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
+        var selfUid = Singleton<TKData.GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<TKData.GameDataCenter>.Instance.ServerId;
+        var nickname = TKData.GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
         // The sender's own line is added to the list right away with the same format that other
         // players' lines have. The raw text is what is sent.
-        var str = BuildChatLine(txt, name, m_UIInput.value);
+        var str = BuildChatLine(selfUid, nickname, m_UIInput.value);
         m_textList.Add(str);
         m_MsgLabel.text = str;
         Singleton<TKChatMgr>.Instance.SendWorld(m_UIInput.value);
         m_UIInput.value = string.Empty;
     }
     public void OnClickMiyuSend() {
-        var txt = Singleton<GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<GameDataCenter>.Instance.ServerId;
-        var name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
-        var str = BuildChatLine(txt, name, m_MiyuUIInput.value);
+        var selfUid = Singleton<GameDataCenter>.Instance.UserInfo.PUID + "_" + Singleton<GameDataCenter>.Instance.ServerId;
+        var nickname = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
+        var str = BuildChatLine(selfUid, nickname, m_MiyuUIInput.value);
         m_MiyutextList.Add(str);
         // The target is whichever player was last clicked in SetPopDetail.
         Singleton<TKChatMgr>.Instance.SendPrivate(m_AddFriendId, m_MiyuUIInput.value);
