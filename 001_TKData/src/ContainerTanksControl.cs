@@ -151,7 +151,7 @@ public class ContainerTanksControl : GameUIControlBase
             if (tankCfglist.MapValue.ContainsKey(tank.tankid))
             {
                 var cfg = tankCfglist.GetValue(tank.tankid);
-                string name = cfg.tankname;
+                string tankName = cfg.tankname;
                 var iconname = Common.GetTankIconURL(cfg.tankurl);
 
                 var go = NGUITools.AddChild(m_gridTanks.gameObject, m_tankElement);
@@ -161,7 +161,7 @@ public class ContainerTanksControl : GameUIControlBase
                     sprite.spriteName = iconname;
                     sprite.MakePixelPerfect();
                 }
-                QuickTool.FindChildRecursively(go.transform, "Label_m_TankName").GetComponent<UILabel>().text = name;
+                QuickTool.FindChildRecursively(go.transform, "Label_m_TankName").GetComponent<UILabel>().text = tankName;
                 QuickTool.FindChildRecursively(go.transform, "Sprite_m_Nation").GetComponent<UISprite>().spriteName = Common.GetTankNationIcon(cfg.nation);
 
                 // If the icon is not in the atlas, the name is cleared so that no wrong sprite
