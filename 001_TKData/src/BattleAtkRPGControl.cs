@@ -458,13 +458,13 @@ public class BattleAtkRPGControl : GameUIControlBase
 		
 		m_crossHairCircleRoot.gameObject.SetActive(true);
 		
-		float atkCrntTime = PlayerControlManagerRPG.Instance.NormalizedFireTime();
+		float reloadProgress = PlayerControlManagerRPG.Instance.NormalizedFireTime();
 		// NormalizedFireTime is capped at 1 so lightCount can never exceed the 36 segments in the
 		// list.
-		atkCrntTime = Mathf.Min(atkCrntTime, 1.0f);
+		reloadProgress = Mathf.Min(reloadProgress, 1.0f);
 		// Lit segments show reload progress. Example: a fire time of 0.5 lights (int)(36 × 0.5) =
 		// 18 of the 36 segments.
-		int lightCount = (int)(CrossHairOneLineCount * atkCrntTime);
+		int lightCount = (int)(CrossHairOneLineCount * reloadProgress);
 		// The ring turns green only when all 36 segments are lit, meaning the gun is fully
 		// reloaded. Any partial reload is red.
 		Color ringColor = lightCount == CrossHairOneLineCount ? Color.green : Color.red;
@@ -475,17 +475,17 @@ public class BattleAtkRPGControl : GameUIControlBase
 		// Ring radius in UI units. It is the aim spread as a share of half the camera's field of
 		// view, scaled by 360. Example: a 1.6° spread with a 60° FOV gives tan(1.6°)/tan(30°) ≈
 		// 0.0279/0.577 ≈ 0.048, and 0.048 × 360 ≈ 17.4.
-		float posMod = Mathf.Tan(curAngleBias * Mathf.Deg2Rad) / Mathf.Tan(MonoSingleton<GameCameraManager>.Instance.m_playerCam.fieldOfView * 0.5f * Mathf.Deg2Rad)  * 360f;
+		float ringRadius = Mathf.Tan(curAngleBias * Mathf.Deg2Rad) / Mathf.Tan(MonoSingleton<GameCameraManager>.Instance.m_playerCam.fieldOfView * 0.5f * Mathf.Deg2Rad)  * 360f;
 		
-		// Segment size follows the radius, clamped to 5..10 high and 2..5 wide. With posMod ≈
+		// Segment size follows the radius, clamped to 5..10 high and 2..5 wide. With ringRadius ≈
 		// 17.4, 17/15 = 1 clamps to 5 and 17/30 = 0 clamps to 2.
-		int height = MathHelper.InRange((int)posMod / 15, 5, 10);
-		int width = MathHelper.InRange((int)posMod / 30, 2, 5);
+		int height = MathHelper.InRange((int)ringRadius / 15, 5, 10);
+		int width = MathHelper.InRange((int)ringRadius / 30, 2, 5);
 		
 		for(int i = 0; i < lightCount; i++)
 		{
 			m_crossHairOneLineList[i].color = ringColor;
-			m_crossHairOneLineList[i].transform.localPosition = new Vector3(0f, posMod, 0f);
+			m_crossHairOneLineList[i].transform.localPosition = new Vector3(0f, ringRadius, 0f);
 			m_crossHairOneLineList[i].height = height;
 			m_crossHairOneLineList[i].width = width;
 		}
@@ -493,7 +493,7 @@ public class BattleAtkRPGControl : GameUIControlBase
 		for(int i = lightCount; i < m_crossHairOneLineList.Count; i++)
 		{
 			m_crossHairOneLineList[i].color = Color.black;
-			m_crossHairOneLineList[i].transform.localPosition = new Vector3(0f, posMod, 0f);
+			m_crossHairOneLineList[i].transform.localPosition = new Vector3(0f, ringRadius, 0f);
 			m_crossHairOneLineList[i].height = height;
 			m_crossHairOneLineList[i].width = width;
 		}
