@@ -177,12 +177,12 @@ public class ContainerTanksControl : GameUIControlBase
                 // LastTankIdxName find elements by this name.
                 go.name = tank.uniqueTankID.ToString();
                 
-                var sh = go.GetComponent<IntHelperBehaviour>();
-                if(sh == null) {
-                    sh = go.AddComponent<IntHelperBehaviour>();
+                var idHelper = go.GetComponent<IntHelperBehaviour>();
+                if(idHelper == null) {
+                    idHelper = go.AddComponent<IntHelperBehaviour>();
                 }
 
-                sh.m_intValue = tank.uniqueTankID;
+                idHelper.m_intValue = tank.uniqueTankID;
 
                 go.SetActive(true);
 
@@ -287,13 +287,13 @@ public class ContainerTanksControl : GameUIControlBase
         var selectedSp = QuickTool.FindChildRecursively(buttonTrans.transform, "Sprite_Selected").GetComponent<UISprite>();
         selectedSp.gameObject.SetActive(true);
         mLastSelected = selectedSp;
-        var sh = buttonTrans.GetComponent<IntHelperBehaviour>();
+        var idHelper = buttonTrans.GetComponent<IntHelperBehaviour>();
 
         // Opening a new tank clears its new-mark and sends the client-data save. This happens only
         // the first time.
-        if(Singleton<GameDataCenter>.Instance.NewTanks.Contains(sh.m_intValue))
+        if(Singleton<GameDataCenter>.Instance.NewTanks.Contains(idHelper.m_intValue))
         {
-            Singleton<GameDataCenter>.Instance.NewTanks.Remove(sh.m_intValue);
+            Singleton<GameDataCenter>.Instance.NewTanks.Remove(idHelper.m_intValue);
             TKMsg.TKMsgManager.MsgHandler.ClientReq_SetUserClientData();
             var newTankSp = QuickTool.FindChildRecursively(buttonTrans.transform, "Sprite_New").gameObject;
             newTankSp.SetActive(false);
