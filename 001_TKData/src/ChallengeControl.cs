@@ -316,8 +316,7 @@ public class ChallengeControl : GameUIControlBase {
      /// gives 25:01:01. A negative value would print minus signs in each part.
      /// </summary>
      private String GetClockString(int clock) {
-         string clockStr = (clock / 3600).ToString("00") + ":" + ((clock / 60) % 60).ToString("00") + ":" + (clock % 60).ToString("00");
-         return clockStr;
+         return (clock / 3600).ToString("00") + ":" + ((clock / 60) % 60).ToString("00") + ":" + (clock % 60).ToString("00");
      }
      public void RefreshTimerLabel() {
          // With no running expedition there is nothing to count down, so the per-second tick does
