@@ -11,7 +11,7 @@ public class ChallengeControl : GameUIControlBase {
     private GameObject m_teamRoot;
     private UIGrid m_gridExpeditions = null;
     private GameObject m_expeditionElement;
-    private Dictionary<int, int> m_steps = new Dictionary<int, int>();
+    private Dictionary<int, int> m_secondsLeft = new Dictionary<int, int>();
     private int m_selectedExpeditionId = 0;
     private int m_workingExpedition = 0;
 
@@ -209,7 +209,7 @@ public class ChallengeControl : GameUIControlBase {
             LogManager.LogError("get expedition list is null!");
             return;
         }
-        m_steps.Clear();
+        m_secondsLeft.Clear();
         // The server's current time in the reply is the base used for every countdown in this
         // rebuild.
         var CurTimeStamp = int.Parse(data["_currTime"].ToString());
@@ -283,18 +283,18 @@ public class ChallengeControl : GameUIControlBase {
              if (expedition.status == ExpeditionStatus.Ready) {
                  staytime.SetActive(true);
                  int tempSeconds;
-                 // m_steps is cleared before every rebuild from a server reply, so a fresh
+                 // m_secondsLeft is cleared before every rebuild from a server reply, so a fresh
                  // countdown is normally taken from the server clock. The existing entry is reused
                  // when the list is only redrawn for a new selection, so a running countdown does
                  // not jump back.
-                 if (m_steps.ContainsKey(expedition.expeditionid)) {
-                     m_steps.TryGetValue(expedition.expeditionid, out tempSeconds);
+                 if (m_secondsLeft.ContainsKey(expedition.expeditionid)) {
+                     m_secondsLeft.TryGetValue(expedition.expeditionid, out tempSeconds);
                  } else {
                      // The remaining time is the end stamp minus the server's current time, both
                      // in seconds. For example, 5000 - 4000 gives 1000 seconds, which shows as
                      // 00:16:40.
                      tempSeconds = expedition.EndTime - CurTimeStamp;
-                     m_steps.Add(expedition.expeditionid, tempSeconds);
+                     m_secondsLeft.Add(expedition.expeditionid, tempSeconds);
                  }
                  timeLabel.text = GetClockString(tempSeconds);
              } else {
@@ -321,19 +321,19 @@ public class ChallengeControl : GameUIControlBase {
      public void RefreshTimerLabel() {
          // With no running expedition there is nothing to count down, so the per-second tick does
          // no work at all.
-         if (m_steps.Count == 0) {
+         if (m_secondsLeft.Count == 0) {
              return;
          }
-         // The keys are copied first because the loop writes to and removes from m_steps, and a
+         // The keys are copied first because the loop writes to and removes from m_secondsLeft, and a
          // dictionary cannot change while its own key collection is being enumerated.
-         List<int> keys = new List<int>(m_steps.Keys);
+         List<int> keys = new List<int>(m_secondsLeft.Keys);
          for (int i = 0; i < keys.Count; i++) {
              // Each tick takes one second off every running countdown. The first countdown to
              // reach zero is dropped and the list is requested again; the return skips the label
              // refresh, because the reply rebuilds the whole list and sets fresh countdowns.
-             m_steps[keys[i]] = m_steps[keys[i]] - 1;
-             if (m_steps[keys[i]] <= 0) {
-                 m_steps.Remove(keys[i]);
+             m_secondsLeft[keys[i]] = m_secondsLeft[keys[i]] - 1;
+             if (m_secondsLeft[keys[i]] <= 0) {
+                 m_secondsLeft.Remove(keys[i]);
                  TKMsgManager.MsgHandler.ClientReq_GetExpeditionList();
                  //update expeditionList
                  return;
@@ -345,7 +345,7 @@ public class ChallengeControl : GameUIControlBase {
              if (expedition.status == ExpeditionStatus.Ready) {
                  UILabel timeLabel = QuickTool.FindChildRecursively(v, "Label_m_Time").GetComponent<UILabel>();
                  int seconds = 0;
-                 m_steps.TryGetValue(expedition.expeditionid, out seconds);
+                 m_secondsLeft.TryGetValue(expedition.expeditionid, out seconds);
                  timeLabel.text = GetClockString(seconds);
              }
          });
@@ -354,7 +354,7 @@ public class ChallengeControl : GameUIControlBase {
          TKDataExpedition selectedExpedition = Singleton<GameDataCenter>.Instance.ExpeditionList[m_selectedExpeditionId];
          if (selectedExpedition.status == ExpeditionStatus.Ready) {
              int seconds = 0;
-             m_steps.TryGetValue(selectedExpedition.expeditionid, out seconds);
+             m_secondsLeft.TryGetValue(selectedExpedition.expeditionid, out seconds);
              m_lbTimeLeft.text = GetClockString(seconds);
              // The finish-now price is one unit per started minute, rounded up. For example, 61
              // seconds left gives Ceil(61 / 60.0) = 2, and 60 seconds gives 1.
@@ -383,7 +383,7 @@ public class ChallengeControl : GameUIControlBase {
                  int seconds;
                  // If no countdown exists for this id, TryGetValue sets seconds to 0, and the
                  // label shows 00:00:00.
-                 m_steps.TryGetValue(expedition.expeditionid, out seconds);
+                 m_secondsLeft.TryGetValue(expedition.expeditionid, out seconds);
                  m_lbTimeLeft.text = GetClockString(seconds);
                  int demon = (int)Mathf.Ceil(seconds / 60.0f);
                  m_lbBuyDemon.text = demon.ToString();
@@ -578,13 +578,13 @@ public class ChallengeControl : GameUIControlBase {
  
          TKDataExpedition expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[m_selectedExpeditionId];
          int seconds;
-         m_steps.TryGetValue(expedition.expeditionid, out seconds);
+         m_secondsLeft.TryGetValue(expedition.expeditionid, out seconds);
          // The dialog shows one cancel message while less than half the full duration is left, and
          // the other message from halfway or earlier. For example, with a cost of 3600, 1799
          // seconds left counts as past half and 1800 does not.
-         bool full = seconds < expedition.TimeCost / 2;
-         QuickTool.FindChildRecursively(m_dlgCancelExpedition.transform, "Label_CancelExpeditionNone").gameObject.SetActive(!full);
-         QuickTool.FindChildRecursively(m_dlgCancelExpedition.transform, "Label_CancelExpeditionHalf").gameObject.SetActive(full);
+         bool pastHalf = seconds < expedition.TimeCost / 2;
+         QuickTool.FindChildRecursively(m_dlgCancelExpedition.transform, "Label_CancelExpeditionNone").gameObject.SetActive(!pastHalf);
+         QuickTool.FindChildRecursively(m_dlgCancelExpedition.transform, "Label_CancelExpeditionHalf").gameObject.SetActive(pastHalf);
      }
 
      public void OnButtonCancelExpeditionOKClick() {
@@ -607,9 +607,9 @@ public class ChallengeControl : GameUIControlBase {
 
          TKDataExpedition expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[m_selectedExpeditionId];
          int seconds = 0;
-         if (m_steps.ContainsKey(expedition.expeditionid)) {
+         if (m_secondsLeft.ContainsKey(expedition.expeditionid)) {
              int tempSeconds;
-             m_steps.TryGetValue(expedition.expeditionid, out tempSeconds);
+             m_secondsLeft.TryGetValue(expedition.expeditionid, out tempSeconds);
              // This gives the end stamp minus the seconds left, that is, the current time, as the
              // two Show calls expect. It is 0 when no countdown exists, and Show then only reads
              // cached countdowns.
