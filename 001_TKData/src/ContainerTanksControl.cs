@@ -129,12 +129,12 @@ public class ContainerTanksControl : GameUIControlBase
         MapArray<int, TKData.TankCfg> tankCfglist = Singleton<TKData.GameDataCenter>.Instance.TankCfglist;
         var valDict =
             Singleton<TKData.GameDataCenter>.Instance.UserTanks.DataHandler.MapValue;
-        List<TKData.UserTank> lstParams = new List<TKData.UserTank>();
+        List<TKData.UserTank> sortedTanks = new List<TKData.UserTank>();
         foreach (var item in valDict)
         {
-            lstParams.Add(item.Value);
+            sortedTanks.Add(item.Value);
         }
-        lstParams.Sort(s_comparison);
+        sortedTanks.Sort(s_comparison);
 
         //排序结束
         var grid = m_gridTanks.GetComponent<UIGrid>();
@@ -143,15 +143,15 @@ public class ContainerTanksControl : GameUIControlBase
         {
             GameObject.DestroyImmediate(m_gridTanks.GetChild(0).gameObject);
         }
-        for (int i = 0; i < lstParams.Count; i++)
+        for (int i = 0; i < sortedTanks.Count; i++)
         {
-            var tank = lstParams[i];
+            var tank = sortedTanks[i];
             // Tanks with no config entry are skipped with a warning, so the grid can hold fewer
             // elements than the user owns.
             if (tankCfglist.MapValue.ContainsKey(tank.tankid))
             {
                 var cfg = tankCfglist.GetValue(tank.tankid);
-                string name = cfg.tankname;
+                string tankName = cfg.tankname;
                 var iconname = Common.GetTankIconURL(cfg.tankurl);
 
                 var go = NGUITools.AddChild(m_gridTanks.gameObject, m_tankElement);
@@ -161,7 +161,7 @@ public class ContainerTanksControl : GameUIControlBase
                     sprite.spriteName = iconname;
                     sprite.MakePixelPerfect();
                 }
-                QuickTool.FindChildRecursively(go.transform, "Label_m_TankName").GetComponent<UILabel>().text = name;
+                QuickTool.FindChildRecursively(go.transform, "Label_m_TankName").GetComponent<UILabel>().text = tankName;
                 QuickTool.FindChildRecursively(go.transform, "Sprite_m_Nation").GetComponent<UISprite>().spriteName = Common.GetTankNationIcon(cfg.nation);
 
                 // If the icon is not in the atlas, the name is cleared so that no wrong sprite
@@ -177,12 +177,12 @@ public class ContainerTanksControl : GameUIControlBase
                 // LastTankIdxName find elements by this name.
                 go.name = tank.uniqueTankID.ToString();
                 
-                var sh = go.GetComponent<IntHelperBehaviour>();
-                if(sh == null) {
-                    sh = go.AddComponent<IntHelperBehaviour>();
+                var idHelper = go.GetComponent<IntHelperBehaviour>();
+                if(idHelper == null) {
+                    idHelper = go.AddComponent<IntHelperBehaviour>();
                 }
 
-                sh.m_intValue = tank.uniqueTankID;
+                idHelper.m_intValue = tank.uniqueTankID;
 
                 go.SetActive(true);
 
@@ -277,7 +277,7 @@ public class ContainerTanksControl : GameUIControlBase
     {
 		// Saving the name lets a later rebuild select the same tank again.
 		Singleton<GameDataCenter>.Instance.UIInternalCache.LastTankIdxName = buttonTrans.name;
-        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlMsgID.SelectTank, 1, buttonTrans);
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlMsgID.SelectTank, (int)GarageControlEvent.TankElement_Click, buttonTrans);
         m_UICenterOnChild.CenterOn(buttonTrans);
 
         if (null != mLastSelected)
@@ -287,13 +287,13 @@ public class ContainerTanksControl : GameUIControlBase
         var selectedSp = QuickTool.FindChildRecursively(buttonTrans.transform, "Sprite_Selected").GetComponent<UISprite>();
         selectedSp.gameObject.SetActive(true);
         mLastSelected = selectedSp;
-        var sh = buttonTrans.GetComponent<IntHelperBehaviour>();
+        var idHelper = buttonTrans.GetComponent<IntHelperBehaviour>();
 
         // Opening a new tank clears its new-mark and sends the client-data save. This happens only
         // the first time.
-        if(Singleton<GameDataCenter>.Instance.NewTanks.Contains(sh.m_intValue))
+        if(Singleton<GameDataCenter>.Instance.NewTanks.Contains(idHelper.m_intValue))
         {
-            Singleton<GameDataCenter>.Instance.NewTanks.Remove(sh.m_intValue);
+            Singleton<GameDataCenter>.Instance.NewTanks.Remove(idHelper.m_intValue);
             TKMsg.TKMsgManager.MsgHandler.ClientReq_SetUserClientData();
             var newTankSp = QuickTool.FindChildRecursively(buttonTrans.transform, "Sprite_New").gameObject;
             newTankSp.SetActive(false);
@@ -318,28 +318,28 @@ public class ContainerTanksControl : GameUIControlBase
             var record = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
             if(record.tankid1 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid2 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid3 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
             }
             if(record.tankid4 == tankId)
             {
-                if((record.status == (int)ExpeditionStatus.Ready) || (record.status == (int)ExpeditionStatus.Recovering) || (record.status == (int)ExpeditionStatus.WaitRecvReward))
+                if((record.status == ExpeditionStatus.Ready) || (record.status == ExpeditionStatus.Recovering) || (record.status == ExpeditionStatus.WaitRecvReward))
                 {
                     return true;
                 }
