@@ -17,26 +17,26 @@ public class EventTriggerControl : MonoBehaviour {
     bool m_alreadyTriggered = false;
 
     void Awake() {
-        // Layer 11 is fixed here, overriding whatever layer the prefab has.
-        gameObject.layer = 11;
+        // The trigger layer is fixed here, overriding whatever layer the prefab has.
+        gameObject.layer = GameContants.LayerMask_Trigger;
         // A trigger flagged to enable on Awake starts inactive and waits for ActiveTrigger.
         gameObject.SetActive(!m_enableOnAwake);
         collider.isTrigger = true;
         m_alreadyTriggered = false;
     }
 
-    public void ActiveTrigger(System.Action m_action) {
+    public void ActiveTrigger(System.Action action) {
         gameObject.SetActive(true);
         collider.enabled = true;
-        m_triggerAction = m_action;
+        m_triggerAction = action;
         m_alreadyTriggered = false;
     }
 
-    void OnTriggerEnter(Collider collider) {
+    void OnTriggerEnter(Collider other) {
         if (m_alreadyTriggered) {
             return;
         }
-        EasyUnitRPG unit = collider.GetComponent<EasyUnitRPG>();
+        EasyUnitRPG unit = other.GetComponent<EasyUnitRPG>();
         if (unit == null || !unit.m_underControl) {
             return;
         }
