@@ -210,7 +210,7 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
                 RaycastHit hit;
                 // This is the starting best angle, so only enemies within 10 degrees of the
                 // camera's forward can be locked on.
-                float temp = 10;
+                float bestAngle = 10;
                 for (int i = 0; i < list.Count; ++i)
                 {
                     float distance = (cur_player.transform.position - list[i].transform.position).magnitude;
@@ -221,9 +221,9 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
                         && hit.transform == list[i].transform)
                     {
                         float angle = Vector3.Angle(m_camRaycastTrans.forward, list[i].m_turret.transform.position - m_camRaycastTrans.position);
-                        if (angle < temp)
+                        if (angle < bestAngle)
                         {
-                            temp = angle;
+                            bestAngle = angle;
                             target = list[i];
                         }
                     }
@@ -366,8 +366,7 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
         Vector3 pos = MonoSingleton<GameCameraManager>.Instance.m_playerCam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, m_playerCam.nearClipPlane));
         Vector3 dir = pos - m_playerCam.transform.position;
         RaycastHit hit = new RaycastHit();
-        bool ifHit = Physics.Raycast(m_playerCam.transform.position, dir, out hit);
-        if (ifHit)
+        if (Physics.Raycast(m_playerCam.transform.position, dir, out hit))
         {
             return hit.point;
         }
@@ -579,8 +578,7 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
             }
         }
 
-        Dictionary<GameObject, Shader>.KeyCollection keys = m_dicSeeThroughObjOriginShader.Keys;
-        foreach (GameObject key in keys)
+        foreach (GameObject key in m_dicSeeThroughObjOriginShader.Keys)
         {
             if (!m_seeThroughtObjList.Contains(key))
             {
