@@ -225,18 +225,18 @@ public class GarageControl : GameUIControlBase
         }
 
         //驻守任务
-        int count = 0;
+        int idleCount = 0;
         for (int i = 0; i < GameDataCenter.Instance.ExpeditionList.Count; i++)
         {
 
             if (GameDataCenter.Instance.ExpeditionList[i].status == ExpeditionStatus.Idle)
             {
-                count++;
+                idleCount++;
             }
         }
 
         //还有征程可以派遣
-        if (count < 2)
+        if (idleCount < 2)
         {
             //没有派遣的征战任务
             if (!m_TipLists.Contains(6))
@@ -398,7 +398,7 @@ public class GarageControl : GameUIControlBase
     private void ShowGuideMessage()
     {
         m_tipId = -1;
-        string name = string.Empty;
+        string tipName = string.Empty;
         string icon = string.Empty;
         int isGoto = 0;
         int prio = -1;
@@ -446,14 +446,14 @@ public class GarageControl : GameUIControlBase
             }
 
             m_tipId = quickList[idx].tiplistid;
-            name = quickList[idx].tipname;
+            tipName = quickList[idx].tipname;
             icon = quickList[idx].tipurl;
             isGoto = quickList[idx].isgoto;
         }
         else if (quickList.Count == 1)
         {
             m_tipId = quickList[0].tiplistid;
-            name = quickList[0].tipname;
+            tipName = quickList[0].tipname;
             icon = quickList[0].tipurl;
             isGoto = quickList[0].isgoto;
         }
@@ -467,7 +467,7 @@ public class GarageControl : GameUIControlBase
         // shown.
         m_GuideMessage.SetActive(false);
         m_GuideMessage.SetActive(true);
-        m_GuideTitle.text = name;
+        m_GuideTitle.text = tipName;
         m_GuideIcon.spriteName = icon;
         m_GuideWarning.SetActive(true);
 
@@ -636,10 +636,10 @@ public class GarageControl : GameUIControlBase
             return;
 
         m_localDefaultTankUniqueIdx = selectedUniqueIdx;
-        MapArray<int, TankCfg> tankIDList = GameDataCenter.Instance.TankCfglist;
+        MapArray<int, TankCfg> tankCfgList = GameDataCenter.Instance.TankCfglist;
 
         m_currentUserTank = GameDataCenter.Instance.UserTanks.DataHandler.GetValue(m_localDefaultTankUniqueIdx);
-        TankCfg tankCfg = tankIDList.GetValue(m_currentUserTank.tankid);
+        TankCfg tankCfg = tankCfgList.GetValue(m_currentUserTank.tankid);
 
         if (m_tankModel != null)
         {
