@@ -132,8 +132,7 @@ public class GarageControl : GameUIControlBase
     {
         // The sender must put the clicked button's Transform first; its name is parsed as the tank
         // unique id.
-        Transform buttonTrans = pData[0] as Transform;
-        OnButtonTankElementClick(buttonTrans);
+        OnButtonTankElementClick(pData[0] as Transform);
     }
 
     /// <summary>
@@ -487,8 +486,7 @@ public class GarageControl : GameUIControlBase
     public void OnButtonGoGuideClick()
     {
         // Ids the switch does not list do nothing, even when the go button is visible.
-        var id = (TipListId)m_tipId;
-        switch (id)
+        switch ((TipListId)m_tipId)
         {
             case TipListId.TL_ExpeditionCompleted:
                 {
