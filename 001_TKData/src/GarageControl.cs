@@ -173,7 +173,7 @@ public class GarageControl : GameUIControlBase
         foreach (var item in mapTask.MapValue)
         {
             // Tasks with TaskType 2 are left out of the reward tip.
-            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
+            if (item.Value.TaskType != (int)TaskType.Tutorial && item.Value.Status == (int)TaskStatus.Finished)
             {
                 if (!m_TipLists.Contains(3))
                 {
@@ -190,7 +190,7 @@ public class GarageControl : GameUIControlBase
         //判断每日任务是否有奖励可领取
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
+            if (item.Value.TaskType != (int)TaskType.Tutorial && item.Value.Status == (int)TaskStatus.Finished)
             {
                 // Daily rewards set id 3 only when no main task already did, so UITaskType keeps
                 // the main tab.
@@ -205,7 +205,7 @@ public class GarageControl : GameUIControlBase
         //判断战役是否有建造任务可开始
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType == 0 && item.Value.Status == (int)TaskStatus.Ongoing)
+            if (item.Value.TaskType == (int)TaskType.Daily && item.Value.Status == (int)TaskStatus.Ongoing)
             {
                 if (!m_TipLists.Contains(4))
                 {
