@@ -148,9 +148,9 @@ public class GarageControl : GameUIControlBase
             // Both finished and failed expeditions count, since either one can be collected.
             if (item.status == ExpeditionStatus.Completed || item.status == ExpeditionStatus.Error)
             {
-                if (!m_TipLists.Contains(1))
+                if (!m_TipLists.Contains((int)TipListId.TL_ExpeditionCompleted))
                 {
-                    m_TipLists.Add(1);
+                    m_TipLists.Add((int)TipListId.TL_ExpeditionCompleted);
                 }
             }
         }
@@ -161,9 +161,9 @@ public class GarageControl : GameUIControlBase
         // reaches its cooldown end.
         if (GameDataCenter.Instance.ServerTime.m_currentTimer >= drawcfg.cdEndTime)
         {
-            if (!m_TipLists.Contains(2))
+            if (!m_TipLists.Contains((int)TipListId.TL_PriceDraw))
             {
-                m_TipLists.Add(2);
+                m_TipLists.Add((int)TipListId.TL_PriceDraw);
             }
         }
 
@@ -175,9 +175,9 @@ public class GarageControl : GameUIControlBase
             // Tasks with TaskType 2 are left out of the reward tip.
             if (item.Value.TaskType != (int)TaskType.Tutorial && item.Value.Status == (int)TaskStatus.Finished)
             {
-                if (!m_TipLists.Contains(3))
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskCompleted))
                 {
-                    m_TipLists.Add(3);
+                    m_TipLists.Add((int)TipListId.TL_TaskCompleted);
                     // Remembers which task tab the tip refers to; main tasks take precedence over
                     // daily ones through isHaveTask.
                     GameDataCenter.Instance.UIInternalCache.UITaskType = TaskType.Main;
@@ -194,9 +194,9 @@ public class GarageControl : GameUIControlBase
             {
                 // Daily rewards set id 3 only when no main task already did, so UITaskType keeps
                 // the main tab.
-                if (!m_TipLists.Contains(3) && !isHaveTask)
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskCompleted) && !isHaveTask)
                 {
-                    m_TipLists.Add(3);
+                    m_TipLists.Add((int)TipListId.TL_TaskCompleted);
                     GameDataCenter.Instance.UIInternalCache.UITaskType = TaskType.Daily;
                 }
             }
@@ -207,9 +207,9 @@ public class GarageControl : GameUIControlBase
         {
             if (item.Value.TaskType == (int)TaskType.Daily && item.Value.Status == (int)TaskStatus.Ongoing)
             {
-                if (!m_TipLists.Contains(4))
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskDaily))
                 {
-                    m_TipLists.Add(4);
+                    m_TipLists.Add((int)TipListId.TL_TaskDaily);
                 }
             }
         }
@@ -217,9 +217,9 @@ public class GarageControl : GameUIControlBase
         //判断用户是否还有金币可以使用
         if ((GameDataCenter.Instance.UserAccountInfo.DataHandler.cash + GameDataCenter.Instance.UserAccountInfo.DataHandler.freecash) > 500)
         {
-            if (!m_TipLists.Contains(5))
+            if (!m_TipLists.Contains((int)TipListId.TL_DiamondDraw))
             {
-                m_TipLists.Add(5);
+                m_TipLists.Add((int)TipListId.TL_DiamondDraw);
             }
         }
 
@@ -238,12 +238,12 @@ public class GarageControl : GameUIControlBase
         if (idleCount < 2)
         {
             //没有派遣的征战任务
-            if (!m_TipLists.Contains(6))
+            if (!m_TipLists.Contains((int)TipListId.TL_ExpeditionStart))
             {
                 //大于初始化坦克的数量
                 if (GameDataCenter.Instance.UserTanks.DataHandler.Count > 2)
                 {
-                    m_TipLists.Add(6);
+                    m_TipLists.Add((int)TipListId.TL_ExpeditionStart);
                 }
             }
         }
@@ -263,9 +263,9 @@ public class GarageControl : GameUIControlBase
                     && uequip.EquipCfg.equiplv < uequip.EquipCfg.equiplvmax
                     && utank.tankcfg.inittankid == uequip.EquipCfg.matchtankids[j])
                 {
-                    if (!m_TipLists.Contains(7))
+                    if (!m_TipLists.Contains((int)TipListId.TL_PartUpgrade))
                     {
-                        m_TipLists.Add(7);
+                        m_TipLists.Add((int)TipListId.TL_PartUpgrade);
                     }
                 }
             }
@@ -279,9 +279,9 @@ public class GarageControl : GameUIControlBase
             // build nothing (buildNum 0) give no tip.
             if (item.Value.chipCfg.buildNum > 0 && item.Value.num >= GameDataCenter.Instance.ChipCfg[tmpChipId].buildNum)
             {
-                if (!m_TipLists.Contains(8))
+                if (!m_TipLists.Contains((int)TipListId.TL_PartCompose))
                 {
-                    m_TipLists.Add(8);
+                    m_TipLists.Add((int)TipListId.TL_PartCompose);
                 }
             }
         }
@@ -298,9 +298,9 @@ public class GarageControl : GameUIControlBase
             &&
             (pDailyReward.FinishNum < 10))
         {
-            if (!m_TipLists.Contains(9))
+            if (!m_TipLists.Contains((int)TipListId.TL_TaskStart))
             {
-                m_TipLists.Add(9);
+                m_TipLists.Add((int)TipListId.TL_TaskStart);
             }
 
         }
@@ -316,9 +316,9 @@ public class GarageControl : GameUIControlBase
         {
             if ((pDailyPVP.FinishNum < 5))
             {
-                if (!m_TipLists.Contains(10))
+                if (!m_TipLists.Contains((int)TipListId.TL_PvpStart))
                 {
-                    m_TipLists.Add(10);
+                    m_TipLists.Add((int)TipListId.TL_PvpStart);
                 }
             }
         }
@@ -333,7 +333,7 @@ public class GarageControl : GameUIControlBase
 
         // Event tips have no dedup check, but m_TipLists is cleared on entry, so each is added
         // once per pass.
-        var cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 11);
+        var cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Timer0);
 
         //双倍经验
         if (cfg != null)
@@ -345,12 +345,12 @@ public class GarageControl : GameUIControlBase
             // Window is inclusive at both ends.
             if (dtResult <= endTime && dtResult >= startTime)
             {
-                m_TipLists.Add(11);
+                m_TipLists.Add((int)TipListId.TL_Timer0);
             }
         }
 
         //双倍掉落
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 12);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Timer1);
         if (cfg != null)
         {
             DateTime startTime = DateTime.Parse(cfg.time0);
@@ -358,33 +358,33 @@ public class GarageControl : GameUIControlBase
 
             if (dtResult <= endTime && dtResult >= startTime)
             {
-                m_TipLists.Add(12);
+                m_TipLists.Add((int)TipListId.TL_Timer1);
             }
         }
 
         //上线之后更新的哦
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 13);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip1);
 
         // Ids 13 to 15 show whenever their config row exists, with no time window.
         if (cfg != null)
         {
-            m_TipLists.Add(13);
+            m_TipLists.Add((int)TipListId.TL_Tip1);
         }
 
         //感谢留下的评分
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 14);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip2);
 
         if (cfg != null)
         {
-            m_TipLists.Add(14);
+            m_TipLists.Add((int)TipListId.TL_Tip2);
         }
 
         //感谢参与公测
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 15);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip3);
 
         if (cfg != null)
         {
-            m_TipLists.Add(15);
+            m_TipLists.Add((int)TipListId.TL_Tip3);
         }
         #endregion
 
