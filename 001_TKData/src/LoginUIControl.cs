@@ -88,10 +88,10 @@ public class LoginUIControl : GameUIControlBase
 
         // The last successful account name, stored by OnResponse_Login, fills in the account
         // field. The password is always cleared.
-        var name = PlayerPrefs.GetString(PlayerData.UserName.ToString());
-        if (name != null && name != string.Empty)
+        var userName = PlayerPrefs.GetString(PlayerData.UserName.ToString());
+        if (userName != null && userName != string.Empty)
         {
-            m_AccountContent.text = name;
+            m_AccountContent.text = userName;
         }
         else
         {
@@ -232,12 +232,12 @@ public class LoginUIControl : GameUIControlBase
             // as the current server below.
             if (serverList[serverkey].ServerStatus == 0)
                 continue;
-            GameObject serverElementTmp = NGUITools.AddChild(m_serverListRoot.gameObject, m_serverElement);
-            ServerItem serverItem = serverElementTmp.GetComponent<ServerItem>();
+            GameObject serverElement = NGUITools.AddChild(m_serverListRoot.gameObject, m_serverElement);
+            ServerItem serverItem = serverElement.GetComponent<ServerItem>();
             serverItem.InitUIComponent();
             serverItem.UpdateInfo(serverList[serverkey], serverkey);
-            serverElementTmp.SetActive(true);
-            serverElementTmp.name = "Server_" + serverkey;
+            serverElement.SetActive(true);
+            serverElement.name = "Server_" + serverkey;
         }
         m_serverListRoot.Reposition();
         // A LastServerId of 0 means no earlier login, and DefaultServerId is used then.
