@@ -116,7 +116,7 @@ public class MainUIControl : GameUIControlBase
     /// <summary>
     /// The parts screen opens from OnResponseGetLotteryList once the lottery list arrives.
     /// </summary>
-    public void OnButtonTankmanClick(GameObject obj)
+    public void OnButtonTankmanClick(GameObject btn)
     {
         TKMsgManager.MsgHandler.ClientReq_GetLotteryList();
     }
@@ -225,47 +225,47 @@ public class MainUIControl : GameUIControlBase
     void updateTankGuidTips(Dictionary<TankEquipType, int> nValue, Dictionary<TankEquipType, int> oValue)
     {
     }
-    void updateTankmanGuidTips(Dictionary<TankManType, int> n,Dictionary<TankManType,int> o)
+    void updateTankmanGuidTips(Dictionary<TankManType, int> nValue,Dictionary<TankManType,int> oValue)
     {
 
     }
 
     void RefreshHint()
     {
-        bool haveComId = false;
+        bool hasTaskToClaim = false;
         // The task marker shows if any Main or Daily task has status StatusUnGet or
         // StatusGetNoAccept. Daily tasks are only scanned when no Main task matched.
-        TKBaseValue.MapArray<int, TKData.UserTask> tempTaskMap = Singleton<TKData.GameDataCenter>.Instance.TaskList.DataHandler[TaskType.Main];
-        for(int i = 0;i < tempTaskMap.Count;++i)
+        TKBaseValue.MapArray<int, TKData.UserTask> taskMap = Singleton<TKData.GameDataCenter>.Instance.TaskList.DataHandler[TaskType.Main];
+        for(int i = 0;i < taskMap.Count;++i)
         {
-            TKData.UserTask tTask = (TKData.UserTask)tempTaskMap.ValueIndex(i);
-            if(tTask.Status == (int)TaskStatus.StatusUnGet || tTask.Status == (int)TaskStatus.StatusGetNoAccept)
+            TKData.UserTask task = (TKData.UserTask)taskMap.ValueIndex(i);
+            if(task.Status == (int)TaskStatus.StatusUnGet || task.Status == (int)TaskStatus.StatusGetNoAccept)
             {
-                haveComId = true;
+                hasTaskToClaim = true;
                 break;
             }
         }
-        if(!haveComId)
+        if(!hasTaskToClaim)
         {
-            tempTaskMap = Singleton<TKData.GameDataCenter>.Instance.TaskList.DataHandler[TaskType.Daily];
-            for (int i = 0; i < tempTaskMap.Count; ++i)
+            taskMap = Singleton<TKData.GameDataCenter>.Instance.TaskList.DataHandler[TaskType.Daily];
+            for (int i = 0; i < taskMap.Count; ++i)
             {
-                TKData.UserTask tTask = (TKData.UserTask)tempTaskMap.ValueIndex(i);
-                if (tTask.Status == (int)TaskStatus.StatusUnGet || tTask.Status == (int)TaskStatus.StatusGetNoAccept)
+                TKData.UserTask task = (TKData.UserTask)taskMap.ValueIndex(i);
+                if (task.Status == (int)TaskStatus.StatusUnGet || task.Status == (int)TaskStatus.StatusGetNoAccept)
                 {
-                    haveComId = true;
+                    hasTaskToClaim = true;
                     break;
                 }
             }
         }
 
-        m_taskHint.SetActive(haveComId);
+        m_taskHint.SetActive(hasTaskToClaim);
         m_signInHint.SetActive(false);
         // Sign-in entries are read with keys 1 through 7; status 1 on any of them lights the
         // sign-in marker, and the marker is cleared first so it goes off when none match.
         for (int i = 1; i < 8; ++i)
         {
-            if (Singleton<TKData.GameDataCenter>.Instance.SignIn.DataHandler.GetValue(i).status == 1)
+            if (Singleton<TKData.GameDataCenter>.Instance.SignIn.DataHandler.GetValue(i).status == (int)DayStatus.canTodo)
             {
                 m_signInHint.SetActive(true);
                 break;
