@@ -24,21 +24,21 @@ public class EntityManagerRPG : Singleton<EntityManagerRPG> {
 
     public void AddEntity(EasyUnitRPG unit) {
         if (m_entities != null) {
-            List<EasyUnitRPG> l = null;
+            List<EasyUnitRPG> units = null;
             // Unit types beyond the two seeded ones get a list created on first add.
-            if (!m_entities.TryGetValue(unit.m_unitType, out l)) {
-                l = new List<EasyUnitRPG>();
-                m_entities.Add(unit.m_unitType, l);
+            if (!m_entities.TryGetValue(unit.m_unitType, out units)) {
+                units = new List<EasyUnitRPG>();
+                m_entities.Add(unit.m_unitType, units);
             }
 
-            l.Add(unit);
+            units.Add(unit);
         }
     }
 
     public void RemoveEntity(EasyUnitRPG unit) {
-        List<EasyUnitRPG> l = null;
-        if (m_entities != null && m_entities.TryGetValue(unit.m_unitType, out l)) {
-            l.Remove(unit);
+        List<EasyUnitRPG> units = null;
+        if (m_entities != null && m_entities.TryGetValue(unit.m_unitType, out units)) {
+            units.Remove(unit);
         }
     }
 
@@ -47,9 +47,9 @@ public class EntityManagerRPG : Singleton<EntityManagerRPG> {
     /// registry.
     /// </summary>
     public List<EasyUnitRPG> GetEntityListByType(UnitType unitType) {
-        List<EasyUnitRPG> l = null;
-        if (m_entities != null && m_entities.TryGetValue(unitType, out l)) {
-            return l;
+        List<EasyUnitRPG> units = null;
+        if (m_entities != null && m_entities.TryGetValue(unitType, out units)) {
+            return units;
         }
 
         return null;
@@ -60,12 +60,12 @@ public class EntityManagerRPG : Singleton<EntityManagerRPG> {
     /// none.
     /// </summary>
     public EasyUnitRPG GetTarget(UnitType type) {
-        List<EasyUnitRPG> l = null;
-        if (m_entities != null && m_entities.TryGetValue(type, out l)) {
-            if (l.Count > 0) {
-                for (int i = 0; i < l.Count; ++i) {
-                    if (l[i].AIState != UnitRPGAIState.Slience) {
-                        return l[i];
+        List<EasyUnitRPG> units = null;
+        if (m_entities != null && m_entities.TryGetValue(type, out units)) {
+            if (units.Count > 0) {
+                for (int i = 0; i < units.Count; ++i) {
+                    if (units[i].AIState != UnitRPGAIState.Slience) {
+                        return units[i];
                     }
                 }
             }
@@ -79,12 +79,12 @@ public class EntityManagerRPG : Singleton<EntityManagerRPG> {
     /// non-silenced unit in sight.
     /// </summary>
     public EasyUnitRPG GetTargetInSight(EasyUnitRPG origin) {
-        List<EasyUnitRPG> l = null;
-        if (m_entities != null && m_entities.TryGetValue(origin.m_targetUnitType, out l)) {
-            if (l.Count > 0) {
-                for (int i = 0; i < l.Count; ++i) {
-                    if (l[i].AIState != UnitRPGAIState.Slience && origin.IfTargetInSight(l[i])) {
-                        return l[i];
+        List<EasyUnitRPG> units = null;
+        if (m_entities != null && m_entities.TryGetValue(origin.m_targetUnitType, out units)) {
+            if (units.Count > 0) {
+                for (int i = 0; i < units.Count; ++i) {
+                    if (units[i].AIState != UnitRPGAIState.Slience && origin.IfTargetInSight(units[i])) {
+                        return units[i];
                     }
                 }
             }
