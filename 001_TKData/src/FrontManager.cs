@@ -55,20 +55,20 @@ public class FrontManager : MonoBehaviour {
         if (type == UnitType.Player) {
             // Player units are reused from the registry rather than spawned, and this list is the
             // registry's own list.
-            List<EasyUnitRPG> templist = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(type);
+            List<EasyUnitRPG> registeredUnits = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(type);
           
-            if (templist.Count > 0) {
+            if (registeredUnits.Count > 0) {
 
-                unitlist = templist;
+                unitlist = registeredUnits;
             
                 // Moves the first controlled unit after index 0 into slot 0, so lane 0 gets the
                 // controlled unit; PlayerDead relies on lane 0.
-                if (templist.Count > 1) {
-                    for (int i = 1; i < templist.Count; ++i) {
-                        if (templist[i].UnderControl) {
-                            EasyUnitRPG temp = templist[0];
-                            templist[0] = templist[i];
-                            templist[i] = temp;
+                if (registeredUnits.Count > 1) {
+                    for (int i = 1; i < registeredUnits.Count; ++i) {
+                        if (registeredUnits[i].UnderControl) {
+                            EasyUnitRPG temp = registeredUnits[0];
+                            registeredUnits[0] = registeredUnits[i];
+                            registeredUnits[i] = temp;
                             break;
                         }
                     }
