@@ -37,13 +37,13 @@ public class HeadquartersControl : GameUIControlBase
         // Always builds six copies from the template, so calling InitUI again adds six more.
         for (int i = 0; i < 6; i++)
         {
-            var obj = Instantiate(m_generalObj) as GameObject;
+            var general = Instantiate(m_generalObj) as GameObject;
             // Scale reset after parenting, because setting the parent keeps world scale and can
             // distort NGUI widgets.
-            obj.transform.parent = m_generalRowRoot;
-            obj.transform.localScale = Vector3.one;
-            obj.SetActive(true);
-            obj.GetComponentInChildren<UILabel>().text = "将领" + (i + 1);
+            general.transform.parent = m_generalRowRoot;
+            general.transform.localScale = Vector3.one;
+            general.SetActive(true);
+            general.GetComponentInChildren<UILabel>().text = "将领" + (i + 1);
         }
     }
 
