@@ -93,15 +93,15 @@ public class MailControl : GameUIControlBase
         mailData.ReadFromJson(data);
         m_mailDataList.Add(mailData);
 
-        GameObject obj = Instantiate(m_mailObj) as GameObject;
-        QuickTool.AttachParent(obj.transform, m_mailListGrid.transform);
-        QuickTool.FindChildRecursively(obj.transform, "LabelTitle").GetComponent<UILabel>().text = mailData.Title;
+        GameObject mailObj = Instantiate(m_mailObj) as GameObject;
+        QuickTool.AttachParent(mailObj.transform, m_mailListGrid.transform);
+        QuickTool.FindChildRecursively(mailObj.transform, "LabelTitle").GetComponent<UILabel>().text = mailData.Title;
         // SendTime is used as DateTime ticks, counted in 100 ns units from 0001-01-01.
         DateTime sendTime = new DateTime(mailData.SendTime);
-        QuickTool.FindChildRecursively(obj.transform, "LabelTimeDetail").GetComponent<UILabel>().text = sendTime.ToString("yyyy-MM-dd");
-        QuickTool.FindChildRecursively(obj.transform, "LabelSenderDetail").GetComponent<UILabel>().text = mailData.Sender;
-        obj.SetActive(true);
-        m_mailObjList.Add(obj);
+        QuickTool.FindChildRecursively(mailObj.transform, "LabelTimeDetail").GetComponent<UILabel>().text = sendTime.ToString("yyyy-MM-dd");
+        QuickTool.FindChildRecursively(mailObj.transform, "LabelSenderDetail").GetComponent<UILabel>().text = mailData.Sender;
+        mailObj.SetActive(true);
+        m_mailObjList.Add(mailObj);
     }
 
     #region responses
