@@ -59,10 +59,10 @@ public class EffectGridControl : MonoBehaviour
             // Only distances covered by m_Color get a tint; farther children keep their color.
             if (absIdx < m_Color.Length)
             {
-                var w = child.GetComponent<UISprite>();
-                if (null != w)
+                var sprite = child.GetComponent<UISprite>();
+                if (null != sprite)
                 {
-                    w.color = m_Color[absIdx];
+                    sprite.color = m_Color[absIdx];
                 }
             }
 
