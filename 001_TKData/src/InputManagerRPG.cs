@@ -106,9 +106,9 @@ public class InputManagerRPG : MonoSingleton<InputManagerRPG>
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
-                Touch t = Input.touches[i];
+                Touch touch = Input.touches[i];
 
-                float posInPercentX = t.position.x / (Screen.width);
+                float posInPercentX = touch.position.x / (Screen.width);
                 // Touches in the left 30% of the screen are left for the joystick and never rotate
                 // the camera. For example, x=300 on a 1280-wide screen gives 0.23, which is
                 // ignored.
@@ -119,7 +119,7 @@ public class InputManagerRPG : MonoSingleton<InputManagerRPG>
 
                 // After a finger lifts, the next 3 rotation touches are ignored so that the first
                 // delta of a new touch does not make the camera jump.
-                if (t.phase == TouchPhase.Ended)
+                if (touch.phase == TouchPhase.Ended)
                 {
                     m_touchToSkip = 3;
                 }
@@ -129,8 +129,6 @@ public class InputManagerRPG : MonoSingleton<InputManagerRPG>
                 }
                 else
                 {
-                    Touch touch = t;
-
                     // Deltas are taken as a fraction of the screen, so rotation speed does not
                     // depend on resolution. A 64 px swipe on 1280 gives 0.05 × 5000 = 250.
                     float x_axis_in_percent = touch.deltaPosition.x / (Screen.width);
