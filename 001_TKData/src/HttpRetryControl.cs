@@ -8,7 +8,7 @@ public class HttpRetryControl : GameUIControlBase
 {
     public UILabel m_Label;
 
-    TweenScale[]  m_sc;
+    TweenScale[]  m_scaleTweens;
 
 
     public void UpdateLabel(string str)
@@ -33,17 +33,17 @@ public class HttpRetryControl : GameUIControlBase
         base.Awake();
 
         // All TweenScale components on the "widget" child, replayed together on each show.
-        m_sc = QuickTool.FindChildRecursively(this.transform, "widget").GetComponents<TweenScale>();
+        m_scaleTweens = QuickTool.FindChildRecursively(this.transform, "widget").GetComponents<TweenScale>();
     }
 
     protected override void OnEnable()
     {
         // Reset first so each show plays the scale animation from the beginning.
-        for (int  i = 0; i < m_sc.Length; i++)
+        for (int  i = 0; i < m_scaleTweens.Length; i++)
         {
 
-            m_sc[i].ResetToBeginning();
-            m_sc[i].PlayForward();
+            m_scaleTweens[i].ResetToBeginning();
+            m_scaleTweens[i].PlayForward();
 
         }
         base.OnEnable();
