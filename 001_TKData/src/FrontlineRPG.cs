@@ -236,9 +236,9 @@ public class FrontlineRPG : MonoBehaviour {
         }
         RaycastHit hit;
 
-        // Casts down from 5 units above against layer mask 1024 only, up to 50 units; no hit
+        // Casts down from 5 units above against the terrain layer only, up to 50 units; no hit
         // leaves the point where it was.
-        if (Physics.Raycast(inPoint.position + new Vector3(0, 5, 0), Vector3.down, out hit, 50, 1024)) {
+        if (Physics.Raycast(inPoint.position + new Vector3(0, 5, 0), Vector3.down, out hit, 50, GameContants.RaycastLayerMaskTerrain)) {
             if (hit.transform == null)
             {
                 LogManager.LogError("missing bottom");
