@@ -205,26 +205,26 @@ public class GameCameraManager : MonoSingleton<GameCameraManager>
             // search target in view area
             if (m_enableAutoLockon)
             {
-                List<EasyUnitRPG> list = EntityManagerRPG.Instance.GetEntityListByType(cur_player.m_targetUnitType);
+                List<EasyUnitRPG> enemies = EntityManagerRPG.Instance.GetEntityListByType(cur_player.m_targetUnitType);
 
                 RaycastHit hit;
                 // This is the starting best angle, so only enemies within 10 degrees of the
                 // camera's forward can be locked on.
                 float bestAngle = 10;
-                for (int i = 0; i < list.Count; ++i)
+                for (int i = 0; i < enemies.Count; ++i)
                 {
-                    float distance = (cur_player.transform.position - list[i].transform.position).magnitude;
+                    float distance = (cur_player.transform.position - enemies[i].transform.position).magnitude;
                     // The enemy must be within view range. The linecast's first hit must also be
                     // that enemy, so any blocker in between rules it out.
                     if (distance < m_raycastDistance &&
-                        Physics.Linecast(m_camRaycastTrans.position, list[i].m_turret.transform.position, out hit, (int)Layers.TANK_PRE_IGNORE_COLLIDERS)
-                        && hit.transform == list[i].transform)
+                        Physics.Linecast(m_camRaycastTrans.position, enemies[i].m_turret.transform.position, out hit, (int)Layers.TANK_PRE_IGNORE_COLLIDERS)
+                        && hit.transform == enemies[i].transform)
                     {
-                        float angle = Vector3.Angle(m_camRaycastTrans.forward, list[i].m_turret.transform.position - m_camRaycastTrans.position);
+                        float angle = Vector3.Angle(m_camRaycastTrans.forward, enemies[i].m_turret.transform.position - m_camRaycastTrans.position);
                         if (angle < bestAngle)
                         {
                             bestAngle = angle;
-                            target = list[i];
+                            target = enemies[i];
                         }
                     }
                 }
