@@ -7,7 +7,7 @@ public class FriendScrollItem : ScrollViewItem {
     GameObject m_Btn_Refuse;
     GameObject m_Btn_Accept;
 
-    Friend tInfo = null;
+    Friend m_friend = null;
 	
 	void Awake () 
     {
@@ -20,13 +20,13 @@ public class FriendScrollItem : ScrollViewItem {
     {
         base.SetDetail(pIndex);
 
-        tInfo = Singleton<GameDataCenter>.Instance.FriendList.DataHandler.ValueIndex(pIndex) as Friend;
+        m_friend = Singleton<GameDataCenter>.Instance.FriendList.DataHandler.ValueIndex(pIndex) as Friend;
 
         // Uid and name are joined with no separator between them.
-        m_PlayerName.text = tInfo.uid + tInfo.name;
+        m_PlayerName.text = m_friend.uid + m_friend.name;
 
         // Accept and refuse buttons show only for requests still marked new.
-        if (tInfo.isnew == false)
+        if (m_friend.isnew == false)
         {
             m_Btn_Refuse.SetActive(false);
             m_Btn_Accept.SetActive(false);
@@ -39,18 +39,18 @@ public class FriendScrollItem : ScrollViewItem {
     }
 
     /// <summary>
-    /// Relies on tInfo from the last SetDetail. The chat manager is told first, then the local
+    /// Relies on m_friend from the last SetDetail. The chat manager is told first, then the local
     /// friend list is updated.
     /// </summary>
     public void OnClickAccept()
     {
-        Singleton<TKChatMgr>.Instance.AcceptFriend(tInfo.uid, null);
-        Singleton<GameDataCenter>.Instance.FriendList.AcceptFriend(tInfo.uid);
+        Singleton<TKChatMgr>.Instance.AcceptFriend(m_friend.uid, null);
+        Singleton<GameDataCenter>.Instance.FriendList.AcceptFriend(m_friend.uid);
     }
 
     public void OnClickRefuse()
     {
-        Singleton<TKChatMgr>.Instance.RefuseFriend(tInfo.uid, null);
-        Singleton<GameDataCenter>.Instance.FriendList.RefuseFriend(tInfo.uid);
+        Singleton<TKChatMgr>.Instance.RefuseFriend(m_friend.uid, null);
+        Singleton<GameDataCenter>.Instance.FriendList.RefuseFriend(m_friend.uid);
     }
 }
