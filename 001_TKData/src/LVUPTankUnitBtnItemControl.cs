@@ -31,10 +31,10 @@ public class LVUPTankUnitBtnItemControl : GameMonoBehaviour
 	}
 	
 	/// <summary>
-	/// The name argument is never shown on screen; only the icon, the quality sprite and the count
+	/// The itemName argument is never shown on screen; only the icon, the quality sprite and the count
 	/// are set.
 	/// </summary>
-	public void ItemAdded(int idx, string icon, string name, string quality, int num)
+	public void ItemAdded(int idx, string icon, string itemName, string quality, int num)
 	{
 		m_IsAdded = true;
 		m_Idx = idx;
