@@ -41,11 +41,10 @@ public class LoadingSceneHelper : MonoBehaviour
         {
             // Scenes listed in the cache are read from a local asset bundle, and their assets must
             // be loaded before LoadLevelAsync can find the scene.
-            string res = "file://" + TKResourceManager.DataPath + Singleton<GameDataCenter>.Instance.LevelToLoad + ".scene";
-            m_www = new WWW(res);
+            string bundleUrl = "file://" + TKResourceManager.DataPath + Singleton<GameDataCenter>.Instance.LevelToLoad + ".scene";
+            m_www = new WWW(bundleUrl);
             yield return m_www;
-            AssetBundle loadedAssetBundle = m_www.assetBundle;
-            loadedAssetBundle.LoadAll();
+            m_www.assetBundle.LoadAll();
         }
 
         m_async = Application.LoadLevelAsync(Singleton<GameDataCenter>.Instance.LevelToLoad);
