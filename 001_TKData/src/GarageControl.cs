@@ -132,8 +132,7 @@ public class GarageControl : GameUIControlBase
     {
         // The sender must put the clicked button's Transform first; its name is parsed as the tank
         // unique id.
-        Transform buttonTrans = pData[0] as Transform;
-        OnButtonTankElementClick(buttonTrans);
+        OnButtonTankElementClick(pData[0] as Transform);
     }
 
     /// <summary>
@@ -149,9 +148,9 @@ public class GarageControl : GameUIControlBase
             // Both finished and failed expeditions count, since either one can be collected.
             if (item.status == ExpeditionStatus.Completed || item.status == ExpeditionStatus.Error)
             {
-                if (!m_TipLists.Contains(1))
+                if (!m_TipLists.Contains((int)TipListId.TL_ExpeditionCompleted))
                 {
-                    m_TipLists.Add(1);
+                    m_TipLists.Add((int)TipListId.TL_ExpeditionCompleted);
                 }
             }
         }
@@ -162,9 +161,9 @@ public class GarageControl : GameUIControlBase
         // reaches its cooldown end.
         if (GameDataCenter.Instance.ServerTime.m_currentTimer >= drawcfg.cdEndTime)
         {
-            if (!m_TipLists.Contains(2))
+            if (!m_TipLists.Contains((int)TipListId.TL_PriceDraw))
             {
-                m_TipLists.Add(2);
+                m_TipLists.Add((int)TipListId.TL_PriceDraw);
             }
         }
 
@@ -174,11 +173,11 @@ public class GarageControl : GameUIControlBase
         foreach (var item in mapTask.MapValue)
         {
             // Tasks with TaskType 2 are left out of the reward tip.
-            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
+            if (item.Value.TaskType != (int)TaskType.Tutorial && item.Value.Status == (int)TaskStatus.Finished)
             {
-                if (!m_TipLists.Contains(3))
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskCompleted))
                 {
-                    m_TipLists.Add(3);
+                    m_TipLists.Add((int)TipListId.TL_TaskCompleted);
                     // Remembers which task tab the tip refers to; main tasks take precedence over
                     // daily ones through isHaveTask.
                     GameDataCenter.Instance.UIInternalCache.UITaskType = TaskType.Main;
@@ -191,13 +190,13 @@ public class GarageControl : GameUIControlBase
         //判断每日任务是否有奖励可领取
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType != 2 && item.Value.Status == (int)TaskStatus.Finished)
+            if (item.Value.TaskType != (int)TaskType.Tutorial && item.Value.Status == (int)TaskStatus.Finished)
             {
                 // Daily rewards set id 3 only when no main task already did, so UITaskType keeps
                 // the main tab.
-                if (!m_TipLists.Contains(3) && !isHaveTask)
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskCompleted) && !isHaveTask)
                 {
-                    m_TipLists.Add(3);
+                    m_TipLists.Add((int)TipListId.TL_TaskCompleted);
                     GameDataCenter.Instance.UIInternalCache.UITaskType = TaskType.Daily;
                 }
             }
@@ -206,11 +205,11 @@ public class GarageControl : GameUIControlBase
         //判断战役是否有建造任务可开始
         foreach (var item in mapDailyTask.MapValue)
         {
-            if (item.Value.TaskType == 0 && item.Value.Status == (int)TaskStatus.Ongoing)
+            if (item.Value.TaskType == (int)TaskType.Daily && item.Value.Status == (int)TaskStatus.Ongoing)
             {
-                if (!m_TipLists.Contains(4))
+                if (!m_TipLists.Contains((int)TipListId.TL_TaskDaily))
                 {
-                    m_TipLists.Add(4);
+                    m_TipLists.Add((int)TipListId.TL_TaskDaily);
                 }
             }
         }
@@ -218,33 +217,33 @@ public class GarageControl : GameUIControlBase
         //判断用户是否还有金币可以使用
         if ((GameDataCenter.Instance.UserAccountInfo.DataHandler.cash + GameDataCenter.Instance.UserAccountInfo.DataHandler.freecash) > 500)
         {
-            if (!m_TipLists.Contains(5))
+            if (!m_TipLists.Contains((int)TipListId.TL_DiamondDraw))
             {
-                m_TipLists.Add(5);
+                m_TipLists.Add((int)TipListId.TL_DiamondDraw);
             }
         }
 
         //驻守任务
-        int count = 0;
+        int idleCount = 0;
         for (int i = 0; i < GameDataCenter.Instance.ExpeditionList.Count; i++)
         {
 
             if (GameDataCenter.Instance.ExpeditionList[i].status == ExpeditionStatus.Idle)
             {
-                count++;
+                idleCount++;
             }
         }
 
         //还有征程可以派遣
-        if (count < 2)
+        if (idleCount < 2)
         {
             //没有派遣的征战任务
-            if (!m_TipLists.Contains(6))
+            if (!m_TipLists.Contains((int)TipListId.TL_ExpeditionStart))
             {
                 //大于初始化坦克的数量
                 if (GameDataCenter.Instance.UserTanks.DataHandler.Count > 2)
                 {
-                    m_TipLists.Add(6);
+                    m_TipLists.Add((int)TipListId.TL_ExpeditionStart);
                 }
             }
         }
@@ -264,9 +263,9 @@ public class GarageControl : GameUIControlBase
                     && uequip.EquipCfg.equiplv < uequip.EquipCfg.equiplvmax
                     && utank.tankcfg.inittankid == uequip.EquipCfg.matchtankids[j])
                 {
-                    if (!m_TipLists.Contains(7))
+                    if (!m_TipLists.Contains((int)TipListId.TL_PartUpgrade))
                     {
-                        m_TipLists.Add(7);
+                        m_TipLists.Add((int)TipListId.TL_PartUpgrade);
                     }
                 }
             }
@@ -280,9 +279,9 @@ public class GarageControl : GameUIControlBase
             // build nothing (buildNum 0) give no tip.
             if (item.Value.chipCfg.buildNum > 0 && item.Value.num >= GameDataCenter.Instance.ChipCfg[tmpChipId].buildNum)
             {
-                if (!m_TipLists.Contains(8))
+                if (!m_TipLists.Contains((int)TipListId.TL_PartCompose))
                 {
-                    m_TipLists.Add(8);
+                    m_TipLists.Add((int)TipListId.TL_PartCompose);
                 }
             }
         }
@@ -299,9 +298,9 @@ public class GarageControl : GameUIControlBase
             &&
             (pDailyReward.FinishNum < 10))
         {
-            if (!m_TipLists.Contains(9))
+            if (!m_TipLists.Contains((int)TipListId.TL_TaskStart))
             {
-                m_TipLists.Add(9);
+                m_TipLists.Add((int)TipListId.TL_TaskStart);
             }
 
         }
@@ -317,9 +316,9 @@ public class GarageControl : GameUIControlBase
         {
             if ((pDailyPVP.FinishNum < 5))
             {
-                if (!m_TipLists.Contains(10))
+                if (!m_TipLists.Contains((int)TipListId.TL_PvpStart))
                 {
-                    m_TipLists.Add(10);
+                    m_TipLists.Add((int)TipListId.TL_PvpStart);
                 }
             }
         }
@@ -334,7 +333,7 @@ public class GarageControl : GameUIControlBase
 
         // Event tips have no dedup check, but m_TipLists is cleared on entry, so each is added
         // once per pass.
-        var cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 11);
+        var cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Timer0);
 
         //双倍经验
         if (cfg != null)
@@ -346,12 +345,12 @@ public class GarageControl : GameUIControlBase
             // Window is inclusive at both ends.
             if (dtResult <= endTime && dtResult >= startTime)
             {
-                m_TipLists.Add(11);
+                m_TipLists.Add((int)TipListId.TL_Timer0);
             }
         }
 
         //双倍掉落
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 12);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Timer1);
         if (cfg != null)
         {
             DateTime startTime = DateTime.Parse(cfg.time0);
@@ -359,33 +358,33 @@ public class GarageControl : GameUIControlBase
 
             if (dtResult <= endTime && dtResult >= startTime)
             {
-                m_TipLists.Add(12);
+                m_TipLists.Add((int)TipListId.TL_Timer1);
             }
         }
 
         //上线之后更新的哦
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 13);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip1);
 
         // Ids 13 to 15 show whenever their config row exists, with no time window.
         if (cfg != null)
         {
-            m_TipLists.Add(13);
+            m_TipLists.Add((int)TipListId.TL_Tip1);
         }
 
         //感谢留下的评分
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 14);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip2);
 
         if (cfg != null)
         {
-            m_TipLists.Add(14);
+            m_TipLists.Add((int)TipListId.TL_Tip2);
         }
 
         //感谢参与公测
-        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == 15);
+        cfg = GameDataCenter.Instance.TipListCfgList.Find(a => a.tiplistid == (int)TipListId.TL_Tip3);
 
         if (cfg != null)
         {
-            m_TipLists.Add(15);
+            m_TipLists.Add((int)TipListId.TL_Tip3);
         }
         #endregion
 
@@ -398,7 +397,7 @@ public class GarageControl : GameUIControlBase
     private void ShowGuideMessage()
     {
         m_tipId = -1;
-        string name = string.Empty;
+        string tipName = string.Empty;
         string icon = string.Empty;
         int isGoto = 0;
         int prio = -1;
@@ -446,14 +445,14 @@ public class GarageControl : GameUIControlBase
             }
 
             m_tipId = quickList[idx].tiplistid;
-            name = quickList[idx].tipname;
+            tipName = quickList[idx].tipname;
             icon = quickList[idx].tipurl;
             isGoto = quickList[idx].isgoto;
         }
         else if (quickList.Count == 1)
         {
             m_tipId = quickList[0].tiplistid;
-            name = quickList[0].tipname;
+            tipName = quickList[0].tipname;
             icon = quickList[0].tipurl;
             isGoto = quickList[0].isgoto;
         }
@@ -467,7 +466,7 @@ public class GarageControl : GameUIControlBase
         // shown.
         m_GuideMessage.SetActive(false);
         m_GuideMessage.SetActive(true);
-        m_GuideTitle.text = name;
+        m_GuideTitle.text = tipName;
         m_GuideIcon.spriteName = icon;
         m_GuideWarning.SetActive(true);
 
@@ -487,8 +486,7 @@ public class GarageControl : GameUIControlBase
     public void OnButtonGoGuideClick()
     {
         // Ids the switch does not list do nothing, even when the go button is visible.
-        var id = (TipListId)m_tipId;
-        switch (id)
+        switch ((TipListId)m_tipId)
         {
             case TipListId.TL_ExpeditionCompleted:
                 {
@@ -636,10 +634,10 @@ public class GarageControl : GameUIControlBase
             return;
 
         m_localDefaultTankUniqueIdx = selectedUniqueIdx;
-        MapArray<int, TankCfg> tankIDList = GameDataCenter.Instance.TankCfglist;
+        MapArray<int, TankCfg> tankCfgList = GameDataCenter.Instance.TankCfglist;
 
         m_currentUserTank = GameDataCenter.Instance.UserTanks.DataHandler.GetValue(m_localDefaultTankUniqueIdx);
-        TankCfg tankCfg = tankIDList.GetValue(m_currentUserTank.tankid);
+        TankCfg tankCfg = tankCfgList.GetValue(m_currentUserTank.tankid);
 
         if (m_tankModel != null)
         {
