@@ -9,7 +9,7 @@ public class ObjectCrashControl : CollisionObjControl
     private void Awake()
     {
         // Uses layer 12 and a solid collider so that units collide with the object physically.
-        gameObject.layer = 12;
+        gameObject.layer = GameContants.LayerMask_DynamicObj;
         collider.isTrigger = false;
         m_normalObj.SetActive(true);
         m_crashObj.SetActive(false);

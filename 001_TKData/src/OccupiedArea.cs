@@ -21,7 +21,7 @@ public class OccupiedArea : MonoBehaviour
 
     void Awake()
     {
-        gameObject.layer = 11;
+        gameObject.layer = GameContants.LayerMask_Trigger;
         // The zone starts hidden and is enabled per round by ActiveOccupiedArea.
         gameObject.SetActive(false);
         m_sphereCollider = GetComponent<SphereCollider>();

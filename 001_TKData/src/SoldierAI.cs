@@ -22,7 +22,7 @@ public class SoldierAI : MonoBehaviour, IMsgHandler
 	void Awake()
     {
 		// Soldiers are put on layer 12 so the masks used in raycasts can include or exclude them.
-		this.gameObject.layer = 12;
+		this.gameObject.layer = GameContants.LayerMask_DynamicObj;
 		m_animator = GetComponent<Animator>( );
 		m_msgHandler = new MsgHandler();
 		m_msgHandler.RegisterAction((int)MsgID.Damage, OnMsgDamage);
@@ -150,7 +150,7 @@ public class SoldierAI : MonoBehaviour, IMsgHandler
 		RaycastHit hit;
 		// The sight line aims 1 unit above the target's origin; it counts as seen only if the
 		// first hit is the target itself.
-		if (Physics.Linecast(m_viewTrans.position, targetTrans.position + new Vector3(0, 1, 0), out hit, 9217))
+		if (Physics.Linecast(m_viewTrans.position, targetTrans.position + new Vector3(0, 1, 0), out hit, GameContants.RaycastLayerMask))
 		{
 			if (hit.transform == targetTrans)
 			{
