@@ -98,7 +98,7 @@ public class SkillManager : Singleton<SkillManager>
 			// Rays go from the skill camera toward the far-plane point under the cursor, reach at
 			// most 500 units and hit only layer 10, so the marker moves only while the cursor is
 			// over that layer.
-			if (Physics.Raycast(m_skillCamera.transform.position, Pos - m_skillCamera.transform.position, out info, 500, 1 << 10))
+			if (Physics.Raycast(m_skillCamera.transform.position, Pos - m_skillCamera.transform.position, out info, 500, 1 << GameContants.LayerMask_Terrain))
 			{
 				m_AOEArea.position = info.point;
 			}
@@ -221,7 +221,7 @@ public class SkillManager : Singleton<SkillManager>
             // radius around the marker.
             if ((m_airAttackArea.transform.position - eus[i].transform.position).sqrMagnitude < 100 * 100)
             {
-                eus[i].ProcessMsg(3, null);
+                eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
             }
 		}
 	}
@@ -330,7 +330,7 @@ public class SkillManager : Singleton<SkillManager>
 			Vector3 pos = m_howitzerArea.transform.InverseTransformPoint(eus[i].transform.position);
 			if (Mathf.Abs(pos.x) < m_hAttackRangeX && Mathf.Abs(pos.z) < m_hAttackRangeZ)
 			{
-				eus[i].ProcessMsg(3, null);
+				eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
 			}
 		}
 		// The prop is hidden right after damage, so the firing animations need to end within the
@@ -452,7 +452,7 @@ public class SkillManager : Singleton<SkillManager>
 			Vector3 pos = m_katyushaArea.transform.InverseTransformPoint(eus[i].transform.position);
 			if (Mathf.Abs(pos.x) < m_kAttackRangeX && Mathf.Abs(pos.z) < m_kAttackRangeZ)
 			{
-				eus[i].ProcessMsg(3, null);
+				eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
 			}
 		}
 		m_katyushaRoot.SetActive(false);
