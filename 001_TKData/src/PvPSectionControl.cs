@@ -40,7 +40,7 @@ public class PvPSectionControl : GameUIControlBase
 
     public override void Init()
     {
-        Singleton<GameUIControlManager>.Instance.ProcessMsg(5, 0, new object[] { "pvp" });
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_Top, 0, new object[] { "pvp" });
         // Resets the matching state each time the panel opens, so an earlier session's count or
         // panel does not show.
         m_MatchingMember.text = "-";
@@ -122,7 +122,7 @@ public class PvPSectionControl : GameUIControlBase
         // connected or timed in that case.
         if (FindTankInExpedition(Singleton<GameDataCenter>.Instance.UserAccountInfo.DataHandler.DefaultTankUniqueID))
         {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "tankinexpedition" });
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "tankinexpedition" });
             return;
         }
         ShowMatchTimer();
@@ -176,7 +176,7 @@ public class PvPSectionControl : GameUIControlBase
         // Queued on the action manager instead of being shown here directly, since the socket
         // callback may run off the main thread and Unity UI must be touched on it.
         Singleton<TKActionManager>.Instance.AddAction(()=> {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "Connected failed!" , new Action(OnBtnCancelPVP)});
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "Connected failed!" , new Action(OnBtnCancelPVP)});
             // Clears the close callback so the failed connection's close does not show a second
             // "Connect closed." message.
             Singleton<TKNetworkManager>.Instance.TCP.OnSocketClosedCallback = null;
@@ -189,7 +189,7 @@ public class PvPSectionControl : GameUIControlBase
         // come after the socket is gone.
         Singleton<PVPMgr>.Instance.ReqWaitingNum(false);
         Singleton<TKActionManager>.Instance.AddAction(() => {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "Connect closed.", new Action(OnBtnCancelPVP) });
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "Connect closed.", new Action(OnBtnCancelPVP) });
         });
     }
 
