@@ -160,7 +160,7 @@ public class PVEStatisticsControl : GameUIControlBase
         // GameMode 0 takes the star count from the last played section, and any other mode shows 3
         // stars. The clamp keeps the result in 0 to 3, so a section value of 5 still shows 3
         // stars.
-        int star = Mathf.Clamp((int)Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == 0 ? Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue(Singleton<GameDataCenter>.Instance.CurrentSection.LastBattleSectionId).star : 3,0,3);//目前有难度可能超过无所所以用clamp限制
+        int star = Mathf.Clamp(Singleton<GameDataCenter>.Instance.UIInternalCache.GameMode == GameMode.SingleNormalMode ? Singleton<GameDataCenter>.Instance.UserSectionlist.GetValue(Singleton<GameDataCenter>.Instance.CurrentSection.LastBattleSectionId).star : 3,0,3);//目前有难度可能超过无所所以用clamp限制
 
         m_spriteStarFront_1.gameObject.SetActive(star>0);
         m_spriteStarFront_2.gameObject.SetActive(star>1);
