@@ -17,7 +17,7 @@ public class NextStepTrigger : MonoBehaviour
         m_alreadyTriggered = false;
     }
 
-    void OnTriggerEnter(Collider collider)
+    void OnTriggerEnter(Collider other)
     {
         // Disabling the script does not stop OnTriggerEnter, so the flag is what keeps this to a
         // single advance.
