@@ -98,9 +98,9 @@ public class PVEStatisticsControl : GameUIControlBase
         base.OnDestroy();
     }
 
-    void UpdateRank(bool n,bool o)
+    void UpdateRank(bool newValue,bool oldValue)
     {
-        if(n)
+        if(newValue)
         {
             TKData.UserAccount userAccount = Singleton<GameDataCenter>.Instance.UserAccountInfo.DataHandler;
 
@@ -142,9 +142,9 @@ public class PVEStatisticsControl : GameUIControlBase
             // and ShowReward reveals them one at a time.
             if (exp.type == ItemType.item || exp.type == ItemType.tankequip || exp.type == ItemType.tankchip)
             {
-                var ins = NGUITools.AddChild(m_GridReward.gameObject, m_rewardItem);
-                QuickTool.FindChildRecursively(ins.transform, "Sprite_Icon").GetComponent<UISprite>().spriteName = rewards[i].IconURL;
-                ins.SetActive(false);
+                var rewardIcon = NGUITools.AddChild(m_GridReward.gameObject, m_rewardItem);
+                QuickTool.FindChildRecursively(rewardIcon.transform, "Sprite_Icon").GetComponent<UISprite>().spriteName = rewards[i].IconURL;
+                rewardIcon.SetActive(false);
             }
 
         }
