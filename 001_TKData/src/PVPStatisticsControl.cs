@@ -169,15 +169,15 @@ public class PVPStatisticsControl : GameUIControlBase
 
         for (int i = 0; i < infos.Count; i++)
         {
-            GameObject go = m_infoList[i];
+            GameObject row = m_infoList[i];
             Mine.UserBattleEndInfo info = infos[i];
 
-            QuickTool.FindChildRecursively(go.transform, "Label_m_Name").GetComponent<UILabel>().text = info.username;
-            QuickTool.FindChildRecursively(go.transform, "Label_m_Tank").GetComponent<UILabel>().text = info.tankname;
-            QuickTool.FindChildRecursively(go.transform, "Label_m_Kill").GetComponent<UILabel>().text = info.killtimes.ToString();
-            QuickTool.FindChildRecursively(go.transform, "Label_m_Defeated").GetComponent<UILabel>().text = info.deadtimes.ToString();
-            QuickTool.FindChildRecursively(go.transform, "Sprite_CheckMark").gameObject.SetActive(Singleton<PVPMgr>.Instance.IsLocalPlayer(info.puid));
-            go.SetActive(true);
+            QuickTool.FindChildRecursively(row.transform, "Label_m_Name").GetComponent<UILabel>().text = info.username;
+            QuickTool.FindChildRecursively(row.transform, "Label_m_Tank").GetComponent<UILabel>().text = info.tankname;
+            QuickTool.FindChildRecursively(row.transform, "Label_m_Kill").GetComponent<UILabel>().text = info.killtimes.ToString();
+            QuickTool.FindChildRecursively(row.transform, "Label_m_Defeated").GetComponent<UILabel>().text = info.deadtimes.ToString();
+            QuickTool.FindChildRecursively(row.transform, "Sprite_CheckMark").gameObject.SetActive(Singleton<PVPMgr>.Instance.IsLocalPlayer(info.puid));
+            row.SetActive(true);
         }
     }
 
@@ -204,8 +204,7 @@ public class PVPStatisticsControl : GameUIControlBase
             m_honorCur.text = cur.ToString();
             m_honorNext.text = cfg.honorpoint.ToString();
             // Float division. A config honorpoint of 0 gives infinity or NaN on the slider.
-            float value = (float)cur / (float)cfg.honorpoint;
-            m_honorSlider.value = value;
+            m_honorSlider.value = (float)cur / (float)cfg.honorpoint;
         }
         else
         {
@@ -235,9 +234,9 @@ public class PVPStatisticsControl : GameUIControlBase
         }
     }
 
-    public void OnRewardBoxClick(GameObject obj)
+    public void OnRewardBoxClick(GameObject chest)
     {
-        m_clickObj = obj;
+        m_clickObj = chest;
         // The server is asked for the next open count, 1-based: the first open sends 1.
         TKMsg.TKMsgManager.MsgHandler.ClientReq_GetBoxReward(m_rewardTime + 1);
     }
