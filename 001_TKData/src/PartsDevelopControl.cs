@@ -464,9 +464,9 @@ public class PartsDevelopControl : GameUIControlBase
     /// <summary>
     /// The parameter is used directly as the equipment config key.
     /// </summary>
-    public void SetDetail_DeComposeDialog(int pTankId)
+    public void SetDetail_DeComposeDialog(int pEquipId)
     {
-        m_EquipSelectedId = pTankId;
+        m_EquipSelectedId = pEquipId;
 
         m_Container_PartsDeCompose_Dialog.SetActive(true);
 
