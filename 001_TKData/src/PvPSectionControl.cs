@@ -25,9 +25,9 @@ public class PvPSectionControl : GameUIControlBase
         // Repeats every half second and shows whole seconds since matching began, so the same
         // number shows for two ticks; for example, 3.7 s elapsed shows "3 s".
         m_matchTimer = new TKTimer(true, 0.5f, () => {
-            var deltaTime = Time.time - m_beginTime;
-            var minute = (int)deltaTime;
-            m_MatchingTime.text = minute + " s";
+            var elapsed = Time.time - m_beginTime;
+            var seconds = (int)elapsed;
+            m_MatchingTime.text = seconds + " s";
 
         });
 
@@ -136,33 +136,33 @@ public class PvPSectionControl : GameUIControlBase
     {
         for(int i=0; i < Singleton<GameDataCenter>.Instance.ExpeditionList.Count; i++)
         {
-            var exp = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
-            if(exp.tankid1 == tankId)
+            var expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
+            if(expedition.tankid1 == tankId)
             {
                 // Only statuses 0, 1 and 3 count as the tank being away; any other status leaves
                 // it free for PvP.
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid2 == tankId)
+            if (expedition.tankid2 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid3 == tankId)
+            if (expedition.tankid3 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid4 == tankId)
+            if (expedition.tankid4 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
