@@ -139,15 +139,13 @@ public class RankControl : GameUIControlBase
 
        
 
-        // The tab buttons carry their RankType as an int, so 0, 1 and 2 must stay in the same
-        // order as the RankType_Level, RankType_Fight and RankType_Collect values that
-        // OnButtonRankTypeClick casts them to.
-        IntHelperBehaviour tempLevel = m_btnLevel.AddComponent<IntHelperBehaviour>();
-        tempLevel.m_intValue = 0;
-        IntHelperBehaviour tempFight = m_btnFight.AddComponent<IntHelperBehaviour>();
-        tempFight.m_intValue = 1;
-        IntHelperBehaviour tempCollect = m_btnCollect.AddComponent<IntHelperBehaviour>();
-        tempCollect.m_intValue = 2;
+        // The tab buttons carry their RankType as an int, which OnButtonRankTypeClick casts back.
+        IntHelperBehaviour levelTab = m_btnLevel.AddComponent<IntHelperBehaviour>();
+        levelTab.m_intValue = (int)RankType.RankType_Level;
+        IntHelperBehaviour fightTab = m_btnFight.AddComponent<IntHelperBehaviour>();
+        fightTab.m_intValue = (int)RankType.RankType_Fight;
+        IntHelperBehaviour collectTab = m_btnCollect.AddComponent<IntHelperBehaviour>();
+        collectTab.m_intValue = (int)RankType.RankType_Collect;
         
         // Every child lookup above runs before base.Awake, so the fields are already set by the
         // time the base class runs its own setup.
@@ -401,8 +399,7 @@ public class RankControl : GameUIControlBase
         }
 
         // nSelectIdx indexes rankingList directly, so it must be a valid list index.
-        TKDataLevelRanking tempSelectInfo = rankingList[nSelectIdx];
-        SetLevelDetail(tempSelectInfo);
+        SetLevelDetail(rankingList[nSelectIdx]);
 
     }
 
@@ -591,8 +588,7 @@ public class RankControl : GameUIControlBase
         }
 
         // nSelectIdx must be a valid index into RankingFightList.
-        TKDataFightRanking tempSelectInfo = rankingList[nSelectIdx];
-        SetFightDetail(tempSelectInfo);
+        SetFightDetail(rankingList[nSelectIdx]);
 
     }
 
@@ -711,42 +707,42 @@ public class RankControl : GameUIControlBase
         {
             GameObject child = NGUITools.AddChild(m_TankEquipGrid.gameObject, m_TankEquipItem);
             string url;
-            string name;
+            string equipName;
             int lv;
             if (i == 0)
             {
                 url = selectInfo.tankInfo.cannon_equipcfg.tankequipurl;
-                name = selectInfo.tankInfo.cannon_equipcfg.equipname;
+                equipName = selectInfo.tankInfo.cannon_equipcfg.equipname;
                 lv = selectInfo.tankInfo.cannon_equipcfg.equiplv;
             }
             else if (i == 1)
             {
                 url = selectInfo.tankInfo.turret_equipcfg.tankequipurl;
-                name = selectInfo.tankInfo.turret_equipcfg.equipname;
+                equipName = selectInfo.tankInfo.turret_equipcfg.equipname;
                 lv = selectInfo.tankInfo.turret_equipcfg.equiplv;
             }
             else if (i == 2)
             {
                 url = selectInfo.tankInfo.armor_equipcfg.tankequipurl;
-                name = selectInfo.tankInfo.armor_equipcfg.equipname;
+                equipName = selectInfo.tankInfo.armor_equipcfg.equipname;
                 lv = selectInfo.tankInfo.armor_equipcfg.equiplv;
             }
             else if (i == 3)
             {
                 url = selectInfo.tankInfo.track_equipcfg.tankequipurl;
-                name = selectInfo.tankInfo.track_equipcfg.equipname;
+                equipName = selectInfo.tankInfo.track_equipcfg.equipname;
                 lv = selectInfo.tankInfo.track_equipcfg.equiplv;
             }
             else
             {
                 url = selectInfo.tankInfo.engine_equipcfg.tankequipurl;
-                name = selectInfo.tankInfo.engine_equipcfg.equipname;
+                equipName = selectInfo.tankInfo.engine_equipcfg.equipname;
                 lv = selectInfo.tankInfo.engine_equipcfg.equiplv;
             }
             UISprite partsIcon = QuickTool.FindChildRecursively(child.transform, "Sprite_m_PartsIconSelect").GetComponent<UISprite>();
             partsIcon.spriteName = url;
             UILabel partsName = QuickTool.FindChildRecursively(child.transform, "Label_m_PartsName").GetComponent<UILabel>();
-            partsName.text = name;
+            partsName.text = equipName;
             UILabel partsLv = QuickTool.FindChildRecursively(child.transform, "Label_m_PartsLVSelect").GetComponent<UILabel>();
             partsLv.text = lv.ToString();
 
@@ -853,8 +849,7 @@ public class RankControl : GameUIControlBase
             SetCollectMyItemInfo(m_CollectPlayer, myInfo.Rank, myInfo.NickName, myInfo.Level, myInfo.rateoftankcollection, false);
         }
         // nSelectIdx must be a valid index into RankingCollectList.
-        TKDataCollectRanking tempSelectInfo = rankingList[nSelectIdx];
-        SetCollectDetail(tempSelectInfo);
+        SetCollectDetail(rankingList[nSelectIdx]);
 
     }
     private void SetCollectTopThreeListItemInfo(GameObject element, string playerName, int playerLvl, int rateoftankcollection, bool select)
