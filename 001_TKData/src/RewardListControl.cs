@@ -78,7 +78,7 @@ public class RewardListControl : GameUIControlBase
 			// when this batch is longer than any before.
 			if(m_Items.Count > i )
 			{
-				Transform gridItem = (Transform)m_Items[i];
+				Transform gridItem = m_Items[i];
 				gridItem.gameObject.SetActive(true);
 				UISprite icon = QuickTool.FindChildRecursively(gridItem, "Sprite_m_Icon").GetComponent<UISprite>();
 				UILabel number = QuickTool.FindChildRecursively(gridItem, "Label_m_Num").GetComponent<UILabel>();
