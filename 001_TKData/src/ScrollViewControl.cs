@@ -79,9 +79,9 @@ public class ScrollViewControl : MonoBehaviour
         }
         else
         {
-            ScrollViewItem tITEM = NGUITools.AddChild(m_UIGrid.gameObject, m_ItemPrb.gameObject).GetComponent<ScrollViewItem>();
-            m_ScrollviewItems.Add(tITEM);
-            tITEM.SetControl(this).SetDetail(pIndex);
+            ScrollViewItem item = NGUITools.AddChild(m_UIGrid.gameObject, m_ItemPrb.gameObject).GetComponent<ScrollViewItem>();
+            m_ScrollviewItems.Add(item);
+            item.SetControl(this).SetDetail(pIndex);
         }
     }
 
