@@ -68,21 +68,21 @@ public class ShopControl : GameUIControlBase
 	
 	private void ShowShop()
 	{
-		GameObject ss = (m_grid).GetComponent<UIGrid>().gameObject;
+		GameObject gridObject = (m_grid).GetComponent<UIGrid>().gameObject;
 		
 		// DestroyImmediate removes each child at once, so childCount drops and the loop ends; a
 		// deferred Destroy would leave childCount unchanged and never end.
 		while(m_grid.transform.childCount > 0)
 		{
-			DestroyImmediate(ss.transform.GetChild(0).gameObject);
+			DestroyImmediate(gridObject.transform.GetChild(0).gameObject);
 		}
 		
 		for(int i = 0 ; i < GameDataCenter.Instance.LotteryList.DataHandler.Count; i ++)
 		{
-			ShopCfg gd = GameDataCenter.Instance.LotteryList.DataHandler.ValueIndex(i) as ShopCfg;
+			ShopCfg goods = GameDataCenter.Instance.LotteryList.DataHandler.ValueIndex(i) as ShopCfg;
 			
 			// Only goods whose uitype is the shop type are listed here.
-			if(gd.uitype != (int)GoodsUIType.shop)
+			if(goods.uitype != (int)GoodsUIType.shop)
 			{
 				continue;
 			}
@@ -90,21 +90,21 @@ public class ShopControl : GameUIControlBase
 			GameObject shopItem = NGUITools.AddChild(m_grid.gameObject, m_itemShop);
 			// Each row stores its goods id so the click handler can look the goods up.
 			IntHelperBehaviour ib = shopItem.AddComponent<IntHelperBehaviour>();
-			ib.m_intValue = gd.goodsid;
+			ib.m_intValue = goods.goodsid;
 			//购买按钮绑定好道具的id值 供购买时使用
 
 			UILabel shopName = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_ShopName").GetComponent<UILabel>();
-			shopName.text = gd.name;
+			shopName.text = goods.name;
 			UILabel shopDescription = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_ShopDescription").GetComponent<UILabel>();
-			shopDescription.text = gd.desc;
+			shopDescription.text = goods.desc;
 
 			UILabel shopNumber = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_Number").GetComponent<UILabel>();
-			shopNumber.text = gd.goodsNum.ToString();
+			shopNumber.text = goods.goodsNum.ToString();
 			UILabel shopPrize = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_Prize").GetComponent<UILabel>();
-			shopPrize.text = gd.cashNum.ToString();
+			shopPrize.text = goods.cashNum.ToString();
 
 			UISprite partIcon = QuickTool.FindChildRecursively(shopItem.transform, "Sprite_PartsIcon").GetComponent<UISprite>();
-			partIcon.spriteName = gd.goodsurl;
+			partIcon.spriteName = goods.goodsurl;
 
 
 			UILabel labelLimit = QuickTool.FindChildRecursively(shopItem.transform, "Label_m_Limit").GetComponent<UILabel>();
@@ -112,29 +112,29 @@ public class ShopControl : GameUIControlBase
 			// Both limits zero hides the label. Account limit only shows what is left, e.g. limit
 			// 5 with 2 bought shows 3; day limit only works the same way. With both limits the
 			// smaller of the two counts left shows.
-			if(gd.account_limit == 0 && gd.day_limit == 0)
+			if(goods.account_limit == 0 && goods.day_limit == 0)
 			{
 				labelLimit.gameObject.SetActive(false);
 				goLimit.SetActive(false);
 
 			}
-			else if(gd.account_limit > 0 && gd.day_limit == 0)
+			else if(goods.account_limit > 0 && goods.day_limit == 0)
 			{
 				labelLimit.gameObject.SetActive(true);
 				goLimit.SetActive(true);
-				labelLimit.text = (gd.account_limit - gd.account_buycount).ToString();
+				labelLimit.text = (goods.account_limit - goods.account_buycount).ToString();
 			}
-			else if(gd.account_limit == 0 && gd.day_limit > 0)
+			else if(goods.account_limit == 0 && goods.day_limit > 0)
 			{
 				labelLimit.gameObject.SetActive(true);
 				goLimit.SetActive(true);
-				labelLimit.text = (gd.day_limit - gd.day_buycount).ToString();
+				labelLimit.text = (goods.day_limit - goods.day_buycount).ToString();
 			}
 			else
 			{
 				labelLimit.gameObject.SetActive(true);
 				goLimit.SetActive(true);
-				labelLimit.text = Mathf.Min(gd.account_limit - gd.account_buycount, gd.day_limit - gd.day_buycount).ToString();
+				labelLimit.text = Mathf.Min(goods.account_limit - goods.account_buycount, goods.day_limit - goods.day_buycount).ToString();
 			}
 			
 			shopItem.SetActive(true);
@@ -146,14 +146,14 @@ public class ShopControl : GameUIControlBase
 	public void OnButtonShopItemClick(Transform buttonTrans)
 	{
 		IntHelperBehaviour ib = buttonTrans.GetComponent<IntHelperBehaviour>();
-		ShopCfg gd = GameDataCenter.Instance.LotteryList.DataHandler.MapValue[ib.m_intValue];
-		if(gd != null)
+		ShopCfg goods = GameDataCenter.Instance.LotteryList.DataHandler.MapValue[ib.m_intValue];
+		if(goods != null)
 		{
-			m_BuyItemIcon.spriteName = Common.GetIconUrl(gd.icon_type);
-			m_Number.text = gd.goodsNum.ToString();
+			m_BuyItemIcon.spriteName = Common.GetIconUrl(goods.icon_type);
+			m_Number.text = goods.goodsNum.ToString();
 			// The shown balance is cash plus freecash.
 			m_DiamondCurrent.text = (GameDataCenter.Instance.UserAccountInfo.DataHandler.cash + GameDataCenter.Instance.UserAccountInfo.DataHandler.freecash).ToString();
-			m_DiamondCost.text = gd.cashNum.ToString();
+			m_DiamondCost.text = goods.cashNum.ToString();
 			IntHelperBehaviour ibGoods = m_BuyItemIcon.gameObject.GetComponent<IntHelperBehaviour>();
 			ibGoods.m_intValue = ib.m_intValue;
 			m_ConfirmDlg.SetActive(true);
