@@ -64,8 +64,8 @@ public class ShopItemBuyBase : GameUIControlBase {
 
 	private void Buy(int idx)
 	{
-		int num = m_buyNums[idx];
-		TKMsg.TKMsgManager.MsgHandler.ClientReq_BuyGoods(m_shopGood.goodsid, ShopBuyPriceType.none, num);
+		int count = m_buyNums[idx];
+		TKMsg.TKMsgManager.MsgHandler.ClientReq_BuyGoods(m_shopGood.goodsid, ShopBuyPriceType.none, count);
 	}
 
 	private void ShowItenDetailInfo()
