@@ -61,18 +61,18 @@ public class SignInControl : GameUIControlBase {
 			item.SetActive(false);
 			tank.SetActive(false);
 			
-            RewardCfg rd = GameDataCenter.Instance.RewardCfg[sign.rewardid];
-			if(rd.type == (int)ItemType.tank)
+            RewardCfg reward = GameDataCenter.Instance.RewardCfg[sign.rewardid];
+			if(reward.type == (int)ItemType.tank)
 			{
-                TankCfg tt = GameDataCenter.Instance.TankCfglist.GetValue(rd.typeid);
-                string url = Common.GetTankIconURL(tt.tankurl);
+                TankCfg tankCfg = GameDataCenter.Instance.TankCfglist.GetValue(reward.typeid);
+                string url = Common.GetTankIconURL(tankCfg.tankurl);
 
 				QuickTool.FindChildRecursively(tank.transform, "Sprite_Tank").GetComponent<UISprite>().spriteName = url; 
 				tank.SetActive(true);
 			}
 			else
 			{
-				QuickTool.FindChildRecursively(item.transform, "Sprite_Item").GetComponent<UISprite>().spriteName = Common.IconURL((ItemType)rd.type, rd.typeid); 
+				QuickTool.FindChildRecursively(item.transform, "Sprite_Item").GetComponent<UISprite>().spriteName = Common.IconURL((ItemType)reward.type, reward.typeid); 
 				item.SetActive(true);
 			}
 			
@@ -80,9 +80,9 @@ public class SignInControl : GameUIControlBase {
 			UILabel itemNum  = QuickTool.FindChildRecursively(day, "Label_m_Number").GetComponent<UILabel>();
 			// A count of one hides the number label. Nothing sets it active again on a later
 			// refresh.
-			if(rd.num > 1)
+			if(reward.num > 1)
 			{
-				itemNum.text = rd.num.ToString();
+				itemNum.text = reward.num.ToString();
 			}
 			else
 			{
