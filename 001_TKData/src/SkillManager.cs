@@ -93,12 +93,12 @@ public class SkillManager : Singleton<SkillManager>
 		}
 		else if (m_lockTarget && Input.GetMouseButton(0))
 		{
-			Vector3 Pos = m_skillCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, m_skillCamera.farClipPlane));
+			Vector3 farPoint = m_skillCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, m_skillCamera.farClipPlane));
 			RaycastHit info;
 			// Rays go from the skill camera toward the far-plane point under the cursor, reach at
 			// most 500 units and hit only layer 10, so the marker moves only while the cursor is
 			// over that layer.
-			if (Physics.Raycast(m_skillCamera.transform.position, Pos - m_skillCamera.transform.position, out info, 500, 1 << GameContants.LayerMask_Terrain))
+			if (Physics.Raycast(m_skillCamera.transform.position, farPoint - m_skillCamera.transform.position, out info, 500, 1 << GameContants.LayerMask_Terrain))
 			{
 				m_AOEArea.position = info.point;
 			}
@@ -199,10 +199,10 @@ public class SkillManager : Singleton<SkillManager>
 		m_airAttackAreaEffect.transform.position = m_AOEArea.position;
 		m_airAttackAreaEffect.transform.rotation = m_AOEArea.rotation;
 		m_airAttackAreaEffect.Play();
-		Animation[] anis = m_airAttackRoot.GetComponentsInChildren<Animation>();
-		for (int i = 0; i < anis.Length; i++)
+		Animation[] animations = m_airAttackRoot.GetComponentsInChildren<Animation>();
+		for (int i = 0; i < animations.Length; i++)
 		{
-			anis[i].Play("p47fly");
+			animations[i].Play("p47fly");
 		}
 		m_airAttackRoot.audio.Play();
 
@@ -214,14 +214,14 @@ public class SkillManager : Singleton<SkillManager>
 	private void AirAttackNow()
 	{
 		// The live list: a unit destroyed here leaves it at once, so the skills loop from its end.
-		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = eus.Count - 1; i >= 0; i--)
+		List<EasyUnitRPG> enemies = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
+		for (int i = enemies.Count - 1; i >= 0; i--)
 		{
             // Compares squared distance to skip a square root, so 100 * 100 means a 100 unit
             // radius around the marker.
-            if ((m_airAttackArea.transform.position - eus[i].transform.position).sqrMagnitude < 100 * 100)
+            if ((m_airAttackArea.transform.position - enemies[i].transform.position).sqrMagnitude < 100 * 100)
             {
-                eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
+                enemies[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
             }
 		}
 	}
@@ -233,12 +233,12 @@ public class SkillManager : Singleton<SkillManager>
 		m_howitzerRoot = Object.Instantiate(Resources.Load("Props/Howitzer")) as GameObject;
 		for (int i = 0; i < m_howitzerRoot.transform.childCount; i++)
 		{
-			Transform t = m_howitzerRoot.transform.GetChild(i);
-			if (t.name == "PFB_liudanpao")
+			Transform child = m_howitzerRoot.transform.GetChild(i);
+			if (child.name == "PFB_liudanpao")
 			{
-				m_howitzerFireAni.Add(t.animation);
-				m_howitzerAudios.Add(t.audio);
-				m_howitzerEffects.Add(t.Find("ptl_LiudanFire").GetComponent<ParticleSystem>());
+				m_howitzerFireAni.Add(child.animation);
+				m_howitzerAudios.Add(child.audio);
+				m_howitzerEffects.Add(child.Find("ptl_LiudanFire").GetComponent<ParticleSystem>());
 			}
 		}
 
@@ -322,15 +322,15 @@ public class SkillManager : Singleton<SkillManager>
 
 	private void HowitzerDamage()
 	{
-		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = eus.Count - 1; i >= 0; i--)
+		List<EasyUnitRPG> enemies = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
+		for (int i = enemies.Count - 1; i >= 0; i--)
 		{
 			// The hit test uses the area's local space, so a rotated area still gives a rotated
 			// rectangle.
-			Vector3 pos = m_howitzerArea.transform.InverseTransformPoint(eus[i].transform.position);
+			Vector3 pos = m_howitzerArea.transform.InverseTransformPoint(enemies[i].transform.position);
 			if (Mathf.Abs(pos.x) < m_hAttackRangeX && Mathf.Abs(pos.z) < m_hAttackRangeZ)
 			{
-				eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
+				enemies[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
 			}
 		}
 		// The prop is hidden right after damage, so the firing animations need to end within the
@@ -354,15 +354,15 @@ public class SkillManager : Singleton<SkillManager>
 			// Per launcher index the order is: effects as tail1, dust1, tail2, dust2 (4 each), and
 			// animations and audio as bomb1, bomb2 (2 each). KatyushaFireOnce relies on these
 			// strides.
-			Transform t1 = QuickTool.FindChildRecursively(bomb1.GetChild(i), "Bomb_01");
-			Transform t2 = QuickTool.FindChildRecursively(bomb2.GetChild(i), "Bomb_01");
-			m_katyushaFireAni.Add(t1.animation);
-			m_katyushaAudios.Add(t1.audio);
-			m_katyushaEffects.Add(QuickTool.FindChildRecursively(t1, "ptl_kaqiushaFiretail").GetComponent<ParticleSystem>());
+			Transform rocket1 = QuickTool.FindChildRecursively(bomb1.GetChild(i), "Bomb_01");
+			Transform rocket2 = QuickTool.FindChildRecursively(bomb2.GetChild(i), "Bomb_01");
+			m_katyushaFireAni.Add(rocket1.animation);
+			m_katyushaAudios.Add(rocket1.audio);
+			m_katyushaEffects.Add(QuickTool.FindChildRecursively(rocket1, "ptl_kaqiushaFiretail").GetComponent<ParticleSystem>());
 			m_katyushaEffects.Add(QuickTool.FindChildRecursively(bomb1.GetChild(i), "dust").GetComponent<ParticleSystem>());
-			m_katyushaFireAni.Add(t2.animation);
-			m_katyushaAudios.Add(t2.audio);
-			m_katyushaEffects.Add(QuickTool.FindChildRecursively(t2, "ptl_kaqiushaFiretail").GetComponent<ParticleSystem>());
+			m_katyushaFireAni.Add(rocket2.animation);
+			m_katyushaAudios.Add(rocket2.audio);
+			m_katyushaEffects.Add(QuickTool.FindChildRecursively(rocket2, "ptl_kaqiushaFiretail").GetComponent<ParticleSystem>());
 			m_katyushaEffects.Add(QuickTool.FindChildRecursively(bomb2.GetChild(i), "dust").GetComponent<ParticleSystem>());
 		}
 
@@ -446,13 +446,13 @@ public class SkillManager : Singleton<SkillManager>
 
 	private void KatyushaDamage()
 	{
-		List<EasyUnitRPG> eus = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
-		for (int i = eus.Count - 1; i >= 0; i--)
+		List<EasyUnitRPG> enemies = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
+		for (int i = enemies.Count - 1; i >= 0; i--)
 		{
-			Vector3 pos = m_katyushaArea.transform.InverseTransformPoint(eus[i].transform.position);
+			Vector3 pos = m_katyushaArea.transform.InverseTransformPoint(enemies[i].transform.position);
 			if (Mathf.Abs(pos.x) < m_kAttackRangeX && Mathf.Abs(pos.z) < m_kAttackRangeZ)
 			{
-				eus[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
+				enemies[i].ProcessMsg((int)E_Msg_EasyUnitRPG.UnderAirAttack, null);
 			}
 		}
 		m_katyushaRoot.SetActive(false);
