@@ -91,10 +91,10 @@ public class SoldierAI : MonoBehaviour, IMsgHandler
 		
 		if (m_targetTrans == null)
 			return;
-		Vector3 target = (m_targetTrans.position - transform.position);
+		Vector3 toTarget = (m_targetTrans.position - transform.position);
 		// Height is dropped so the soldier turns only around the vertical axis.
-		target.y = 0;
-		transform.rotation = Quaternion.LookRotation(target);
+		toTarget.y = 0;
+		transform.rotation = Quaternion.LookRotation(toTarget);
 		
 		// The position before the step is kept so a blocked move can be undone.
 		m_lastPos = transform.position;
