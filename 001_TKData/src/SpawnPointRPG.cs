@@ -10,34 +10,34 @@ public class SpawnPointRPG : MonoBehaviour
 	public GameObject SpawnTank( string tankUrl = null )
 	{
 		//	初始化怪物
-		GameObject go = string.IsNullOrEmpty( tankUrl ) ? Singleton<Arsenal>.Instance.ProduceTank( m_tCode ) : Singleton<Arsenal>.Instance.ProduceTank( tankUrl );
+		GameObject tank = string.IsNullOrEmpty( tankUrl ) ? Singleton<Arsenal>.Instance.ProduceTank( m_tCode ) : Singleton<Arsenal>.Instance.ProduceTank( tankUrl );
 		// The name gets the parent and spawn point names appended, so each spawned unit's name
 		// shows where it came from.
-		go.name = go.name + "_" + transform.parent.name + "_" + name;
-		EasyUnitRPG uc = go.GetComponent<EasyUnitRPG>();
-		uc.m_unitType = m_uType;
-		uc.AIStrategy = m_AIStrategy;
+		tank.name = tank.name + "_" + transform.parent.name + "_" + name;
+		EasyUnitRPG unit = tank.GetComponent<EasyUnitRPG>();
+		unit.m_unitType = m_uType;
+		unit.AIStrategy = m_AIStrategy;
 		if( m_AIStrategy == AIStrategy.FollowLeader )	//	如果怪物跟随玩家, 加载队友关系
 		{
 			// FollowLeader takes the first registered Player as leader; an empty player list
 			// throws here.
-			uc.m_leader = Singleton<EntityManagerRPG>.Instance.GetEntityListByType( UnitType.Player )[0];
-			uc.m_leader.m_teamMembers.Add( uc );
+			unit.m_leader = Singleton<EntityManagerRPG>.Instance.GetEntityListByType( UnitType.Player )[0];
+			unit.m_leader.m_teamMembers.Add( unit );
 			// The formation follows the leader once it is parented under the leader's transform.
-			QuickTool.AttachParent( MonoSingleton<GameCameraManager>.Instance.m_formation, uc.m_leader.transform );
+			QuickTool.AttachParent( MonoSingleton<GameCameraManager>.Instance.m_formation, unit.m_leader.transform );
 		}
 		
 		//	AI 策略, 先简单设置下敌方只攻击玩家, 玩家只攻击敌方, 有需要再改需求
 		if( m_uType == UnitType.Player )
 		{
-			uc.m_targetUnitType = UnitType.Enemy;
+			unit.m_targetUnitType = UnitType.Enemy;
 		}
 		else if( m_uType == UnitType.Enemy )
 		{
-			uc.m_targetUnitType = UnitType.Player;
+			unit.m_targetUnitType = UnitType.Player;
 		}
 		// AI is enabled last, after unit type, strategy and target type are set.
-		uc.EnableAI = true;
-		return go;
+		unit.EnableAI = true;
+		return tank;
 	}
 }
