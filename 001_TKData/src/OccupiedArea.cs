@@ -72,23 +72,23 @@ public class OccupiedArea : MonoBehaviour
 
     void UpdateOccupyPoint()
     {
-        List<EasyUnitRPG> list = null;
+        List<EasyUnitRPG> capturers = null;
         // 目标到点
         if (m_ownType == UnitType.Enemy)
         {
-            list = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Player);
+            capturers = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Player);
         }
         else if (m_ownType == UnitType.Player)
         {
-            list = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
+            capturers = Singleton<EntityManagerRPG>.Instance.GetEntityListByType(UnitType.Enemy);
         }
 
         int uniteNum = 0;
-        if (list != null)
+        if (capturers != null)
         {
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < capturers.Count; i++)
             {
-                if ((list[i].AIState != UnitRPGAIState.Slience) && (Vector3.SqrMagnitude(transform.position - list[i].transform.position) < m_sphereCollider.radius * m_sphereCollider.radius))
+                if ((capturers[i].AIState != UnitRPGAIState.Slience) && (Vector3.SqrMagnitude(transform.position - capturers[i].transform.position) < m_sphereCollider.radius * m_sphereCollider.radius))
                 {
                     uniteNum++;
                 }
