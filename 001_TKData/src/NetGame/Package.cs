@@ -63,9 +63,9 @@ namespace NetGame
 
                 try
                 {
-                    using (MemoryStream peek = new MemoryStream(byOneMsgStream))
+                    using (MemoryStream bodyStream = new MemoryStream(byOneMsgStream))
                     {
-                        TKNetwork.TKTCPProtocolHandler.OnRecvServerMsg(PID, peek);
+                        TKNetwork.TKTCPProtocolHandler.OnRecvServerMsg(PID, bodyStream);
                     }
                 }
                 catch (Exception e)
