@@ -25,9 +25,9 @@ public class PvPSectionControl : GameUIControlBase
         // Repeats every half second and shows whole seconds since matching began, so the same
         // number shows for two ticks; for example, 3.7 s elapsed shows "3 s".
         m_matchTimer = new TKTimer(true, 0.5f, () => {
-            var deltaTime = Time.time - m_beginTime;
-            var minute = (int)deltaTime;
-            m_MatchingTime.text = minute + " s";
+            var elapsed = Time.time - m_beginTime;
+            var seconds = (int)elapsed;
+            m_MatchingTime.text = seconds + " s";
 
         });
 
@@ -40,7 +40,7 @@ public class PvPSectionControl : GameUIControlBase
 
     public override void Init()
     {
-        Singleton<GameUIControlManager>.Instance.ProcessMsg(5, 0, new object[] { "pvp" });
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_Top, 0, new object[] { "pvp" });
         // Resets the matching state each time the panel opens, so an earlier session's count or
         // panel does not show.
         m_MatchingMember.text = "-";
@@ -122,7 +122,7 @@ public class PvPSectionControl : GameUIControlBase
         // connected or timed in that case.
         if (FindTankInExpedition(Singleton<GameDataCenter>.Instance.UserAccountInfo.DataHandler.DefaultTankUniqueID))
         {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "tankinexpedition" });
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "tankinexpedition" });
             return;
         }
         ShowMatchTimer();
@@ -136,33 +136,33 @@ public class PvPSectionControl : GameUIControlBase
     {
         for(int i=0; i < Singleton<GameDataCenter>.Instance.ExpeditionList.Count; i++)
         {
-            var exp = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
-            if(exp.tankid1 == tankId)
+            var expedition = Singleton<GameDataCenter>.Instance.ExpeditionList[i];
+            if(expedition.tankid1 == tankId)
             {
                 // Only statuses 0, 1 and 3 count as the tank being away; any other status leaves
                 // it free for PvP.
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid2 == tankId)
+            if (expedition.tankid2 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid3 == tankId)
+            if (expedition.tankid3 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
             }
-            if (exp.tankid4 == tankId)
+            if (expedition.tankid4 == tankId)
             {
-                if (exp.status == 0 || exp.status == 1 || exp.status == 3)
+                if (expedition.status == 0 || expedition.status == 1 || expedition.status == 3)
                 {
                     return true;
                 }
@@ -176,7 +176,7 @@ public class PvPSectionControl : GameUIControlBase
         // Queued on the action manager instead of being shown here directly, since the socket
         // callback may run off the main thread and Unity UI must be touched on it.
         Singleton<TKActionManager>.Instance.AddAction(()=> {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "Connected failed!" , new Action(OnBtnCancelPVP)});
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "Connected failed!" , new Action(OnBtnCancelPVP)});
             // Clears the close callback so the failed connection's close does not show a second
             // "Connect closed." message.
             Singleton<TKNetworkManager>.Instance.TCP.OnSocketClosedCallback = null;
@@ -189,7 +189,7 @@ public class PvPSectionControl : GameUIControlBase
         // come after the socket is gone.
         Singleton<PVPMgr>.Instance.ReqWaitingNum(false);
         Singleton<TKActionManager>.Instance.AddAction(() => {
-            Singleton<GameUIControlManager>.Instance.ProcessMsg(12, 0, new object[] { "Connect closed.", new Action(OnBtnCancelPVP) });
+            Singleton<GameUIControlManager>.Instance.ProcessMsg((int)Msg.UI_CTRL_SHOW_MSGBOX, 0, new object[] { "Connect closed.", new Action(OnBtnCancelPVP) });
         });
     }
 
