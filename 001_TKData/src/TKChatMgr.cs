@@ -99,14 +99,14 @@ public class TKChatMgr : Singleton<TKChatMgr>, YouMeIMContactListen, YouMeIMDown
             LogManager.LogError("===> Send Without Init");
             return;
         }
-        int index = 0;
+        int requestId = 0;
         YoumeMsg tmpMsg = new YoumeMsg();
         tmpMsg.Uid = GameDataCenter.Instance.UserInfo.PUID + "_" + GameDataCenter.Instance.ServerId;
         tmpMsg.Name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
         tmpMsg.Content = pMsg;
-        // index is passed by ref for the SDK to fill in; it is not read afterwards, and the
+        // requestId is passed by ref for the SDK to fill in; it is not read afterwards, and the
         // returned code is only logged.
-        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(pTargetId, YouMeIMChatType.ChatType_PrivateChat, JsonMapper.ToJson(tmpMsg), ref index);
+        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(pTargetId, YouMeIMChatType.ChatType_PrivateChat, JsonMapper.ToJson(tmpMsg), ref requestId);
         LogManager.Log(ret);
     }
 
@@ -117,14 +117,14 @@ public class TKChatMgr : Singleton<TKChatMgr>, YouMeIMContactListen, YouMeIMDown
             LogManager.LogError("===> Send Without Init");
             return;
         }
-        int index = 0;
+        int requestId = 0;
         YoumeMsg tmpMsg = new YoumeMsg();
         // Must match the login id format built in Init so receivers can map the sender back to a
         // player.
         tmpMsg.Uid = GameDataCenter.Instance.UserInfo.PUID + "_" + GameDataCenter.Instance.ServerId;
         tmpMsg.Name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
         tmpMsg.Content = pMsg;
-        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(m_WorldId, YouMeIMChatType.ChatType_RoomChat, JsonMapper.ToJson(tmpMsg), ref index);
+        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(m_WorldId, YouMeIMChatType.ChatType_RoomChat, JsonMapper.ToJson(tmpMsg), ref requestId);
         LogManager.Log(ret);
     }
 
