@@ -67,7 +67,7 @@ namespace TKData
                 item.chapterid = int.Parse(data["wheredrop"][i]["chapterid"].ToString());
                 item.sectionid = int.Parse(data["wheredrop"][i]["sectionid"].ToString());
                 // A freshly constructed item is never null, so every parsed entry is added.
-                if(item as structWhereDrop != null)
+                if(item != null)
                 {
                     wheredrop.Add(item);
                 }

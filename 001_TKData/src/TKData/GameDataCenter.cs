@@ -549,7 +549,7 @@ namespace TKData
             {
                 // The stamp may arrive as a number or as a string; ToString then int.Parse accepts
                 // both, for example 1700 or "1700".
-                PVPEndTimeStamp = int.Parse((string)jd["PVPEndStamp"].ToString());
+                PVPEndTimeStamp = int.Parse(jd["PVPEndStamp"].ToString());
             }
         }
 
