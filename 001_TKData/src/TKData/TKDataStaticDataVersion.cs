@@ -127,10 +127,9 @@ namespace TKData
                     newTankequip.ReadFromJson(dataNode);
                     GameDataCenter.Instance.TankequipCfglist.Add(newTankequip.tankequipid, newTankequip);
 
-                    List<ChipCostInfo> ChipCost = new List<ChipCostInfo>();
                     // Every equipment id gets an empty chip-cost list here, so lookups by
                     // equipment id find a list even before costs are added.
-                    GameDataCenter.Instance.EquipmentChipCostInfo.Add(newTankequip.tankequipid, ChipCost);
+                    GameDataCenter.Instance.EquipmentChipCostInfo.Add(newTankequip.tankequipid, new List<ChipCostInfo>());
                 }
 
                 JsonData techCfg = data["techCfg"];
@@ -174,10 +173,10 @@ namespace TKData
 
 				if (data.Keys.Contains("expeditionCfg"))
 				{
-					JsonData moneyCfg = data["expeditionCfg"];
-					for (int i = 0; i < moneyCfg.Count; i++)
+					JsonData expeditionCfgs = data["expeditionCfg"];
+					for (int i = 0; i < expeditionCfgs.Count; i++)
 					{
-						JsonData dataNode = moneyCfg[i];
+						JsonData dataNode = expeditionCfgs[i];
 						expeditionCfg cfg = new expeditionCfg();
 						cfg.ReadFromJson(dataNode);
 						GameDataCenter.Instance.ExpeditionCfgList.Add(cfg.expeditionid, cfg);
