@@ -109,10 +109,10 @@ namespace TKData
             keys.CopyTo(keyArr, 0);
             for (var i = 0; i < keyArr.Length; i++)
             {
-                TaskTimecfg temp = new TaskTimecfg();
-                temp.taskid = int.Parse(keyArr[i]);
-                temp.ReadFromJson(data[keyArr[i]]);
-                m_pValue[temp.taskid] = temp;
+                TaskTimecfg taskTime = new TaskTimecfg();
+                taskTime.taskid = int.Parse(keyArr[i]);
+                taskTime.ReadFromJson(data[keyArr[i]]);
+                m_pValue[taskTime.taskid] = taskTime;
             }
             Notice();
             // Unlocking comes after the data is stored, so a time tick never checks windows that

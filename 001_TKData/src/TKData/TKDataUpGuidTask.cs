@@ -43,10 +43,10 @@ namespace TKData
             {
                 if (nValue.ContainsKey(t) && nValue[t].Count > 0)
                 {
-                    UserTask temp = nValue[t].ValueIndex(0) as UserTask;
+                    UserTask firstTask = nValue[t].ValueIndex(0) as UserTask;
                     // Only the head of the list is checked, so this depends on SortTask placing
                     // finished tasks first.
-                    m_pValue[t] = (temp.TStatus == TaskStatus.finish);
+                    m_pValue[t] = (firstTask.TStatus == TaskStatus.finish);
                 }
             }
             Notice();
