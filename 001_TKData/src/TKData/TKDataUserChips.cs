@@ -82,9 +82,9 @@ namespace TKData
                 {
                     JsonData subData = data[arrKeys[i]];
 
-                    UserChip value = new UserChip();
-                    value.ReadFromJson(arrKeys[i], subData);
-                    m_pValue.Add(value.id, value);
+                    UserChip chip = new UserChip();
+                    chip.ReadFromJson(arrKeys[i], subData);
+                    m_pValue.Add(chip.id, chip);
                 }
             }
             Notice();

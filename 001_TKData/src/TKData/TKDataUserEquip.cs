@@ -193,19 +193,19 @@ namespace TKData
                 {
                     JsonData subData = data[arrKeys[i]];
 
-                    UserEquip value = new UserEquip();
-                    value.ReadFromJson(arrKeys[i], subData);
+                    UserEquip equip = new UserEquip();
+                    equip.ReadFromJson(arrKeys[i], subData);
                     // This placeholder is overwritten by TryGetValue. Ids absent from the old map
                     // are never counted as new.
-                    UserEquip lastValue = new UserEquip();
+                    UserEquip lastEquip = new UserEquip();
 
-                    if (this.m_pValue.MapValue.TryGetValue(value.id, out lastValue))
+                    if (this.m_pValue.MapValue.TryGetValue(equip.id, out lastEquip))
                     {
-                        int incrNum = value.num - lastValue.num;
+                        int incrNum = equip.num - lastEquip.num;
                         // One unit of the gain is discounted for the equip the player just
                         // swapped, and the marker is reset to -1. Example: old 1, new 2 after a
                         // change gives an increment of 0.
-                        if (Singleton<GameDataCenter>.Instance.ChangeEquipId == value.id)
+                        if (Singleton<GameDataCenter>.Instance.ChangeEquipId == equip.id)
                         {
                             incrNum--;
                             Singleton<GameDataCenter>.Instance.ChangeEquipId = -1;
@@ -214,7 +214,7 @@ namespace TKData
                         {
                             for (int j = 0; j < incrNum; j++)
                             {
-                                Singleton<GameDataCenter>.Instance.NewParts.Add(value.id);
+                                Singleton<GameDataCenter>.Instance.NewParts.Add(equip.id);
                             }
                             haveNewEquip = true;
                         }
@@ -242,10 +242,10 @@ namespace TKData
                 {
                     JsonData subData = data[arrKeys[i]];
 
-                    UserEquip value = new UserEquip();
-                    value.ReadFromJson(arrKeys[i], subData);
+                    UserEquip equip = new UserEquip();
+                    equip.ReadFromJson(arrKeys[i], subData);
                     
-                    m_pValue.Add(value.id, value);
+                    m_pValue.Add(equip.id, equip);
                     
                 }
             }

@@ -51,9 +51,9 @@ namespace TKData
             this.unlockcondition.Clear();
             for (int i = 0; i < ulcondition.Count; i++)
             {
-                TechUnlockContition cd = new TechUnlockContition();
-                cd.ReadFromJson(ulcondition[i]);
-                this.unlockcondition.Add(cd);
+                TechUnlockContition condition = new TechUnlockContition();
+                condition.ReadFromJson(ulcondition[i]);
+                this.unlockcondition.Add(condition);
             }
         }
     }
@@ -191,9 +191,9 @@ namespace TKData
                 {
                     JsonData subData = data[arrKeys[i]];
 
-                    UserTech value = new UserTech();
-                    value.ReadFromJson(arrKeys[i], subData);
-                    m_pValue.Add(value.techleafid, value);
+                    UserTech tech = new UserTech();
+                    tech.ReadFromJson(arrKeys[i], subData);
+                    m_pValue.Add(tech.techleafid, tech);
                 }
             }
             Notice();
