@@ -45,7 +45,7 @@ namespace TKData
         /// <summary>
         /// Parses a "_dataItem" diff of id to count.
         /// </summary>
-        private NetResponseAnalyze<MapArray<int, UserItem>> m_DelegateRewardDataAnalyze = new NetResponseAnalyze<MapArray<int, UserItem>>((data, value) => {
+        private NetResponseAnalyze<MapArray<int, UserItem>> m_DelegateRewardDataAnalyze = new NetResponseAnalyze<MapArray<int, UserItem>>((data, items) => {
             // Items missing from the diff keep their counts; a count below 1 removes a held item,
             // and counts below 1 for new keys are still added.
             if (data.Count == 0)
@@ -57,22 +57,22 @@ namespace TKData
             keys.CopyTo(keyArr, 0);
             for (var i = 0; i < keyArr.Length; i++)
             {
-                int k = Convert.ToInt32(keyArr[i]);
-                int c = Convert.ToInt32(data[keyArr[i]].ToString());
-                if (value.MapValue.ContainsKey(k))
+                int itemId = Convert.ToInt32(keyArr[i]);
+                int count = Convert.ToInt32(data[keyArr[i]].ToString());
+                if (items.MapValue.ContainsKey(itemId))
                 {
-                    UserItem tankItem = value.GetValue(k);
-                    tankItem.num = c;
-                    if (tankItem.num < 1)
-                        value.Remove(k);
+                    UserItem item = items.GetValue(itemId);
+                    item.num = count;
+                    if (item.num < 1)
+                        items.Remove(itemId);
                 }
                 else
                 {
-                    UserItem tankItem = new UserItem();
-                    tankItem.id = k;
-                    tankItem.itemid = k;
-                    tankItem.num = c;
-                    value.Add(k, tankItem);
+                    UserItem item = new UserItem();
+                    item.id = itemId;
+                    item.itemid = itemId;
+                    item.num = count;
+                    items.Add(itemId, item);
                 }
             }
             return null;
@@ -97,11 +97,11 @@ namespace TKData
                 keys.CopyTo(keyArr, 0);
                 for (var i = 0; i < keyArr.Length; i++)
                 {
-                    JsonData obj = data[keyArr[i]];
-                    UserItem t = new UserItem();
-                    t.ReadFromJson(keyArr[i], obj);
-                    m_pValue.Add(t.id, t);
-                    Singleton<GameDataCenter>.Instance.TkDataTempBuy.Add(t.id);
+                    JsonData itemData = data[keyArr[i]];
+                    UserItem item = new UserItem();
+                    item.ReadFromJson(keyArr[i], itemData);
+                    m_pValue.Add(item.id, item);
+                    Singleton<GameDataCenter>.Instance.TkDataTempBuy.Add(item.id);
                 }
             }
             Notice();
