@@ -124,8 +124,7 @@ namespace TKData
         {
             get
             {
-                TankequipCfg ret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(cannon_equipid);
-                return ret;
+                return Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(cannon_equipid);
             }
         }
         /// <summary>
@@ -135,8 +134,7 @@ namespace TKData
         {
             get
             {
-                TankequipCfg ret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(turret_equipid);
-                return ret;
+                return Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(turret_equipid);
             }
         }
         /// <summary>
@@ -146,8 +144,7 @@ namespace TKData
         {
             get
             {
-                TankequipCfg ret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(armor_equipid);
-                return ret;
+                return Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(armor_equipid);
             }
         }
         /// <summary>
@@ -157,8 +154,7 @@ namespace TKData
         {
             get
             {
-                TankequipCfg ret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(track_equipid);
-                return ret;
+                return Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(track_equipid);
             }
         }
 
@@ -169,8 +165,7 @@ namespace TKData
         {
             get
             {
-                TankequipCfg ret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(engine_equipid);
-                return ret;
+                return Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(engine_equipid);
             }
         }
 
@@ -219,8 +214,7 @@ namespace TKData
         {
             get
             {
-                TankCfg tInfo = tankcfg;
-                return tInfo.speed;
+                return tankcfg.speed;
             }
         }
         public int tankEquipSpeed
@@ -234,8 +228,7 @@ namespace TKData
         {
             get
             {
-                TankCfg tInfo = tankcfg;
-                return tInfo.viewrange;
+                return tankcfg.viewrange;
             }
         }
         /// <summary>
@@ -245,8 +238,7 @@ namespace TKData
         {
             get
             {
-                TankCfg tInfo = tankcfg;
-                return tInfo.aimmingtime;
+                return tankcfg.aimmingtime;
             }
         }
         /// <summary>
@@ -430,20 +422,19 @@ namespace TKData
             bool firstCome = mapArray.Count == 0;
             for (var i = 0; i < keyArr.Length; i++)
             { 
-                int eKey = int.Parse(keyArr[i]);
-                if (mapArray.MapValue.ContainsKey(eKey))
+                int tankKey = int.Parse(keyArr[i]);
+                if (mapArray.MapValue.ContainsKey(tankKey))
                 {
-                    UserTank tempInfo = mapArray.MapValue[eKey];
-                    tempInfo.ReadFromJson(data[keyArr[i]]);
+                    mapArray.MapValue[tankKey].ReadFromJson(data[keyArr[i]]);
                 }
                 else
                 {
-                    UserTank localInfo = new UserTank();
-                    localInfo.ReadFromJson(data[keyArr[i]]);
-                    mapArray.Add(localInfo.uniqueTankID, localInfo);
+                    UserTank newTank = new UserTank();
+                    newTank.ReadFromJson(data[keyArr[i]]);
+                    mapArray.Add(newTank.uniqueTankID, newTank);
                     if (!firstCome)
                     {
-                        Singleton<GameDataCenter>.Instance.NewTanks.Add(localInfo.uniqueTankID);
+                        Singleton<GameDataCenter>.Instance.NewTanks.Add(newTank.uniqueTankID);
                         newAny = true;
                     }
                 }
@@ -484,35 +475,35 @@ namespace TKData
             bool canNotice = false;
             if (data.Keys.Contains("_dataTank"))
             {
-                JsonData temp = data["_dataTank"];
-                if (temp != null)
+                JsonData tanksData = data["_dataTank"];
+                if (tanksData != null)
                 {
                     canNotice = true;
-                    ICollection<string> keys = temp.Keys;
-                    string[] keyArr = new string[temp.Count];
+                    ICollection<string> keys = tanksData.Keys;
+                    string[] keyArr = new string[tanksData.Count];
                     keys.CopyTo(keyArr, 0);
                     for (var i = 0; i < keyArr.Length; i++)
                     {
-                        int index = Convert.ToInt32(keyArr[i]);
-                        JsonData itemData = temp[keyArr[i]];
-                        string changeway = itemData["changeway"].ToString();
+                        int tankKey = Convert.ToInt32(keyArr[i]);
+                        JsonData tankData = tanksData[keyArr[i]];
+                        string changeway = tankData["changeway"].ToString();
                         if (changeway == "0")
                         {
-                            if (m_pValue.MapValue.ContainsKey(index))
+                            if (m_pValue.MapValue.ContainsKey(tankKey))
                             {
                             }
                             else
                             {
-                                LogManager.LogError("id not find:" + index);
+                                LogManager.LogError("id not find:" + tankKey);
                             }
                         }
                         else if (changeway == "1")
                         {
-                            UserTank localInfo = new UserTank();
-                            localInfo.ReadFromJson(temp[keyArr[i]]);
+                            UserTank newTank = new UserTank();
+                            newTank.ReadFromJson(tanksData[keyArr[i]]);
                             // changeway "1" adds a tank. Add with an id that already exists
                             // follows MapArray's rules.
-                            m_pValue.Add(localInfo.uniqueTankID, localInfo);
+                            m_pValue.Add(newTank.uniqueTankID, newTank);
                         }
                     }
                 }
