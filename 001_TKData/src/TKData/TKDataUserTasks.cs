@@ -18,30 +18,30 @@ namespace TKData
         /// whose own JSON gives the type, and then the key sets TaskID. Entries whose type has no
         /// list in the map are dropped.
         /// </summary>
-        private NetResponseAnalyze<Dictionary<TaskType, MapArray<int, UserTask>>> m_DelegateTaskDataAnalyze = new NetResponseAnalyze<Dictionary<TaskType, MapArray<int, UserTask>>>((data, value) => {
+        private NetResponseAnalyze<Dictionary<TaskType, MapArray<int, UserTask>>> m_DelegateTaskDataAnalyze = new NetResponseAnalyze<Dictionary<TaskType, MapArray<int, UserTask>>>((data, taskLists) => {
             ICollection<string> keys = data.Keys;
             string[] keyArr = new string[data.Count];
             keys.CopyTo(keyArr, 0);
             for (var i = 0; i < keyArr.Length; i++)
             {
-                UserTask temp = new UserTask();
-                temp.ReadFromJson(data[keyArr[i]]);
-                TaskType qt = temp.Type;
+                UserTask task = new UserTask();
+                task.ReadFromJson(data[keyArr[i]]);
+                TaskType type = task.Type;
                 // The id comes from the JSON key, so it is set after ReadFromJson and overrides
                 // anything the entry held.
-                temp.TaskID = int.Parse(keyArr[i]);
-                if (value.ContainsKey(qt))
+                task.TaskID = int.Parse(keyArr[i]);
+                if (taskLists.ContainsKey(type))
                 {
-                    if (value[qt].MapValue.ContainsKey(temp.TaskID))
+                    if (taskLists[type].MapValue.ContainsKey(task.TaskID))
                     {
-                        value[qt].GetValue(temp.TaskID).ReadFromJson(data[i]);
+                        taskLists[type].GetValue(task.TaskID).ReadFromJson(data[i]);
                         // The stored entry is replaced by the freshly read object, so any
                         // reference held to the old UserTask stops receiving updates.
-                        value[qt].ChangeValue(temp.TaskID, temp);
+                        taskLists[type].ChangeValue(task.TaskID, task);
                     }
                     else
                     {
-                        value[qt].Add(temp.TaskID, temp);
+                        taskLists[type].Add(task.TaskID, task);
                     }
                 }
             }
@@ -97,7 +97,7 @@ namespace TKData
             foreach (KeyValuePair<int, TaskTimecfg> pair in cfgs)
             {
                 TaskTimecfg cfg = pair.Value;
-                TaskType t = cfg.Type;
+                TaskType taskType = cfg.Type;
                 int taskid = cfg.taskid;
                 TaskTimeCheckType timeOldType = cfg.CheckTimer(serverTime);
                 if (timeOldType == TaskTimeCheckType.outday)//刷新了时间
@@ -110,10 +110,10 @@ namespace TKData
                 }
                 // The task list is picked by cfg.Type, which is always Daily. A window is matched
                 // against Daily tasks only.
-                if (m_pValue[t].MapValue.ContainsKey(taskid))
+                if (m_pValue[taskType].MapValue.ContainsKey(taskid))
                 {
-                    UserTask userT = m_pValue[t].GetValue(taskid);
-                    if (userT.TStatus == TaskStatus.reward)
+                    UserTask task = m_pValue[taskType].GetValue(taskid);
+                    if (task.TStatus == TaskStatus.reward)
                     {
                         // A task whose reward has been claimed keeps its status whatever the time
                         // window says.
@@ -122,16 +122,16 @@ namespace TKData
                     if (timeOldType == TaskTimeCheckType.current)
                     {
                         // Status 2 is assigned while server time is inside [beginTime, endTime).
-                        userT.Status = 2;
-                        m_pValue[t].ChangeValue(taskid, userT);
+                        task.Status = 2;
+                        m_pValue[taskType].ChangeValue(taskid, task);
                         bNotice = true;
                     }
-                    else if (userT.TStatus == TaskStatus.finish || userT.TStatus == TaskStatus.active)
+                    else if (task.TStatus == TaskStatus.finish || task.TStatus == TaskStatus.active)
                     {
                         // Outside the window (before it, or up to a day after), finished or active
                         // tasks are set to Status 0. Other statuses are left unchanged.
-                        userT.Status = 0;
-                        m_pValue[t].ChangeValue(taskid, userT);
+                        task.Status = 0;
+                        m_pValue[taskType].ChangeValue(taskid, task);
                         bNotice = true;
                     }
                     else
@@ -162,18 +162,18 @@ namespace TKData
                 data = data["taskList"];
                 for (var i = 0; i < data.Count; i++)
                 {
-                    UserTask temp = new UserTask();
-                    temp.ReadFromJson(data[i]);
-                    TaskType qt = temp.Type;
-                    if (m_pValue.ContainsKey(qt))
+                    UserTask task = new UserTask();
+                    task.ReadFromJson(data[i]);
+                    TaskType type = task.Type;
+                    if (m_pValue.ContainsKey(type))
                     {
-                        if (m_pValue[qt].MapValue.ContainsKey(temp.TaskID))
+                        if (m_pValue[type].MapValue.ContainsKey(task.TaskID))
                         {
-                            m_pValue[qt].GetValue(temp.TaskID).ReadFromJson(data[i]);
+                            m_pValue[type].GetValue(task.TaskID).ReadFromJson(data[i]);
                         }
                         else
                         {
-                            m_pValue[qt].Add(temp.TaskID, temp);
+                            m_pValue[type].Add(task.TaskID, task);
                         }
                     }
                 }
