@@ -62,10 +62,10 @@ public class TKLocalization : Singleton<TKLocalization>
 		#region Localization
 		m_localizeData.Clear();
 
-		TextAsset ta = Resources.Load(FileTankLocalization) as TextAsset;
-		if (ta != null)
+		TextAsset asset = Resources.Load(FileTankLocalization) as TextAsset;
+		if (asset != null)
 		{
-			using (MemoryStream ms = new MemoryStream(ta.bytes))
+			using (MemoryStream ms = new MemoryStream(asset.bytes))
 			{
 				StreamReader sr = new StreamReader(ms);
 				string oneLine = sr.ReadLine();
@@ -85,14 +85,14 @@ public class TKLocalization : Singleton<TKLocalization>
 					{
 						// A row with more cells than the header has throws when looking up
 						// parts[i].
-						Dictionary<string, string> temp = m_localizeData[parts[i]];
-						if (temp.ContainsKey(info[0]))
+						Dictionary<string, string> languageTable = m_localizeData[parts[i]];
+						if (languageTable.ContainsKey(info[0]))
 						{
 							LogManager.LogError("duplicate key: " + info[0] + " in TankLocalization.csv");
 						}
 						else
 						{
-							temp.Add(info[0], info[i]);
+							languageTable.Add(info[0], info[i]);
 						}
 					}
 				}
@@ -103,10 +103,10 @@ public class TKLocalization : Singleton<TKLocalization>
 		#region UILocalization
 		m_localizeUIData.Clear();
 
-		ta = Resources.Load(FileTankUILocalization) as TextAsset;
-		if (ta != null)
+		asset = Resources.Load(FileTankUILocalization) as TextAsset;
+		if (asset != null)
 		{
-			using (MemoryStream ms = new MemoryStream(ta.bytes))
+			using (MemoryStream ms = new MemoryStream(asset.bytes))
 			{
 				StreamReader sr = new StreamReader(ms);
 				string oneLine = sr.ReadLine();
@@ -119,23 +119,23 @@ public class TKLocalization : Singleton<TKLocalization>
 				{
 					oneLine = sr.ReadLine();
 					string[] info = ParseLine(oneLine);
-					int k = info[0].IndexOf('|');
-					string uiPath = info[0].Substring(0, k);
-					string uiKey = info[0].Substring(k + 1);
+					int separatorIndex = info[0].IndexOf('|');
+					string uiPath = info[0].Substring(0, separatorIndex);
+					string uiKey = info[0].Substring(separatorIndex + 1);
 					// A UI key has the form "Panel|key". Panel must name a UIControlName value,
-					// otherwise Enum.Parse throws. A missing '|' gives k = -1, and Substring then
-					// throws.
+					// otherwise Enum.Parse throws. A missing '|' gives separatorIndex = -1, and
+					// Substring then throws.
 					int uiPathID = (int)Enum.Parse(typeof(UIControlName), uiPath);
 					for (int i = 1; i < info.Length; i++)
 					{
-						Dictionary<int, Dictionary<string, string>> temp = m_localizeUIData[title[i]];
-						if (!temp.ContainsKey(uiPathID))
+						Dictionary<int, Dictionary<string, string>> languagePanels = m_localizeUIData[title[i]];
+						if (!languagePanels.ContainsKey(uiPathID))
 						{
-							temp.Add(uiPathID, new Dictionary<string, string>());
+							languagePanels.Add(uiPathID, new Dictionary<string, string>());
 						}
 						// A duplicate UI key throws here, because unlike the game table this one
 						// does not check for duplicates.
-						temp[uiPathID].Add(uiKey, info[i]);
+						languagePanels[uiPathID].Add(uiKey, info[i]);
 					}
 				}
 				sr.Close();
@@ -156,40 +156,40 @@ public class TKLocalization : Singleton<TKLocalization>
 			bool multiLine = false;
 			for (int j = 0; j < parts.Length; j++)
 			{
-				string temp = parts[j];
+				string part = parts[j];
 				if (multiLine)
 				{
 					// A cell that opens with a quote joins the next pieces back together with
 					// commas until one ends with a quote, so a quoted "a,b" comes back as a,b. An
 					// empty piece inside the quotes is a comma of the cell.
-					if (temp.Length > 0 && temp[temp.Length - 1] == '"')
+					if (part.Length > 0 && part[part.Length - 1] == '"')
 					{
-						totalLine = totalLine + ',' + temp.Substring(0, temp.Length - 1);
+						totalLine = totalLine + ',' + part.Substring(0, part.Length - 1);
 						info.Add(totalLine.Clone() as string);
 						multiLine = false;
 					}
 					else
 					{
-						totalLine = totalLine + ',' + temp;
+						totalLine = totalLine + ',' + part;
 					}
 				}
 				else
 				{
-					if (temp.Length > 1 && temp[0] == '"' && temp[temp.Length - 1] == '"')
+					if (part.Length > 1 && part[0] == '"' && part[part.Length - 1] == '"')
 					{
 						// A quoted cell without a comma opens and closes in one piece.
-						info.Add(temp.Substring(1, temp.Length - 2));
+						info.Add(part.Substring(1, part.Length - 2));
 					}
-					else if (temp != string.Empty && temp[0] == '"')
+					else if (part != string.Empty && part[0] == '"')
 					{
 						//这个分片标志多行字符开始
 						totalLine = string.Empty;
-						totalLine = temp.Substring(1);
+						totalLine = part.Substring(1);
 						multiLine = true;
 					}
 					else
 					{
-						info.Add(temp);
+						info.Add(part);
 					}
 				}
 			}
