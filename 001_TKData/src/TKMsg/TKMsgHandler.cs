@@ -73,9 +73,9 @@ namespace TKMsg
             StringBuilder form = new StringBuilder("act=" + act);
             for (int i = 0; i + 1 < fields.Length; i += 2)
             {
-                object v = fields[i + 1];
-                string s = v is bool ? ((bool)v ? "1" : "0") : v is Enum ? Convert.ToInt32(v).ToString() : v.ToString();
-                form.Append("&" + fields[i] + "=" + Uri.EscapeDataString(s));
+                object value = fields[i + 1];
+                string text = value is bool ? ((bool)value ? "1" : "0") : value is Enum ? Convert.ToInt32(value).ToString() : value.ToString();
+                form.Append("&" + fields[i] + "=" + Uri.EscapeDataString(text));
             }
             bool session = act == "Reg" || act == "Login" || act == "sLogin" || act == "LoginGameServer";
             // Taken here, on the main thread: the answer comes on the web thread, where no singleton is made.
