@@ -7,10 +7,10 @@ namespace TKData
         /// <summary>
         /// Pairs a skip kind with the UI panel it opens.
         /// </summary>
-        public UISkipCfg(UISkipType t, UIControlName n)
+        public UISkipCfg(UISkipType skipType, UIControlName panelName)
         {
-            type = t;
-            name = n;
+            type = skipType;
+            name = panelName;
         }
 
         public UISkipType type { get; set; }
