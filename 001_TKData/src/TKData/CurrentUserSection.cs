@@ -19,8 +19,8 @@ namespace TKData
             get
             {
                 int count = GameDataCenter.Instance.UserSectionlist.Count;
-                UserSection val = GameDataCenter.Instance.UserSectionlist.ValueIndex(count - 1) as UserSection;
-                return val.sectionid;
+                UserSection lastSection = GameDataCenter.Instance.UserSectionlist.ValueIndex(count - 1) as UserSection;
+                return lastSection.sectionid;
             }
         }
 

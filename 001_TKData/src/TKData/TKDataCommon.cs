@@ -45,9 +45,9 @@ namespace TKData
             DetailList.Clear();
             for (int i = 0; i < subData.Count; i++)
             {
-                PlayerBattleDetailPVP pBD = new PlayerBattleDetailPVP();
-                pBD.ReadFromJson(subData[i]);
-                DetailList.Add(pBD);
+                PlayerBattleDetailPVP detail = new PlayerBattleDetailPVP();
+                detail.ReadFromJson(subData[i]);
+                DetailList.Add(detail);
             }
         }
     }

@@ -16,9 +16,9 @@ namespace TKData
         /// </summary>
         public Friend(string pInfo)
         {
-            string[] tempStr = pInfo.Split(new char[] { '+' });
-            this.uid = tempStr[0];
-            this.addreason = tempStr[1];
+            string[] parts = pInfo.Split(new char[] { '+' });
+            this.uid = parts[0];
+            this.addreason = parts[1];
             this.name = string.Empty;
             this.isnew = true;
         }
