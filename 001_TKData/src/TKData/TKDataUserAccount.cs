@@ -267,45 +267,45 @@ namespace TKData
             }
         }
 
-        private void AnalyzeData(JsonData data, UserAccount value)
+        private void AnalyzeData(JsonData data, UserAccount account)
         {
             // The previous level is cached before overwriting, so the UI can compare against it. A
             // rise shows the level-up UI and queues a role_levelup report. Several levels gained
             // at once still trigger a single report.
             if (data.Keys.Contains("level"))
             {
-                Singleton<GameDataCenter>.Instance.UIInternalCache.LastLv = value.level;
-                value.level = Convert.ToInt32(data["level"].ToString());
-                if (Singleton<GameDataCenter>.Instance.UIInternalCache.LastLv < value.level)
+                Singleton<GameDataCenter>.Instance.UIInternalCache.LastLv = account.level;
+                account.level = Convert.ToInt32(data["level"].ToString());
+                if (Singleton<GameDataCenter>.Instance.UIInternalCache.LastLv < account.level)
                 {
                     Singleton<GameUIControlManager>.Instance.ShowUI(UIControlName.UI_LevelUp);
                     Singleton<TKActionManager>.Instance.AddAction(() => 
                     {
-                        Singleton<SDKMgr>.Instance.ProcessMsg((int)EnumSDKMsg.USER_REPORT, new object[] { "role_levelup", value.level.ToString(), string.Empty });
+                        Singleton<SDKMgr>.Instance.ProcessMsg((int)EnumSDKMsg.USER_REPORT, new object[] { "role_levelup", account.level.ToString(), string.Empty });
                     });    
                 }
             }
             if (data.Keys.Contains("exp"))
             {
-                value.expTotal = Convert.ToInt32(data["exp"].ToString());
+                account.expTotal = Convert.ToInt32(data["exp"].ToString());
             }
             // Both "allcash" and "cash" write the cash field. When both are present, "cash" wins
             // because it is applied later.
             if (data.Keys.Contains("allcash"))
             {
-                value.cash = Convert.ToInt32(data["allcash"].ToString());
+                account.cash = Convert.ToInt32(data["allcash"].ToString());
             }
             if (data.Keys.Contains("freecash"))
             {
-                value.freecash = Convert.ToInt32(data["freecash"].ToString());
+                account.freecash = Convert.ToInt32(data["freecash"].ToString());
             }
             if (data.Keys.Contains("honorlevel"))
             {
-                value.HonorLevel = Convert.ToInt32(data["honorlevel"].ToString());
+                account.HonorLevel = Convert.ToInt32(data["honorlevel"].ToString());
             }
             if (data.Keys.Contains("honorpoint"))
             {
-                value.honorpoint = Convert.ToInt32(data["honorpoint"].ToString());
+                account.honorpoint = Convert.ToInt32(data["honorpoint"].ToString());
             }
 
             if (data.Keys.Contains("energy"))
@@ -313,17 +313,17 @@ namespace TKData
             }
             if (data.Keys.Contains("techexp"))
             {
-                value.techexp = Convert.ToInt32(data["techexp"].ToString());
+                account.techexp = Convert.ToInt32(data["techexp"].ToString());
             }
 
             if (data.Keys.Contains("guidStepid"))
             {
-                value.TutorialStep = int.Parse(data["guidStepid"].ToString());
+                account.TutorialStep = int.Parse(data["guidStepid"].ToString());
             }
 
             if (data.Keys.Contains("guidStepStatus"))
             {
-                value.TutorialStatus = int.Parse(data["guidStepStatus"].ToString());
+                account.TutorialStatus = int.Parse(data["guidStepStatus"].ToString());
             }
             if (data.Keys.Contains("steel"))
             {
