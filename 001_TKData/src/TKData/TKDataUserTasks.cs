@@ -99,8 +99,8 @@ namespace TKData
                 TaskTimecfg cfg = pair.Value;
                 TaskType taskType = cfg.Type;
                 int taskid = cfg.taskid;
-                TaskTimeCheckType timeOldType = cfg.CheckTimer(serverTime);
-                if (timeOldType == TaskTimeCheckType.outday)//刷新了时间
+                TaskTimeCheckType timeCheck = cfg.CheckTimer(serverTime);
+                if (timeCheck == TaskTimeCheckType.outday)//刷新了时间
                 {
                     bRet = true;
                     // The loop stops at the first stale window. Later tasks are not updated and no
@@ -119,7 +119,7 @@ namespace TKData
                         // window says.
                         continue;
                     }
-                    if (timeOldType == TaskTimeCheckType.current)
+                    if (timeCheck == TaskTimeCheckType.current)
                     {
                         // Status 2 is assigned while server time is inside [beginTime, endTime).
                         task.Status = 2;
