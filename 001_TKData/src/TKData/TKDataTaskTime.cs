@@ -55,7 +55,7 @@ namespace TKData
             {
                 return TaskTimeCheckType.current;
             }
-            else if (timer - endTime > 86400)
+            else if (timer - endTime > (int)TimeValues.oneDay)
             {
                 return TaskTimeCheckType.outday;
             }
