@@ -106,17 +106,17 @@ namespace TKData
                 for (int i = 0; i < chipCfg.Count; i++)
                 {
                     JsonData dataNode = chipCfg[i];
-                    ChipCfg newItem = new ChipCfg();
-                    newItem.ReadFromJson(dataNode);
-                    GameDataCenter.Instance.ChipCfg[newItem.id] = newItem;
+                    ChipCfg newChip = new ChipCfg();
+                    newChip.ReadFromJson(dataNode);
+                    GameDataCenter.Instance.ChipCfg[newChip.id] = newChip;
                 }
                 JsonData rewardCfg = data["rewardCfg"];
                 for (int i = 0; i < rewardCfg.Count; i++)
                 {
                     JsonData dataNode = rewardCfg[i];
-                    RewardCfg newItem = new RewardCfg();
-                    newItem.ReadFromJson(dataNode);
-                    GameDataCenter.Instance.RewardCfg[newItem.id] = newItem;
+                    RewardCfg newReward = new RewardCfg();
+                    newReward.ReadFromJson(dataNode);
+                    GameDataCenter.Instance.RewardCfg[newReward.id] = newReward;
                 }
 
                 JsonData tankequipCfg = data["tankequipCfg"];
@@ -214,8 +214,7 @@ namespace TKData
 
 		public void LoadDataFromResource()
 		{
-			string staticData = Singleton<TKResourceManager>.Instance.GetStatic();
-			JsonData jd = JsonMapper.ToObject(staticData);
+			JsonData jd = JsonMapper.ToObject(Singleton<TKResourceManager>.Instance.GetStatic());
 			// The bundled resource wraps the tables under "data", unlike the server reply passed
 			// straight in.
 			m_DelegateDataAnalyze.Invoke(jd["data"], null);
