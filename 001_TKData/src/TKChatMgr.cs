@@ -106,8 +106,7 @@ public class TKChatMgr : Singleton<TKChatMgr>, YouMeIMContactListen, YouMeIMDown
         tmpMsg.Content = pMsg;
         // requestId is passed by ref for the SDK to fill in; it is not read afterwards, and the
         // returned code is only logged.
-        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(pTargetId, YouMeIMChatType.ChatType_PrivateChat, JsonMapper.ToJson(tmpMsg), ref requestId);
-        LogManager.Log(ret);
+        LogManager.Log(YouMeIMAPI.Instance().SendTextMessage(pTargetId, YouMeIMChatType.ChatType_PrivateChat, JsonMapper.ToJson(tmpMsg), ref requestId));
     }
 
     public void SendWorld(string pMsg)
@@ -124,8 +123,7 @@ public class TKChatMgr : Singleton<TKChatMgr>, YouMeIMContactListen, YouMeIMDown
         tmpMsg.Uid = GameDataCenter.Instance.UserInfo.PUID + "_" + GameDataCenter.Instance.ServerId;
         tmpMsg.Name = GameDataCenter.Instance.UserAccountInfo.DataHandler.nickname;
         tmpMsg.Content = pMsg;
-        YouMeIMErrorCode ret = YouMeIMAPI.Instance().SendTextMessage(m_WorldId, YouMeIMChatType.ChatType_RoomChat, JsonMapper.ToJson(tmpMsg), ref requestId);
-        LogManager.Log(ret);
+        LogManager.Log(YouMeIMAPI.Instance().SendTextMessage(m_WorldId, YouMeIMChatType.ChatType_RoomChat, JsonMapper.ToJson(tmpMsg), ref requestId));
     }
 
     public void GetContactList()

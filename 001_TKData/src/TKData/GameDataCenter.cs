@@ -537,13 +537,11 @@ namespace TKData
                 // The value must be a JSON string that holds an array, for example "[3,7]", which
                 // becomes a List<int> of 3 and 7. A raw array here would make the string cast
                 // throw.
-                string newPartsData = (string)jd["NewParts"];
-                NewParts = JsonMapper.ToObject<List<int>>(newPartsData);
+                NewParts = JsonMapper.ToObject<List<int>>((string)jd["NewParts"]);
             }
             if (jd.Keys.Contains("NewTanks"))
             {
-                string newTanksData = (string)jd["NewTanks"];
-                NewTanks = JsonMapper.ToObject<List<int>>(newTanksData);
+                NewTanks = JsonMapper.ToObject<List<int>>((string)jd["NewTanks"]);
             }
             if (jd.Keys.Contains("PVPEndStamp"))
             {
