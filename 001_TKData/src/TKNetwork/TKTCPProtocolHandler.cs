@@ -58,8 +58,7 @@ namespace TKNetwork
 		/// </summary>
 		public static void SendMsg(ProtocolId pid)
 		{
-			ProtocolId protocolId = pid;
-			if (protocolId == ProtocolId.C_2_S_USERAUTHEN_REQ)
+			if (pid == ProtocolId.C_2_S_USERAUTHEN_REQ)
 			{
 				c_2_s_UserAuthen_Req authenReq = new c_2_s_UserAuthen_Req();
 				authenReq.puid = Singleton<PVPMgr>.Instance.PUID;
@@ -139,11 +138,10 @@ namespace TKNetwork
 			}
 			case ProtocolId.S_2_C_GETWAITINGNUM_ACK:
 			{
-				MemoryStream stream = memStream;
-				s_2_c_GetWaitingNum_Ack ackMsg = Serializer.Deserialize<s_2_c_GetWaitingNum_Ack>(stream);
+				s_2_c_GetWaitingNum_Ack ackMsg = Serializer.Deserialize<s_2_c_GetWaitingNum_Ack>(memStream);
 				Singleton<TKActionManager>.Instance.AddAction(delegate
 					{
-						Singleton<GameUIControlManager>.Instance.ProcessMsg(9, 0, new object[]
+						Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_PvPSection, (int)MessageDefine.Waiting, new object[]
 							{
 								ackMsg.num
 							});
@@ -161,7 +159,7 @@ namespace TKNetwork
 					TKNetworkObject networkObj;
 					if (Singleton<TKNetworkManager>.Instance.NetworkObjGroup.TryGetValue(robotNtf.puid[i], out networkObj))
 					{
-						networkObj.ProcessMsg(8227, null);
+						networkObj.ProcessMsg((int)ProtocolId.S_2_C_DEPOSITROBOT_NTF, null);
 					}
 					else
 					{
@@ -187,7 +185,7 @@ namespace TKNetwork
 					TKNetworkObject networkObj;
 					if (Singleton<TKNetworkManager>.Instance.NetworkObjGroup.TryGetValue(userList[i].puid, out networkObj))
 					{
-						networkObj.ProcessMsg(8452, new object[]
+						networkObj.ProcessMsg((int)ProtocolId.S_2_C_SYNCUSERINFO_BG, new object[]
 							{
 								userList[i]
 							});
@@ -226,7 +224,7 @@ namespace TKNetwork
 					// receive the fire message.
 					if (!Singleton<PVPMgr>.Instance.IsLocalNetworkObj(fireBg.puidAtk))
 					{
-						networkObj.ProcessMsg(4, null);
+						networkObj.ProcessMsg((int)E_Msg_EasyUnitRPG.S2C_Fire, null);
 					}
 				}
 				else
@@ -241,7 +239,7 @@ namespace TKNetwork
 				TKNetworkObject networkObj;
 				if (Singleton<TKNetworkManager>.Instance.NetworkObjGroup.TryGetValue(underFireBg.puidDef, out networkObj))
 				{
-					networkObj.ProcessMsg(5, new object[]
+					networkObj.ProcessMsg((int)E_Msg_EasyUnitRPG.S2C_UnderFire, new object[]
 						{
 							underFireBg.damageDef
 						});
@@ -258,7 +256,7 @@ namespace TKNetwork
 				TKNetworkObject networkObj;
 				if (Singleton<TKNetworkManager>.Instance.NetworkObjGroup.TryGetValue(reviveBg.puid, out networkObj))
 				{
-					networkObj.ProcessMsg(6, null);
+					networkObj.ProcessMsg((int)E_Msg_EasyUnitRPG.S2C_Revive, null);
 				}
 				else
 				{
@@ -268,11 +266,10 @@ namespace TKNetwork
 			}
 			case ProtocolId.S_2_C_SYNCOCCUPY_BG:
 			{
-				MemoryStream stream = memStream;
-				s_2_c_SyncOccupy_BG bgMsg = Serializer.Deserialize<s_2_c_SyncOccupy_BG>(stream);
+				s_2_c_SyncOccupy_BG bgMsg = Serializer.Deserialize<s_2_c_SyncOccupy_BG>(memStream);
 				Singleton<TKActionManager>.Instance.AddAction(delegate
 					{
-						Singleton<GameUIControlManager>.Instance.ProcessMsg(10, 10, new object[]
+						Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_BattleAtk_RPG, (int)BattleSceneMsg.RefreshOccupyPVP, new object[]
 							{
 								bgMsg.camp1,
 								bgMsg.camp2
@@ -282,8 +279,7 @@ namespace TKNetwork
 			}
 			case ProtocolId.S_2_C_READYBATTLE_ACK:
 			{
-				MemoryStream stream = memStream;
-				s_2_c_ReadyBattle_Ack ackMsg = Serializer.Deserialize<s_2_c_ReadyBattle_Ack>(stream);
+				s_2_c_ReadyBattle_Ack ackMsg = Serializer.Deserialize<s_2_c_ReadyBattle_Ack>(memStream);
 				Singleton<TKActionManager>.Instance.AddAction(delegate
 					{
 						// StartBattle receives clock divided by 1000, e.g. 30000 becomes 30.
