@@ -145,7 +145,7 @@ namespace TKNetwork
             if (IsNetworkOwner && Time.time - m_lastSendTime > TKNetParam.SendInterval)
             {
                 m_lastSendTime = Time.time;
-                m_extMsgHandler.ProcessMsg(8451, null);
+                m_extMsgHandler.ProcessMsg((int)Mine.ProtocolId.C_2_S_SYNCUSERINFO_NTF, null);
             }
         }
 
