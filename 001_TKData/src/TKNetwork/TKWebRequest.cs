@@ -81,14 +81,14 @@ namespace TKNetwork
         {
             lock (m_pRequestList)
             {
-                CRequestParma tempParma = null;
+                CRequestParma requestParma = null;
                 if (m_pRequestList.Count > 0)
                 {
-                    tempParma = m_pRequestList[0];
+                    requestParma = m_pRequestList[0];
                     m_pRequestList.RemoveAt(0);
                 }
 
-                return tempParma;
+                return requestParma;
             }
         }
 
@@ -100,11 +100,11 @@ namespace TKNetwork
             }
         }
 
-        public void AddStuRequest(CRequestParma p)
+        public void AddStuRequest(CRequestParma requestParma)
         {
             lock (m_pRequestList)
             {
-                m_pRequestList.Add(p);
+                m_pRequestList.Add(requestParma);
             }
         }
 
@@ -112,11 +112,11 @@ namespace TKNetwork
         /// Inserts at a chosen position. For example, index 0 makes this request the next one
         /// taken.
         /// </summary>
-        public void InsertIdx(int idx, CRequestParma temp)
+        public void InsertIdx(int idx, CRequestParma requestParma)
         {
             lock (m_pRequestList)
             {
-                m_pRequestList.Insert(idx, temp);
+                m_pRequestList.Insert(idx, requestParma);
             }
         }
 
@@ -197,11 +197,11 @@ namespace TKNetwork
 			this.m_requestListManger.AddStuRequest(this.m_requestListManger.m_pCurrentParma);
 		}
 
-		private JsonData OnSendWebRequset(CRequestParma temp)
+		private JsonData OnSendWebRequset(CRequestParma requestParma)
 		{
-			string reqUrl = temp.m_reqUrl;
-			string reqParam = temp.m_reqParam;
-			bool recordSessionId = temp.m_recordSessionId;
+			string reqUrl = requestParma.m_reqUrl;
+			string reqParam = requestParma.m_reqParam;
+			bool recordSessionId = requestParma.m_recordSessionId;
 			try
 			{
 				this.m_webRequest = (HttpWebRequest)WebRequest.Create(reqUrl);
@@ -221,7 +221,7 @@ namespace TKNetwork
 					this.m_webRequest.CookieContainer.Add(TKWebRequest.m_cookieSession);
 				}
 				byte[] bytes = Encoding.UTF8.GetBytes(reqParam);
-				this.m_webRequest.ContentLength = (long)bytes.Length;
+				this.m_webRequest.ContentLength = bytes.Length;
 				using (Stream requestStream = this.m_webRequest.GetRequestStream())
 				{
 					if (requestStream.CanTimeout) requestStream.WriteTimeout = 1000;
@@ -229,13 +229,13 @@ namespace TKNetwork
 					requestStream.Close();
 				}
 				LogManager.Log("Client http request: " + reqUrl + "  reqParam:" + reqParam);
-				return this.GetWebResponse(this.m_webRequest, temp);
+				return this.GetWebResponse(this.m_webRequest, requestParma);
 			}
 			catch (Exception ex)
 			{
 				// Retry re-queues this request while RetryCount is above zero; the failure is
 				// reported only once retries run out.
-				if (!this.Retry(temp))
+				if (!this.Retry(requestParma))
 				{
 					LogManager.Log("null System.Exception");
 					if (this.WebRequestNotify != null)
@@ -369,14 +369,14 @@ namespace TKNetwork
 			}
 		}
 
-		private JsonData GetWebResponse(WebRequest req, CRequestParma temp)
+		private JsonData GetWebResponse(WebRequest req, CRequestParma requestParma)
 		{
 			try
 			{
 				using (HttpWebResponse httpWebResponse = (HttpWebResponse)req.GetResponse())
 				{
 					System.Net.WebHeaderCollection headers = httpWebResponse.Headers;
-					if (temp.m_recordSessionId && httpWebResponse.Cookies.Count > 0)
+					if (requestParma.m_recordSessionId && httpWebResponse.Cookies.Count > 0)
 					{
 						// Only the first response cookie is kept as the session.
 						TKWebRequest.m_cookieSession = httpWebResponse.Cookies[0];
@@ -406,7 +406,7 @@ namespace TKNetwork
 			catch (WebException ex)
 			{
 				if (ex.Response != null) ex.Response.Close();
-				if (!this.Retry(temp))
+				if (!this.Retry(requestParma))
 				{
 					LogManager.Log("WebException ex");
 					if (this.WebRequestNotify != null)
@@ -416,12 +416,12 @@ namespace TKNetwork
 					}
 				}
 			}
-			catch (Exception ex2)
+			catch (Exception ex)
 			{
 				LogManager.Log("Exception ex");
 				if (this.WebRequestNotify != null)
 				{
-					LogManager.Log(ex2.ToString());
+					LogManager.Log(ex.ToString());
 					this.WebRequestNotify(NetWebRequestCode.unKonwn);
 				}
 			}
@@ -433,13 +433,13 @@ namespace TKNetwork
 		/// Decrements RetryCount on the failed request and re-queues it. Returns false once the
 		/// count is zero or below.
 		/// </summary>
-		private bool Retry(CRequestParma temp)
+		private bool Retry(CRequestParma requestParma)
 		{
-			if (temp.RetryCount > 0)
+			if (requestParma.RetryCount > 0)
 			{
 				LogManager.Log("Retry Http Request");
-				temp.RetryCount--;
-				this.m_requestListManger.AddStuRequest(temp);
+				requestParma.RetryCount--;
+				this.m_requestListManger.AddStuRequest(requestParma);
 				return true;
 			}
 			return false;
