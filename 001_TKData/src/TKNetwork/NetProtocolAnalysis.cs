@@ -15,7 +15,7 @@ namespace TKNetwork
         /// Reads the GZip stream in 4096-byte blocks until Read returns 0, then decodes all bytes
         /// as UTF-8.
         /// </summary>
-        public static string DecompressStreamZMA(Stream inStream)
+        public static string DecompressStreamGZip(Stream inStream)
         {
             GZipInputStream stream = new GZipInputStream(inStream);
             MemoryStream outputstream = new MemoryStream();
@@ -26,8 +26,7 @@ namespace TKNetwork
             while ((length = stream.Read(block, 0, block.Length)) != 0)
                 outputstream.Write(block, 0, length);
 
-            byte[] ret = outputstream.ToArray();
-            return Encoding.UTF8.GetString(ret);
+            return Encoding.UTF8.GetString(outputstream.ToArray());
 
 
         }

@@ -389,7 +389,7 @@ namespace TKNetwork
 						// as plain text.
 						if (contentEncoding == "gzip")
 						{
-							responseText = NetProtocolAnalysis.DecompressStreamZMA(responseStream);
+							responseText = NetProtocolAnalysis.DecompressStreamGZip(responseStream);
 						}
 						else
 						{
