@@ -276,10 +276,10 @@ public class TKResourceManager : Singleton<TKResourceManager>
 		// Code page 0 makes entry names decode with the system default code page.
 		ZipStrings.CodePage = 0;
 		string basePath = Path.GetFullPath( DataPath );
-		using( ZipInputStream s = new ZipInputStream( File.OpenRead( path ) ) )
+		using( ZipInputStream zipStream = new ZipInputStream( File.OpenRead( path ) ) )
 		{
 			ZipEntry theEntry;
-			while( ( theEntry = s.GetNextEntry() ) != null )
+			while( ( theEntry = zipStream.GetNextEntry() ) != null )
 			{
 				LogManager.Log( theEntry.Name );
 				string entryPath = Path.GetFullPath( DataPath + theEntry.Name );
@@ -307,7 +307,7 @@ public class TKResourceManager : Singleton<TKResourceManager>
 						{
 							// Copies the current entry in 2 KB blocks until Read returns 0 at its
 							// end.
-							size = s.Read( data, 0, data.Length );
+							size = zipStream.Read( data, 0, data.Length );
 							if( size > 0 )
 							{
 								streamWriter.Write( data, 0, size );
