@@ -451,8 +451,8 @@ public class TankModControl : GameUIControlBase
         // When the tech-adjusted level is below the part's own level, the current-level label
         // borrows the colour of the bracketed over-value label to flag it. Otherwise it matches
         // the max-level label.
-        TankequipCfg realAct = Common.GetRealLevelTankEquipCfg(pTankequipCfg, m_UserTank.tankcfg);
-        if (realAct.equiplv < pTankequipCfg.equiplv) m_PartsLeveCurrentDetail.color = m_AttributeValueOver.color;
+        TankequipCfg realCfg = Common.GetRealLevelTankEquipCfg(pTankequipCfg, m_UserTank.tankcfg);
+        if (realCfg.equiplv < pTankequipCfg.equiplv) m_PartsLeveCurrentDetail.color = m_AttributeValueOver.color;
         else m_PartsLeveCurrentDetail.color = m_PartsLeveMaxDetail.color;
 
         m_PartsLeveMaxDetail.text = pTankequipCfg.equiplvmax.ToString();
@@ -848,34 +848,34 @@ public class TankModControl : GameUIControlBase
         TankequipCfg realEngineCfg = Common.GetRealLevelTankEquipCfg(engineCfg, pUserTank.tankcfg);
 
         // 伤害
-        int val_j = cannonCfg.damage + turretCfg.damage + armorCfg.damage + trackCfg.damage + engineCfg.damage;
-        int val_sj = realCannonCfg.damage + realTurretCfg.damage + realArmorCfg.damage + realTrackCfg.damage + realEngineCfg.damage;
+        int damage = cannonCfg.damage + turretCfg.damage + armorCfg.damage + trackCfg.damage + engineCfg.damage;
+        int realDamage = realCannonCfg.damage + realTurretCfg.damage + realArmorCfg.damage + realTrackCfg.damage + realEngineCfg.damage;
         int damageMax = Singleton<GameDataCenter>.Instance.AttrLimits["tank_damage"];
         // 装甲
-        int val_jz = cannonCfg.armor + turretCfg.armor + armorCfg.armor + trackCfg.armor + engineCfg.armor;
-        int val_sjz = realCannonCfg.armor + realTurretCfg.armor + realArmorCfg.armor + realTrackCfg.armor + realEngineCfg.armor;
+        int armor = cannonCfg.armor + turretCfg.armor + armorCfg.armor + trackCfg.armor + engineCfg.armor;
+        int realArmor = realCannonCfg.armor + realTurretCfg.armor + realArmorCfg.armor + realTrackCfg.armor + realEngineCfg.armor;
         int armorMax = Singleton<GameDataCenter>.Instance.AttrLimits["tank_armor"];
         // 生命
-        int val_s = cannonCfg.hp + turretCfg.hp + armorCfg.hp + trackCfg.hp + engineCfg.hp;
-        int val_ss = realCannonCfg.hp + realTurretCfg.hp + realArmorCfg.hp + realTrackCfg.hp + realEngineCfg.hp;
+        int hp = cannonCfg.hp + turretCfg.hp + armorCfg.hp + trackCfg.hp + engineCfg.hp;
+        int realHp = realCannonCfg.hp + realTurretCfg.hp + realArmorCfg.hp + realTrackCfg.hp + realEngineCfg.hp;
         int hpMax = Singleton<GameDataCenter>.Instance.AttrLimits["tank_hp"];
         // 机动
-        int val_j_ji = cannonCfg.speed + turretCfg.speed + armorCfg.speed + trackCfg.speed + engineCfg.speed;
-        int val_sj_ji = realCannonCfg.speed + realTurretCfg.speed + realArmorCfg.speed + realTrackCfg.speed + realEngineCfg.speed;
+        int speed = cannonCfg.speed + turretCfg.speed + armorCfg.speed + trackCfg.speed + engineCfg.speed;
+        int realSpeed = realCannonCfg.speed + realTurretCfg.speed + realArmorCfg.speed + realTrackCfg.speed + realEngineCfg.speed;
         int speedMax = Singleton<GameDataCenter>.Instance.AttrLimits["tank_speed"];
 
         // Each slider value is the summed stat divided by its configured ceiling from AttrLimits.
         // For example, a damage total of 300 with a "tank_damage" limit of 1200 fills the bar to
         // 0.25.
-        float pSliderValue_1 = (float)val_j / (float)damageMax;
-        float pSliderValue_2 = (float)val_sj / (float)damageMax;
-        float pSliderValue_3 = (float)val_jz / (float)armorMax;
-        float pSliderValue_4 = (float)val_sjz / (float)armorMax;
-        float pSliderValue_5 = (float)val_s / (float)hpMax;
-        float pSliderValue_6 = (float)val_ss / (float)hpMax;
+        float pSliderValue_1 = (float)damage / (float)damageMax;
+        float pSliderValue_2 = (float)realDamage / (float)damageMax;
+        float pSliderValue_3 = (float)armor / (float)armorMax;
+        float pSliderValue_4 = (float)realArmor / (float)armorMax;
+        float pSliderValue_5 = (float)hp / (float)hpMax;
+        float pSliderValue_6 = (float)realHp / (float)hpMax;
 
-        float pSliderValue_7 = (float)val_j_ji / (float)speedMax;
-        float pSliderValue_8 = (float)val_sj_ji / (float)speedMax;
+        float pSliderValue_7 = (float)speed / (float)speedMax;
+        float pSliderValue_8 = (float)realSpeed / (float)speedMax;
 
         // 进度条值
         OSliderValues.Add(pSliderValue_1);
@@ -888,16 +888,16 @@ public class TankModControl : GameUIControlBase
         OSliderValues.Add(pSliderValue_8);
 
         // 最终值
-        OValues.Add(val_j);
-        OValues.Add(val_sj);
-        OValues.Add(val_jz);
-        OValues.Add(val_sjz);
-        OValues.Add(val_s);
-        OValues.Add(val_ss);
+        OValues.Add(damage);
+        OValues.Add(realDamage);
+        OValues.Add(armor);
+        OValues.Add(realArmor);
+        OValues.Add(hp);
+        OValues.Add(realHp);
         // Speed is summed in m/s and shown in km/h. The int cast truncates, so a total of 7
         // becomes 25.2 and is shown as 25.
-        OValues.Add((int)(val_j_ji * 3.6)); // m/s  转km/h
-        OValues.Add((int)(val_sj_ji * 3.6)); // m/s  转km/h
+        OValues.Add((int)(speed * 3.6)); // m/s  转km/h
+        OValues.Add((int)(realSpeed * 3.6)); // m/s  转km/h
     }
 
 
