@@ -110,14 +110,14 @@ using TKData;
 
             // Slot 2 swaps the turret and keeps the installed cannon. Slot 1 swaps the cannon and
             // keeps the installed turret. Other slots send the request without touching the model.
-            if (mSelectedIdx == 2)
+            if (mSelectedIdx == (int)TankEquipType.turret)
             {
                 turret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(m_ItemId).resourceid;
                 cannon = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(m_UserTank.cannon_equipid).resourceid;
 
                 MonoSingleton<GarageSceneControl>.Instance.m_TankModel.GetComponent <EasyUnitRPG>().ModifyTank(turret=="0"? null : turret,cannon=="0" ? null :cannon);
             }
-            else if (mSelectedIdx == 1)
+            else if (mSelectedIdx == (int)TankEquipType.cannon)
             {
                 turret = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(m_UserTank.turret_equipid).resourceid;
                 cannon = Singleton<GameDataCenter>.Instance.TankequipCfglist.GetValue(m_ItemId).resourceid;
