@@ -173,16 +173,16 @@ public class TaskControl : GameUIControlBase {
 
 	void ShowTasks()
 	{
-		MapArray<int,UserTask> _a = GameDataCenter.Instance.TaskList.DataHandler[m_curType];	
+		MapArray<int,UserTask> _tasks = GameDataCenter.Instance.TaskList.DataHandler[m_curType];	
 
 		m_taskGrid.transform.RemoveChildren();
 		
-		for (int i = 0; i < _a.Count; i++) {
-			UserTask task = (UserTask)_a.ValueIndex(i);
+		for (int i = 0; i < _tasks.Count; i++) {
+			UserTask task = (UserTask)_tasks.ValueIndex(i);
 			
 			// Tasks with TaskType 2 or Status 3 get no cell. With 5 tasks and task 1 skipped,
 			// cells 0..3 show tasks 0,2,3,4.
-			if (task.TaskType == 2 || task.Status == 3) continue;
+			if (task.TaskType == (int)TaskType.Tutorial || task.Status == (int)TaskStatus.reward) continue;
 			
 			GameObject go = Instantiate(m_taskObj) as GameObject;
 			
@@ -231,8 +231,8 @@ public class TaskControl : GameUIControlBase {
 			_btnGet.SetActive(false);
 			
 			// Status 1 shows "go to", status 2 shows "get"; any other status shows neither button.
-			if (task.Status == 1)_btnGoTo.SetActive(true);
-			else if (task.Status == 2)_btnGet.SetActive(true);
+			if (task.Status == (int)TaskStatus.active)_btnGoTo.SetActive(true);
+			else if (task.Status == (int)TaskStatus.finish)_btnGet.SetActive(true);
 			
 			go.transform.AttachParent(m_taskGrid.transform);
 		}
