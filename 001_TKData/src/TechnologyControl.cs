@@ -189,19 +189,19 @@ public class TechnologyControl : GameUIControlBase
 			
 			ChipCfg _chipCfg = GameDataCenter.Instance.ChipCfg[_chipId];
 			
-			Transform _grid = m_gridNeed.GetChild(i);
+			Transform _cell = m_gridNeed.GetChild(i);
 			// 用于跳转到碎片描述页
-			_grid.GetComponent<IntHelperBehaviour>().m_intValue = _chipId;
+			_cell.GetComponent<IntHelperBehaviour>().m_intValue = _chipId;
 			
-			QuickTool.FindChildRecursively(_grid, "Sprite_Icon").GetComponent<UISprite>().spriteName = _chipCfg.m_url;
+			QuickTool.FindChildRecursively(_cell, "Sprite_Icon").GetComponent<UISprite>().spriteName = _chipCfg.m_url;
 			// Chips the player has never got are shown as 0 owned.
-			QuickTool.FindChildRecursively(_grid, "Label_m_NumOwn").GetComponent<UILabel>().text = 
+			QuickTool.FindChildRecursively(_cell, "Label_m_NumOwn").GetComponent<UILabel>().text = 
 				(GameDataCenter.Instance.UserChips.DataHandler.MapValue.ContainsKey(_chipId) ? GameDataCenter.Instance.UserChips.DataHandler.GetValue(_chipId).num : 0).ToString();
-			QuickTool.FindChildRecursively(_grid, "Label_m_NumCost").GetComponent<UILabel>().text = _chipNum.ToString();
+			QuickTool.FindChildRecursively(_cell, "Label_m_NumCost").GetComponent<UILabel>().text = _chipNum.ToString();
 			
 			Debug.Log("===> " + _chipId);
 			
-			_grid.gameObject.SetActive(true);
+			_cell.gameObject.SetActive(true);
 		}
 		
 		// 出战条件
@@ -276,13 +276,13 @@ public class TechnologyControl : GameUIControlBase
 		
 		m_TankLvUpChips.ForEach(v => v.gameObject.SetActive(false));
 		
-		int _i = 0;
+		int _slot = 0;
 		foreach (KeyValuePair<int, int> _kvp in _TechChips) {
 			
 			// Chips with zero count take no slot, so the visible slots stay packed from the first.
 			if(_kvp.Value > 0)
 			{
-				Transform _techchip = m_TankLvUpChips[_i++];
+				Transform _techchip = m_TankLvUpChips[_slot++];
 				_techchip.gameObject.SetActive(true);
 				
 				// get chip cfg
@@ -334,26 +334,26 @@ public class TechnologyControl : GameUIControlBase
 		// match current tank player have currently
 		MapArray<int,UserTank> _playerTanks = GameDataCenter.Instance.UserTanks.DataHandler;
 		// Keyed by config tankid; owning two tanks of one config throws on Add.
-		Dictionary<int,UserTank> _dict = new Dictionary<int, UserTank>();
+		Dictionary<int,UserTank> _ownedTanks = new Dictionary<int, UserTank>();
 		for (int i = 0; i < _playerTanks.Count; i++) {
 			UserTank tank = (UserTank)_playerTanks.ValueIndex(i);
-			_dict.Add(tank.tankid, tank);
+			_ownedTanks.Add(tank.tankid, tank);
 		}
 
-		IntHelperBehaviour[] _behs = m_techTrees[m_type].GetComponentsInChildren<IntHelperBehaviour>();
+		IntHelperBehaviour[] _techItems = m_techTrees[m_type].GetComponentsInChildren<IntHelperBehaviour>();
 		
-		bool _yetTech = false;
+		bool _foundDefault = false;
 		
-		for (int i = 0; i < _behs.Length; ++ i)
+		for (int i = 0; i < _techItems.Length; ++ i)
 		{
 			bool _had = false;
 			
-			int _tankid = _behs[i].m_intValue;
+			int _tankid = _techItems[i].m_intValue;
 			
 			// lookup until got
 			while(!_had)
 			{
-				if (_dict.ContainsKey(_tankid)) _had = true;
+				if (_ownedTanks.ContainsKey(_tankid)) _had = true;
 				else {
 					
 					TankCfg _cfgTemp = GameDataCenter.Instance.TankCfglist.GetValue(_tankid);
@@ -364,15 +364,15 @@ public class TechnologyControl : GameUIControlBase
 			}
 			
 			// The "not got" overlay shows when no level of the chain is owned.
-			_behs[i].transform.FindChild("Sprite_NotGetBg").gameObject.SetActive(!_had);
+			_techItems[i].transform.FindChild("Sprite_NotGetBg").gameObject.SetActive(!_had);
 			
 			// If the default tank sits in this tree, it is selected and scrolled to after a short
 			// delay, letting the layout settle first.
 			if (LeeUtility.Instance.GetDefaultTank().tankid == _tankid)
 			{ 
-				_yetTech = true;
+				_foundDefault = true;
 				
-				IntHelperBehaviour _item = _behs[i];
+				IntHelperBehaviour _item = _techItems[i];
 				
 				UICenterOnChild _parentCenter = _item.transform.parent.parent.GetComponent<UICenterOnChild>();
 				_parentCenter.enabled = true;
@@ -391,9 +391,9 @@ public class TechnologyControl : GameUIControlBase
 		}
 		
 		// Default got a first one in tech tree
-		if (!_yetTech) {
+		if (!_foundDefault) {
 			
-			IntHelperBehaviour _item = _behs[0];
+			IntHelperBehaviour _item = _techItems[0];
 			
 			UICenterOnChild _parentCenter = _item.transform.parent.parent.GetComponent<UICenterOnChild>();
 			_parentCenter.enabled = true;
@@ -410,7 +410,7 @@ public class TechnologyControl : GameUIControlBase
 	}
 	
 	// check tank is on player
-	int IsTankOnPlayer(int pLvMinTankId)
+	int GetOwnedTankUniqueId(int pLvMinTankId)
 	{
 		int _ret = 0;	// 没有此型号坦克
 		List<int> _tankIds = new List<int>();
@@ -452,7 +452,7 @@ public class TechnologyControl : GameUIControlBase
 	{
 		m_techId = techId;
 
-		m_tankUniqueId = IsTankOnPlayer(techId);
+		m_tankUniqueId = GetOwnedTankUniqueId(techId);
 		// Unique ids are taken as positive; 0 means not owned.
 		bool _hadGot = m_tankUniqueId > 0;
 		
