@@ -63,7 +63,7 @@ public class TutorialControl : GameUIControlBase
         m_targetId = (int)objs[0];
         string tipStr = objs[1] as string;
         string nodeStr = objs[2] as string;
-        int type = (int)objs[3];
+        int side = (int)objs[3];
 
         m_rootRight.gameObject.SetActive(false);
         m_rootLeft.gameObject.SetActive(false);
@@ -94,7 +94,7 @@ public class TutorialControl : GameUIControlBase
 			if(!m_targetBtn.onClick.Contains(m_btnDelegate))
 				m_targetBtn.onClick.Add(m_btnDelegate);
 			
-	        if(type == 1)
+	        if(side == 1)
 	        {
 	            // The attach node is moved to the old parent's position first, so the button keeps
 	            // roughly where it was on screen after reparenting.
@@ -113,7 +113,7 @@ public class TutorialControl : GameUIControlBase
 			m_mark.SetActive(true); //显示mark
 		}
         
-        if(type == 1)
+        if(side == 1)
         {
             QuickTool.FindChildRecursively(m_rootRight, "Label_word").GetComponent<UILabel>().text = TKLocalization.Localize(tipStr);
             m_rootRight.gameObject.SetActive(true);
