@@ -216,8 +216,7 @@ public class UI_TopControl : GameUIControlBase
 
             // The gauge is the ratio of in-level experience to the next level's requirement; a
             // requirement of 0 gives a non-finite value.
-            float v = (float)currentExp / levelInfo.exp;
-            m_sliderExpGauge.value = v;
+            m_sliderExpGauge.value = (float)currentExp / levelInfo.exp;
         }
         else
         {
@@ -245,8 +244,7 @@ public class UI_TopControl : GameUIControlBase
             m_HonorValueCurrent.text = currentHonor.ToString();
             m_HonorValueNext.text = rankInfo.honorpoint.ToString();
 
-            float v = (float)currentHonor / rankInfo.honorpoint;
-            m_sliderHonorGauge.value = v;
+            m_sliderHonorGauge.value = (float)currentHonor / rankInfo.honorpoint;
         }
         else
         {
@@ -263,12 +261,12 @@ public class UI_TopControl : GameUIControlBase
     /// </summary>
     void UpdateTitle(object[] objs)
     {
-        string str = objs[0] as string;
+        string titleKey = objs[0] as string;
 
         m_containerCharacter.SetActive(false);
         m_buttonReturn.SetActive(true);
         m_containerTitle.SetActive(true);
-        m_CurrentTitle.text = TKLocalization.Localize(str);
+        m_CurrentTitle.text = TKLocalization.Localize(titleKey);
         
         MonoSingleton<GarageSceneControl>.Instance.m_cameraLookAtControl.enabled = false;
         Singleton<GameUIControlManager>.Instance.HideUI(UIControlName.UI_Broadcast);
@@ -308,8 +306,7 @@ public class UI_TopControl : GameUIControlBase
             m_ExpValueCurrent.text = currentExp.ToString();
             m_ExpValueNext.text = levelInfo.exp.ToString();
 
-            float v = (float)currentExp / levelInfo.exp;
-            Sprite_m_ExpProgress.value = v;
+            Sprite_m_ExpProgress.value = (float)currentExp / levelInfo.exp;
         }
         else
         {
