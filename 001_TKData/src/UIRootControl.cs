@@ -17,8 +17,8 @@ public class UIRootControl : MonoBehaviour {
     {
         UIRoot root = transform.GetComponent<UIRoot>();
 
-        float height = (float)root.activeHeight / (float)Screen.height;
-        int width = Mathf.CeilToInt(Screen.width * height);
+        float scale = (float)root.activeHeight / (float)Screen.height;
+        int width = Mathf.CeilToInt(Screen.width * scale);
 
         if (width < m_pWidth)
         {
