@@ -13,8 +13,7 @@ public class WareHouseTankControl :  WareHouseItemBaseControl
 	{
 		m_LabelName.text = name; 
 		//修改图片格式
-		string newPath = "t_ui_cheku_tanke_ioc_"+icon;
-		m_SpriteIcon.spriteName = newPath; 
+		m_SpriteIcon.spriteName = "t_ui_cheku_tanke_ioc_"+icon; 
 	}
 	
 }
