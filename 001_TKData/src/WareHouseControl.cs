@@ -163,11 +163,11 @@ public class WareHouseControl : GameUIControlBase
 		TKBaseValue.MapArray<int,UserChip> datas = userchips.DataHandler;
 		for(int i=0;i<datas.Count;i++){
 			UserChip data = (UserChip)datas.ValueIndex(i);
-			GameObject o = ProduceItem(data.chipid);
+			GameObject cell = ProduceItem(data.chipid);
 			ChipCfg chipdata = Singleton<GameDataCenter>.Instance.ChipCfg[data.chipid];
-			WareHouseChipControl c = o.GetComponent<WareHouseChipControl>();
-			c.SetInfo(chipdata.url,chipdata.name,chipdata.des,data.num,chipdata.qualityurl);
-			c.m_DataType = ItemType.tankchip;
+			WareHouseChipControl chipControl = cell.GetComponent<WareHouseChipControl>();
+			chipControl.SetInfo(chipdata.url,chipdata.name,chipdata.des,data.num,chipdata.qualityurl);
+			chipControl.m_DataType = ItemType.tankchip;
 		}
 	  	
 		m_Grid.Reposition();
@@ -184,11 +184,11 @@ public class WareHouseControl : GameUIControlBase
 		for(int i=0;i<datas.Count;i++){
 			UserItem data = (UserItem)datas.ValueIndex(i);
 			if(data.itemcfg.id > 1 && data.itemcfg.id <= 4){
-				GameObject o = ProduceItem(data.itemid);
-				ItemCfg chipdata = data.itemcfg;				
-				WareHouseChipControl c = o.GetComponent<WareHouseChipControl>();
-				c.m_DataType = ItemType.item;
-				c.SetInfo(chipdata.url,chipdata.name,chipdata.des,data.num,chipdata.qualityurl);
+				GameObject cell = ProduceItem(data.itemid);
+				ItemCfg itemCfg = data.itemcfg;				
+				WareHouseChipControl chipControl = cell.GetComponent<WareHouseChipControl>();
+				chipControl.m_DataType = ItemType.item;
+				chipControl.SetInfo(itemCfg.url,itemCfg.name,itemCfg.des,data.num,itemCfg.qualityurl);
 			}
 		}
 		m_Grid.Reposition();
@@ -204,11 +204,11 @@ public class WareHouseControl : GameUIControlBase
 		for(int i=0;i<datas.Count;i++){
 			UserItem data = (UserItem)datas.ValueIndex(i);
 			if((data.itemcfg.id >=2 && data.itemcfg.id <= 4) == false){
-				GameObject o = ProduceItem(data.itemid);
-				ItemCfg chipdata = data.itemcfg;
-				WareHouseChipControl c = o.GetComponent<WareHouseChipControl>();
-				c.m_DataType = ItemType.item;
-				c.SetInfo(chipdata.url,chipdata.name,chipdata.des,data.num,chipdata.qualityurl);
+				GameObject cell = ProduceItem(data.itemid);
+				ItemCfg itemCfg = data.itemcfg;
+				WareHouseChipControl chipControl = cell.GetComponent<WareHouseChipControl>();
+				chipControl.m_DataType = ItemType.item;
+				chipControl.SetInfo(itemCfg.url,itemCfg.name,itemCfg.des,data.num,itemCfg.qualityurl);
 			}
 		}
 		m_Grid.Reposition();
@@ -223,11 +223,11 @@ public class WareHouseControl : GameUIControlBase
         {
 			UserTank data = (UserTank)datas.ValueIndex(i);
 			
-        	GameObject o = ProduceItem(data.uniqueTankID);
+        	GameObject cell = ProduceItem(data.uniqueTankID);
 			TankCfg tank = Singleton<GameDataCenter>.Instance.TankCfglist.GetValue(data.tankid);
-			WareHouseTankControl c = o.GetComponent<WareHouseTankControl>();
-			c.m_DataType = ItemType.tank;
-            c.SetInfo(tank.tankurl, tank.tankname);
+			WareHouseTankControl tankControl = cell.GetComponent<WareHouseTankControl>();
+			tankControl.m_DataType = ItemType.tank;
+            tankControl.SetInfo(tank.tankurl, tank.tankname);
         }
     }
 	
@@ -235,11 +235,9 @@ public class WareHouseControl : GameUIControlBase
     //生成列表数据
     private GameObject ProduceItem(int id)
     {
-        GameObject grid = m_Grid.gameObject;
-
         // The template is a child of this screen and stays inactive, so each clone has to be
         // activated.
-        GameObject itemobj = NGUITools.AddChild(grid, m_itemPrefab);
+        GameObject itemobj = NGUITools.AddChild(m_Grid.gameObject, m_itemPrefab);
         itemobj.SetActive(true);
 		
         WareHouseItemBaseControl ctr = itemobj.GetComponent<WareHouseItemBaseControl>();
