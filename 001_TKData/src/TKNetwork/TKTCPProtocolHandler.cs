@@ -42,14 +42,14 @@ namespace TKNetwork
 			Singleton<TKNetworkManager>.Instance.TCP.Send<c_2_s_FireRobot_Ntf>(ProtocolId.C_2_S_FIREROBOT_NTF, ntf);
 		}
 
-		public static void UnderFire_NTF(c_2_s_UnderFire_Ntf mNtf)
+		public static void UnderFire_NTF(c_2_s_UnderFire_Ntf ntf)
 		{
-			Singleton<TKNetworkManager>.Instance.TCP.Send<c_2_s_UnderFire_Ntf>(ProtocolId.C_2_S_UNDERFIRE_NTF, mNtf);
+			Singleton<TKNetworkManager>.Instance.TCP.Send<c_2_s_UnderFire_Ntf>(ProtocolId.C_2_S_UNDERFIRE_NTF, ntf);
 		}
 
-		public static void UnderFireRobot_NTF(c_2_s_UnderFireRobot_Ntf mNtf)
+		public static void UnderFireRobot_NTF(c_2_s_UnderFireRobot_Ntf ntf)
 		{
-			Singleton<TKNetworkManager>.Instance.TCP.Send<c_2_s_UnderFireRobot_Ntf>(ProtocolId.C_2_S_UNDERFIREROBOT_NTF, mNtf);
+			Singleton<TKNetworkManager>.Instance.TCP.Send<c_2_s_UnderFireRobot_Ntf>(ProtocolId.C_2_S_UNDERFIREROBOT_NTF, ntf);
 		}
 
 		/// <summary>
