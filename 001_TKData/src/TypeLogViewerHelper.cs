@@ -47,11 +47,11 @@ public class GameLogPanel
             string[]     msg = mWriteTxt.ToArray();
             for (int i = 0; i < msg.Length; i++)
             {
-                using (StreamWriter write = new StreamWriter(this.outpath, true, Encoding.UTF8))
+                using (StreamWriter writer = new StreamWriter(this.outpath, true, Encoding.UTF8))
                 {
-                    write.WriteLine(msg[i]);
-                    write.Flush();
-                    write.Close();
+                    writer.WriteLine(msg[i]);
+                    writer.Flush();
+                    writer.Close();
                 }
                 // Remove deletes the first equal string; because the snapshot is written in order,
                 // that is always the entry just written, even with duplicates.
