@@ -274,9 +274,7 @@ public class MainUIControl : GameUIControlBase
     }
     void RefreshNewPartHint()
     {
-        // The default tank is looked up by its unique ID and cast with "as", so a missing or
-        // mismatched entry gives null here and that null is passed on to HasNewAssembly.
-        TKData.UserTank currentTank = Singleton<TKData.GameDataCenter>.Instance.UserTanks.DataHandler.GetValue(Singleton<TKData.GameDataCenter>.Instance.UserAccountInfo.DataHandler.DefaultTankUniqueID) as UserTank;
+        TKData.UserTank currentTank = Singleton<TKData.GameDataCenter>.Instance.UserTanks.DataHandler.GetValue(Singleton<TKData.GameDataCenter>.Instance.UserAccountInfo.DataHandler.DefaultTankUniqueID);
 
         bool hasNewPart = false;
         // Each new part is checked against five equip slots in order, and the first hit stops the

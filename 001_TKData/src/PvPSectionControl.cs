@@ -40,7 +40,7 @@ public class PvPSectionControl : GameUIControlBase
 
     public override void Init()
     {
-        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_Top, 0, new object[] { "pvp" });
+        Singleton<GameUIControlManager>.Instance.ProcessMsg((int)UIControlName.UI_Top, (int)GarageMsgDefine.MsgID.UpdateSelectTitle, new object[] { "pvp" });
         // Resets the matching state each time the panel opens, so an earlier session's count or
         // panel does not show.
         m_MatchingMember.text = "-";
