@@ -26,11 +26,11 @@ public class MathHelper
 		// Clamps count so the loop stops at the end of the array; start is not checked and must
 		// lie within bounds.
 		count = Mathf.Min (count, array.Length - start);
-		var count2 = 0;
+		var sum = 0;
 		for (var i = start; i < start + count; i++)	{
-			count2 += array [i];
+			sum += array [i];
 		}
-		return count2;
+		return sum;
 	}
 
 	/// <summary>
@@ -43,16 +43,15 @@ public class MathHelper
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
 	public static int Sum<T>(T[] cTempList, string key, int count, int start=0) {
 		count = Mathf.Min (count, cTempList.Length - start);
-		var count1 = 0;
+		var sum = 0;
 
 		for (var i = start; i < start + count; i++)	{
-			var i1 = cTempList [i];
+			var item = cTempList [i];
 			// Reads the named property by reflection. The property must exist and hold an int, or
 			// this throws.
-			var value = (int)i1.GetType().GetProperty (key).GetValue (i1, null);
-			count1 += value;
+			sum += (int)item.GetType().GetProperty (key).GetValue (item, null);
 		}
-		return count1;
+		return sum;
 	}
 
 	/// <summary>
@@ -71,15 +70,15 @@ public class MathHelper
 		var totlePrice = 0;
 		var lvidx = idx;
 
-		var cFinfLevel = cfgList [idx];
-		var tCola = cFinfLevel.GetType ();
-		var getProExp=tCola.GetProperty("exp");
-		var getProPri=tCola.GetProperty("expPrice");
-		totlePrice -= (int)getProPri.GetValue (cFinfLevel, null) * currentExp;
+		var levelCfg = cfgList [idx];
+		var cfgType = levelCfg.GetType ();
+		var expProperty=cfgType.GetProperty("exp");
+		var priceProperty=cfgType.GetProperty("expPrice");
+		totlePrice -= (int)priceProperty.GetValue (levelCfg, null) * currentExp;
 		for (; lvidx<cfgList.Count; lvidx++) {
-			cFinfLevel = cfgList [lvidx];
-			var levelExp = (int)getProExp.GetValue (cFinfLevel, null);
-			var expPrice = (int)getProPri.GetValue (cFinfLevel, null);
+			levelCfg = cfgList [lvidx];
+			var levelExp = (int)expProperty.GetValue (levelCfg, null);
+			var expPrice = (int)priceProperty.GetValue (levelCfg, null);
 			if (totleExp < levelExp) { // 当前剩余经验是否在这个经验值内?
 				totlePrice += (totleExp*expPrice);
 				break;
