@@ -37,8 +37,8 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	void Awake()
 	{
 		// These overwrite any values set in the inspector, since Awake runs after serialization.
-		m_topSpeed = 1500.0f;
-		m_gravity  = -0.5f;
+		m_topSpeed = GameContants.CannonballSpeed;
+		m_gravity  = GameContants.CannonballGravity;
 
 		m_msgHandler  = new MsgHandler();
 		// The shell only starts flying when GUN_FIRE_YES arrives with sender and muzzle transform.
@@ -70,7 +70,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
         // A linecast over the whole step keeps a 1500 m/s shell from passing through thin
         // colliders between frames.
         if (Physics.Linecast(transform.position, nextFramePos, out hitInfo, 
-            1 << 0 | 1 << 10 | 1 << 12 | 1 << 13))    
+            GameContants.RaycastLayerMaskCannon))    
         {
             transform.position = hitInfo.point;
 

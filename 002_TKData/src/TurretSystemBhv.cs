@@ -293,7 +293,7 @@ public class TurretSystemBhv : MonoBehaviour
         RaycastHit hitInfo;
         // Layer 12 is left out of this mask but is in the shell's linecast, so the crosshair can
         // pass through objects shells still hit.
-        if (Physics.Raycast(m_dummyFire.position, m_dummyFire.transform.forward, out hitInfo, 500.0f, 1 << 0 | 1 << 10 | 1 << 13))
+        if (Physics.Raycast(m_dummyFire.position, m_dummyFire.transform.forward, out hitInfo, 500.0f, GameContants.RaycastLayerMask))
         {
             m_GunFocusDummy.transform.position = hitInfo.point;
         }
