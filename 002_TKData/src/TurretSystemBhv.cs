@@ -101,14 +101,14 @@ public class TurretSystemBhv : MonoBehaviour
 		Vector3 targetOnT  = m_targetTrans == null 
                                 ? m_turretTrans.InverseTransformPoint(m_defaultTrans.position)
 							    : m_turretTrans.InverseTransformPoint(m_targetTrans.position);
-		Vector3 tarPos     = new Vector3(targetOnT.x, 0.0f, targetOnT.z);
+		Vector3 flatTargetOnT = new Vector3(targetOnT.x, 0.0f, targetOnT.z);
 		
 		Vector3 targetOnG  = m_targetTrans == null 
                                 ? m_gunTrans.InverseTransformPoint(m_defaultTrans.position) 
                                 : m_gunTrans.InverseTransformPoint(m_targetTrans.position);
-		Vector3 tarPos2    = new Vector3(targetOnG.x, 0.0f, targetOnG.z);
+		Vector3 flatTargetOnG = new Vector3(targetOnG.x, 0.0f, targetOnG.z);
 		// With no target the default point gives the turret its side; the gun keeps its pitch.
-		if (m_targetTrans == null) targetOnG = tarPos2;
+		if (m_targetTrans == null) targetOnG = flatTargetOnG;
 
         // 有运动
         State = TurretState.Rotate;
@@ -118,27 +118,27 @@ public class TurretSystemBhv : MonoBehaviour
 		float turretRotDis;
 		if (m_momentArm != 0.0f)    // 有力矩时
 		{	// 假定目标点已经是增加力矩后的那一侧
-			float t0 = Vector3.Angle(Vector3.forward, tarPos);
+			float targetAngle = Vector3.Angle(Vector3.forward, flatTargetOnT);
 			// Asin needs the arm to be no longer than the flat distance to the target; closer
 			// targets produce NaN and no turn.
-			float t1 = Mathf.Asin(m_momentArm / tarPos.magnitude) * Mathf.Rad2Deg;
+			float armAngle = Mathf.Asin(m_momentArm / flatTargetOnT.magnitude) * Mathf.Rad2Deg;
 			// 计算真正的角度值
-			if (tarPos2.x > 0)
+			if (flatTargetOnG.x > 0)
 			{
 				// The gun sits off the turret axis, so the turret turns short of or past the
-				// target by t1 to line up the barrel.
-				turretRotDis = t0 - t1;
+				// target by armAngle to line up the barrel.
+				turretRotDis = targetAngle - armAngle;
 			}
 			else
 			{
-				turretRotDis = t0 + t1;
+				turretRotDis = targetAngle + armAngle;
 			}
 			
 			// Large gaps move at the capped step; smaller ones snap the remaining angle and
 			// finish.
 			if (turretRotDis > m_turretRotAngleMin)
 			{// 正向旋转
-				if (tarPos2.x > 0)
+				if (flatTargetOnG.x > 0)
 				{
 					m_turretTrans.Rotate(Vector3.up, m_turretRotAngleMin);
 				}
@@ -149,7 +149,7 @@ public class TurretSystemBhv : MonoBehaviour
 			}
 			else if (turretRotDis > 0.01f)
 			{// 反向旋转
-				if (tarPos2.x > 0)
+				if (flatTargetOnG.x > 0)
 				{
 					m_turretTrans.Rotate(Vector3.up, turretRotDis);
 				}
@@ -167,18 +167,18 @@ public class TurretSystemBhv : MonoBehaviour
 		}
 		else
 		{
-			if (tarPos == Vector3.zero)
+			if (flatTargetOnT == Vector3.zero)
 			{
 				turretRotDis = 0.0f;
 			}
 			else
 			{
-				turretRotDis = Vector3.Angle(Vector3.forward, tarPos);	
+				turretRotDis = Vector3.Angle(Vector3.forward, flatTargetOnT);	
 
 	            // 正向旋转
 	            if (turretRotDis > m_turretRotAngleMin)
 				{
-					if (tarPos.x > 0)
+					if (flatTargetOnT.x > 0)
 					{
 						m_turretTrans.Rotate(Vector3.up, m_turretRotAngleMin);
 					}
@@ -192,7 +192,7 @@ public class TurretSystemBhv : MonoBehaviour
 				{
 					// The side is taken from the gun-space vector here, whereas the capped branch
 					// above uses turret space.
-					if (tarPos2.x > 0)
+					if (flatTargetOnG.x > 0)
 					{
 						m_turretTrans.Rotate(Vector3.up, turretRotDis);
 					}
@@ -215,7 +215,7 @@ public class TurretSystemBhv : MonoBehaviour
         // 炮管转向
         float gunRotDis;
 
-        if (tarPos2 == Vector3.zero)
+        if (flatTargetOnG == Vector3.zero)
 		{
 			gunRotDis = 0.0f;
 		}
@@ -223,7 +223,7 @@ public class TurretSystemBhv : MonoBehaviour
 		{
             // Angle between the target and its flat projection in gun space, so this is the needed
             // pitch.
-            gunRotDis = Vector3.Angle(targetOnG, tarPos2);	
+            gunRotDis = Vector3.Angle(targetOnG, flatTargetOnG);	
 		}
 
         // 正向旋转
