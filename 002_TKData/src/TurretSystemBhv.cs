@@ -27,10 +27,10 @@ public class TurretSystemBhv : MonoBehaviour
 	/// <summary>
 	/// Despite the comment, this is recomputed each FixedUpdate as degrees allowed per fixed step.
 	/// </summary>
-	float m_turretRotAngleMin; 		// 炮塔的每帧转动最少度° /s
+	float m_turretRotAngleStep; 		// 炮塔的每帧转动最少度° /s
 	
 	float m_gunRotSpeed;			// 炮管的每秒转动角度° /s
-	float m_gunRotAngleMin; 		// 炮管的每帧转动最少度° /s
+	float m_gunRotAngleStep; 		// 炮管的每帧转动最少度° /s
 	float m_gunRotXMax;				// 炮管的最大仰角
 	float m_gunRotXMin;				// 炮管的最小仰角
 	
@@ -95,8 +95,8 @@ public class TurretSystemBhv : MonoBehaviour
 	void FixedUpdate()
 	{
         // Example: speed 30°/s with a 0.02 s step gives at most 0.6° of turn per step.
-        m_turretRotAngleMin = Time.fixedDeltaTime * m_turretRotSpeed;
-        m_gunRotAngleMin = Time.fixedDeltaTime * m_gunRotSpeed;
+        m_turretRotAngleStep = Time.fixedDeltaTime * m_turretRotSpeed;
+        m_gunRotAngleStep = Time.fixedDeltaTime * m_gunRotSpeed;
 
 		Vector3 targetOnT  = m_targetTrans == null 
                                 ? m_turretTrans.InverseTransformPoint(m_defaultTrans.position)
@@ -136,15 +136,15 @@ public class TurretSystemBhv : MonoBehaviour
 			
 			// Large gaps move at the capped step; smaller ones snap the remaining angle and
 			// finish.
-			if (turretRotDis > m_turretRotAngleMin)
+			if (turretRotDis > m_turretRotAngleStep)
 			{// 正向旋转
 				if (flatTargetOnG.x > 0)
 				{
-					m_turretTrans.Rotate(Vector3.up, m_turretRotAngleMin);
+					m_turretTrans.Rotate(Vector3.up, m_turretRotAngleStep);
 				}
 				else
 				{
-					m_turretTrans.Rotate(Vector3.up, -m_turretRotAngleMin);
+					m_turretTrans.Rotate(Vector3.up, -m_turretRotAngleStep);
 				}
 			}
 			else if (turretRotDis > 0.01f)
@@ -176,15 +176,15 @@ public class TurretSystemBhv : MonoBehaviour
 				turretRotDis = Vector3.Angle(Vector3.forward, flatTargetOnT);	
 
 	            // 正向旋转
-	            if (turretRotDis > m_turretRotAngleMin)
+	            if (turretRotDis > m_turretRotAngleStep)
 				{
 					if (flatTargetOnT.x > 0)
 					{
-						m_turretTrans.Rotate(Vector3.up, m_turretRotAngleMin);
+						m_turretTrans.Rotate(Vector3.up, m_turretRotAngleStep);
 					}
 					else
 					{
-						m_turretTrans.Rotate(Vector3.up, -m_turretRotAngleMin);
+						m_turretTrans.Rotate(Vector3.up, -m_turretRotAngleStep);
 					}
 				}
 	            // 方向旋转
@@ -227,16 +227,16 @@ public class TurretSystemBhv : MonoBehaviour
 		}
 
         // 正向旋转
-        if(gunRotDis > m_gunRotAngleMin)
+        if(gunRotDis > m_gunRotAngleStep)
 		{
 			// A target below the gun gives positive X rotation, which tilts the barrel down.
 			if(targetOnG.y < 0)
 			{
-				m_gunTrans.transform.Rotate(Vector3.right, m_gunRotAngleMin);
+				m_gunTrans.transform.Rotate(Vector3.right, m_gunRotAngleStep);
 			}
 			else
 			{
-				m_gunTrans.transform.Rotate(Vector3.right, -m_gunRotAngleMin);
+				m_gunTrans.transform.Rotate(Vector3.right, -m_gunRotAngleStep);
 			}
 		}
         // 方向旋转
