@@ -23,7 +23,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	/// <summary>
 	/// Holds the fixedTime at launch, not a duration; FixedUpdate compares against it.
 	/// </summary>
-	float m_lifeTime;
+	float m_launchTime;
 	
 	/// <summary>
 	/// 炮弹命中信息
@@ -51,7 +51,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	void FixedUpdate()
 	{
 		// 剩余时间检查
-		if (Time.fixedTime - m_lifeTime > 5.0f)
+		if (Time.fixedTime - m_launchTime > 5.0f)
 		{
 			gameObject.SetActive(false);
 			return;
@@ -139,7 +139,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
         transform.rotation = muzzleTrans.rotation;
 
 		// Resetting launch time and the path list lets a pooled shell be fired again.
-		m_lifeTime = Time.fixedTime;
+		m_launchTime = Time.fixedTime;
 		
         m_startPoint = transform.position;
         // Starting speed is 1500 m/s along the muzzle forward axis.
