@@ -50,25 +50,25 @@ namespace TKData
             MapName = (string)data["mapName"];
             this.BattleTimeRemain = (int)data["battleTimeRemain"];
             this.CurSectionId = (int)data["sectionid"];
-            LitJson.JsonData sub      = data["attackplayer"];
-            for (int i = 0; i < sub.Count; i++)
+            LitJson.JsonData attackers      = data["attackplayer"];
+            for (int i = 0; i < attackers.Count; i++)
             {
                 SCBattleTank tankData = new SCBattleTank(); 
-                tankData.ReadFromJson(sub[i]);
+                tankData.ReadFromJson(attackers[i]);
                 m_attackerList.Add(tankData);
             }
 
             // defendplayer is an array of arrays, and each inner array becomes one group. For
             // example, [[a,b],[c]] gives two groups, of 2 and 1 tanks.
-            LitJson.JsonData subRoot      = data["defendplayer"];
-            for (int i = 0; i < subRoot.Count; i++)
+            LitJson.JsonData defenderGroups      = data["defendplayer"];
+            for (int i = 0; i < defenderGroups.Count; i++)
             {
-                LitJson.JsonData item  = subRoot[i];
+                LitJson.JsonData groupData  = defenderGroups[i];
                 List<SCBattleTank> tankGrp = new List<SCBattleTank>();
-                for (int j = 0; j < item.Count; j++)
+                for (int j = 0; j < groupData.Count; j++)
                 {
                     SCBattleTank tankData = new SCBattleTank();
-                    tankData.ReadFromJson(item[j]);
+                    tankData.ReadFromJson(groupData[j]);
                     tankGrp.Add(tankData);
                 }
                 m_defencerGroup.Add( tankGrp);
@@ -87,11 +87,11 @@ namespace TKData
             this.MapName = msg.mapName;
             this.BattleTimeRemain = msg.battleTimeRemain;
             this.CurSectionId = msg.curSectionId;
-            List<UserTankParam> enemy = msg.playerList_camp1;
-            for (int i = 0; i < enemy.Count; i++)
+            List<UserTankParam> attackers = msg.playerList_camp1;
+            for (int i = 0; i < attackers.Count; i++)
             {
                 SCBattleTank tankData = new SCBattleTank();
-                ParseTankParam(enemy[i].param, tankData);
+                ParseTankParam(attackers[i].param, tankData);
                 this.m_attackerList.Add(tankData);
             }
         }
@@ -172,10 +172,10 @@ namespace TKData
             List<int> list = new List<int>(data.Count);
             for (int i = 0; i < data.Count; i++)
             {
-                int iTemp;
-                if (int.TryParse(data[i].ToString(), out iTemp))
+                int value;
+                if (int.TryParse(data[i].ToString(), out value))
                 {
-                    list.Add(iTemp);
+                    list.Add(value);
                 }
             }
             return list;
