@@ -47,9 +47,9 @@ public class CharaTXT : Singleton<CharaTXT>
 
     private void ChangeLocalization()
     {
-        for (int tmp_i = 0; tmp_i < m_DelegateUpdateLocalizationList.Count; tmp_i++)
+        for (int i = 0; i < m_DelegateUpdateLocalizationList.Count; i++)
         {
-            m_DelegateUpdateLocalizationList[tmp_i]();
+            m_DelegateUpdateLocalizationList[i]();
         }
     }
 
@@ -60,15 +60,15 @@ public class CharaTXT : Singleton<CharaTXT>
     public void Init()
     {
         m_valuesDic.Clear();
-        TextAsset tmp_data = Resources.Load(m_prefabxml) as TextAsset;
-        if (tmp_data)
+        TextAsset textAsset = Resources.Load(m_prefabxml) as TextAsset;
+        if (textAsset)
         {
-            LoadData(tmp_data.bytes); 
+            LoadData(textAsset.bytes); 
         }
-        tmp_data = Resources.Load(m_scriptxml) as TextAsset;
-        if (tmp_data)
+        textAsset = Resources.Load(m_scriptxml) as TextAsset;
+        if (textAsset)
         {
-            LoadData(tmp_data.bytes);
+            LoadData(textAsset.bytes);
         }
     }
 
@@ -94,17 +94,17 @@ public class CharaTXT : Singleton<CharaTXT>
     /// </summary>
     void Deserialize(string data)
     {
-        string[] text = data.Split('\t');
-        if (m_valuesDic.ContainsKey(text[0]))
-            LogManager.Log(text[0] + " is exit more than once!");
+        string[] columns = data.Split('\t');
+        if (m_valuesDic.ContainsKey(columns[0]))
+            LogManager.Log(columns[0] + " is exit more than once!");
 
         try
         {
-            m_valuesDic[text[0]] = text[1];
+            m_valuesDic[columns[0]] = columns[1];
         }
         catch (System.Exception ex)
         {
-            LogManager.Log(text[0]);
+            LogManager.Log(columns[0]);
             LogManager.Log(ex.ToString());
         }
 
@@ -119,8 +119,7 @@ public class CharaTXT : Singleton<CharaTXT>
             reader.ReadLine(); // skip first line.
             while (!reader.EndOfStream)
             {
-                string str = reader.ReadLine();
-                Deserialize(str);
+                Deserialize(reader.ReadLine());
             }
             reader.Close();
         }
