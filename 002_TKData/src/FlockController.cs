@@ -43,8 +43,8 @@ public class FlockController : MonoBehaviour
         Vector3 velocity = Vector3.zero;
 		for(var i = 0; i < flockList.Count; ++i)
 		{
-			center += (flockList[i] as GameObject).transform.localPosition;
-			velocity += (flockList[i] as GameObject).rigidbody.velocity;
+			center += flockList[i].transform.localPosition;
+			velocity += flockList[i].rigidbody.velocity;
 		}
 		// Divides by flockSize, not by the list count, so the averages are off if they differ.
 		flockCenter = center / flockSize;
