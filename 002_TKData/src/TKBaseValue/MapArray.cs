@@ -49,22 +49,22 @@ namespace TKBaseValue
             if (m_list.Count == 1)
                 return;
 
-            int item = m_list.IndexOf(temp);
-            int from = item;
-            int end = item;
+            int index = m_list.IndexOf(temp);
+            int from = index;
+            int end = index;
 
-            int front = item - 1;
-            int next = item + 1;
+            int front = index - 1;
+            int next = index + 1;
 
             if (front > 0 && m_pCompareDelaget.Compare((TValue)m_list[front], temp) > 0)
             {
-                end = item;
+                end = index;
                 from = 0;
             };
 
             if (next != m_list.Count && m_pCompareDelaget.Compare(temp, (TValue)m_list[next]) > 0)
             {
-                from = item;
+                from = index;
                 end = m_list.Count - 1;
             }
 
@@ -186,15 +186,15 @@ namespace TKBaseValue
         /// </summary>
         public object ValueIndex(int idx)
         {
-            int nn = m_list.Count;
-            if (idx < nn)
+            int count = m_list.Count;
+            if (idx < count)
             {
                 return m_list[idx];
             }
             else {
 
 
-                LogManager.LogError(string.Format("idx:{0} is out range[{1}]", idx, nn));
+                LogManager.LogError(string.Format("idx:{0} is out range[{1}]", idx, count));
                 return null;
             }
 
