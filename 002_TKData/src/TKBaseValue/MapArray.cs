@@ -16,20 +16,20 @@ namespace TKBaseValue
 
         #region  基础方法
 
-        private void arrayInsert(TValue temp, int from, int end)
+        private void arrayInsert(TValue value, int from, int end)
         {
-            int postion = BinarySearchIndex(temp, from, end);
-            m_list.Insert(postion, temp);
+            int postion = BinarySearchIndex(value, from, end);
+            m_list.Insert(postion, value);
         }
 
         // 二分插入法
-        private int BinarySearchIndex(TValue temp, int iBegin, int iEnd)
+        private int BinarySearchIndex(TValue value, int iBegin, int iEnd)
         {
             int midIndex = -1;
             while (iBegin <= iEnd) // 二分法计算位置
             {
                 midIndex = (iBegin + iEnd) / 2;
-                if (m_pCompareDelaget.Compare(((TValue)m_list[midIndex]), temp) > 0)
+                if (m_pCompareDelaget.Compare(((TValue)m_list[midIndex]), value) > 0)
                     iEnd = midIndex - 1;
                 else
                     iBegin = midIndex + 1;
@@ -40,7 +40,7 @@ namespace TKBaseValue
         /// <summary>
         /// Repositions one value whose sort key changed, searching only the side it moved toward.
         /// </summary>
-        private void arrayChange(TValue temp)
+        private void arrayChange(TValue value)
         {
             if (null == m_pCompareDelaget)
                 return;
@@ -49,20 +49,20 @@ namespace TKBaseValue
             if (m_list.Count == 1)
                 return;
 
-            int index = m_list.IndexOf(temp);
+            int index = m_list.IndexOf(value);
             int from = index;
             int end = index;
 
             int front = index - 1;
             int next = index + 1;
 
-            if (front > 0 && m_pCompareDelaget.Compare((TValue)m_list[front], temp) > 0)
+            if (front > 0 && m_pCompareDelaget.Compare((TValue)m_list[front], value) > 0)
             {
                 end = index;
                 from = 0;
             };
 
-            if (next != m_list.Count && m_pCompareDelaget.Compare(temp, (TValue)m_list[next]) > 0)
+            if (next != m_list.Count && m_pCompareDelaget.Compare(value, (TValue)m_list[next]) > 0)
             {
                 from = index;
                 end = m_list.Count - 1;
@@ -72,8 +72,8 @@ namespace TKBaseValue
             {
                 // The value is removed before the search, so the search range is one shorter,
                 // hence end - 1.
-                m_list.Remove(temp);
-                arrayInsert(temp, from, end - 1);
+                m_list.Remove(value);
+                arrayInsert(value, from, end - 1);
             }
         }
 
@@ -93,8 +93,8 @@ namespace TKBaseValue
         /// 加入
         /// </summary>
         /// <param name="key"></param>
-        /// <param name="temp"></param>
-        public void Add(TKey key, TValue temp)
+        /// <param name="value"></param>
+        public void Add(TKey key, TValue value)
         {
             if (m_map.ContainsKey(key))
             {
@@ -107,14 +107,14 @@ namespace TKBaseValue
             // in sorted order.
             if (m_pCompareDelaget == null || m_list.Count == 0)
             {
-                m_list.Add(temp);
+                m_list.Add(value);
             }
             else
             {
                 // 排序插入
-                this.arrayInsert(temp, 0, m_list.Count - 1);
+                this.arrayInsert(value, 0, m_list.Count - 1);
             }
-            m_map.Add(key, temp);
+            m_map.Add(key, value);
         }
 
         /// <summary>
