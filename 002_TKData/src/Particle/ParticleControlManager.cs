@@ -19,13 +19,13 @@ namespace Particle
 
         public void UnRegisterUIControl(string controlName)
         {
-            GameObject value;
-            if (m_controls.TryGetValue(controlName, out value))
+            GameObject controlObj;
+            if (m_controls.TryGetValue(controlName, out controlObj))
             {
                 m_controls.Remove(controlName);
                 // The list entry is removed by value, so it must be the same object that was
                 // registered under this name.
-                m_controlObjs.Remove(value);
+                m_controlObjs.Remove(controlObj);
             }
             else
             {
