@@ -7,34 +7,34 @@ public class AudioSourceControlManager : Singleton<AudioSourceControlManager>,IA
 	/// <summary>
 	/// Stays null when no control is registered, and every call is then silently dropped.
 	/// </summary>
-	IAudioSourceControl m_curAudioControlAction = null;
+	IAudioSourceControl m_curAudioControl = null;
 
 	// 注册控件
 	public void RegisterControl(IAudioSourceControl ctl){
-		m_curAudioControlAction = ctl;
+		m_curAudioControl = ctl;
 	}
 
 	// 没有播放器被使用了，置空
 	public void UnRegisterControl(IAudioSourceControl ctl){
-		if (m_curAudioControlAction == ctl)
-			m_curAudioControlAction = null;
+		if (m_curAudioControl == ctl)
+			m_curAudioControl = null;
 	}
 
 	/// <summary>
 	/// Forwards to the registered control, which plays the sound on its next Update.
 	/// </summary>
 	public void Play( string name, float delay=0.0f){
-		if (m_curAudioControlAction!=null)
-			m_curAudioControlAction.Play( name, delay);
+		if (m_curAudioControl!=null)
+			m_curAudioControl.Play( name, delay);
 	}
 
 	public void PlayMusic(string name){
-		if (m_curAudioControlAction!=null)
-			m_curAudioControlAction.PlayMusic( name);
+		if (m_curAudioControl!=null)
+			m_curAudioControl.PlayMusic( name);
 	}
 	
 	public void Stop(string name){
-		if (m_curAudioControlAction!=null)
-			m_curAudioControlAction.Stop( name);
+		if (m_curAudioControl!=null)
+			m_curAudioControl.Stop( name);
 	}
 }
