@@ -36,17 +36,17 @@ public class MathHelper
 	/// <summary>
 	/// 求和
 	/// </summary>
-	/// <param name="cTempList">C temp list.</param>
+	/// <param name="items">Items.</param>
 	/// <param name="key">Key.</param>
 	/// <param name="count">Count.</param>
 	/// <param name="start">Start.</param>
 	/// <typeparam name="T">The 1st type parameter.</typeparam>
-	public static int Sum<T>(T[] cTempList, string key, int count, int start=0) {
-		count = Mathf.Min (count, cTempList.Length - start);
+	public static int Sum<T>(T[] items, string key, int count, int start=0) {
+		count = Mathf.Min (count, items.Length - start);
 		var sum = 0;
 
 		for (var i = start; i < start + count; i++)	{
-			var item = cTempList [i];
+			var item = items [i];
 			// Reads the named property by reflection. The property must exist and hold an int, or
 			// this throws.
 			sum += (int)item.GetType().GetProperty (key).GetValue (item, null);
