@@ -23,7 +23,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	/// <summary>
 	/// Holds the fixedTime at launch, not a duration; FixedUpdate compares against it.
 	/// </summary>
-	float m_lifeTime;
+	float m_launchTime;
 	
 	/// <summary>
 	/// 炮弹命中信息
@@ -37,8 +37,8 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	void Awake()
 	{
 		// These overwrite any values set in the inspector, since Awake runs after serialization.
-		m_topSpeed = 1500.0f;
-		m_gravity  = -0.5f;
+		m_topSpeed = GameContants.CannonballSpeed;
+		m_gravity  = GameContants.CannonballGravity;
 
 		m_msgHandler  = new MsgHandler();
 		// The shell only starts flying when GUN_FIRE_YES arrives with sender and muzzle transform.
@@ -51,7 +51,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
 	void FixedUpdate()
 	{
 		// 剩余时间检查
-		if (Time.fixedTime - m_lifeTime > 5.0f)
+		if (Time.fixedTime - m_launchTime > 5.0f)
 		{
 			gameObject.SetActive(false);
 			return;
@@ -70,7 +70,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
         // A linecast over the whole step keeps a 1500 m/s shell from passing through thin
         // colliders between frames.
         if (Physics.Linecast(transform.position, nextFramePos, out hitInfo, 
-            1 << 0 | 1 << 10 | 1 << 12 | 1 << 13))    
+            GameContants.RaycastLayerMaskCannon))    
         {
             transform.position = hitInfo.point;
 
@@ -139,7 +139,7 @@ public class CannonballBhv : MonoBehaviour, IMsgHandler
         transform.rotation = muzzleTrans.rotation;
 
 		// Resetting launch time and the path list lets a pooled shell be fired again.
-		m_lifeTime = Time.fixedTime;
+		m_launchTime = Time.fixedTime;
 		
         m_startPoint = transform.position;
         // Starting speed is 1500 m/s along the muzzle forward axis.
