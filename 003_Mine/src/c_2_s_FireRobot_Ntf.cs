@@ -6,10 +6,6 @@ namespace Mine
   [global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"c_2_s_FireRobot_Ntf")]
   public partial class c_2_s_FireRobot_Ntf : global::ProtoBuf.IExtensible
   {
-    /// <summary>
-    /// The contract name differs from the class name and file name; the wire uses the contract
-    /// name.
-    /// </summary>
     private int _puid;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
     public int puid
