@@ -12,8 +12,8 @@ namespace Mine
 	{
 		private int _roomId;
 		/// <summary>
-		/// Required fields make protobuf-net throw on deserialize when the tag is absent, so
-		/// senders must always set them, even to zero.
+		/// Required fields are always written, even when zero; protobuf-net does not throw on
+		/// deserialize when the tag is absent, but leaves the member at zero.
 		/// </summary>
 		[ProtoMember(1, IsRequired = true, DataFormat = DataFormat.TwosComplement)]
 		public int roomId

@@ -7,7 +7,7 @@ namespace Mine
   public partial class c_2_s_UnderFire_Ntf : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required field 1; decoding fails if it is missing.
+    /// Required field 1; protobuf-net always writes it, zero included.
     /// </summary>
     private int _puidDef;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puidDef", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

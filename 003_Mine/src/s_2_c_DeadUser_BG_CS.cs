@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_DeadUser_BG : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required field 1; the only payload, so a message missing it fails to decode.
+    /// Required field 1; the only payload, though a message missing it still decodes, with puid 0.
     /// </summary>
     private int _puid;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

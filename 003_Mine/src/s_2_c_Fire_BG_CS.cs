@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_Fire_BG : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required field 1; decoding fails if it is missing.
+    /// Required field 1; always written, yet a message missing it still decodes, with 0.
     /// </summary>
     private int _puidAtk;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puidAtk", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

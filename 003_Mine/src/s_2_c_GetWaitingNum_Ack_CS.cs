@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_GetWaitingNum_Ack : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Field 1 is required, so protobuf-net rejects a message without a type; num is only
+    /// Field 1 is required, yet a message without it decodes with type PVP_NULL; num is only
     /// meaningful for this match type.
     /// </summary>
     private Mine.MatchType _type;

@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_LeaveDungeon_BG : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required field 1; decoding fails if the puid is missing.
+    /// Required field 1; a message missing the puid still decodes, with puid 0.
     /// </summary>
     private int _puid;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

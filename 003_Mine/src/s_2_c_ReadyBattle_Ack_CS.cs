@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_ReadyBattle_Ack : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required; decoding fails if clock is absent, so a sender must always set it, zero included.
+    /// Required; protobuf-net always writes clock, zero included, and reads 0 if it is absent.
     /// </summary>
     private int _clock;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"clock", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

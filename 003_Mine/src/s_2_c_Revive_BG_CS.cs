@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_Revive_BG : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required field 1; decoding fails if it is missing.
+    /// Required field 1; always written, yet a message missing it still decodes, with 0.
     /// </summary>
     private int _puid;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puid", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]

@@ -7,7 +7,7 @@ namespace Mine
   public partial class s_2_c_UnderFire_BG : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Both fields are required, so a hit without a damage value fails to decode.
+    /// Both fields are required, yet a hit without a damage value still decodes, with damageDef 0.
     /// </summary>
     private int _puidDef;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"puidDef", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
