@@ -139,8 +139,8 @@ namespace Mine
 	}
 	
 	/// <summary>
-	/// userSyncInfo is a required nested message, so a null value fails serialization instead of
-	/// being sent empty.
+	/// userSyncInfo is a required nested message, yet protobuf-net writes nothing for a null value
+	/// instead of failing, and the receiver then reads null.
 	/// </summary>
 	[Serializable, ProtoContract(Name=@"gs_2_bs_SyncUserInfo_Ntf")]
 	public class gs_2_bs_SyncUserInfo_Ntf : IExtensible

@@ -7,8 +7,8 @@ namespace Mine
   public partial class c_2_s_SyncUserInfo_Ntf : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required nested message; a null value cannot be serialized, so it must be assigned before
-    /// sending.
+    /// Required nested message; a null value is left off the wire without an error, so it must be
+    /// assigned before sending.
     /// </summary>
     private Mine.UserSyncInfo _userSyncInfo;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"userSyncInfo", DataFormat = global::ProtoBuf.DataFormat.Default)]
