@@ -7,8 +7,7 @@ namespace Mine
   public partial class s_2_c_LeaveDungeon_Ack : global::ProtoBuf.IExtensible
   {
     /// <summary>
-    /// Required; an ErrorCode value not defined in the enum can fail to deserialize, so both sides
-    /// need the same enum.
+    /// Required; an ErrorCode value not defined in the enum still decodes, keeping its number.
     /// </summary>
     private Mine.ErrorCode _code;
     [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"code", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
