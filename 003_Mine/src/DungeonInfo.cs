@@ -12,8 +12,8 @@ namespace Mine
 	{
 		private int _roomId;
 		/// <summary>
-		/// Required fields make protobuf-net throw on deserialize when the tag is absent, so
-		/// senders must always set them, even to zero.
+		/// Required fields are always written, even when zero; protobuf-net does not throw on
+		/// deserialize when the tag is absent, but leaves the member at zero.
 		/// </summary>
 		[ProtoMember(1, IsRequired = true, DataFormat = DataFormat.TwosComplement)]
 		public int roomId
@@ -139,8 +139,8 @@ namespace Mine
 	}
 	
 	/// <summary>
-	/// userSyncInfo is a required nested message, so a null value fails serialization instead of
-	/// being sent empty.
+	/// userSyncInfo is a required nested message, yet protobuf-net writes nothing for a null value
+	/// instead of failing, and the receiver then reads null.
 	/// </summary>
 	[Serializable, ProtoContract(Name=@"gs_2_bs_SyncUserInfo_Ntf")]
 	public class gs_2_bs_SyncUserInfo_Ntf : IExtensible
